@@ -1,0 +1,21 @@
+/// <summary>
+/// Defines the <see cref="EndianRule" />.
+/// </summary>
+namespace DRAVEVIO.Connectivity.SDK.Core.Utils
+{
+    /// <summary>
+    /// The EndianRule Enum.
+    /// </summary>
+    internal enum EndianRule
+    {
+        /// <summary>
+        /// The Little.
+        /// </summary>
+        Little,
+
+        /// <summary>
+        /// The Big.
+        /// </summary>
+        Big
+    }
+}

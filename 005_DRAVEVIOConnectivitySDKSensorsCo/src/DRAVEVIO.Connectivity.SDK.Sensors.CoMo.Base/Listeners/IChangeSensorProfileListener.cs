@@ -1,0 +1,10 @@
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Listeners
+{
+    public interface IChangeSensorProfileListener : ICoMoProcessorListener, IDeviceCommandListener<CoMoError>
+    {
+        void OnSensorProfileChanged();
+    }
+}

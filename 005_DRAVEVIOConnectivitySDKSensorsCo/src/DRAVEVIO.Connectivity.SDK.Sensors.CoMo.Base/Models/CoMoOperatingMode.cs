@@ -1,0 +1,10 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models
+{
+    public enum CoMoOperatingMode
+    {
+        Normal,
+        Flight,
+        Armed,
+        DeepSleep
+    }
+}

@@ -1,0 +1,8 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models
+{
+    public enum CoMoPairingMode
+    {
+        Off = 1,
+        JustWorks
+    }
+}

@@ -1,0 +1,9 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models
+{
+    public enum CoMoSensorProfile
+    {
+        Motor = 1,
+        Pump,
+        Turbo,
+    }
+}

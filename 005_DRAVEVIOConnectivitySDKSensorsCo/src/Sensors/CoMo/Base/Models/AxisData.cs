@@ -1,0 +1,4 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models
+{
+    public class AxisData : AxisData<float> { }
+}

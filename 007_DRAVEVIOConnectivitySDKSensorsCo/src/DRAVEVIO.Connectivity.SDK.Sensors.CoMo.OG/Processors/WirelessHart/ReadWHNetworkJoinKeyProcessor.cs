@@ -1,0 +1,41 @@
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Constants;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Extensions;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Listeners;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Processors.Base;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Utils;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.OG.Constants;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.OG.Utils;
+using System.Threading.Tasks;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.OG.Processors.WirelessHart
+{
+	internal class ReadWHNetworkJoinKeyProcessor : CoMoProcessor<object, string, ICoMoProcessorListener>
+	{
+		string _whNetworkJoinKey;
+		public ReadWHNetworkJoinKeyProcessor(BluetoothTransporter transporter) : base(transporter)
+		{
+		}
+		protected override async Task<string> ExecuteAsync(object _)
+		{
+			var sendData = CoMoRequestFactory.BuildReadRequest((byte)RequestCommandCode.DeviceConfig, (byte)DeviceConfigCommandCode.WirelessHartNetworkJoinKey);
+
+			await Transporter.WriteAndListenSingleNotifyAsync(Addresses.DeviceConfigAddress, sendData, OnDataReceivedAsync, this);
+
+			return _whNetworkJoinKey;
+		}
+		private Task<bool> OnDataReceivedAsync(byte[] header, byte[] payload)
+		{
+			if (payload.Length != OGSensorParameters.WHNetworkJoinKeySize)
+				ThrowErrorEvents(new CoMoError(CoMoErrorType.Param, CoMoErrorCode.InvalidResponseLength));
+			else
+			{
+				HandleHeaderErrors(header, 0, true);
+				_whNetworkJoinKey = CoMoOGDecoder.BuildWHNetworkJoinKey(payload);
+			}
+
+			return Task.FromResult(false);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Listeners;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.OG.Models;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.OG.Listeners
+{
+    public interface IWriteMOScheduleListener : ICoMoProcessorListener, IFlowEventListener<bool>
+    {
+        void OndMOScheduleWriteSuccess(CoMoOGMOSchedule schedule);
+    }
+}

@@ -1,0 +1,8 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Edwin.Base
+{
+    internal interface IDataReceivedDispatcher
+    {
+        bool PermissionDenied();
+        bool CharacteristicNotFound();        
+    }
+}

@@ -1,0 +1,10 @@
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Listeners
+{
+    public interface IReadFirmwareRevisionListener : IEdwinProcessorListener, IDeviceCommandListener<EdwinError>, IFlowEventListener<object>
+    {
+        void OnFirmwareRevisionRead(string firmwareRevision);
+    }
+}

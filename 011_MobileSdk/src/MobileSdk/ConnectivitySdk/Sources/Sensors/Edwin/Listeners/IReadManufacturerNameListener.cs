@@ -1,0 +1,10 @@
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Listeners
+{
+    public interface IReadManufacturerNameListener : IEdwinProcessorListener, IDeviceCommandListener<EdwinError>, IFlowEventListener<object>
+    {
+        void OnManufacturerNameRead(string manufacturerName);
+    }
+}

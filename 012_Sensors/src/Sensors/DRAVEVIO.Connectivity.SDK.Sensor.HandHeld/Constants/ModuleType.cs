@@ -1,0 +1,7 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Constants {
+    internal enum ModuleType : byte {
+        Module0 = 0x00,
+        Module1 = 0x01,
+        Module2 = 0x02
+    }
+}

@@ -1,0 +1,30 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Constants {
+    internal enum VariableType : byte {
+        Temperature = 0x0B,
+        RMSVelocityX = 0x0C,
+        RMSVelocityY = 0x0D,
+        RMSVelocityZ = 0x0E,
+        RMSAccelerationX = 0x0F,
+        RMSAccelerationY = 0x10,
+        RMSAccelerationZ = 0x11,
+        LineFrequency = 0x12,
+        RunningSpeed = 0x13,
+        LineFreqCalcQuality = 0x14,
+        RunningSpeedCalcQuality = 0x15,
+        TemperatureNDE = 0x16,
+        TemperatureDE = 0x17,
+        NameplateLineFrequency = 0x30,
+        NameplateRunningSpeed = 0x31,
+        NameplateMotorName = 0x32,
+        NameplateMotorDescription = 0x33,
+        NameplateNDEBearingManufacturer = 0x34,
+        NameplateNDEBearingNumber = 0x35,
+        NameplateNDEBearingRFID = 0x36,
+        NameplateDEBearingManufacturer = 0x37,
+        NameplateDEBearingNumber = 0x38,
+        NameplateDEBearingRFID = 0x39,
+        CumulativeBattery = 0x41,
+        HighFrequencyRms = 0x54,
+        HighFrequencyCrestFactor = 0x55
+    }
+}

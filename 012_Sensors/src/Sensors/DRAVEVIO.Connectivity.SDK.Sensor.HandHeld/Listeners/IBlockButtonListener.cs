@@ -1,0 +1,8 @@
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+using DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Listeners {
+    internal interface IBlockButtonListener : IHandHeldProcessorListener, IDeviceCommandListener<HandHeldError> {
+        void OnBlockButtonSuccess();
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models {
+    public class ObjectTemperature {
+        public float Temperature { get; set; } 
+
+        public bool Save { get; set; }
+    }
+}

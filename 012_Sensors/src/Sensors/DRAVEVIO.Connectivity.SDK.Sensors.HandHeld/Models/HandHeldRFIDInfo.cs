@@ -1,0 +1,9 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models
+{
+    public class HandHeldRFIDInfo
+    {
+        public int Status { get; set; }
+
+        public string Information { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+using DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Listeners
+{
+    internal interface ISaveObjectTemperatureListener : IHandHeldProcessorListener, IDeviceCommandListener<HandHeldError>
+    {
+        void OnSaveObjectTemperatureSuccess();
+    }
+}

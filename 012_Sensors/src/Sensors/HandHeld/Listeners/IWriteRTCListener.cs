@@ -1,0 +1,10 @@
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+using DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Listeners
+{
+    public interface IWriteRTCListener : IHandHeldProcessorListener, IDeviceCommandListener<HandHeldError>
+    {
+        void OnWriteRTCSuccess();
+    }
+}

@@ -1,0 +1,8 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models
+{
+    public enum HandHeldMeasurementRequestType
+    {
+        Full,
+        AdHoc
+    }
+}

@@ -1,0 +1,32 @@
+using System.Threading.Tasks;
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth;
+using DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Extensions;
+using DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Listeners;
+using DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models;
+using DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Processors.Base;
+using DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Utils;
+using DRAVEVIO.Connectivity.SDK.Core.Extensions;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Processors
+{
+    internal class SkipRFIDTagProcessor : HandHeldProcessor<object, bool, ISkipRFIDListener>
+    {
+        public SkipRFIDTagProcessor(BluetoothTransporter transporter) : base(transporter)
+        {
+        }
+
+        protected override async Task<bool> ExecuteAsync(object data)
+        {
+            var sendData = HandHeldRequestFactory.BuildNoParameterCommand(":SR");
+            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this);
+            return true;
+        }
+
+        private Task<bool> OnReadyAsync(byte[] data)
+        {
+            Listeners.DispatchEvents(p => p.OnSkipRFIDTagSuccess());
+
+            return Task.FromResult(false);
+        }
+    }
+}

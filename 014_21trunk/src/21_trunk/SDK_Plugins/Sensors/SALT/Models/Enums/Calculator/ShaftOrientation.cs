@@ -1,0 +1,8 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models.Enums.Calculator
+{
+    public enum ShaftOrientation
+    {
+        Horizontal,
+        Vertical,
+    }
+}

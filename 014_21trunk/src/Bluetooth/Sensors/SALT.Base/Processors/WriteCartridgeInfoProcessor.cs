@@ -1,0 +1,54 @@
+using System;
+using System.Threading.Tasks;
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth;
+using DRAVEVIO.Connectivity.SDK.Core.Extensions;
+using DRAVEVIO.Connectivity.SDK.Core.Processor;
+using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Listeners;
+using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models;
+using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models.Enums;
+using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models.Internal;
+using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Processors.Base;
+using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Processors.Internal;
+using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Utils;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Processors
+{
+	internal class WriteCartridgeInfoProcessor : SALTProcessor<SALTCartridgeInfo, bool, IWriteCartridgeInfoListener>
+	{
+		public WriteCartridgeInfoProcessor(BluetoothTransporter transporter) : base(transporter)
+		{
+		}
+
+		protected override async Task<bool> ExecuteAsync(SALTCartridgeInfo request)
+		{
+			var flow = ProcessorFlow.Create(
+				WriteVariable(SALTVariableType.LCSize, 0x01,
+					SALTEncoder.EncodeByte((byte)request.CartridgeSize)),
+				WriteVariable(SALTVariableType.TimeSetting, 0x01,
+					SALTEncoder.EncodeLubricationSchedule(request.LubricationSchedule)),
+				WriteVariable(SALTVariableType.LastExchange, 0x00,
+					SALTEncoder.EncodeDateTimeValue(request.LastExchange))
+			);
+
+			await flow.InvokeAsync(OnStepFail);
+
+			Listeners.DispatchEvents(p => p.OnWriteCartridgeInfoSuccess());
+			return true;
+		}
+
+		private ProcessorTask WriteVariable(SALTVariableType variableType, byte variableLength, string variableValue)
+		{
+			var processor = new WriteVariableProcessor(Transporter);
+
+			return ProcessorTask
+				.New<SALTWriteVariableRequest, bool, ISALTProcessorListener, SALTError>(processor, "WriteVariable")
+				.SetParameter(() => new SALTWriteVariableRequest(variableType, variableLength, variableValue));
+		}
+
+		private void OnStepFail(string stepKey, Exception exception)
+		{
+			Listeners.DispatchEvents(p => ((IFlowEventListener)p).OnStepFail(stepKey, exception));
+		}
+	}
+}

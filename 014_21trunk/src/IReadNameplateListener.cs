@@ -1,0 +1,17 @@
+using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models;
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Listeners
+{
+    /// <summary>
+    /// Interface to be implemented by <see cref="DRAVEVIO.Connectivity.SDK.Core.SDKController"/> clients in order to be notified of the results of the Read Nameplate command invocation.
+    /// </summary>
+    public interface IReadNameplateListener : ISALTProcessorListener, IDeviceCommandListener<SALTError>, IFlowEventListener
+    {
+        /// <summary>
+        /// Method that will be invoked for the listeners once the Read Nameplate operation succeeds.
+        /// </summary>
+        /// <param name="nameplate">The current nameplate.</param>
+        void OnReadNameplateSuccess(SALTNameplate nameplate);
+    }
+}

@@ -1,0 +1,17 @@
+using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models;
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Listeners
+{
+    /// <summary>
+    /// Interface to be implemented by <see cref="DRAVEVIO.Connectivity.SDK.Core.SDKController"/> clients in order to be notified of the results of the Read Trend command invocation.
+    /// </summary>
+    public interface IReadTrendCurrentListener : ISALTProcessorListener, IDeviceCommandListener<SALTError>, IFlowEventListener
+    {
+        /// <summary>
+        /// Method that will be invoked for the listeners once the Read Trend operation succeeds.
+        /// </summary>
+        /// <param name="trend">The current trend.</param>
+        void OnReadTrendCurrent(SALTTrend trend);
+    }
+}

@@ -1,0 +1,25 @@
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Models;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Utils;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Utils;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Processors
+{
+    internal class SelfTestProcessor : SelfTestProcessorBase
+    {
+        public SelfTestProcessor(BluetoothTransporter transporter) : base(transporter)
+        {
+        }
+
+        protected override SmartSensorSelfTest BuildSelfTest(byte[] data, string firmwareVersion)
+        {
+            return GenericMachineDecoder.BuildSelfTest(data, firmwareVersion);
+        }
+
+        protected override int GetSelfTestSize(string fw)
+        {
+            return 58;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Models;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Constants;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Utils;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors
+{
+    internal class ReadConfigProcessor : ReadConfigProcessorBase
+    {
+        public ReadConfigProcessor(BluetoothTransporter transporter)
+            : base(transporter)
+        {
+        }
+
+        protected override SmartSensorTagConfig BuildTagConfig(byte[] data, string firmwareVersion)
+        {
+            return PumpSensorDecoder.BuildTagConfig(data, firmwareVersion);
+        }
+
+        protected override int GetTagConfigSize(string fw)
+        {
+            return SensorParameters.GetTagConfigSize(fw);
+        }
+    }
+}

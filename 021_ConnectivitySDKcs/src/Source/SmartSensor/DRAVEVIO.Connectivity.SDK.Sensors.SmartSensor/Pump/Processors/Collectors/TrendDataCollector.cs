@@ -1,0 +1,13 @@
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors.Collectors;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Constants;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors.Collectors
+{
+    internal class TrendDataCollector : TrendDataCollectorBase
+    {
+        internal TrendDataCollector(string firmwareVersion, int trendCount)
+            : base(SensorParameters.GetTrendSize(firmwareVersion), trendCount)
+        {
+        }
+    }
+}

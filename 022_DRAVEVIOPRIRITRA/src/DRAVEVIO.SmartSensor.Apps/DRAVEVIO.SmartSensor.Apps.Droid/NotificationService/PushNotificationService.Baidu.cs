@@ -1,0 +1,11 @@
+namespace DRAVEVIO.SmartSensor.Apps.Droid.NotificationService
+{
+    internal enum BaiduEventType
+    {
+        Bind,
+        Message,
+        NotificationArrived,
+        NotificationClicked,
+        Unbind,
+    }
+}

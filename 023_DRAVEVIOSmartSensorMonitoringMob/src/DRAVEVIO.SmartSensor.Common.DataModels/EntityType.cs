@@ -1,0 +1,27 @@
+namespace DRAVEVIO.SmartSensor.Common.DataModels
+{
+    /// <summary>
+    /// This enum must be in sync with the EntityType in the backend.
+    /// MeasuremnetThreshold is used for AlarmDiscrepancy only thus here isn't included
+    /// </summary>
+    public enum EntityType
+    {
+        Asset,
+        AssetGroup, 
+        AssetType,
+        AuthenticationID,
+        ConfigData,
+        Events, 
+        Favorite, 
+        Firmware, 
+        LogReport,
+        Measurement,
+        Passkey, 
+        Picture,
+        Plant,
+        Profile,
+        SensorFeature,
+        BroadcastNotification,
+        RawData
+    }
+}

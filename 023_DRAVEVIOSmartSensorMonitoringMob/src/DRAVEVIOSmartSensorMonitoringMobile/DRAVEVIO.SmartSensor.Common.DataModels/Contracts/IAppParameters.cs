@@ -1,0 +1,7 @@
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Contracts
+{
+    public interface IAppParameters
+    {
+        string GetAppVersion();
+    }
+}

@@ -1,0 +1,10 @@
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
+{
+    public enum AssetHealthStatus
+    {
+        Undefined,
+        Healthy,
+        Weak,
+        Critical
+    }
+}

@@ -1,0 +1,11 @@
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
+{
+    public enum DeletetionReason
+    {
+        BrokenAsset = 1,
+        Maintenance = 2,
+        SensorChange = 3,
+        Other = 4,
+        AssetUpgrade = 5
+    }
+}

@@ -1,0 +1,11 @@
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
+{
+    public enum LogLevelType
+    {
+        Undefined = 0,
+        Error,
+        Warning,
+        Info,
+        Debug
+    }
+}

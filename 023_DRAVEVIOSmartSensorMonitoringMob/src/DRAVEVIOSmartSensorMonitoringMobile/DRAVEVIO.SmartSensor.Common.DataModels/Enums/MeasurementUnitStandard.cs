@@ -1,0 +1,8 @@
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
+{
+    public enum MeasurementUnitStandard
+    {
+        Metric = 1,
+        Imperial = 2
+    }
+}

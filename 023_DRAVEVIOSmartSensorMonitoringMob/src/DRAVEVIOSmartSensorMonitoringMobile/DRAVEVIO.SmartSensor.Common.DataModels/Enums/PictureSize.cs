@@ -1,0 +1,9 @@
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
+{
+    public enum PictureSize
+    {
+        FullSize = 1,
+        ReducedSize = 2,
+        Thumbnail = 3
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
+{
+    /// <summary>
+    /// This enumeration must be compatible with the RawDataCollectionRequestType defined in SmartsensorStructs.h of SmartSensorFeature.
+    /// Do Not change the value or delete items of this enumeration.
+    /// </summary>
+    public enum RawDataParameterType
+    {
+        SamplingRate = 0,
+        SampleCount,
+        Range,
+        Boost,
+        Channels,
+        Dither,
+        Gain,
+        PreDiv,
+        SNR,
+        StartTime,
+        HwSync,
+        BatteryRead
+    }
+}

@@ -1,0 +1,16 @@
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
+{
+    /// <summary>
+    /// This enumeration must be compatible with the RawDataCollectionRequestType defined in SmartsensorStructs.h of SmartSensorFeature.
+    /// Do Not change the value or delete items of this enumeration.
+    /// </summary>
+    public enum RawDataRequestType
+    {
+        Accelerometer = 0,
+        Magnetometer,
+        Accelerometer2,
+        Microphone,
+        ADC,
+        HwSyncBatteryRead
+    }
+}

@@ -1,0 +1,10 @@
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
+{
+    public enum SensorRange
+    {
+        OutOfRange=0,
+        Close=1,
+        Medium=2,
+        Far=3
+    }
+}

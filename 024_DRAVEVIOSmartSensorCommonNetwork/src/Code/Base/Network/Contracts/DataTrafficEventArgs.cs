@@ -1,0 +1,8 @@
+namespace DRAVEVIO.SmartSensor.Common.Network.Contracts
+{
+    public class DataTrafficEventArgs
+    {
+        public long? DownloadSizeInBytes { get; set; }
+        public long? UploadSizeInBytes { get; set; }
+    }
+}

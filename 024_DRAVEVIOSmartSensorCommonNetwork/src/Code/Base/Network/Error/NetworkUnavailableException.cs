@@ -1,0 +1,11 @@
+using System;
+
+namespace DRAVEVIO.SmartSensor.Common.Network.Error
+{
+    class NetworkUnavailableException : Exception
+    {
+        public NetworkUnavailableException() : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.CommissioningSettings.Base
+{
+    using System.Collections.Generic;
+    
+    using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+
+    public interface ICommissioningSettingsMapper<TSensorData>
+    {
+        TSensorData Map(IList<SensorPropertyValueResponse> sensorProperties);
+    }
+}

@@ -1,0 +1,13 @@
+namespace DRAVEVIO.SmartSensor.Logic.Model.Navigation
+{
+    public enum CommissioningScenario
+    {
+        AddAsset,
+        EditAssetInfo,
+        EditMountingInfo,
+        EditNameplateInfo,
+        EditAdditionalInfo,
+        EditRegreasing,
+        ReplaceCartridge
+    }
+}

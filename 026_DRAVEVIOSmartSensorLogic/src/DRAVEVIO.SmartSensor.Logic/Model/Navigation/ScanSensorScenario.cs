@@ -1,0 +1,11 @@
+namespace DRAVEVIO.SmartSensor.Logic.Model.Navigation
+{
+    public enum ScanSensorScenario
+    {
+        AddAsset,
+        ReplaceSensor,
+        SyncMasterSlave,
+        UpdateSensorFirmware,
+        AdvancedMeasurement,
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.SmartSensor.Logic.Network
+{
+    public enum AuthErrorType
+    {
+        AuthCanceled,
+    }
+}

@@ -1,0 +1,8 @@
+namespace DRAVEVIO.SmartSensor.Logic.Sync
+{
+    public enum ChangeLogAction
+    {
+        Add,
+        Remove,
+    }
+}

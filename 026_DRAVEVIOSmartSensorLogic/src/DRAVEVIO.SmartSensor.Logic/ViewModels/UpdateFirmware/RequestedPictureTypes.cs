@@ -1,0 +1,9 @@
+namespace DRAVEVIO.SmartSensor.Logic.ViewModels
+{
+    public enum RequestedPictureTypes
+    {
+        Both,
+        Asset,
+        Nameplate
+    }
+}

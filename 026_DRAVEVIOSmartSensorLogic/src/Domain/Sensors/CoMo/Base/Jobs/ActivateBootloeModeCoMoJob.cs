@@ -1,0 +1,37 @@
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ActivateBootloaderMode;
+using System.Threading.Tasks;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
+
+namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Base.Jobs
+{
+    // ReSharper disable once InconsistentNaming
+    public class ActivateBootloadeModeCoMoJob : SdkJobCoMoBase<Parameter, ICallback>, ISdkJob
+    {
+        private ICallback _callback;
+
+        public ActivateBootloadeModeCoMoJob(ILocalization localization, IPopupManager popup)
+            : base(localization, popup)
+        { }
+
+        protected override async Task ExecuteJobAsync(Parameter parameter, ICallback callback = null)
+        {
+            _callback = callback;
+            var isSuccessful = await BeginAsync(parameter.SensorInfo.DeviceID);
+            if (isSuccessful)
+            {
+                isSuccessful = await ActivateBootloaderModeAsync();
+                if (isSuccessful)
+                {
+                    await EndAsync(true);
+                }
+            }
+        }
+
+        protected override void OnEnd(Connectivity.SDK.Core.Model.Device device, bool isSuccessful, string message)
+        {
+            base.OnEnd(device, isSuccessful, message);
+            _callback?.OnJobEnd(isSuccessful, message);
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System.Threading.Tasks;
+using DRAVEVIO.Connectivity.SDK.Core.Model;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion;
+using Device = DRAVEVIO.Connectivity.SDK.Core.Model.Device;
+
+namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.MSR.Jobs
+{
+    public class ReadFirmwareVersionMsrJob : SdkJobMsrBase<Parameter, ICallback>, ISdkJob
+    {
+        private string _firmwareVersion;
+        public ReadFirmwareVersionMsrJob(ILocalization localization,IPopupManager popup)
+            : base(localization, popup)
+        {
+        }
+
+        protected override async Task ExecuteJobAsync(Parameter parameter, ICallback callback = null)
+        {
+            if (await BeginAsync(parameter.SensorInfo.DeviceID))
+            {
+                if (await AuthenticateAsync())
+                {
+                    _firmwareVersion = await ReadFirmwareVersionAsync();
+                    if (_firmwareVersion != null)
+                    {
+                        await EndAsync(true);
+                    }
+                }
+            }
+        }
+
+        protected override void OnEnd(Device device, bool isSuccessful, string message)
+        {
+            Callback?.OnEnd(isSuccessful, message, _firmwareVersion);
+        }
+    }
+}

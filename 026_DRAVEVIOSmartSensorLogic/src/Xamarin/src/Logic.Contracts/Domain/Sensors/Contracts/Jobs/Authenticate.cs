@@ -1,0 +1,15 @@
+namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
+{
+	public static class Authenticate
+	{
+		public class Parameter : SdkJobParameterBase
+		{
+			public string Passkey { get; set; }
+		}
+
+		public interface ICallback : ISdkJobCallback
+		{
+			void OnJobEnd(bool isSuccessful, string message);
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
+
+namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
+{
+    public static class LoadOnDemandMeasurement
+    {
+        public class Parameter : SdkJobParameterBase
+        { }
+
+        public class Result
+        {
+            public MeasurementData MeasurementData { get; set; }
+        }
+
+        public interface ICallback : ISdkJobCallback
+        {
+            void OnJobEnd(bool isSuccessful, Result result, string message);
+
+            void OnStatusChanged(string status);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
+{
+    public static class ReadFirmwareVersion
+    {
+        public class Parameter : SdkJobParameterBase
+        {
+        }
+
+        public interface ICallback : ISdkJobCallback
+        {
+            void OnEnd (bool isSuccessful, string message, string firmwareVersion);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
+{
+	public static class SetNetworkConfiguration
+	{
+		public class Parameter : SdkJobParameterBase
+		{
+
+		}
+
+		public interface ICallback : ISdkJobCallback
+		{
+			void OnEnd(bool isSuccessful, bool isCommissioned, string message);
+		}
+	}
+}

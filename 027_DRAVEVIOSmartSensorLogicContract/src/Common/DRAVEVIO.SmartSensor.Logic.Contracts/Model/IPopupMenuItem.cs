@@ -1,0 +1,9 @@
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Model
+{
+    public interface IPopupMenuItem
+    {
+        int Id { get; }
+        string Title { get; }
+        string Description { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Platform
+{
+    public interface IForceKeyboardDismissService
+    {
+        void DismissKeyboard();
+    }
+}

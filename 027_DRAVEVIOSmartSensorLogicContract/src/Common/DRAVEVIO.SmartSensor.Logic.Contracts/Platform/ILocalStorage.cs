@@ -1,0 +1,9 @@
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Platform
+{
+	public interface ILocalStorage
+	{
+		T GetData<T>(string key);
+
+		void PutData<T>(string key, T data);
+	}
+}

@@ -1,0 +1,14 @@
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Platform
+{
+    public interface IOrientationService
+    {
+        void SetSupportedOrientation(OrientationType orientation);
+    }
+
+    public enum OrientationType
+    {
+        Portrait,
+        Landscape,
+        All
+    }
+}

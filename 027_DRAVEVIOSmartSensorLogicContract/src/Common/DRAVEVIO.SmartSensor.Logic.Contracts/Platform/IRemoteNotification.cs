@@ -1,0 +1,9 @@
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Platform
+{
+	public interface IRemoteNotification
+	{
+		void Register(string notificationTag);
+
+		void Unregister();
+	}
+}

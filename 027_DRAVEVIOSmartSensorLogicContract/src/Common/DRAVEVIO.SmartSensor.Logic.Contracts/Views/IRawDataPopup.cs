@@ -1,0 +1,11 @@
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Views
+{
+	public interface IRawDataPopup : IPopup
+	{
+		void SetPercentage(int percentage);
+
+		void SetRawDataStatus(string message);
+
+		void CloseRawDataPopup();
+	}
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.SmartSensor.Logic.LocalDb.Platform
+{
+    public interface ISqlitePlatformProvider
+    {
+        string GetDatabasePath();
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace DRAVEVIO.SmartSensor.Logic.LocalDb
+{
+    public delegate void RepositoryModifiedEventHandler<TData>(RepositoryModifyAction action, IEnumerable<TData> elements);
+
+    public enum RepositoryModifyAction
+    {
+        Initialize,
+        AddOrUpdate,
+        Remove,
+        Clear
+    }
+}

@@ -1,0 +1,6 @@
+namespace DRAVEVIO.DataTransferObjects.Sensor.Feature.SelfTest.ECM
+{
+    public class ECMSelfTestModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace DRAVEVIO.DataTransferObjects.Firmware
+{
+    public class FirmwarePropertyResponseDTO : FirmwarePropertyBaseDTO
+    {
+    }
+}

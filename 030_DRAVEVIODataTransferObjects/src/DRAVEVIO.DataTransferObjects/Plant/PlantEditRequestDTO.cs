@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.Plant
+{
+    public class PlantEditRequestDTO: PlantBaseDTO
+    {
+        
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.Plot
+{
+    public class HistogramValueDTO : HistogramBinDTO
+    {
+        public int value { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.PowerTrain
+{
+    public class KPITemplateResponseDTO : KPITemplateBaseDTO
+    {
+        public int templateID { get; set; }
+    }
+}

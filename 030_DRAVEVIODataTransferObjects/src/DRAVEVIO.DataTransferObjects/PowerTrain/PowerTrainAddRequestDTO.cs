@@ -1,0 +1,6 @@
+namespace DRAVEVIO.DataTransferObjects.PowerTrain
+{
+    public class PowerTrainAddRequestDTO : PowerTrainBaseDTO
+    {
+    }
+}

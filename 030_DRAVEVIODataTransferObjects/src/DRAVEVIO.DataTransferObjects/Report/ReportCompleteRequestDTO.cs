@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.Report
+{
+    public class ReportCompleteRequestDTO : ReportBaseDTO
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace DRAVEVIO.DataTransferObjects.Enumerations
+{
+    public enum AssetMountingType
+    {
+        FootMount,
+        FlangeMount,
+        FaceMount,
+        FootMountFlangeMount,
+        FootMountFaceMount,
+    }
+}

@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace DRAVEVIO.DataTransferObjects.Enumerations
+{
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum ChartType
+    {
+        Undefined,
+        TripleStackChart,
+        ColumnChart,
+        PieChart,
+        LineChart,
+        DoubleLineChart,
+        StackChart
+    }
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace DRAVEVIO.DataTransferObjects.Enumerations
+{
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum FFTDataKey
+    {
+        FFTJsonData
+    }
+}

@@ -1,0 +1,16 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace DRAVEVIO.DataTransferObjects.Enumerations
+{
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum FirmwareState
+    {
+        Undefined,
+        Created,
+        Available,
+        Online,
+        PhasedOut,
+        Deleted
+    }
+}

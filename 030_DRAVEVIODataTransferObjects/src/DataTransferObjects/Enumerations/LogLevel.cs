@@ -1,0 +1,15 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace DRAVEVIO.DataTransferObjects.Enumerations
+{
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum LogLevel
+    {
+        Undefined,
+        Error,
+        Warning,
+        Info,
+        Debug
+    }
+}

@@ -1,0 +1,8 @@
+namespace DRAVEVIO.DataTransferObjects.Enumerations
+{
+    public enum SensorMountingOrientation
+    {
+        Portrait,
+        Landscape
+    }
+}

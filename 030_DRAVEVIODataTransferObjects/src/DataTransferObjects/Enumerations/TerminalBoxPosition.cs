@@ -1,0 +1,10 @@
+namespace DRAVEVIO.DataTransferObjects.Enumerations
+{
+    public enum TerminalBoxPosition
+    {
+        Top,
+        Bottom,
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.Broadcast
+{
+    public class BroadcastMessageRequestDTO : BroadcastMessageBaseDTO
+    {
+        public string PdfContent { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace DRAVEVIO.DataTransferObjects.ConditionIndex
+{
+    public class ConditionIndexValueDTO : ConditionIndexBaseDTO
+    {
+        // condition index status values
+        public IList<ConditionIndexStatusValueDTO> conditionIndexStatusValues { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace DRAVEVIO.DataTransferObjects.Device
+{
+    public class DeviceRegisterRequestDTO : DeviceBaseDTO
+    {
+    }
+}

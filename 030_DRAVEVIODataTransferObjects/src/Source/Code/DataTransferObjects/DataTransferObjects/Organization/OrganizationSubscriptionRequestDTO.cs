@@ -1,0 +1,6 @@
+namespace DRAVEVIO.DataTransferObjects.Organization
+{
+    public class OrganizationSubscriptionRequestDTO : OrganizationSubscriptionBaseDTO
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace DRAVEVIO.DataTransferObjects
+{
+    public abstract class BaseDTO
+    {
+    }
+}

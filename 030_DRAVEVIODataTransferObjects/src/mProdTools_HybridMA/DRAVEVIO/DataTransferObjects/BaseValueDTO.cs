@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects
+{
+    public abstract class BaseValueDTO : BaseDTO
+    {
+        public string value { get; set; }
+    }
+}

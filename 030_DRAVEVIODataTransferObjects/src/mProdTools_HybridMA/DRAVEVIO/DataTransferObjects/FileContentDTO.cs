@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects
+{
+    public class FileContentDTO : BaseDTO
+    {
+        public string content { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DRAVEVIO.DataTransferObjects
+{
+    public class KeyValueRequestDTO : BaseValueDTO
+    {
+        public string key { get; set; }
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace DRAVEVIO.DataTransferObjects
+{
+    public class KeyValueResponseDTO : BaseValueDTO
+    {
+        public string key { get; set; }
+
+    }
+}

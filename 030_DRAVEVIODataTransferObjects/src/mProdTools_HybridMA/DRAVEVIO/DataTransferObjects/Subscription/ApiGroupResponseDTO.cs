@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.Subscription
+{
+    public class ApiGroupResponseDTO: ApiGroupBaseDTO
+    {
+        public int apiGroupID { get; set; }
+    }
+}

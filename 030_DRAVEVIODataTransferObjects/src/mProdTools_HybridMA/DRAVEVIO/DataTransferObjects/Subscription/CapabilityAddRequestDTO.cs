@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.Subscription
+{
+    public class CapabilityAddRequestDTO : CapabilityBaseDTO
+    {
+        public string description { get; set; }
+    }
+}

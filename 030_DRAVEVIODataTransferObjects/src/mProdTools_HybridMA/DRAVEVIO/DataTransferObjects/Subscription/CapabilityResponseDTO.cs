@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.Subscription
+{
+    public class CapabilityResponseDTO : CapabilityBaseDTO
+    {
+        public int capabilityID { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.Subscription
+{
+    public class SubscriptionBaseDTO : BaseDTO
+    {
+        public SubscriptionLevelDTO subscriptionLevel { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.User
+{
+    public abstract class LanguageBaseDTO : BaseDTO
+    {
+        public string languageCode { get; set; }
+    }
+}

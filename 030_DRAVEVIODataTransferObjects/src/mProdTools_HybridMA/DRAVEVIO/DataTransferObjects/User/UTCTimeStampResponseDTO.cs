@@ -1,0 +1,9 @@
+using System;
+
+namespace DRAVEVIO.DataTransferObjects.User
+{
+    public class UTCTimeStampResponseDTO : BaseDTO
+    {
+        public DateTime UTCTime { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace DRAVEVIO.DataTransferObjects.User
+{
+    public class UserLandingPageRequestDTO: UserLandingPageBaseDTO
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace DRAVEVIO.DataTransferObjects.UserGroup
+{
+    public abstract class UserGroupBaseDTO : BaseDTO
+    {
+        [Required]
+        [MaxLength(100)]
+        public string userGroupName { get; set; }
+    }
+}

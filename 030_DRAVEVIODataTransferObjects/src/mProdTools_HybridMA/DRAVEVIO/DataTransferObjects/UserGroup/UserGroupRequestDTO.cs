@@ -1,0 +1,6 @@
+namespace DRAVEVIO.DataTransferObjects.UserGroup
+{
+    public class UserGroupRequestDTO : UserGroupBaseDTO
+    {
+    } 
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects.UserGroup
+{
+    public class UserToGroupInviteResponseDTO :UserToGroupInviteRequestDTO
+    {
+        public string uniqueID { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAVEVIO.DataTransferObjects
+{
+    public class ValueRequestDTO: BaseValueDTO
+    {
+       
+    }
+}
