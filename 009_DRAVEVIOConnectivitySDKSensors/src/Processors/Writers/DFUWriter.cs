@@ -20,7 +20,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.DFUDevice.Processors.Writers
             if (data == null || !data.Any())
                 throw new ArgumentException("data");
 
-            var metaSize = ConnectivityCoreSdk.PlatformServices.Platform == PlatformType.Ios ? MetaDataSizeIos : MetaDataSize;
+            var metaSize = ConnectivityCoreSdk.PlatformServices.Platform == PlatformType.iOS ? MetaDataSizeIos : MetaDataSize;
 
             _packetSize = maximumPayloadSize - metaSize; // the payload contains extra bytes for metadata
             Data = data;

@@ -20,7 +20,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
         protected override async Task<bool> ExecuteAsync(SmartSensorSpeedSync syncCommand)
         {
             var sendData = SmartSensorRequestFactory.BuildSpeedSyncRequest(syncCommand);
-            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnAckAsync, this);
+            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnAckAsync, this, 0);
 
             Listeners.DispatchEvents(p => p.OnSetStartSyncComplete());
 

@@ -20,7 +20,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
         {
             var sendData = SmartSensorRequestFactory.BuildSetTimezone(secondsOffset);
 
-            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnAckAsync, this);
+            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnAckAsync, this, 0);
 
             return _success;
         }

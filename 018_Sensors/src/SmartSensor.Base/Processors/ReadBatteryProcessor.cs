@@ -29,7 +29,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
         protected override async Task<float> ExecuteAsync(object data)
         {
             // Send command to read battery voltage
-            byte[] sendData = SmartSensorRequestFactory.BuildStartRaw(LvdauCommandConstants.ReadBatteryVoltage,
+            byte[] sendData = SmartSensorRequestFactory.BuildStartRaw(FrameRawId.BatteryVoltage,
                 RawSampling.BatteryVoltage.Sampling);
 
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
@@ -51,7 +51,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
             {
                 _rawDataCollector = new RawDataCollector(expectedSize, RawSampling.BatteryVoltage);
 
-                byte[] sendData = SmartSensorRequestFactory.BuildRequestFrame(0x01, LvdauCommandConstants.ReadBatteryVoltage);
+                byte[] sendData = SmartSensorRequestFactory.BuildRequestFrame(0x01, FrameRawId.BatteryVoltage);
                 await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnResponseAsync, this, 3);
             }
 

@@ -23,7 +23,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
         // "ExecuteAsync" function.
         protected override async Task<string> ExecuteAsync(object data)
         {
-            byte[] sendData = SmartSensorRequestFactory.BuildStartProcessed(LvdauCommandConstants.ReadFirmwareData, 0x0000);
+            byte[] sendData = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.FirmwareRead, 0x0000);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
 
             return _firmware;
@@ -32,7 +32,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
         private async Task<bool> OnReadyAsync(byte[] data)
         {
             // Send request. Return packet are handled but OnResponseAsync
-            byte[] sendData = SmartSensorRequestFactory.BuildRequestFrame(0x02, LvdauCommandConstants.ReadFirmwareData);
+            byte[] sendData = SmartSensorRequestFactory.BuildRequestFrame(0x02, FrameProcessedId.FirmwareRead);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnResponseAsync, this, 3);
 
             return false;

@@ -51,20 +51,20 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             if (_nameplate == null)
             {
                 // Could not get nameplate, fail
-                ThrowErrorEvents(new CommandError(CommandErrorType.EXECUTION_ERROR) { Code = ErrorCode.NULL_NAMEPLATE});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = Base.Processors.Errors.ErrorLvdau.ReadNameplateFail});
             }
 
             _firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync();
             if (_firmwareVersion == null)
             {
                 // Could not get fw, fail
-                ThrowErrorEvents(new CommandError(CommandErrorType.EXECUTION_ERROR) { Code = ErrorCode.NULL_FIRMWARE_VERSION});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = Base.Processors.Errors.ErrorLvdau.ReadFirmwareFail});
             }
 
             _measurements = new List<SmartSensorTrend>();
 
             // Start Trend
-            var sendData = SmartSensorRequestFactory.BuildStartProcessed(Constant.SmartSensorTag.READ_TREND, _timestamp);
+            var sendData = SmartSensorRequestFactory.BuildStartProcessed(Base.Constants.Lvdau.FrameProcessedId.TrendRead, _timestamp);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
 
             // Stop Trend
@@ -84,7 +84,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             if(_expectedCount == 0)
             {
                 // Nothing to read, fail
-                ThrowErrorEvents(new CommandError(CommandErrorType.EXECUTION_ERROR) { Code = ErrorCode.TrendsNoData});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = Base.Processors.Errors.ErrorLvdau.EmptyData});
             }
             // Workaround for Sensor version 2021-12-16. Cannot read all measurments 720.
             // Need to stop Trends and Restart or else we cannot read any data with the current version
@@ -101,7 +101,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
                 _collector = new TrendDataCollector(_firmwareVersion, _expectedCount);
 
                 // Start reading current
-                var sendData = SmartSensorRequestFactory.BuildRequestFrame(Constant.SmartSensorTag.READ_TREND, Constant.Command.READ);
+                var sendData = SmartSensorRequestFactory.BuildRequestFrame(Base.Constants.Lvdau.FrameType.ProcessedData, Base.Constants.Lvdau.FrameProcessedId.TrendRead);
                 await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this, 3);
             }
 
@@ -114,7 +114,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             if (rxSequenceNumber != _collector.GetNextSequenceNumber())
             {
                 // Wrong sequence number received, fail
-                _error = new CommandError(CommandErrorType.EXECUTION_ERROR) { Code = ErrorCode.TrendsSequenceNumberMismatch };
+                _error = new CommandError(CommandErrorType.Lvdau) { Code = Base.Processors.Errors.ErrorLvdau.SequenceMismatch };
                 return Task.FromResult(false);
             }
 

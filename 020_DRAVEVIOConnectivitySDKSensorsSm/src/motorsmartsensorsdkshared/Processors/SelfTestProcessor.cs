@@ -1,5 +1,6 @@
 using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors.Base;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Constants.Maintenance;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Utils;
 

@@ -29,7 +29,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
 
         protected override async Task<SmartSensorCalibratedData> ExecuteAsync(float measuredCurrent)
         {
-            var sendData = SmartSensorRequestFactory.BuildStartProcessed(Constant.SmartSensorTag.WRITE_CALIBRATED_DATA, measuredCurrent);
+            var sendData = SmartSensorRequestFactory.BuildStartProcessed(Base.Constants.Lvdau.FrameProcessedId.WriteCalibratedData, measuredCurrent);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnRequestAsync, this, 3);
 
             // Stop oneshot write calibrated data

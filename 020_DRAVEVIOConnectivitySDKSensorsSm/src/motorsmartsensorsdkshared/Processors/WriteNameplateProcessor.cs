@@ -33,7 +33,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             var nameplateBytes = SmartSensorMotorEncoder.EncodeNameplate(nameplate);
             _writer = new NameplateWriter(nameplateBytes);
 
-            var sendData = SmartSensorRequestFactory.BuildStartProcessed(Constant.SmartSensorTag.WRITE_NAMEPLATE, 0);
+            var sendData = SmartSensorRequestFactory.BuildStartProcessed(Base.Constants.Lvdau.FrameProcessedId.NameplateWrite, 0);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnRequestAsync, this, 2);
 
             return _result;

@@ -16,6 +16,16 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils
         /// <summary>
         /// The Big.
         /// </summary>
-        Big
+        Big,
+
+        LittleEndian = Little,
+        LittleEndianRule = Little,
+        SmallEndianFormat = Little,
+        LeastSignificantBytes = Little,
+        LSBFirst = Little,
+        DefaultEndianRule = Little,
+        BigEndian = Big,
+        BIG_ENDIAN = Big,
+        MostSignificantBytes = Big
     }
 }

@@ -27,8 +27,8 @@ namespace DRAVEVIO.Connectivity.SDK.Mobile.Bluetooth
 
         public BleArgs.BleScanMode ScanMode 
         { 
-            get => P.Current.Adapter.ScanMode;
-            set => P.Current.Adapter.ScanMode = value;
+            get => (BleArgs.BleScanMode)P.Current.Adapter.ScanMode;
+            set => P.Current.Adapter.ScanMode = (ScanMode)value;
         }
 
         public IList<BleInterfaces.IBleDevice> ConnectedDevices => PluginMapper.Map<IList<BleInterfaces.IBleDevice>>(P.Current.Adapter.ConnectedDevices);

@@ -28,7 +28,7 @@ namespace DRAVEVIO.Connectivity.SDK.Mobile.Bluetooth
         public int Rssi => _device.Rssi;
 
         public object NativeDevice => _device.NativeDevice;
-        public BleArgs.BleDeviceState State =>_device.State;
+        public BleArgs.BleDeviceState State =>(BleArgs.BleDeviceState)_device.State;
         internal IDevice PluginDevice => _device;
 
         public IList<BleArgs.BleAdvertisementRecord> AdvertisementRecords => PluginMapper.Map<IList<BleArgs.BleAdvertisementRecord>>(_device.AdvertisementRecords);

@@ -26,7 +26,7 @@ namespace DRAVEVIO.Connectivity.SDK.Mobile
         private static void CreateMaps(IMapperConfigurationExpression cfg)
         {
             #region BleClasses_PluginToInterface
-            cfg.CreateMap<BleDevice, IDevice>().ConstructUsing(p => p.PluginDevice);
+            cfg.CreateMap<BleDevice, IDevice>().ConvertUsing(p => p.PluginDevice);
 
             cfg.CreateMap<IDevice, BleInterface.IBleDevice>()
                .ConstructUsing(p => new BleDevice(p));

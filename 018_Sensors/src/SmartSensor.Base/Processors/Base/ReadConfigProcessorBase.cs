@@ -42,7 +42,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors.Base
             else
             {
                 // Send command to read configuration data
-                byte[] sendData = SmartSensorRequestFactory.BuildStartProcessed(LvdauCommandConstants.ReadConfiguration, 0x0000);
+                byte[] sendData = SmartSensorRequestFactory.BuildStartProcessed(FrameProcessedId.ConfigRead, 0x0000);
                 await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
 
                 await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
@@ -62,7 +62,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors.Base
             {
                 byte[] sendData = SmartSensorRequestFactory.BuildRequestFrame(
                     0x02,
-                    LvdauCommandConstants.ReadConfiguration,
+                    FrameProcessedId.ConfigRead,
                     (byte)_collector.GetRxCount(), 0x00, 0x00
                 );
 

@@ -31,15 +31,15 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             var firmwareVersion = await _readFirmwareProcessor.ExecuteCommandAsync();
             if (firmwareVersion == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.BadResponse) {Code = CommandErrorCode.CtuBusyFlag});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = Base.Processors.Errors.ErrorLvdau.ReadFirmwareFail});
             }
 
             if (firmwareVersion.ToVersion() < "8.5".ToVersion())
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.NoDataAvailable));
+                ThrowErrorEvents(new CommandError(CommandErrorType.FeatureNotSupported));
             }
 
-            byte[] sendData = SmartSensorRequestFactory.BuildStartProcessed((byte)SmartSensorStreamType.CalibratedData, 0);
+            byte[] sendData = SmartSensorRequestFactory.BuildStartProcessed(Base.Constants.Lvdau.FrameProcessedId.ReadCalibratedData, 0);
            
             
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnResponseAsync,this, 3);
@@ -66,7 +66,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
 
         protected override bool HandleCommandError(CommandError commandError, byte[] data)
         {
-            if (commandError.Code == CommandErrorCode.CtuNoCalibData)
+            if (commandError.Code == Base.Processors.Errors.ErrorLvdau.MotorNotCalibrated)
             {
                 _noCalibratedData = true;
                 _data = new SmartSensorCalibratedData();

@@ -20,14 +20,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
 
         protected override async Task<SmartSensorCumulative> ExecuteAsync(object data)
         {
-            byte[] sendData = SmartSensorRequestFactory.BuildStartProcessed((byte)SmartSensorStreamType.Cumulative, 0);
+            byte[] sendData = SmartSensorRequestFactory.BuildStartProcessed(Base.Constants.Lvdau.FrameProcessedId.CumulativeRead, 0);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
             return _cumulative;
         }
 
         private async Task<bool> OnReadyAsync(byte[] data)
         {
-            byte[] sendData = SmartSensorRequestFactory.BuildRequestFrame((byte)SmartSensorCommands.SEND_RESPONSE_FRAME, (byte)SmartSensorStreamType.Cumulative);
+            byte[] sendData = SmartSensorRequestFactory.BuildRequestFrame(Base.Constants.Lvdau.FrameType.ProcessedData, Base.Constants.Lvdau.FrameProcessedId.CumulativeRead);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnResponseAsync, this, 3);
             return false;
         }

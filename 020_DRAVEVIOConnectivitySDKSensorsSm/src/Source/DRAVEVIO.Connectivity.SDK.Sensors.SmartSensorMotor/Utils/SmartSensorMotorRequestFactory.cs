@@ -15,7 +15,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Utils
         {
             using (BinaryWriterExt bw = new BinaryWriterExt())
             {
-                bw.Write((byte) SensorCommands.WRITE_NAMEPLATE);
+                bw.Write(Base.Constants.Lvdau.HeaderLvdau.Response);
                 bw.Write((byte) 0);
                 bw.Write(nameplateWriter.GetSequenceNumber());
                 bw.Write(nameplateWriter.Data
@@ -31,7 +31,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Utils
         {
             using (BinaryWriterExt bw = new BinaryWriterExt())
             {
-                bw.Write((byte) SensorCommands.WRITE_SPEED_MAGRMS);
+                bw.Write(Base.Constants.Maintenance.HeaderMaintenance.SpeedMagRMS);
                 bw.Write(speedMagRms.SpeedMagRMSSlope);
                 bw.Write(speedMagRms.SpeedMagRMSOffset);
                 byte[] request = bw.ToArray().Skip(1).Take(8).ToArray();

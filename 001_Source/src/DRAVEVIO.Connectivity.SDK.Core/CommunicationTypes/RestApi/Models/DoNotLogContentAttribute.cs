@@ -2,7 +2,7 @@ using Refit;
 
 namespace DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.RestApi.Models
 {
-    class DoNotLogContentAttribute : HeadersAttribute
+    class DoNotLogContentAttribute : System.ComponentModel.DescriptionAttribute
     {
         public const string HeaderKey = "DoNotLogContent";
         public DoNotLogContentAttribute() : base($"{HeaderKey}: true")

@@ -64,8 +64,8 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils
         internal static Half ChangeEndianRule(this Half value, EndianRule endianRule)
         {
             return ChangeEndianRule(value, endianRule,
-                Half.GetBytes,
-                Half.ToHalf);
+                BitConverter.GetBytes,
+                BitConverter.ToHalf);
         }
 
         private static T ChangeEndianRule<T>(T value, EndianRule endianRule, GetBytes<T> getBytes, ToValue<T> toValue)

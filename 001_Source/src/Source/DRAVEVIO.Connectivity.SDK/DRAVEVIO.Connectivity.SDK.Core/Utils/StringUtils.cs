@@ -16,7 +16,7 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils
             return value?.Replace("-", string.Empty);
         }
 
-        internal static string ToSanitizedString(byte[] source)
+        internal static string ToSanitizedString(this byte[] source)
         {
             return SubstringToNull(ToString(source));
         }
@@ -66,7 +66,7 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils
             return bytesToPad;
         }
 
-        internal static string ByteArrayToString(byte[] array)
+        internal static string ByteArrayToString(this byte[] array)
         {
             return array == null ? string.Empty : BitConverter.ToString(array).Replace("-", string.Empty);
         }
@@ -76,7 +76,7 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils
             return Convert.ToByte(hex, HexadecimalBase);
         }
 
-        internal static byte[] HexStringToByteArray(string hex)
+        internal static byte[] HexStringToByteArray(this string hex)
         {
             try
             {

@@ -8,7 +8,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors.Errors;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Utils;
-using Command = DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Constants.Authenticate.Command;
+using Command = DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Constants.Auth.ResponseAuth;
 
 namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors.Base
 {
@@ -31,7 +31,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors.Base
             }
             var status = SmartSensorDecoder.DecodeAuthStatus(data[1]);
             var reason = SmartSensorDecoder.DecodeAuthReason(data[1]);
-            if (status == Command.StatusError)
+            if (status == Command.StatusNack)
             {
                 var commandError = ErrorAuth.From(reason);
                 if (!HandleCommandError(commandError, data))

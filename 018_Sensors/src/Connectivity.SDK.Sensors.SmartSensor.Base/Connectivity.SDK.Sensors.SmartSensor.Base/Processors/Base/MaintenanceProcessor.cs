@@ -18,7 +18,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors.Base
         protected override bool HandleInvalidData(byte[] data, byte expectedSubcommand)
         {
             var subCommand = SmartSensorDecoder.DecodeResponseSubcommandCommand(data[0]);
-            if (subCommand == ResponseSubcommand.InvalidCommand)
+            if (subCommand == ResponseSubcommand.MaintenanceInvalidCommand)
             {
                 var commandError = ErrorMaintenance.From(data[1]);
                 if (!HandleCommandError(commandError, data))

@@ -28,7 +28,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
             var sendData = SmartSensorRequestFactory.BuildAuthVerifyPassword(pin);
 
             await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
-            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this);
+            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 4);
 
             return true;
         }
@@ -36,7 +36,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
         private async Task<bool> OnReadyAsync(byte[] data)
         {
             var reason = SmartSensorDecoder.DecodeAuthReason(data[0]);
-            if (reason == (byte) SmartSensorAuthReason.Authenticated)
+            if (reason == (byte) Constants.Auth.ResponseAuth.AckReasonAid)
             {
                 DispatchGeneratedAid(data.Skip(1).ToArray());
                 DispatchSuccess();

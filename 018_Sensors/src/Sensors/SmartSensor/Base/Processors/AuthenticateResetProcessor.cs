@@ -27,7 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
                 request.NewPassword);
 
             await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
-            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnOperationEndAsync, this);
+            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnOperationEndAsync, this, 4);
 
             return true;
         }

@@ -28,7 +28,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
         protected override async Task<TResult> ExecuteAsync(object data)
         {
             var sendData = SmartSensorRequestFactory.BuildStartDamageReport();
-            await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this);
+            await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this, 4);
             await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
 
             if (_damageReport == null)
@@ -90,7 +90,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
 
         protected override bool HandleCommandError(CommandError commandError, byte[] data)
         {
-            if (commandError.Code == (byte) SmartSensorCommandError.NoDamageLogFile)
+            if (commandError.Code == (byte) Errors.ErrorMaintenance.NoDamageReport)
             {
                 _damageReport = new SmartSensorDamageReport();
                 return true;

@@ -27,7 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
 
         protected override async Task<SmartSensorNameplate> ExecuteAsync(object data)
         {
-            var sendData = SmartSensorRequestFactory.BuildStartProcessed((byte)SmartSensorProcessorType.Nameplate, 0);
+            var sendData = SmartSensorRequestFactory.BuildStartProcessed(Base.Constants.Lvdau.FrameProcessedId.NameplateRead, 0);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
 
             if (_nameplate != null)
@@ -46,9 +46,9 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
 
         private async Task<bool> OnReadyAsync(byte[] data)
         {
-            _collector = new ByteArrayCollector(SmartSensorMotorConstants.ReadDataSize.Nameplate);
+            _collector = new ByteArrayCollector(Constants.SensorParameters.NameplateSize);
 
-            var sendData = SmartSensorRequestFactory.BuildRequestFrame(SmartSensorRequestSubType.Data, (byte)SmartSensorProcessorType.Nameplate);
+            var sendData = SmartSensorRequestFactory.BuildRequestFrame(Base.Constants.Lvdau.FrameType.ProcessedData, Base.Constants.Lvdau.FrameProcessedId.NameplateRead);
             await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this, 3);
 
             return false;
@@ -71,7 +71,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
 
         protected override bool HandleCommandError(CommandError commandError, byte[] data)
         {
-            if (commandError.Code == SmartSensorCommandErrorConstants.NameplateNotSet)
+            if (commandError.Code == Base.Processors.Errors.ErrorLvdau.NameplateNotSet)
             {
                 _noNameplateSet = true;
                 _nameplate = new SmartSensorNameplate {NoNameplateSet = true};

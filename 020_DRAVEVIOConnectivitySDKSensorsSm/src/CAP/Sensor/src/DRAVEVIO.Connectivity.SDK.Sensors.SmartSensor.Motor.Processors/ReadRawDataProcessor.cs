@@ -31,10 +31,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
         public ReadRawDataProcessor(BluetoothTransporter transporter) 
             : base(transporter)
         {
-            _simultaneousDataSize = SmartSensorMotorConstants.TrendOnDemandDataSize.SimultaneousSingleTriAxle;
-            _magnetometerDataSize = SmartSensorMotorConstants.TrendOnDemandDataSize.RawMagnetometerX +
-                                    SmartSensorMotorConstants.TrendOnDemandDataSize.RawMagnetometerY +
-                                    SmartSensorMotorConstants.TrendOnDemandDataSize.RawMagnetometerZ;
+            _simultaneousDataSize = Base.Constants.SensorParameters.RawMotorTrendSize;
+            _magnetometerDataSize = Base.Constants.SensorParameters.RawMagnetometerSize;
         }
 
         protected override async Task<byte[]> ExecuteAsync(object param)

@@ -23,14 +23,12 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
         public ReadRawMagnetometerProcessor(BluetoothTransporter transporter) 
             : base(transporter)
         {
-            _rawMagnetometerSize = SmartSensorMotorConstants.TrendOnDemandDataSize.RawMagnetometerX +
-                                   SmartSensorMotorConstants.TrendOnDemandDataSize.RawMagnetometerY +
-                                   SmartSensorMotorConstants.TrendOnDemandDataSize.RawMagnetometerZ;
+            _rawMagnetometerSize = Base.Constants.SensorParameters.RawMagnetometerSize;
         }
 
         protected override async Task<byte[]> ExecuteAsync(object input)
         {
-            var sendData = SmartSensorRequestFactory.BuildStartRaw(SmartSensorRawDataRequestType.Magnetometer, SampleCount);
+            var sendData = SmartSensorRequestFactory.BuildStartRaw(Base.Constants.Lvdau.FrameRawId.Magnetometer, SampleCount);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
 
             await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
@@ -44,7 +42,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             var packetCount = SmartSensorDecoder.DecodeDataSize(data[1], data[2]);
             if (packetCount == 0)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.InvalidResult){Code = SmartSensorCommandErrorConstants.InsufficientMeasurementsInBuffer});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau){Code = Base.Processors.Errors.ErrorLvdau.EmptyData});
                 return false;
             }
 
@@ -53,7 +51,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
 
             _rawDataCollector = new ByteArrayCollector(_rawMagnetometerSize);
 
-            var sendData = SmartSensorRequestFactory.BuildRequestFrame(SmartSensorRequestSubType.Stream, SmartSensorRawDataRequestType.Magnetometer);
+            var sendData = SmartSensorRequestFactory.BuildRequestFrame(Base.Constants.Lvdau.FrameType.RawData, Base.Constants.Lvdau.FrameRawId.Magnetometer);
             await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this, 3);
 
             return false;

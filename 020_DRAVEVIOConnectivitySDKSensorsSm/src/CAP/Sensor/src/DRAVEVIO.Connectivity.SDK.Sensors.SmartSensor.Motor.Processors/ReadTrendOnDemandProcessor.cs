@@ -36,16 +36,16 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             _nameplate = request.Nameplate ?? await _readNameplateProcessor.ExecuteCommandAsync();
             if (_nameplate == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.InvalidResult){Code = SmartSensorCommandErrorConstants.InsufficientNameplateData});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau){Code = Base.Processors.Errors.ErrorLvdau.ReadNameplateFail});
             }
 
             _firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync();
             if (_firmwareVersion == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.InvalidResult){Code = SmartSensorCommandErrorConstants.InsufficientFirmware});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau){Code = Base.Processors.Errors.ErrorLvdau.ReadFirmwareFail});
             }
 
-            var sendData = SmartSensorRequestFactory.BuildTrendOnDemand((byte)SmartSensorTrendProcessingType.Simultaneous);
+            var sendData = SmartSensorRequestFactory.BuildTrendOnDemand(Base.Constants.Lvdau.FrameProcessedId.TrendOnDemand);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
 
             await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
@@ -63,13 +63,13 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             _expectedCount = SmartSensorDecoder.DecodeDataSize(data[1], data[2]);
             if (_expectedCount == 0)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.InvalidResult) { Code = SmartSensorCommandErrorConstants.InsufficientMeasurementsInBuffer });
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = Base.Processors.Errors.ErrorLvdau.EmptyData });
             }
             else
             {
                 _collector = new Collectors.TrendDataCollector(_firmwareVersion, _expectedCount);
 
-                var sendData = SmartSensorRequestFactory.BuildRequestFrame(SmartSensorRequestSubType.Data, (byte)SmartSensorTrendProcessingType.Simultaneous);
+                var sendData = SmartSensorRequestFactory.BuildRequestFrame(Base.Constants.Lvdau.FrameType.ProcessedData, Base.Constants.Lvdau.FrameProcessedId.TrendOnDemand);
                 await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this, 3);
             }
             return false;
@@ -80,7 +80,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             var sequenceNumber = SmartSensorDecoder.DecodeSequenceNumber(data);
             if (sequenceNumber != _collector.GetNextSequenceNumber())
             {
-                _error = new CommandError(CommandErrorType.InvalidResult) { Code = SmartSensorCommandErrorConstants.FailedInvalidSequenceNumber };
+                _error = new CommandError(CommandErrorType.Lvdau) { Code = Base.Processors.Errors.ErrorLvdau.SequenceMismatch };
                 return Task.FromResult(false);
             }
             

@@ -58,7 +58,7 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Utils.Binary
         public Half ReadHalf()
         {
             var bytes = ReadBytes(2);
-            return Half.ToHalf(bytes, 0).ChangeEndianRule(_endianRuleOfData);
+            return BitConverter.ToHalf(bytes, 0).ChangeEndianRule(_endianRuleOfData);
         }
 
         public string ReadString(int count)

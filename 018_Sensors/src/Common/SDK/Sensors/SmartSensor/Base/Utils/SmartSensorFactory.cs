@@ -117,7 +117,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Utils
             using (var bw = new BinaryWriterExt())
             {
                 bw.Write((byte)132);
-                bw.Write((byte)SmartSensorDfu.SystemSubCommandArguments.DamageReport);
+                bw.Write((byte)(Constants.Maintenance.SensorTestType.GetDamageReport << 5));
                 return bw.ToArray();
             }
         }
