@@ -238,6 +238,18 @@ namespace Plugin.BLE.Simulation
 
         public SimulatedDevice Answer(byte[] written, params byte[][] notifications) => Answer(written, null, notifications);
 
+        /// <summary>
+        /// A device that computes its answer (written characteristic id, data) -> notifications; consulted before the fixed
+        /// answers, null or empty falls through to them.
+        /// </summary>
+        public SimulatedDevice Respond(Func<Guid, byte[], IEnumerable<byte[]>> responder)
+        {
+            _responder = responder;
+            return this;
+        }
+
+        private Func<Guid, byte[], IEnumerable<byte[]>> _responder;
+
         public Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default)
         {
             return Task.FromResult<IService>(Services.FirstOrDefault(s => s.Id == id));
@@ -256,7 +268,9 @@ namespace Plugin.BLE.Simulation
         internal void OnWritten(SimulatedCharacteristic characteristic, byte[] data)
         {
             lock (Written) Written.Add(data);
-            var answer = _answers.FirstOrDefault(a => a.Written.Length <= data.Length && a.Written.SequenceEqual(data.Take(a.Written.Length)));
+            var computed = _responder?.Invoke(characteristic.Id, data)?.ToArray();
+            var answer = computed?.Length > 0 ? (data, null, computed)
+                : _answers.FirstOrDefault(a => a.Written.Length <= data.Length && a.Written.SequenceEqual(data.Take(a.Written.Length)));
             if (answer.Notifications == null) return;
 
             var target = Services.SelectMany(s => s.Characteristics).FirstOrDefault(c => c.Id == answer.Characteristic)

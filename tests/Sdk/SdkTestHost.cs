@@ -7,6 +7,8 @@ using DRAVEVIO.SmartSensor.UI.Phone.Platform;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Simulation;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DRAVEVIO.Connectivity.SDK.Tests.Sdk
 {
     /// <summary>

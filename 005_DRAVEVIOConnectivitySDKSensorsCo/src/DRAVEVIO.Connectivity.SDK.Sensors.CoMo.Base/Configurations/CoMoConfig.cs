@@ -107,8 +107,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Configurations {
 		private string GetServiceClassUUID (IBleDevice bleDevice)
 		{
 			byte[] array = bleDevice?.AdvertisementRecords?.FirstOrDefault (
-				                     a => a.Type == BleAdvertisementRecordType.CompleteServiceClassUUIDs16
-				                          || a.Type == BleAdvertisementRecordType.CompleteServiceClassUUIDs128)?.Data;
+				                     a => a.Type == BleAdvertisementRecordType.UuidsComplete16Bit
+				                          || a.Type == BleAdvertisementRecordType.UuidsComplete128Bit)?.Data;
 			return StringUtils.ByteArrayToString (array);
 		}
 

@@ -16,5 +16,11 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models
         OpNotSupported = 95,
         Timeout = 110,
         InProgress = 114,
+        NoError = 0,
+        Unknown = -1,
+        HardwareError = Busy,
+        TrendIsNotSelected = NoData,
+        Ctro0BTrendDataPackageNotAvailable = NoData,
+        InvalidResponseLength = 256,
     }
 }

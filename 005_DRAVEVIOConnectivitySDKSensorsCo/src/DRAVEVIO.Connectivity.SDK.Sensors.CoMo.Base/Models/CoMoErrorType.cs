@@ -11,5 +11,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models
         FirmwareVersionCouldNotBeRead,
         ChecksumMismatch,
         Auth,
+        Param,
+        Command = ResponseError,
+        InvalidRequestParameters = InvalidRequest,
     }
 }

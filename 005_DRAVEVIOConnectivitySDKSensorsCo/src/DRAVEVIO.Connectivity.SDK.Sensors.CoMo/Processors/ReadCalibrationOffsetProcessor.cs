@@ -29,8 +29,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Processors
             };
             switch (subType)
             {
-                case CalibrationOffsetType.MEMSAccelerometerRtdOffset:
-                case CalibrationOffsetType.MEMSAccelerometerHfOffset:
+                case CalibrationOffsetType.MEMSAccelerometer:
+                case CalibrationOffsetType.MEMSMagnetometer:
                     result.MEMSOffset = CoMoDecoder.BuildCalibrationMEMSOffset(_buffer);
                     break;
                 default:

@@ -1,5 +1,6 @@
 using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth.Contracts;
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth.Contracts.Args;
 using DRAVEVIO.Connectivity.SDK.Core.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Constants;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Extensions;
@@ -22,7 +23,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Processors
         protected override async Task<string> ExecuteAsync(object data)
         {
             IBleDevice device = this.Transporter.DeviceConnection.Device.DiscoveredDevice as IBleDevice;
-            byte[] manufacturerData = device?.AdvertisementRecords?.FirstOrDefault(a => a.Type == 0xFF)?.Data;
+            byte[] manufacturerData = device?.AdvertisementRecords?.FirstOrDefault(a => a.Type == BleAdvertisementRecordType.ManufacturerSpecificData)?.Data;
             string firmwareVersion = string.Empty;
             _data = new List<byte[]>();
 

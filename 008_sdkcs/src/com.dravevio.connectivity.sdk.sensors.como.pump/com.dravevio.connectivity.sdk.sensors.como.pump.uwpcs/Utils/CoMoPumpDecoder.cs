@@ -181,24 +181,24 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Utils
                 result.DateTime = reader.ReadUInt32();
                 result.VibrationKpi = reader.ReadVibrationKpi();
                 result.VelocityRmsNB = reader.ReadAxisData();
-                result.VelocityRmsWB = reader.ReadHalf();
-                result.SkinTemperature = reader.ReadHalf();
+                result.VelocityRmsWB = (float)reader.ReadHalf();
+                result.SkinTemperature = (float)reader.ReadHalf();
                 if (firmwareVersion.ToVersion() >= "5.7.0".ToVersion())
                 {
                     result.RunningSpeed = reader.ReadSingle();
                 }
                 else
                 {
-                    result.RunningSpeed = reader.ReadHalf();
+                    result.RunningSpeed = (float)reader.ReadHalf();
                 }
 
-                result.BladeProb = reader.ReadHalf();
-                result.FlowTurbulence = reader.ReadHalf();
-                result.Looseness = reader.ReadHalf();
-                result.Misalignment = reader.ReadHalf();
-                result.Cavitation = reader.ReadHalf();
-                result.Unbalance = reader.ReadHalf();
-                result.Clogging = reader.ReadHalf();
+                result.BladeProb = (float)reader.ReadHalf();
+                result.FlowTurbulence = (float)reader.ReadHalf();
+                result.Looseness = (float)reader.ReadHalf();
+                result.Misalignment = (float)reader.ReadHalf();
+                result.Cavitation = (float)reader.ReadHalf();
+                result.Unbalance = (float)reader.ReadHalf();
+                result.Clogging = (float)reader.ReadHalf();
 
                 result.TimeIndexData = reader.ReadTimeIndexData_5_4_1();
                 result.DataHealth = reader.ReadByte();
@@ -222,28 +222,28 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Utils
         private static void ReadTimeDomainKpis(this BinaryReaderExt reader, CoMoPumpTrendData.PumpIntermediateVibrationKpi vibrationKpi)
         {
             vibrationKpi.RmsAccelerationNB = reader.ReadAxisData();
-            vibrationKpi.RmsAccelerationWB = reader.ReadHalf();
-            vibrationKpi.RmsAccelerationHF = reader.ReadHalf();
+            vibrationKpi.RmsAccelerationWB = (float)reader.ReadHalf();
+            vibrationKpi.RmsAccelerationHF = (float)reader.ReadHalf();
             vibrationKpi.RmsDisplacementNB = reader.ReadAxisData();
-            vibrationKpi.RmsDisplacementWB = reader.ReadHalf();
+            vibrationKpi.RmsDisplacementWB = (float)reader.ReadHalf();
             vibrationKpi.P2PAccelerationNB = reader.ReadAxisData();
-            vibrationKpi.P2PAccelerationWB = reader.ReadHalf();
+            vibrationKpi.P2PAccelerationWB = (float)reader.ReadHalf();
             vibrationKpi.CrestFactorAccelerationNB = reader.ReadAxisData();
-            vibrationKpi.CrestFactorAccelerationWB = reader.ReadHalf();
+            vibrationKpi.CrestFactorAccelerationWB = (float)reader.ReadHalf();
             vibrationKpi.KurtosisAccelerationNB = reader.ReadAxisData();
-            vibrationKpi.KurtosisAccelerationWB = reader.ReadHalf();
+            vibrationKpi.KurtosisAccelerationWB = (float)reader.ReadHalf();
             vibrationKpi.FormFactorAccelerationNB = reader.ReadAxisData();
-            vibrationKpi.FormFactorAccelerationWB = reader.ReadHalf();
+            vibrationKpi.FormFactorAccelerationWB = (float)reader.ReadHalf();
             vibrationKpi.SkewenessAccelerationNB = reader.ReadAxisData();
-            vibrationKpi.SkewenessAccelerationWB = reader.ReadHalf();
-            vibrationKpi.EarlySpdKpi1 = reader.ReadHalf();
-            vibrationKpi.EarlySpdKpi2 = reader.ReadHalf();
-            vibrationKpi.EarlySpdKpi3 = reader.ReadHalf();
+            vibrationKpi.SkewenessAccelerationWB = (float)reader.ReadHalf();
+            vibrationKpi.EarlySpdKpi1 = (float)reader.ReadHalf();
+            vibrationKpi.EarlySpdKpi2 = (float)reader.ReadHalf();
+            vibrationKpi.EarlySpdKpi3 = (float)reader.ReadHalf();
             vibrationKpi.TimeDomainAnalysis1 = reader.ReadBytes(8);
             vibrationKpi.TimeDomainAnalysis2 = reader.ReadBytes(8);
             vibrationKpi.TimeDomainAnalysis3 = reader.ReadBytes(8);
-            vibrationKpi.VectorSumof3VibrationAplitudeNB = reader.ReadHalf();
-            vibrationKpi.VectorSumof3VibrationDirectionNB = reader.ReadHalf();
+            vibrationKpi.VectorSumof3VibrationAplitudeNB = (float)reader.ReadHalf();
+            vibrationKpi.VectorSumof3VibrationDirectionNB = (float)reader.ReadHalf();
         }
     }
 }

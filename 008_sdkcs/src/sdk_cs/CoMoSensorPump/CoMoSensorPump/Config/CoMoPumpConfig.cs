@@ -1,5 +1,6 @@
 using System.Linq;
 using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth.Contracts;
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth.Contracts.Args;
 using DRAVEVIO.Connectivity.SDK.Core.Config;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Core.Utils;
@@ -25,13 +26,13 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Configurations
                 var companyId = GetManufacturerInfo(ble);
                 if (companyId.Equals("99FD"))
                 {
-                    var manDataVersion = ble?.AdvertisementRecords?.FirstOrDefault(a => a.Type == 0xFF)?.Data?.ElementAtOrDefault(2);
+                    var manDataVersion = ble?.AdvertisementRecords?.FirstOrDefault(a => a.Type == BleAdvertisementRecordType.ManufacturerSpecificData)?.Data?.ElementAtOrDefault(2);
                     return manDataVersion == 2;
                 }
 
                 if (companyId.Equals("BD06"))
                 {
-                    var sensorNode = ble?.AdvertisementRecords?.FirstOrDefault(a => a.Type == 0xFF)?.Data?.ElementAtOrDefault(3);
+                    var sensorNode = ble?.AdvertisementRecords?.FirstOrDefault(a => a.Type == BleAdvertisementRecordType.ManufacturerSpecificData)?.Data?.ElementAtOrDefault(3);
                     return sensorNode.HasValue && sensorNode.Value.GetBitsValue(0, 4) == PumpProfile;
                 }
 

@@ -4,11 +4,10 @@ using DRAVEVIO.Connectivity.SDK.Core.Utils;
 using DRAVEVIO.Connectivity.SDK.Core.Utils.Binary;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Extensions;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
-using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Properties;
 
 namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Utils
 {
-    internal static class CoMoDecoder
+    internal static partial class CoMoDecoder
     {
         internal static bool IsError(Byte[] header)
         {
@@ -100,7 +99,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Utils
                     {
                         Operation = i,
                         AvgCurrentAmps = reader.ReadSingle(),
-                        TimeMS = reader.ReadUInt64()
+                        TimeMS = loops == 17 ? reader.ReadUInt64() : 0
                     });
                 }
                 result.BatteryInitalChargeAh = reader.ReadSingle();

@@ -20,7 +20,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Processors.Base
         }
 
         /// <inheritdoc cref="IDataReceivedDispatcher.DispatchDataReceivedAsync"/>
-        public async Task<bool> DispatchDataReceivedAsync(byte[] data, OnDataReceivedHandler dataHandler)
+        public async Task<bool> DispatchDataReceivedAsync(byte[] data, Extensions.OnDataReceivedHandler dataHandler)
         {
             if (ParseReceivedData(data, out byte[] header, out byte[] payload))
             {

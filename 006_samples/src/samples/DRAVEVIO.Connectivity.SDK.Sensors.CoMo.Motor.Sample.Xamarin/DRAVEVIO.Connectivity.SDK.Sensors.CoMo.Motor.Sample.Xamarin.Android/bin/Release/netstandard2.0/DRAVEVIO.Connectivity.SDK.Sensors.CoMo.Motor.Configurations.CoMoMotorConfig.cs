@@ -1,5 +1,6 @@
 using System.Linq;
 using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth.Contracts;
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth.Contracts.Args;
 using DRAVEVIO.Connectivity.SDK.Core.Config;
 using DRAVEVIO.Connectivity.SDK.Core.Utils;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Configurations;
@@ -26,7 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Configurations
                 if (manufacturerInfo.Equals("99FD"))
                 {
                     // Manufacturer service 99FD exists, finally determine whether it is a motor
-                    var data = bleDevice?.AdvertisementRecords?.FirstOrDefault(a => a.Type == 0xFF)?.Data?.ElementAtOrDefault(2);
+                    var data = bleDevice?.AdvertisementRecords?.FirstOrDefault(a => a.Type == BleAdvertisementRecordType.ManufacturerSpecificData)?.Data?.ElementAtOrDefault(2);
                     var deviceProfile = (int?)data;
 
                     return deviceProfile == MotorProfile;
@@ -34,7 +35,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Configurations
                 else if (manufacturerInfo.Equals("BD06"))
                 {
                     // Manufacturer service BD06 exists, finally determine whether it is a motor
-                    var data = bleDevice?.AdvertisementRecords?.FirstOrDefault(a => a.Type == 0xFF)?.Data?.ElementAtOrDefault(3);
+                    var data = bleDevice?.AdvertisementRecords?.FirstOrDefault(a => a.Type == BleAdvertisementRecordType.ManufacturerSpecificData)?.Data?.ElementAtOrDefault(3);
 
                     return data != null && ByteUtils.GetBitsValue((byte)data, 0, 4) == MotorProfile;
                 }

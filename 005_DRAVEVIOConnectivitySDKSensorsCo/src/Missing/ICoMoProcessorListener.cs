@@ -1,0 +1,9 @@
+using DRAVEVIO.Connectivity.SDK.Core.Command;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Listeners
+{
+    public interface ICoMoProcessorListener : IDeviceCommandListener<CoMoError>
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System.Threading.Tasks;
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth;
+using DRAVEVIO.Connectivity.SDK.Core.Extensions;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Constants;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Extensions;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Listeners;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Processors.Base;
+using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Utils;
+
+namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Processors
+{
+    internal class FactoryResetProcessor : CoMoProcessor<CoMoFactoryResetFlag, bool, IFactoryResetListener>
+    {
+        public FactoryResetProcessor(BluetoothTransporter transporter) : base(transporter)
+        {
+        }
+
+        protected override async Task<bool> ExecuteAsync(CoMoFactoryResetFlag data)
+        {
+            var sendData = CoMoRequestFactory.BuildWriteRequest(CoMoEncoder.EncodeDataFlag((uint)data), OperationTypes.FactoryReset, 0x00);
+
+            await Transporter.WriteAndListenSingleNotifyAsync(Addresses.OperationalConfigAddress, sendData, OnDataReceivedAsync, this);
+            Listeners.DispatchEvents(p => p.OnFactoryReset());
+            return true;
+        }
+
+        private Task<bool> OnDataReceivedAsync(byte[] header, byte[] payload)
+        {
+            HandleHeaderErrors(header, 0, true);
+            return Task.FromResult(false);
+        }
+    }
+}
