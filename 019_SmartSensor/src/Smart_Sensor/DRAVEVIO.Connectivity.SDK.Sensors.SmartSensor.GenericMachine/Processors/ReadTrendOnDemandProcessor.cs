@@ -36,7 +36,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Processor
 
             if (_firmwareVersion == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.ProcessorError) {Code = 322});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = 322});
             }
 
             var sendData =
@@ -64,7 +64,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Processor
 
             if (_expectedCount == 0)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.ProcessorError) {Code = 138});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = 138});
             }
             else
             {
@@ -90,7 +90,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Processor
 
             if (sequenceNumber != _collector.GetNextSequenceNumber())
             {
-                _error = new CommandError(CommandErrorType.ProcessorError) { Code = 315 };
+                _error = new CommandError(CommandErrorType.Lvdau) { Code = 315 };
                 return Task.FromResult(false);
             }
 

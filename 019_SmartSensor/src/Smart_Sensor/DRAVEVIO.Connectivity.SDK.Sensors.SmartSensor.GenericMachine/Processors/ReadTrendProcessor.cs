@@ -41,7 +41,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Processor
 
             if (_firmwareVersion == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.ProcessorError) {Code = 322});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = 322});
             }
 
             _measurements = new List<GenericMachineTrend>();
@@ -70,7 +70,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Processor
 
             if (_expectedCount == 0)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.ProcessorError) {Code = 138});
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) {Code = 138});
             }
             else if (_expectedCount == 720 && _timestamp != 0)
             {
@@ -108,7 +108,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Processor
 
             if (rxSequenceNumber != _collector.GetNextSequenceNumber())
             {
-                _error = new CommandError(CommandErrorType.ProcessorError) { Code = 315 };
+                _error = new CommandError(CommandErrorType.Lvdau) { Code = 315 };
                 return Task.FromResult(false);
             }
 

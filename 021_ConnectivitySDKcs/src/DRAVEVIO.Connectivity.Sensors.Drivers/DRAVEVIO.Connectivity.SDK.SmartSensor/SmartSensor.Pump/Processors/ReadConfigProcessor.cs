@@ -1,6 +1,7 @@
 using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors.Base;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Constants;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Utils;
 

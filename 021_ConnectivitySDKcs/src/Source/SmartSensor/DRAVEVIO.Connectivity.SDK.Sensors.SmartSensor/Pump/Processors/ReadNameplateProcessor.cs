@@ -38,12 +38,12 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors
 
             if (_firmwareVersion == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.SensorError) { Code = SensorCommandsError.BadFirmwareVersion });
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = SensorCommandsError.BadFirmwareVersion });
                 return _nameplate;
             }
 
-            var sendData = SmartSensorRequestFactory.BuildStartProcessed((byte)Lvdau.ReadNameplateData);
-            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this);
+            var sendData = SmartSensorRequestFactory.BuildStartProcessed((byte)Lvdau.ReadNameplateData, 0);
+            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
 
 
             if (_nameplate != null)
@@ -61,8 +61,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors
         {
             _collector = new ByteArrayCollector(SensorParameters.GetNameplateSize(_firmwareVersion));
 
-            var sendData = SmartSensorRequestFactory.BuildRequestFrame((byte)Lvdau.ReadNameplateData);
-            await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this);
+            var sendData = SmartSensorRequestFactory.BuildRequestFrame(0x02, (byte)Lvdau.ReadNameplateData);
+            await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this, 3);
 
             return false;
         }

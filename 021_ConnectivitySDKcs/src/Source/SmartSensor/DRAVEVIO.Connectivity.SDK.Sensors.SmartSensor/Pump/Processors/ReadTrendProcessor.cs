@@ -44,7 +44,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors
 
             if (_firmwareVersion == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.SensorError) { Code = SensorCommandsError.BadFirmwareVersion });
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = SensorCommandsError.BadFirmwareVersion });
                 return _measurements;
             }
 
@@ -52,7 +52,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors
 
             var sendData = SmartSensorRequestFactory.BuildStartProcessed((byte)Lvdau.RequestTrendMeasurementsData, _timestamp);
 
-            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this);
+            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
 
             await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
 
@@ -69,7 +69,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors
             _expectedCount = SmartSensorDecoder.DecodeDataSize(data[1], data[2]);
             if (_expectedCount == 0) // no data
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.SensorError) { Code = SensorCommandsError.EmptyData });
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = SensorCommandsError.EmptyData });
                 return false;
             }
 
@@ -77,8 +77,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors
 
             _collector = new TrendDataCollector(_firmwareVersion, _expectedCount);
 
-            var sendData = SmartSensorRequestFactory.BuildRequestFrame((byte)Lvdau.RequestTrendMeasurementsData);
-            await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this);
+            var sendData = SmartSensorRequestFactory.BuildRequestFrame(0x02, (byte)Lvdau.RequestTrendMeasurementsData);
+            await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this, 3);
 
             return false;
         }
@@ -88,7 +88,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors
             var rxSequenceNumber = SmartSensorDecoder.DecodeSequenceNumber(data);
             if (rxSequenceNumber != _collector.GetNextSequenceNumber())
             {
-                _error = new CommandError(CommandErrorType.SensorError) { Code = SensorCommandsError.BadSequenceNumber };
+                _error = new CommandError(CommandErrorType.Lvdau) { Code = SensorCommandsError.BadSequenceNumber };
                 return Task.FromResult(false);
             }
 

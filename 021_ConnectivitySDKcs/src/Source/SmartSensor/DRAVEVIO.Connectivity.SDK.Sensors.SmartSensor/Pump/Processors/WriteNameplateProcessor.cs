@@ -34,14 +34,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors
 
             if (firmwareVersion == null)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.SensorError) { Code = SensorCommandsError.BadFirmwareVersion });
+                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = SensorCommandsError.BadFirmwareVersion });
                 return _result;
             }
 
             byte[] raw = PumpSensorEncoder.EncodeWriteNameplateRaw(request.NameplateModel, firmwareVersion);
             _writer = new NameplateWriter(raw, firmwareVersion);
 
-            var sendData = SmartSensorRequestFactory.BuildStartProcessed((byte)Lvdau.WriteNameplateData);
+            var sendData = SmartSensorRequestFactory.BuildStartProcessed((byte)Lvdau.WriteNameplateData, 0);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnRequestAsync, this, 2);
             return _result;
         }

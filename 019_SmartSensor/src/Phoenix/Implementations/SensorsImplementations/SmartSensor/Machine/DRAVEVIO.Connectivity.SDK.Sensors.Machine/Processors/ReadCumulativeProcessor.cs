@@ -20,14 +20,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Processor
         protected override async Task<GenericMachineCumulative> ExecuteAsync(object data)
         {
             var sendData = GenericMachineRequestFactory.BuildStartProcessed(0x01, 0);
-            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, ProcessTimeout.OneMinute);
+            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
             return _cumulative;
         }
 
         private async Task<bool> OnReadyAsync(byte[] data)
         {
             var sendData = GenericMachineRequestFactory.BuildRequestFrame(0x02, 0x01);
-            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnResponseAsync, this, ProcessTimeout.ThreeSeconds);
+            await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnResponseAsync, this, 3);
             return false;
         }
 
