@@ -26,3 +26,18 @@ namespace DRAVEVIO.DataTransferObjects.Validations
 namespace DRAVEVIO.DataTransferObjects.PropertySet
 {
 }
+
+namespace DRAVEVIO.DataTransferObjects.Enumerations
+{
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum ValueType
+    {
+    }
+}
+
+namespace DRAVEVIO.DataTransferObjects.Measurement
+{
+    public class MeasurementUnitDTO : BaseDTO
+    {
+    }
+}
