@@ -1,3 +1,5 @@
+using Autofac;
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.WiFi.Contracts;
 using DRAVEVIO.Connectivity.SDK.Core.Contracts;
 using DRAVEVIO.Connectivity.SDK.Mobile;
 
@@ -11,6 +13,12 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Platform
         internal override IPlatformServices ResolvePlatformServices()
         {
             return new PlatformServices();
+        }
+
+        protected override void RegisterDependencies(ContainerBuilder cb)
+        {
+            base.RegisterDependencies(cb);
+            Register<IWiFiAdapter, WiFiAdapter>();
         }
     }
 }

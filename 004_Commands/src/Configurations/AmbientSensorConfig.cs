@@ -55,7 +55,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.Ambient.Configurations
         private string GetAdvDataAsString(object discoveredDevice)
         {
             var advData = (discoveredDevice as IBleDevice)?.AdvertisementRecords?
-            .FirstOrDefault(p => p.Type == Core.CommunicationTypes.Bluetooth.Contracts.Args.BleAdvertisementRecordType.ServiceData16BitUUID);
+            .FirstOrDefault(p => p.Type == Core.CommunicationTypes.Bluetooth.Contracts.Args.BleAdvertisementRecordType.ServiceData);
             if (advData != null)
             {
                 return BitConverter.ToString(advData.Data).Replace("-", string.Empty);

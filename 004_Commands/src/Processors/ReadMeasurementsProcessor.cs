@@ -23,7 +23,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.Ambient.Processors
         protected override async Task<AmbientMeasurementsResponse> ExecuteAsync(AmbientMeasurementsRequest request)
         {
             var advertisementData = (Transporter.DeviceConnection?.Device?.DiscoveredDevice as IBleDevice)?.AdvertisementRecords?
-                .FirstOrDefault(p => p.Type == Core.CommunicationTypes.Bluetooth.Contracts.Args.BleAdvertisementRecordType.ServiceData16BitUUID)?.Data;
+                .FirstOrDefault(p => p.Type == Core.CommunicationTypes.Bluetooth.Contracts.Args.BleAdvertisementRecordType.ServiceData)?.Data;
 
             if (advertisementData != null)
             {

@@ -28,8 +28,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Processors
 				New(VariableType.TemperatureNDE, ModuleType.M0, (p, v) => (p.TemperatureNDE) = v),
 				New(VariableType.TemperatureDE, ModuleType.M0, (p, v) => (p.TemperatureDE) = v),
 
-				New(VariableType.RMSVelocity, ModuleType.M1, (p, v) => (p.RMSVelocityXM1) = v),
-				New(VariableType.RMSVelocity, ModuleType.M2, (p, v) => (p.RMSVelocityXM2) = v),
+				New(VariableType.RMSVelocityX, ModuleType.M1, (p, v) => (p.RMSVelocityXM1) = v),
+				New(VariableType.RMSVelocityX, ModuleType.M2, (p, v) => (p.RMSVelocityXM2) = v),
 
 				New(VariableType.RMSVelocityY, ModuleType.M1, (p, v) => (p.RMSVelocityYM1) = v),
 				New(VariableType.RMSVelocityY, ModuleType.M2, (p, v) => (p.RMSVelocityYM2) = v),
@@ -54,14 +54,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Processors
 				New(VariableType.RunningSpeed, ModuleType.M1, (p, v) => (p.RunningSpeedM1) = v),
 				New(VariableType.RunningSpeed, ModuleType.M2, (p, v) => (p.RunningSpeedM2) = v),
 
-				New(VariableType.LineFrequencyCalcQuality, ModuleType.M1, (p, v) => (p.LineFreqCalcQualityM1) = v),
-				New(VariableType.LineFrequencyCalcQuality, ModuleType.M2, (p, v) => (p.LineFreqCalcQualityM2) = v),
+				New(VariableType.LineFreqCalcQuality, ModuleType.M1, (p, v) => (p.LineFreqCalcQualityM1) = v),
+				New(VariableType.LineFreqCalcQuality, ModuleType.M2, (p, v) => (p.LineFreqCalcQualityM2) = v),
 
 				New(VariableType.RunningSpeedCalcQuality, ModuleType.M1, (p, v) => (p.RunningSpeedCalcQualityM1) = v),
 				New(VariableType.RunningSpeedCalcQuality, ModuleType.M2, (p, v) => (p.RunningSpeedCalcQualityM2) = v),
 
-				New(VariableType.HighFrequencyRMS, ModuleType.M1, (p, v) => (p.HighFrequencyRmsM1) = v),
-				New(VariableType.HighFrequencyRMS, ModuleType.M2, (p, v) => (p.HighFrequencyRmsM2) = v),
+				New(VariableType.HighFrequencyRms, ModuleType.M1, (p, v) => (p.HighFrequencyRmsM1) = v),
+				New(VariableType.HighFrequencyRms, ModuleType.M2, (p, v) => (p.HighFrequencyRmsM2) = v),
 
 				New(VariableType.HighFrequencyCrestFactor, ModuleType.M1, (p, v) => (p.HighFrequencyCrestFactorM1) = v),
 				New(VariableType.HighFrequencyCrestFactor, ModuleType.M2, (p, v) => (p.HighFrequencyCrestFactorM2) = v),

@@ -17,11 +17,11 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Constants {
 
         private static Dictionary<HandHeldRawDataType, RawDataInfo> InitInfoSet() {
             var rawDataInfoSet = new Dictionary<HandHeldRawDataType, RawDataInfo>() {
-                { HandHeldRawDataType.TempNde, new RawDataInfo() { SampleSize = 2, NumberOfChannels = 1, MeasurementDuration = 7 } },
-                { HandHeldRawDataType.TempDe, new RawDataInfo() { SampleSize = 2, NumberOfChannels = 1, MeasurementDuration = 7 } },
-                { HandHeldRawDataType.HighFreq, new RawDataInfo() { SampleSize = 2, NumberOfChannels = 6, MeasurementDuration = 7 } },
-                { HandHeldRawDataType.Frequency, new RawDataInfo() { SampleSize = 2, NumberOfChannels = 6, MeasurementDuration = 7 } },
-                { HandHeldRawDataType.Battery, new RawDataInfo() { SampleSize = 2, NumberOfChannels = 1, MeasurementDuration = 7 } }
+                { HandHeldRawDataType.HighendAccelerometerM1, new RawDataInfo() { SampleSize = 2, NumberOfChannels = 1, MeasurementDuration = 7 } },
+                { HandHeldRawDataType.HighendAccelerometerM2, new RawDataInfo() { SampleSize = 2, NumberOfChannels = 1, MeasurementDuration = 7 } },
+                { HandHeldRawDataType.MagnetometerM1M2, new RawDataInfo() { SampleSize = 2, NumberOfChannels = 6, MeasurementDuration = 7 } },
+                { HandHeldRawDataType.LowendAccelerometerM1M2, new RawDataInfo() { SampleSize = 2, NumberOfChannels = 6, MeasurementDuration = 7 } },
+                { HandHeldRawDataType.TachoM0, new RawDataInfo() { SampleSize = 2, NumberOfChannels = 1, MeasurementDuration = 7 } }
             };
 
             return rawDataInfoSet;

@@ -62,10 +62,10 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models
             var highendAccM1ScalingFactor = RawData.MeasurementInformation.AccelerometerHEM1ScaleFactor;
             var highendAccM2ScalingFactor = RawData.MeasurementInformation.AccelerometerHEM2ScaleFactor;
 
-            var highEndAccM1List =  RawData.RawDataSet[HandHeldRawDataType.HighendAccStreamM1].Values;
+            var highEndAccM1List =  RawData.RawDataSet[HandHeldRawDataType.HighendAccelerometerM1].Values;
             var highEndAccM1Data = highEndAccM1List.Select(p => p * highendAccM1ScalingFactor).ToArray();
 
-            var highEndAccM2List = RawData.RawDataSet[HandHeldRawDataType.HighendAccStreamM2].Values;
+            var highEndAccM2List = RawData.RawDataSet[HandHeldRawDataType.HighendAccelerometerM2].Values;
             var highEndAccM2Data = highEndAccM2List.Select(p => p * highendAccM2ScalingFactor).ToArray();
 
             AccelerationHorizontalM1 = rmsCalculator.CalculateAccelerationRMS(highEndAccM1Data);

@@ -33,16 +33,16 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Processors
         {
             _variables = new List<VarInfo>()
             {
-                New(VariableType.LineFrequency, p => p.LineFrequency),
-                New(VariableType.RunningSpeed, p => p.RunningSpeed),
-                New(VariableType.MotorName, p => p.MotorName),
-                New(VariableType.MotorDescription, p => p.MotorDescription),
-                New(VariableType.NDEBearingManufacturer, p => p.NDEBearingManufacturer),
-                New(VariableType.NDEBearingNumber, p => p.NDEBearingNumber),
-                New(VariableType.NDEBearingRFID, p => p.NDEBearingRFID),
-                New(VariableType.DEBearingManufacturer, p => p.DEBearingManufacturer),
-                New(VariableType.DEBearingNumber, p => p.DEBearingNumber),
-                New(VariableType.DEBearingRFID, p => p.DEBearingRFID),
+                New(VariableType.NameplateLineFrequency, p => p.LineFrequency),
+                New(VariableType.NameplateRunningSpeed, p => p.RunningSpeed),
+                New(VariableType.NameplateMotorName, p => p.MotorName),
+                New(VariableType.NameplateMotorDescription, p => p.MotorDescription),
+                New(VariableType.NameplateNDEBearingManufacturer, p => p.NDEBearingManufacturer),
+                New(VariableType.NameplateNDEBearingNumber, p => p.NDEBearingNumber),
+                New(VariableType.NameplateNDEBearingRFID, p => p.NDEBearingRFID),
+                New(VariableType.NameplateDEBearingManufacturer, p => p.DEBearingManufacturer),
+                New(VariableType.NameplateDEBearingNumber, p => p.DEBearingNumber),
+                New(VariableType.NameplateDEBearingRFID, p => p.DEBearingRFID),
             };
         }
 

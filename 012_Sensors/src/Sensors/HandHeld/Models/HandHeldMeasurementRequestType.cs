@@ -3,6 +3,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models
     public enum HandHeldMeasurementRequestType
     {
         Full,
-        AdHoc
+        AdHoc,
+        MeasurementEventData = Full
     }
 }

@@ -2,6 +2,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models
 {
     public enum HandHeldRawDataType : byte
     {
+        Velocity = 0,
         HighendAccelerometerM1 = 1,
         HighendAccelerometerM2 = 2,
         MagnetometerM1M2 = 5,

@@ -63,7 +63,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartHMI.Configurations
         private bool HasSmartHMIDeviceId(IList<BleAdvertisementRecord> advertisementRecords)
         {
             return advertisementRecords
-                .Where(p => (byte)p.Type == (byte)BleAdvertisementType.ManufacturerSpecificData)
+                .Where(p => (byte)p.Type == (byte)BleAdvertisementRecordType.ManufacturerSpecificData)
                 .Any(p => p.Data.ElementAtOrDefault(2) == SmartHMIConstants.SmartHMIDeviceIdentifier || p.Data.ElementAtOrDefault(2) == SmartHMIConstants.SmartHMIDeviceIdentifierOld);
 
         }
@@ -76,7 +76,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartHMI.Configurations
         private bool HasManufacturerId(IList<BleAdvertisementRecord> advertisementRecords)
         {
             return advertisementRecords
-                .Where(p => (byte)p.Type == (byte)BleAdvertisementType.ManufacturerSpecificData)
+                .Where(p => (byte)p.Type == (byte)BleAdvertisementRecordType.ManufacturerSpecificData)
                 .All(p => p.Data.Take(2).ToArray().ToUShort(EndianRule.LittleEndian) == SmartHMIConstants.SmartHMIManufacturerId); // Little endian check for Manufacturer id        
         }
     }

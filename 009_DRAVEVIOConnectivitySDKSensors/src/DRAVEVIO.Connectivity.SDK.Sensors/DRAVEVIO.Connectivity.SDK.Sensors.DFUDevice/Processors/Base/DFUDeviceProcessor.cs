@@ -34,7 +34,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.DFUDevice.Processors.Base
         /// <param name="data">Received command.</param>
         /// <param name="dataHandler">Command data handler.</param>
         /// <returns>Process result.</returns>
-        public async Task<bool> DispatchDataReceivedAsync(byte[] data, OnDataReceivedHandler dataHandler)
+        public async Task<bool> DispatchDataReceivedAsync(byte[] data, Extensions.OnDataReceivedHandler dataHandler)
         {
             if (ParseReceivedData(data, out var header, out var command, out var result))
             {

@@ -42,7 +42,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.DFUDevice.Configurations
 
         private string GetServiceClassUUID(IBleDevice bleDevice)
         {
-            var manufactureData = bleDevice?.AdvertisementRecords?.FirstOrDefault(a => a.Type == BleAdvertisementRecordType.ServiceDataUuid16Bit);
+            var manufactureData = bleDevice?.AdvertisementRecords?.FirstOrDefault(a => a.Type == BleAdvertisementRecordType.ServiceData);
             var manufactureDataHex = manufactureData?.Data?.ToArray();
 
             return manufactureDataHex != null ? BitConverter.ToString(manufactureDataHex).Replace("-", string.Empty) : string.Empty;

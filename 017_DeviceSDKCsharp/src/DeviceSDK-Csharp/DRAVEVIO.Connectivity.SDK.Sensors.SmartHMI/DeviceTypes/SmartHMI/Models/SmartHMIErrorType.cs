@@ -13,6 +13,11 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartHMI.Models
         /// <summary>
         /// The no response from the sensor
         /// </summary>
-        NoData = 1
+        NoData = 1,
+
+        /// <summary>
+        /// The sensor advertises no values
+        /// </summary>
+        NullOrEmptyValues = NoData
     }
 }

@@ -1,0 +1,3 @@
+namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Exceptions
+{
+}
