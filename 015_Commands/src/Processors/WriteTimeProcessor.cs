@@ -28,7 +28,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SALT.Star.Processors
             
             await ProcessorFlow.Create(new IFlowTask[]
             {
-                WriteVariable(SALTVariableType.LocalDateTimeString, 4, StringUtils.ByteArrayToString(payload))
+                WriteVariable(SALTVariableType.TimeValueUtc, 4, StringUtils.ByteArrayToString(payload))
             }).InvokeAsync(null).ConfigureAwait(false);
             
             this.Listeners.DispatchEvents(p => p.OnWriteTimeSuccess());

@@ -28,7 +28,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Processors
 
 			var deviceParametersService =
 				bleDevice?.AdvertisementRecords?.FirstOrDefault(
-					p => p.Type == BleAdvertisementRecordType.ListServiceClassUUids128Bit)?.Data;
+					p => p.Type == BleAdvertisementRecordType.UuidsComplete128Bit)?.Data;
 
 			var trend = SALTDecoder.BuildTrendData(deviceParametersService, manufacturerData);
 			Listeners.DispatchEvents(p => p.OnReadTrendCurrent(trend));
