@@ -22,6 +22,26 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels
         Profile,
         SensorFeature,
         BroadcastNotification,
-        RawData
+        RawData,
+        AppLog = LogReport,
+        MeasurementComment = LogReport,
+        ClientConfigData = ConfigData,
+        Event = Events,
+        EventLog = Events,
+        Feature = SensorFeature,
+        AssetPicture = Picture,
+        CompleteRawData = RawData,
+        TimeBasedKPI = RawData,
+        AssetIdentificationData = AuthenticationID,
+        SensorAuthenticationID = AuthenticationID,
+        PassKeys = Passkey,
+        SensorPassKey = Passkey,
+        AssetFirmware = Firmware,
+        AssetFirmwareVersion = Firmware,
+        UserProfile = Profile,
+        AssetFavouriteState = Favorite,
+        Broadcast = BroadcastNotification,
+        FirmwareUpdate = RawData + 1,
+        MeasurementPackage = RawData + 2
     }
 }

@@ -5,6 +5,9 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Undefined,
         AssetImage,
         NameplateImage,
-        Attachment
+        Attachment,
+        AssetThumbnail = AssetImage,
+        AssetNameplate = NameplateImage,
+        Report = Attachment
     }
 }

@@ -20,6 +20,9 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         SmartHMIDevice = 13,
         MovingPart = 14,
         Fan = 15,
-        Gearbox = 16
+        Gearbox = 16,
+        PLACE_HOLDER = Unknown,
+        AC = Motor,
+        DC = 17
     }
 }

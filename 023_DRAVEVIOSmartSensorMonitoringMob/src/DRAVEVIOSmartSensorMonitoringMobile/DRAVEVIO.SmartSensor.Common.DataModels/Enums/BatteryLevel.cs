@@ -10,6 +10,9 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Empty,
         Low,
         Medium,
-        Full
+        Full,
+        Good15 = Full,
+        Low15 = Low,
+        Depleted = Empty
     }
 }

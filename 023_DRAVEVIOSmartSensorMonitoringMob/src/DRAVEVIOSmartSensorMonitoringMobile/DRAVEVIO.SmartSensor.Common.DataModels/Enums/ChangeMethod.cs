@@ -5,6 +5,12 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Add,
         Update,
         Delete,
-        Get
+        Get,
+        Create = Add,
+        Added = Add,
+        Insert = Add,
+        Post = Add,
+        Updated = Update,
+        Load = Get
     }
 }

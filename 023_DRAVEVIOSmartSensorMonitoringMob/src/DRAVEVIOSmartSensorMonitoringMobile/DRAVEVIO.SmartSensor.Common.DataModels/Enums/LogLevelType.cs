@@ -6,6 +6,7 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Error,
         Warning,
         Info,
-        Debug
+        Debug,
+        Critical
     }
 }

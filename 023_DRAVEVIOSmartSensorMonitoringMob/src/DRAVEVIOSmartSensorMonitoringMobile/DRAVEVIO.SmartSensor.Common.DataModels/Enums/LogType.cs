@@ -12,6 +12,9 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Gateway = 9,
         Ability = 10,
         ServIS = 11,
-        SensorError = 12
+        SensorError = 12,
+        UserFeedback = 13,
+        UnhandledException = 14,
+        AppMonitoring = 15
     }
 }

@@ -3,6 +3,7 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
     public enum MeasurementUnitStandard
     {
         Metric = 1,
-        Imperial = 2
+        Imperial = 2,
+        SI = Metric
     }
 }

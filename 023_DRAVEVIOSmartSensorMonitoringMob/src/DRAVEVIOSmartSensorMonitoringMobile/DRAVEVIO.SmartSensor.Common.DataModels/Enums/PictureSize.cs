@@ -4,6 +4,11 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
     {
         FullSize = 1,
         ReducedSize = 2,
-        Thumbnail = 3
+        Thumbnail = 3,
+        Original = FullSize,
+        Big = FullSize,
+        Reduced = ReducedSize,
+        Standard = ReducedSize,
+        Small = Thumbnail
     }
 }

@@ -5,6 +5,10 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         OutOfRange=0,
         Close=1,
         Medium=2,
-        Far=3
+        Far=3,
+        Off = OutOfRange,
+        VeryClose = Close,
+        Low = Far,
+        Connected = 4
     }
 }

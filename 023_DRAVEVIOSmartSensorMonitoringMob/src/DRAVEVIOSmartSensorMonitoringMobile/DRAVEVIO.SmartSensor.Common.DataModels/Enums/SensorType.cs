@@ -18,5 +18,11 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         SmartHMI = 12,
         SALTUltra = 13,
         SALTStar = 14,
+        Unknown = None,
+        WirelessMonitor = 11,
+        CoMoPump = 15,
+        VacuumSens = 16,
+        ServoRd = 17,
+        ExServoRd = 18
     }
 }

@@ -21,6 +21,7 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Requests
         /// This flag is used to hide or show the feature values depending on the value.
         /// </summary>
         public bool IsVisible { get; set; }
+        public bool? EditAllowedByCurrentSubscription { get; set; }
 
         /// <summary>
         /// Feature name that displayed to the user in the KPI tile.

@@ -1,0 +1,18 @@
+using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Common.DataModels.Models;
+using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
+using System;
+using System.Collections.Generic;
+
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Responses
+{
+    public class DeviceConfigurationProperty
+    {
+        public int DevicePropertyKeyID { get; set; }
+        public string DevicePropertyKeyName { get; set; }
+        public string DevicePropertyValue { get; set; }
+        public string DevicePropertyRequestedValue { get; set; }
+    }
+}

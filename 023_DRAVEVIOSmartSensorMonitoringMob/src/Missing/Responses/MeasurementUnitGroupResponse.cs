@@ -1,0 +1,18 @@
+using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Common.DataModels.Models;
+using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
+using System;
+using System.Collections.Generic;
+
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Responses
+{
+    public class MeasurementUnitGroupResponse
+    {
+        public MeasurementUnitGroup MeasurementUnitGroup { get; set; }
+        public IList<MeasurementUnitResponse> MeasurementUnits { get; set; }
+        public int MeasurementUnitGroupID { get; set; }
+        public string MeasurementUnitGroupName { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Common.DataModels.Models;
+using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
+using System;
+using System.Collections.Generic;
+
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Responses
+{
+    public class PackageDropAssetType
+    {
+        public int AssetTypeID { get; set; }
+        public string AssetTypeName { get; set; }
+        public List<PackageDropAssetProperty> AssetProperties { get; set; }
+        public Dictionary<EventLogType, List<EventLogSubTypeResponse>> EventLogSubTypes { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Common.DataModels.Models;
+using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
+using System;
+using System.Collections.Generic;
+
+namespace DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels
+{
+    public class BleConnectionImproveModel
+    {
+        public int? BleOffTime { get; set; }
+        public int? BleOnTime { get; set; }
+        public int? BleAdvInterval { get; set; }
+        public int? BleMode { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Common.DataModels.Models;
+using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
+using System;
+using System.Collections.Generic;
+
+namespace DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels
+{
+    public class WideBandAccSelfTestModel
+    {
+        public WideBandAccSelfTestHealthModel Health { get; set; }
+        public float? Rms { get; set; }
+        public short? Min { get; set; }
+        public short? Max { get; set; }
+        public short? Average { get; set; }
+    }
+}

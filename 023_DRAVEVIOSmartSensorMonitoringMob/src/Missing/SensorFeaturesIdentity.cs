@@ -1,0 +1,9 @@
+namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
+{
+    public enum SensorFeaturesIdentity
+    {
+        RunningStateCalibration,
+        SetCommissioningSettings,
+        EnableWriteSensorConfig
+    }
+}

@@ -1,0 +1,9 @@
+namespace DRAVEVIO.SmartSensor.Logic.Contracts
+{
+    public interface ILocalization
+    {
+        string GetString(string key);
+
+        void ChangeLanguage(string languageCode);
+    }
+}

@@ -1,0 +1,19 @@
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Utils
+{
+}
+
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Localization
+{
+}
+
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Services
+{
+}
+
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Enums
+{
+}
+
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.DataProviders.Exceptions
+{
+}

@@ -1,0 +1,6 @@
+namespace DRAVEVIO.SmartSensor.Logic.Contracts.Views
+{
+    public interface IPopup
+    {
+    }
+}

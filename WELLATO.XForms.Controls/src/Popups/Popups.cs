@@ -1,0 +1,3 @@
+namespace WELLATO.XForms.Controls.Popups
+{
+}
