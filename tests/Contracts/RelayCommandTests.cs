@@ -28,19 +28,21 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Contracts
         }
 
         [Fact]
-        public void DoNotLock_CommandRunsAgainWhileRunning_AndCanExecuteRuleApplies()
+        public async Task DoNotLock_CommandRunsAgainWhileRunning_AndCanExecuteRuleApplies()
         {
             var release = new TaskCompletionSource<bool>();
             int runs = 0;
             var command = new RelayCommand<int>(async value => { runs += value; await release.Task; }, value => value > 0, doNotLock: true);
 
-            command.Execute(2);
-            command.Execute(3);
-            command.Execute(-1);
+            var first = command.ExecuteAsync(2);
+            var second = command.ExecuteAsync(3);
+            await command.ExecuteAsync(-1);
 
             Assert.Equal(5, runs);
             Assert.True(command.CanExecute(1));
             Assert.False(command.CanExecute(0));
+            release.SetResult(true);
+            await Task.WhenAll(first, second);
         }
     }
 }
