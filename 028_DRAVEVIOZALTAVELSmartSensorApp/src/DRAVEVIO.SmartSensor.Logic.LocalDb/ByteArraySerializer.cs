@@ -9,14 +9,14 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb
 {
     public static class ByteArraySerializer
     {
-        public static byte[] Serialize<T>(T obj)
+        public static byte[] Serialize<T>(this T obj)
         {
             if (obj == null)
                 return null;
             return Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(obj));
         }
 
-        public static object Deserialize(byte[] data, Type type)
+        public static object Deserialize(this byte[] data, Type type)
         {
             if (data == null || type == null)
                 return null;

@@ -14,7 +14,7 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Responses
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
         public IList<string> SensorIdentifiers { get; set; }
-        public int MaintenanceType { get; set; }
+        public MaintenanceActivityType MaintenanceType { get; set; }
         public IList<MaintenanceScheduleResponse> SensorsMaintenanceSchedule { get; set; }
     }
 }

@@ -10,8 +10,8 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.DataTransferObjects.Measurement;
 using DRAVEVIO.DataTransferObjects.SensorType;
-using DRAVEVIO.SmartSensor.Common.Network.Extensions;
 using ConfigurationProfileDTO = DRAVEVIO.DataTransferObjects.SensorType.ConfigurationProfileDTO;
+using SensorType = DRAVEVIO.SmartSensor.Common.DataModels.Enums.SensorType;
 
 namespace DRAVEVIO.SmartSensor.Common.Network.Apis
 {

@@ -10,14 +10,12 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
-using DRAVEVIO.SmartSensor.Common.Network.Extensions;
 using MeasurementTypeDTO = DRAVEVIO.DataTransferObjects.Measurement.MeasurementTypeDTO;
 using MeasurementUnitDTO = DRAVEVIO.DataTransferObjects.Measurement.MeasurementUnitDTO;
 using MeasurementValueResponseDTO = DRAVEVIO.DataTransferObjects.Measurement.MeasurementValueResponseDTO;
 using MeasurementsResponseDTO = DRAVEVIO.DataTransferObjects.Measurement.MeasurementsResponseDTO;
 using MeasurementRequestDTO = DRAVEVIO.DataTransferObjects.Measurement.MeasurementRequestDTO;
 using ChangeLog = DRAVEVIO.SmartSensor.Common.DataModels.Models.ChangeLog;
-using DRAVEVIO.SmartSensor.Common.Network.Service.Apis.Exceptions;
 
 
 namespace DRAVEVIO.SmartSensor.Common.Network.Apis
@@ -76,7 +74,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Apis
             {
                 var responseValue = await
                     Api.GetMeasurementAverageAsync(assetID, (int)assetTypeID, measurementTypeCode, from?.ToString("o"), to?.ToString("o"));
-                return responseValue ?? 0;
+                return System.Convert.ToDouble(responseValue ?? 0);
             });
         }
 

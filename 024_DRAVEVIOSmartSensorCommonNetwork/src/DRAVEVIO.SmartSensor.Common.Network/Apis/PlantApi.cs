@@ -11,7 +11,6 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
-using DRAVEVIO.SmartSensor.Common.Network.Extensions;
 
 namespace DRAVEVIO.SmartSensor.Common.Network.Apis
 {

@@ -1,6 +1,5 @@
 using DRAVEVIO.DataTransferObjects.User;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
-using DRAVEVIO.SmartSensor.Common.Network.Interfaces;
 using DRAVEVIO.SmartSensor.Common.Network.Service.Apis;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using Microsoft.Azure.Storage.Blob;

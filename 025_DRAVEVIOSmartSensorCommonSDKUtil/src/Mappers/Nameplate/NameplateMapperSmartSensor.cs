@@ -11,8 +11,8 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate
         private static readonly Dictionary<MotorType, string> _motorTypeMap =
             new Dictionary<MotorType, string>
             {
-                { MotorType.SYNCHRONOUS, "Synchronous" },
-                { MotorType.ASYNCHRONOUS, "Induction" },
+                { MotorType.Synchronous, "Synchronous" },
+                { MotorType.Induction, "Induction" },
             };
 
         public NameplateData Map(SmartSensorNameplate sensorNameplate)

@@ -9,7 +9,6 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.Network.Apis.Base;
 using DRAVEVIO.SmartSensor.Common.Network.Contracts;
-using DRAVEVIO.SmartSensor.Common.Network.Exceptions;
 using DRAVEVIO.SmartSensor.Common.Network.Mapping;
 using DRAVEVIO.SmartSensor.Common.Network.Service.Apis;
 using DRAVEVIO.SmartSensor.Common.Network.Utils;
@@ -17,6 +16,7 @@ using AutoMapper;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using SensorType = DRAVEVIO.SmartSensor.Common.DataModels.Enums.SensorType;
 
 namespace DRAVEVIO.SmartSensor.Common.Network.Apis
 {

@@ -47,7 +47,7 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate
             { CoMoPumpNS.FluidType.Water, "Water" },
             { CoMoPumpNS.FluidType.ChemicalProduct, "Chemical Product" },
             { CoMoPumpNS.FluidType.PetroleumProduct, "Petroleum Product" },
-            { CoMoPumpNS.FluidType.Other, "Others" },
+            { CoMoPumpNS.FluidType.Others, "Others" },
         };
 
         private static readonly Dictionary<bool, string> _boolStringMap = new Dictionary<bool, string>

@@ -9,8 +9,8 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate
     {
         private static readonly Dictionary<PumpType, string> _pumpTypeMap = new Dictionary<PumpType, string>
         {
-            {PumpType.Impeller, "Channel impeller"},
-            {PumpType.Vortex, "Vortex impeller"}
+            {PumpType.ChannelPump, "Channel impeller"},
+            {PumpType.VortexPump, "Vortex impeller"}
         };
         private static readonly Dictionary<SpeedControlType, string> _speedControlMap = new Dictionary<SpeedControlType, string>
         {

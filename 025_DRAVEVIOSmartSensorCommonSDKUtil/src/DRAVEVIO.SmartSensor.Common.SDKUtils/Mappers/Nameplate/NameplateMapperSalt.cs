@@ -2,7 +2,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models.Calculator;
 using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models.Enums;
 using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models.Enums.Calculator;
-using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Utils.SALTCalculator;
+using static DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Utils.SALTCalculator;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate.Base;
 using System.Collections.Generic;
@@ -42,19 +42,19 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate
 
         private static readonly Dictionary<ReductionFactorPercentage, string> _reductionFactorPercentageMap = new Dictionary<ReductionFactorPercentage, string>
         {
-            {ReductionFactorPercentage.LessThan10, "< 10%"},
-            {ReductionFactorPercentage.From10to15, "10% - 15%"},
-            {ReductionFactorPercentage.From15to25, "15% - 25%"},
-            {ReductionFactorPercentage.From25to35, "25% - 35%"},
-            {ReductionFactorPercentage.MoreThan35, "> 35%"}
+            {ReductionFactorPercentage.SmallerThan10, "< 10%"},
+            {ReductionFactorPercentage.Between10And15, "10% - 15%"},
+            {ReductionFactorPercentage.Between15And25, "15% - 25%"},
+            {ReductionFactorPercentage.Between25And35, "25% - 35%"},
+            {ReductionFactorPercentage.GreaterThan35, "> 35%"}
         };
 
         private static readonly Dictionary<ReductionFactorTemperature, string> _reductionFactorTemperatureMap = new Dictionary<ReductionFactorTemperature, string>
         {
-            {ReductionFactorTemperature.Lessthan75, "< 75C/167F"},
-            {ReductionFactorTemperature.From75to85, "75C/167F - 85C/185F"},
-            {ReductionFactorTemperature.From85to110, "85C/185F - 110C/230F"},
-            {ReductionFactorTemperature.MoreThan110, "> 110C/230F"}
+            {ReductionFactorTemperature.SmallerThan75, "< 75C/167F"},
+            {ReductionFactorTemperature.Between75And85, "75C/167F - 85C/185F"},
+            {ReductionFactorTemperature.Between85And110, "85C/185F - 110C/230F"},
+            {ReductionFactorTemperature.GreaterThan110, "> 110C/230F"}
         };
 
         private static readonly Dictionary<SALTCartridgeSize, string> _cartridgeCapacityMap = new Dictionary<SALTCartridgeSize, string>
@@ -80,13 +80,13 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate
 
         private static readonly Dictionary<WorkingDaysPerWeek, string> _workingDaysMap = new Dictionary<WorkingDaysPerWeek, string>
         {
-            {WorkingDaysPerWeek.Day1, "1 day"},
-            {WorkingDaysPerWeek.Days2, "2 days"},
-            {WorkingDaysPerWeek.Days3, "3 days"},
-            {WorkingDaysPerWeek.Days4, "4 days"},
-            {WorkingDaysPerWeek.Days5, "5 days"},
-            {WorkingDaysPerWeek.Days6, "6 days"},
-            {WorkingDaysPerWeek.Days7, "7 days"}
+            {WorkingDaysPerWeek.One, "1 day"},
+            {WorkingDaysPerWeek.Two, "2 days"},
+            {WorkingDaysPerWeek.Three, "3 days"},
+            {WorkingDaysPerWeek.Four, "4 days"},
+            {WorkingDaysPerWeek.Five, "5 days"},
+            {WorkingDaysPerWeek.Six, "6 days"},
+            {WorkingDaysPerWeek.Seven, "7 days"}
         };
         #endregion
 

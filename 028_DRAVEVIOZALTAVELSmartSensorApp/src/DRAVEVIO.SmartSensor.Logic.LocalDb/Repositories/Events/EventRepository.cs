@@ -20,7 +20,7 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories
             await InvokeQueryAsync(connection =>
             {
                 var events = connection.Table<EventLogDb>()
-                    .Where(p => (p.EventTypeID == EventType.Alarm || p.EventTypeID == EventType.Alert) && p.IsClosed == false && p.EventLogCreatedOn >= oneDayAgo);
+                    .Where(p => (p.EventTypeID == EventLogType.Alarms || p.EventTypeID == EventLogType.Alerts) && p.IsClosed == false && p.EventLogCreatedOn >= oneDayAgo);
                 result = MapUtils.Map<EventLogResponse>(events)?.Select(p => p.AssetID).Distinct();
             });
             return result;

@@ -14,19 +14,19 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
             var dictionary = new Dictionary<BLEConnectionImproveFields, int>();
             if (source.BleOffTime.HasValue)
             {
-                dictionary.Add(BLEConnectionImproveFields.BLEOffTime, source.BleOffTime.Value);
+                dictionary.Add(BLEConnectionImproveFields.BleOffTime, source.BleOffTime.Value);
             }
             if (source.BleOnTime.HasValue)
             {
-                dictionary.Add(BLEConnectionImproveFields.BLEOnTime, source.BleOnTime.Value);
+                dictionary.Add(BLEConnectionImproveFields.BleOnTime, source.BleOnTime.Value);
             }
             if (source.BleAdvInterval.HasValue)
             {
-                dictionary.Add(BLEConnectionImproveFields.BLEAdvInterval, source.BleAdvInterval.Value);
+                dictionary.Add(BLEConnectionImproveFields.BleAdvInterval, source.BleAdvInterval.Value);
             }
             if (source.BleMode.HasValue)
             {
-                dictionary.Add(BLEConnectionImproveFields.BLEMode, source.BleMode.Value);
+                dictionary.Add(BLEConnectionImproveFields.BleMode, source.BleMode.Value);
             }
             return dictionary;
         }
@@ -34,10 +34,10 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
         {
             return new BleConnectionImproveModel
             {
-                BleOffTime = source.ContainsKey(BLEConnectionImproveFields.BLEOffTime) ? source[BLEConnectionImproveFields.BLEOffTime] : (int?)null,
-                BleOnTime = source.ContainsKey(BLEConnectionImproveFields.BLEOnTime) ? source[BLEConnectionImproveFields.BLEOnTime] : (int?)null,
-                BleAdvInterval = source.ContainsKey(BLEConnectionImproveFields.BLEAdvInterval) ? source[BLEConnectionImproveFields.BLEAdvInterval] : (int?)null,
-                BleMode = source.ContainsKey(BLEConnectionImproveFields.BLEMode) ? source[BLEConnectionImproveFields.BLEMode] : (int?)null
+                BleOffTime = source.ContainsKey(BLEConnectionImproveFields.BleOffTime) ? source[BLEConnectionImproveFields.BleOffTime] : (int?)null,
+                BleOnTime = source.ContainsKey(BLEConnectionImproveFields.BleOnTime) ? source[BLEConnectionImproveFields.BleOnTime] : (int?)null,
+                BleAdvInterval = source.ContainsKey(BLEConnectionImproveFields.BleAdvInterval) ? source[BLEConnectionImproveFields.BleAdvInterval] : (int?)null,
+                BleMode = source.ContainsKey(BLEConnectionImproveFields.BleMode) ? source[BLEConnectionImproveFields.BleMode] : (int?)null
             };
         }
     }

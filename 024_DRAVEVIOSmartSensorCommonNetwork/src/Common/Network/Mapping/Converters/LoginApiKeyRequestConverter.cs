@@ -13,7 +13,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
             {
                 device_uid = source.DeviceUid,
                 api_key = source.ApiKey,
-                grant_type = DRAVEVIO.DataTransferObjects.Enumerations.GrantType.APIKey
+                grant_type = DRAVEVIO.DataTransferObjects.Enumerations.GrantType.api_key
             };
         }
     }

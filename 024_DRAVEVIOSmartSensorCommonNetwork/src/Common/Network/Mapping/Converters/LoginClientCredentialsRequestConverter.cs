@@ -15,7 +15,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
                 scope = source.Scope,
                 client_id = source.ClientId,
                 client_secret = source.ClientSecret,
-                grant_type = DRAVEVIO.DataTransferObjects.Enumerations.GrantType.ClientCredentials
+                grant_type = DRAVEVIO.DataTransferObjects.Enumerations.GrantType.client_credentials
             };
         }
     }

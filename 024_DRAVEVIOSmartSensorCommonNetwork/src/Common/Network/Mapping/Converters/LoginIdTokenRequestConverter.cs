@@ -13,7 +13,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
             {
                 device_uid = source.DeviceUid,
                 id_token = source.IdToken,
-                grant_type = DRAVEVIO.DataTransferObjects.Enumerations.GrantType.IdToken,
+                grant_type = DRAVEVIO.DataTransferObjects.Enumerations.GrantType.id_token,
                 client_id = source.ClientId
             };
         }

@@ -24,6 +24,20 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb.Mapping.Extensions
             return mapping;
         }
 
+        public static IMappingExpression<TSource, TDestination> CreateMapExt<TSource, TDestination>(this IMappingExpression<TSource, TDestination> mapping, bool reverseMap = false)
+        {
+            CreateSerializationMappings<TSource, TDestination>(mapping);
+            CreateDateTimeMappings<TSource, TDestination>(mapping);
+            if (reverseMap)
+            {
+                var reverseMapping = mapping.ReverseMap();
+                CreateSerializationMappings<TDestination, TSource>(reverseMapping);
+                CreateDateTimeMappings<TDestination, TSource>(reverseMapping);
+            }
+
+            return mapping;
+        }
+
         private static void CreateSerializationMappings<TSource, TDestination>(IMappingExpression<TSource, TDestination> mapping)
         {
             var props = GetPropertiesHaveSerializeAttr<TSource>();

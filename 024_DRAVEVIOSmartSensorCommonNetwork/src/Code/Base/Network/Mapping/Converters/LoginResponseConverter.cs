@@ -2,7 +2,6 @@ using System;
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
-using DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters.Helper;
 using AutoMapper;
 using DRAVEVIO.DataTransferObjects.User;
 using DtoGrantType = DRAVEVIO.DataTransferObjects.Enumerations.GrantType;
@@ -26,7 +25,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
 
             if (source.user_claims != null)
             {
-                response.OrganizationID = GetClaimValue<int?>(source, ClaimType.OrganizationId);
+                response.OrganizationID = GetClaimValue<int?>(source, ClaimType.OrganizationID);
                 response.IsPrivateOrganization = GetClaimValue<bool>(source, ClaimType.IsPrivateOrganization);
                 response.IsTrustedOrganization = GetClaimValue<bool>(source, ClaimType.IsTrustedOrganization);
                 response.OrganizationName = GetClaimValue<string>(source, ClaimType.OrganizationName);
@@ -35,10 +34,10 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
                 response.FirstName = GetClaimValue<string>(source, ClaimType.FirstName);
                 response.LastName = GetClaimValue<string>(source, ClaimType.LastName);
                 response.UserName = GetClaimValue<string>(source, ClaimType.UserName);
-                response.GisNumber = GetClaimValue<string>(source, ClaimType.GisNumber);
+                response.GisNumber = GetClaimValue<string>(source, ClaimType.GISNumber);
                 response.IsManagedUserRequestAllowed = GetClaimValue<bool>(source, ClaimType.IsManagedUserRequestAllowed);
                 response.UserRegistrationType = context.Mapper.Map<UserRegistrationType>(GetClaimEnumValue<DtoUserRegistrationType>(source, ClaimType.UserRegistrationType));
-                response.UserId = GetClaimValue<int?>(source, ClaimType.UserId);
+                response.UserId = GetClaimValue<int?>(source, ClaimType.UserID);
             }
 
             return response;

@@ -13,7 +13,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
             {
                 device_uid = source.DeviceUid,
                 refresh_token = source.RefreshToken,
-                grant_type = GrantType.RefreshToken,
+                grant_type = GrantType.refresh_token,
                 client_id = source.ClientId
             };
         }

@@ -6,7 +6,6 @@ using DRAVEVIO.DataTransferObjects.Sensor.Feature.RSSIValue;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
-using DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters.Helper;
 using AutoMapper;
 using Newtonsoft.Json.Linq;
 using System;

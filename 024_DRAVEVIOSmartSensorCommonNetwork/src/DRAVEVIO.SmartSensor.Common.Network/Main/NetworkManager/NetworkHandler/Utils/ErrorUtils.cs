@@ -12,7 +12,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Utils
         public static ApiError CreateApiError(Exception ex)
         {
             ApiErrorCode code = GetErrorCode(ex);
-            return new ApiError() { Exception = ex, Message = NetworkManager.NetworkHandler.GetErrorMessage(ex, code), ErrorCode = code };
+            return new ApiError() { Exception = ex, Message = NetworkManager.NetworkManager.NetworkHandler.GetErrorMessage(ex, code), ErrorCode = code };
         }
 
         private static ApiErrorCode GetErrorCode(Exception ex)
@@ -31,7 +31,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Utils
             }
             else if (ex is NetworkUnavailableException)
             {
-                return ApiErrorCode.NetworkUnavaiable;
+                return ApiErrorCode.NetworkUnavailable;
             }
             else if (ex is HttpRequestTimeOutException)
             {
@@ -48,7 +48,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Utils
                         case WebExceptionStatus.NameResolutionFailure:
                         case WebExceptionStatus.TrustFailure:
                         case WebExceptionStatus.Timeout:
-                            return ApiErrorCode.NetworkUnavaiable;
+                            return ApiErrorCode.NetworkUnavailable;
                         default:
                             return ApiErrorCode.Other;
                     }

@@ -9,7 +9,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Utils
         {
             using (var client = new WebClient())
             {
-                return await client.DownloadDataTaskAsync(address);
+                return await client.DownloadDataTaskAsync(NetworkManager.NetworkManager.GetFileAddress(address));
             }
         }
     }

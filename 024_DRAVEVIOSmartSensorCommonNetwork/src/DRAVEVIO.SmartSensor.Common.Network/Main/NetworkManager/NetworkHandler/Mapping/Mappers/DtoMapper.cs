@@ -1,4 +1,5 @@
 using AutoMapper;
+using AutoMapper.Internal;
 using System;
 using System.Linq;
 using System.Reflection;
@@ -45,7 +46,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping
             if (obj != null)
             {
                 Type sourceType = obj.GetType();
-                Type destType = _autoMapper.ConfigurationProvider?.GetAllTypeMaps()?.FirstOrDefault(p => p.SourceType == sourceType)?.DestinationType;
+                Type destType = _autoMapper.ConfigurationProvider?.Internal().GetAllTypeMaps()?.FirstOrDefault(p => p.SourceType == sourceType)?.DestinationType;
                 if (destType != null)
                 {
                     return _autoMapper.Map(obj, sourceType, destType);

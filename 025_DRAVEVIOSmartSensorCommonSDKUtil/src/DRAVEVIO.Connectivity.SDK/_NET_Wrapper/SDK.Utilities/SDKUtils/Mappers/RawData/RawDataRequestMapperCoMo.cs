@@ -18,7 +18,7 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.RawData
                     Requests = new Dictionary<RawDataRequestType, RawDataCollectionParametersModel>
                     {
                         {
-                            RawDataRequestType.Acceleration3D,
+                            RawDataRequestType.Accelerometer,
                             new RawDataCollectionParametersModel
                             {
                                 Parameters = new Dictionary<RawDataParameterType, float?>
@@ -30,7 +30,7 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.RawData
                             }
                         },
                         {
-                            RawDataRequestType.Acceleration3D2,
+                            RawDataRequestType.Accelerometer2,
                             new RawDataCollectionParametersModel
                             {
                                 Parameters = new Dictionary<RawDataParameterType, float?>
@@ -42,7 +42,7 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.RawData
                             }
                         },
                         {
-                            RawDataRequestType.MagneticField3D,
+                            RawDataRequestType.Magnetometer,
                             new RawDataCollectionParametersModel
                             {
                                 Parameters = new Dictionary<RawDataParameterType, float?>
@@ -54,7 +54,7 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.RawData
                             }
                         },
                         {
-                            RawDataRequestType.Analog,
+                            RawDataRequestType.ADC,
                             new RawDataCollectionParametersModel
                             {
                                 Parameters = new Dictionary<RawDataParameterType, float?>
@@ -71,7 +71,7 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.RawData
                             }
                         },
                         {
-                            RawDataRequestType.ControlMessage,
+                            RawDataRequestType.HwSyncBatteryRead,
                             new RawDataCollectionParametersModel
                             {
                                 Parameters = new Dictionary<RawDataParameterType, float?>
@@ -93,11 +93,11 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.RawData
             if (rawDataRequest is null)
                 return null;
 
-            var accelerometerRawDataRequest = rawDataRequest.Requests?.ValueOrDefault(RawDataRequestType.Acceleration3D);
-            var accelerometer2RawDataRequest = rawDataRequest.Requests?.ValueOrDefault(RawDataRequestType.Acceleration3D2);
-            var magnetometerDataRequest = rawDataRequest.Requests?.ValueOrDefault(RawDataRequestType.MagneticField3D);
-            var analogDataRequest = rawDataRequest.Requests?.ValueOrDefault(RawDataRequestType.Analog);
-            var hwSyncBatteryReadRequest = rawDataRequest.Requests?.ValueOrDefault(RawDataRequestType.ControlMessage);
+            var accelerometerRawDataRequest = rawDataRequest.Requests?.ValueOrDefault(RawDataRequestType.Accelerometer);
+            var accelerometer2RawDataRequest = rawDataRequest.Requests?.ValueOrDefault(RawDataRequestType.Accelerometer2);
+            var magnetometerDataRequest = rawDataRequest.Requests?.ValueOrDefault(RawDataRequestType.Magnetometer);
+            var analogDataRequest = rawDataRequest.Requests?.ValueOrDefault(RawDataRequestType.ADC);
+            var hwSyncBatteryReadRequest = rawDataRequest.Requests?.ValueOrDefault(RawDataRequestType.HwSyncBatteryRead);
 
             return new CoMoRawDataRequest
             {

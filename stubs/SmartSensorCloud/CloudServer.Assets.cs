@@ -1,0 +1,185 @@
+// Stands in for the SmartSensor cloud API: assets, asset groups and types (the /api/vN routes the app calls).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DRAVEVIO.DataTransferObjects;
+using DRAVEVIO.DataTransferObjects.Asset;
+using DRAVEVIO.DataTransferObjects.AssetType;
+using DRAVEVIO.DataTransferObjects.Enumerations;
+using DRAVEVIO.DataTransferObjects.Measurement;
+using DRAVEVIO.DataTransferObjects.Plant;
+using DRAVEVIO.DataTransferObjects.User;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace SmartSensorCloud
+{
+    public static partial class CloudServer
+    {
+        private static void MapAssets(WebApplication app, CloudStore store, string firmwareFolder)
+        {
+            IResult WithAsset(int assetId, Func<AssetExtendedResponseDTO, IResult> action)
+            {
+                var asset = store.Assets.FirstOrDefault(p => p.assetID == assetId);
+                return asset == null ? NotFound("Asset not found") : action(asset);
+            }
+
+            app.MapGet("/api/v1/Assets", (int? organizationId) => Json(OrganizationAssets(store, organizationId)));
+            app.MapGet("/api/v1/AssetsWithHealthInfo", (int? organizationId) => Json(OrganizationAssets(store, organizationId)));
+            app.MapPost("/api/v3/assets", async (HttpRequest request) =>
+            {
+                var asset = new AssetExtendedResponseDTO
+                {
+                    assetID = store.NextId(), createdOn = DateTime.UtcNow, healthStatus = new HealthStatusDTO { healthCode = AssetHealthStatus.Undefined },
+                    assetPictures = new List<AssetPictureResponseDTO>(), assetProperties = new List<AssetPropertyValueResponseDTO>(), measurements = new List<AssetMeasurementResponseDTO>()
+                };
+                Commission(store, asset, await Body<AssetAddRequestDTO>(request));
+                store.Assets.Add(asset);
+                return Json(asset);
+            });
+            app.MapPut("/api/v2/assets/{assetID}/commissionunmonitored", async (int assetID, HttpRequest request) =>
+            {
+                var add = await Body<AssetAddRequestDTO>(request);
+                return WithAsset(assetID, asset => Json(Commission(store, asset, add)));
+            });
+            app.MapPut("/api/v2/assets/{assetID}", async (int assetID, HttpRequest request) =>
+            {
+                var edit = await Body<AssetEditRequestDTO>(request);
+                return WithAsset(assetID, asset =>
+                {
+                    asset.assetName = edit.assetName ?? asset.assetName;
+                    asset.serialNumber = edit.serialNumber ?? asset.serialNumber;
+                    asset.description = edit.description ?? asset.description;
+                    asset.plantID = edit.plantID ?? asset.plantID;
+                    asset.plantName = store.Plants.FirstOrDefault(p => p.plantID == asset.plantID)?.plantName;
+                    asset.isFavourite = edit.isFavourite ?? asset.isFavourite;
+                    asset.locationLatitude = edit.locationLatitude ?? asset.locationLatitude;
+                    asset.locationLongitude = edit.locationLongitude ?? asset.locationLongitude;
+                    if (edit.firmwareVersion != null && asset.sensor != null)
+                        asset.sensor.firmwareVersion = edit.firmwareVersion;
+                    if (edit.assetProperties != null)
+                        asset.assetProperties = edit.assetProperties.Select(p => new AssetPropertyValueResponseDTO { assetPropertyType = p.assetPropertyType, assetPropertyValue = p.assetPropertyValue?.ToString() }).ToList();
+                    asset.lastUpdatedOn = DateTime.UtcNow;
+                    return Json(asset);
+                });
+            });
+            app.MapDelete("/api/v2/assets/{assetID}", (int assetID) => WithAsset(assetID, asset =>
+            {
+                store.Assets.Remove(asset);
+                return Results.Ok();
+            }));
+            app.MapPost("/api/v1/Assets/{assetID}/Pictures", async (int assetID, HttpRequest request) =>
+            {
+                var add = await Body<AssetPictureRequestDTO>(request);
+                return WithAsset(assetID, asset =>
+                {
+                    store.Files["pictures/" + add.uniqueId] = Convert.FromBase64String(add.fileContent ?? string.Empty);
+                    var picture = new AssetPictureResponseDTO
+                    {
+                        uniqueId = add.uniqueId, pictureType = add.pictureType, timestamp = DateTime.UtcNow,
+                        picturePath = new List<AssetPicturePathResponseDTO> { new AssetPicturePathResponseDTO { path = $"{BlobHost}/pictures/{add.uniqueId}", size = PictureSize.FullSize } }
+                    };
+                    asset.assetPictures.Add(picture);
+                    return Json(picture);
+                });
+            });
+            app.MapDelete("/api/v2/assets/{assetId}/picture/{uniqueID}", (int assetId, string uniqueID) => WithAsset(assetId, asset =>
+            {
+                store.Files.Remove("pictures/" + uniqueID);
+                return asset.assetPictures.RemoveAll(p => p.uniqueId == uniqueID) > 0 ? Results.Ok() : NotFound("Picture not found");
+            }));
+            app.MapPost("/api/v1/AssetsForUsers/{assetID}", (int assetID) => WithAsset(assetID, asset => Favourite(asset, true)));
+            app.MapDelete("/api/v1/AssetsForUsers/{assetID}", (int assetID) => WithAsset(assetID, asset => Favourite(asset, false)));
+            app.MapPut("/api/v2/assets/{assetID}/responsibility", async (int assetID, HttpRequest request) =>
+            {
+                var transfer = await Body<AssetToGroupRequestDTO>(request);
+                return WithAsset(assetID, asset =>
+                {
+                    asset.assetGroupID = transfer.assetGroupID;
+                    return Results.Ok();
+                });
+            });
+            app.MapPut("/api/v2/assets/{assetID}/responsibility/me", (int assetID) => WithAsset(assetID, asset =>
+            {
+                asset.assetResponsibleID = 1;
+                asset.assetResponsibleName = "user";
+                return Results.Ok();
+            }));
+            app.MapPut("/api/v2/assets/{assetID}/firmware", async (int assetID, HttpRequest request) =>
+            {
+                var version = await Body<string>(request);
+                return WithAsset(assetID, asset =>
+                {
+                    if (asset.sensor == null)
+                        return NotFound("No sensor on asset");
+                    asset.sensor.firmwareVersion = version;
+                    asset.firmwareUpdate = FirmwareUpdate(firmwareFolder, asset.sensorTypeID ?? 0, version);
+                    return Json(asset.firmwareUpdate);
+                });
+            });
+            app.MapGet("/api/v1/Assets/ProductInfo/{serialNumber}", (string serialNumber) =>
+            {
+                var asset = store.Assets.FirstOrDefault(p => p.serialNumber == serialNumber);
+                return asset == null ? NotFound("Product not found") : Json(new[]
+                {
+                    new KeyValueResponseDTO { key = "AssetName", value = asset.assetName },
+                    new KeyValueResponseDTO { key = "AssetType", value = asset.assetType?.assetTypeName ?? asset.assetType?.assetTypeID.ToString() },
+                    new KeyValueResponseDTO { key = "Description", value = asset.description }
+                }.Concat(asset.assetProperties.Select(p => new KeyValueResponseDTO { key = p.assetPropertyType, value = p.assetPropertyValue })));
+            });
+            app.MapGet("/api/v1/Assets/SparePartsInfo/{serialNumber}", (string serialNumber) =>
+                store.Assets.Any(p => p.serialNumber == serialNumber) ? Json(new List<SparePartItemDTO>()) : NotFound("Product not found"));
+
+            app.MapGet("/AssetGroup", (int organizationId) => Json(OrganizationAssets(store, organizationId).Where(p => p.assetGroupID != null).GroupBy(p => p.assetGroupID.Value)
+                .Select(group => new AssetGroupWithCountResponseDTO { assetGroupID = group.Key, assetGroupName = $"Group {group.Key}", assetCount = group.Count(), organization = group.First().organization })));
+            app.MapGet("/AssetType", () => Json(new List<AssetTypeDTO>()));
+            app.MapGet("/AssetType/PackageDrop", () => Json(new PackageDropDTO()));
+        }
+
+        private static IEnumerable<AssetExtendedResponseDTO> OrganizationAssets(CloudStore store, int? organizationId) =>
+            store.Assets.Where(p => organizationId == null || p.organization.organizationID == organizationId);
+
+        private static AssetExtendedResponseDTO Commission(CloudStore store, AssetExtendedResponseDTO asset, AssetAddRequestDTO add)
+        {
+            asset.uniqueID = add.uniqueID ?? asset.uniqueID;
+            asset.assetName = add.assetName;
+            asset.serialNumber = add.serialNumber;
+            asset.description = add.description;
+            asset.plantID = add.plantID;
+            asset.plantName = store.Plants.FirstOrDefault(p => p.plantID == add.plantID)?.plantName;
+            asset.assetType = new AssetTypeDTO { assetTypeID = add.assetTypeID };
+            asset.sensorTypeID = add.sensorTypeID;
+            asset.assetGroupID = add.assetGroupID;
+            asset.isFavourite = add.isFavourite;
+            asset.locationLatitude = add.locationLatitude;
+            asset.locationLongitude = add.locationLongitude;
+            asset.organization = new UserOrganizationResponseDTO { organizationID = add.organizationID, organizationName = OrganizationName(store, add.organizationID) };
+            asset.assetProperties = (add.assetProperties ?? new List<AssetPropertyValueRequestDTO>())
+                .Select(p => new AssetPropertyValueResponseDTO { assetPropertyType = p.assetPropertyType, assetPropertyValue = p.assetPropertyValue?.ToString() }).ToList();
+            asset.lastUpdatedOn = DateTime.UtcNow;
+            asset.isMonitored = !string.IsNullOrEmpty(add.sensorIdentifier);
+            if (asset.isMonitored)
+            {
+                var sensor = Sensor(store, add.sensorIdentifier, add.sensorTypeID ?? 0);
+                sensor.isCommissioned = true;
+                sensor.firmwareVersion = add.firmWareVersion;
+                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = add.sensorIdentifier, firmwareVersion = add.firmWareVersion, commissioningDate = DateTime.UtcNow, properties = sensor.properties };
+            }
+            return asset;
+        }
+
+        private static IResult Favourite(AssetExtendedResponseDTO asset, bool isFavourite)
+        {
+            asset.isFavourite = isFavourite;
+            return Results.Ok();
+        }
+
+        private static PlantWithHealthResponseDTO WithHealth(CloudStore store, PlantResponseDTO plant)
+        {
+            var result = Copy<PlantWithHealthResponseDTO>(plant);
+            var health = store.Assets.Where(p => p.plantID == plant.plantID).Select(p => p.healthStatus.healthCode).DefaultIfEmpty(AssetHealthStatus.Undefined).Max();
+            result.healthStatus = new HealthStatusDTO { healthCode = health };
+            return result;
+        }
+    }
+}

@@ -1,0 +1,73 @@
+// Stands in for the SmartSensor cloud's storage: what the app posts, kept in memory.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using DRAVEVIO.DataTransferObjects.Asset;
+using DRAVEVIO.DataTransferObjects.Broadcast;
+using DRAVEVIO.DataTransferObjects.EventLog;
+using DRAVEVIO.DataTransferObjects.Plant;
+using DRAVEVIO.DataTransferObjects.Sensor;
+using DRAVEVIO.DataTransferObjects.User;
+
+namespace SmartSensorCloud
+{
+    public class CloudStore
+    {
+        private int _nextId;
+
+        public int NextId() => Interlocked.Increment(ref _nextId);
+
+        public Dictionary<string, DateTime> AccessTokens { get; } = new Dictionary<string, DateTime>();
+        public HashSet<string> RefreshTokens { get; } = new HashSet<string>();
+
+        public UserOrganizationResponseDTO Organization { get; set; }
+        public Dictionary<string, UserOrganizationResponseDTO> Organizations { get; } = new Dictionary<string, UserOrganizationResponseDTO>(StringComparer.OrdinalIgnoreCase);
+        public List<UserOrganizationResponseDTO> OrganizationHistory { get; } = new List<UserOrganizationResponseDTO>();
+        public UserProfileResponseDTO Profile { get; set; }
+
+        public List<AssetExtendedResponseDTO> Assets { get; } = new List<AssetExtendedResponseDTO>();
+        public List<PlantResponseDTO> Plants { get; } = new List<PlantResponseDTO>();
+        public List<(int OrganizationId, EventLogResponseDTO Event)> Events { get; } = new List<(int, EventLogResponseDTO)>();
+        public Dictionary<string, SensorDetailResponseDTO> Sensors { get; } = new Dictionary<string, SensorDetailResponseDTO>();
+        public Dictionary<string, string> SensorPassKeys { get; } = new Dictionary<string, string>();
+        public List<(int AssetId, string Code, DateTime Time, string Value)> Measurements { get; } = new List<(int, string, DateTime, string)>();
+        public Dictionary<string, int> MeasurementTypeIds { get; } = new Dictionary<string, int>();
+        public Dictionary<string, byte[]> Files { get; } = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+        public List<object> Received { get; } = new List<object>();
+
+        public CloudStore()
+        {
+            ResetUser();
+        }
+
+        public void ResetUser()
+        {
+            AccessTokens.Clear();
+            RefreshTokens.Clear();
+            OrganizationHistory.Clear();
+            Organization = NewOrganization("Private organization", true);
+            Profile = new UserProfileResponseDTO
+            {
+                userMeasurementUnits = new List<UserMeasurementUnitResponseDTO>(),
+                broadcastMessages = new List<BroadcastMessageResponseDTO>(),
+                landingPages = new List<UserLandingPageResponseDTO>()
+            };
+        }
+
+        public UserOrganizationResponseDTO NewOrganization(string name, bool isPrivate)
+        {
+            var organization = new UserOrganizationResponseDTO { organizationID = NextId(), organizationName = name, isPrivateOrgarnization = isPrivate };
+            if (!isPrivate)
+                Organizations[name] = organization;
+            return organization;
+        }
+
+        public UserOrganizationResponseDTO Join(UserOrganizationResponseDTO organization)
+        {
+            Organization = organization;
+            OrganizationHistory.RemoveAll(p => p.organizationID == organization.organizationID);
+            OrganizationHistory.Insert(0, organization);
+            return organization;
+        }
+    }
+}
