@@ -32,7 +32,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
     CompositePageBaseViewModel<CommissioningScenario, ISetAssetInfoScenario>,
     AddPlantUseCase.ICallback
     {
-        private readonly IPlatformFeatures _platformFeatures;
+        private readonly Contracts.Platform.IPlatformFeatures _platformFeatures;
         private readonly PlantRepository _plantRepo;
         private readonly PackageDropRepository _packageDropRepo;
         private readonly AssetGroupRepository _assetGroupRepo;
@@ -67,7 +67,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             PlantRepository plantRepository,
             PackageDropRepository packageDropRepository,
             AssetGroupRepository assetGroupRepository,
-            IPlatformFeatures platformFeatures,
+            Contracts.Platform.IPlatformFeatures platformFeatures,
             IEnumerable<ISetAssetInfoScenario> scenarios)
             : base(scenarios)
         {
@@ -525,7 +525,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     VM.Localization.GetString("Button_Yes"),
                     async dialogResult =>
                     {
-                        if (dialogResult == DialogResult.Right)
+                        if (dialogResult == DialogResult.Ok)
                         {
                             await VM.Navigation.GoBackAsync();
                         }

@@ -70,12 +70,12 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             await Popup.ShowMessageAsync(
                 title: null,
-                description: Localization.GetString("AssetImage_DeletionWarning"),
+                message: Localization.GetString("AssetImage_DeletionWarning"),
                 cancelText: Localization.GetString("Button_Cancel"),
                 confirmText: null,
                 (result) =>
                 {
-                    if (result == DialogResult.OK)
+                    if (result == DialogResult.Ok)
                     {
                         if (_parameters != null)
                         {

@@ -32,7 +32,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             PackageDropRepository packageDropRepository,
             IBrowserService browserService,
             IAuthenticationService authenticationService)
-            : base(displayUserData: false)
+            : base(false)
         {
             _getConfigDataUseCase = getConfigDataUseCase;
             _checkLanguageChangeUseCase = checkLanguageChangeUseCase;
@@ -99,7 +99,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 bool hasUserName = !string.IsNullOrEmpty(session.FirstName) || !string.IsNullOrEmpty(session.LastName);
                 UserFullName = hasUserName ? $"{session.FirstName} {session.LastName}" : SessionStore.EmailAddress;
                 OrganizationName = !session.IsPrivateOrganization ? session.OrganizationName : string.Empty;
-                IsQueryProductInformationEnabled = session.IsManagedUser && await _packageDropRepo.IsAppConfigurationEnabledAsync(AppConfigKey.AcP_QUERY_PRODUCT_INFORMATION);
+                IsQueryProductInformationEnabled = session.IsManagedUser == true && await _packageDropRepo.IsAppConfigurationEnabledAsync(AppConfigKey.EnableQueryProductInformation);
             }
         }
 
@@ -126,12 +126,12 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 // Show update web popup
                 await Popup.ShowMessageAsync(
                     title: Localization.GetString("SensorUpdatePopup_title"), 
-                    description: Localization.GetString("SensorUpdatePopup_message"),
+                    message: Localization.GetString("SensorUpdatePopup_message"),
                     cancelText: Localization.GetString("Button_Cancel"),
                     confirmText: Localization.GetString("Button_OK"),
                     async (dialogResult) =>
                 {
-                    if (dialogResult == DialogResult.OK)
+                    if (dialogResult == DialogResult.Ok)
                     {
                         await Navigation.GoPageAsync<ISensorScanPage>(
                             new ScanSensorParameters() 
@@ -143,7 +143,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             }
             else
             {
-                await Popup.ShowMessageAsync(description: Localization.GetString("Error_NoInternet"));
+                await Popup.ShowMessageAsync(message: Localization.GetString("Error_NoInternet"));
             }
         }
 
@@ -190,7 +190,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             }
             else
             {
-                await Popup.ShowMessageAsync(description: Localization.GetString("Error_NoInternet"));
+                await Popup.ShowMessageAsync(message: Localization.GetString("Error_NoInternet"));
             }
         }
 
@@ -217,7 +217,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             }
             else
             {
-                await Popup.ShowMessageAsync(description: Localization.GetString("Error_NoInternet"));
+                await Popup.ShowMessageAsync(message: Localization.GetString("Error_NoInternet"));
             }
         }
 
@@ -231,7 +231,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                                          Localization.GetString("Button_Yes"),
                                          async (result) =>
             {
-                if (result == DialogResult.OK)
+                if (result == DialogResult.Ok)
                 {
                     try
                     {
@@ -259,13 +259,13 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             await Popup.ShowMessageAndAutoHideAsync(
                 title: null, 
-                description: Localization.GetString("Text_RefreshConfigurationSuccess"),
+                message: Localization.GetString("Text_RefreshConfigurationSuccess"),
                 async (result) => await _checkLanguageChangeUseCase.ExecuteAsync());
         }
 
         public async void OnGetConfigFail(ApiError error)
         {
-            await Popup.ShowMessageAsync(description: error.Message, showErrorImage: true);
+            await Popup.ShowMessageAsync(message: error.Message, isError: true);
         }
 
         #endregion

@@ -13,7 +13,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 {
     public static class SensorFeatureUtils
     {
-        public static async Task<bool> HasFeatureAsync(SensorType sensorType, string firmwareVersion, string featureKey)
+        public static async Task<bool> HasFeatureAsync(this SensorType sensorType, string firmwareVersion, string featureKey)
         {
             FirmwareDetailsResponse firmwareDetails = await FirmwareRepositoryUtils
                 .GetFirmwareDetailsAsync(sensorType, firmwareVersion);
@@ -35,7 +35,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 
         #region Self test
 
-        public static async Task<bool> IsSelfTestRequiredAsync(AssetExtendedResponse asset)
+        public static async Task<bool> IsSelfTestRequiredAsync(this AssetExtendedResponse asset)
         {
             string selfTestFeatureKey = "SensorSelfTest";
             bool isSupported = await HasFeatureAsync(asset.SensorType, asset.FirmwareVersion, selfTestFeatureKey);

@@ -29,10 +29,10 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             _joinOrganizationType = JoinOrganizationType.JoinViaName;
 
             CreateCommand(CmdDoneAsync);
-            CreateCommand(CmdSelectViaName, allowMultiple: true);
-            CreateCommand(CmdSelectViaEmail, allowMultiple: true);
-            CreateCommand(CmdSelectMigrate, allowMultiple: true);
-            CreateCommand(CmdSelectSkip, allowMultiple: true);
+            CreateCommand(CmdSelectViaName, doNotLock: true);
+            CreateCommand(CmdSelectViaEmail, doNotLock: true);
+            CreateCommand(CmdSelectMigrate, doNotLock: true);
+            CreateCommand(CmdSelectSkip, doNotLock: true);
             CreateCommand(CmdGoHelpAsync);
         }
 
@@ -116,7 +116,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             await Popup.ShowMessageAsync(null, Localization.GetString("Text_NoOrganization"),
                 Localization.GetString("Text_Proceed"), Localization.GetString("Text_Exit"),
-                r => { if (r == Contracts.DialogResult.No) Navigation.ExitApp(); });
+                r => { if (r == Contracts.DialogResult.Cancel) Navigation.ExitApp(); });
         }
 
         // **********************************

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -314,7 +315,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 {
                     await Popup.ShowMessageAsync(Localization.GetString("Title_CheckConfiguration"), message,
                                                  Localization.GetString("Button_Cancel").ToUpper(), Localization.GetString("Text_Proceed").ToUpper(),
-                                                 result => { if (result == DialogResult.Right) GetScenario().OnNameplateConfirmed(); });
+                                                 result => { if (result == DialogResult.Ok) GetScenario().OnNameplateConfirmed(); });
                 }
                 else
                 {
@@ -407,7 +408,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             var buttonRight = Localization.GetString("Text_Synchronous");
             var action = new DialogClosedEventHandler(async result =>
             {
-                if (result == DialogResult.Right)
+                if (result == DialogResult.Ok)
                 {
                     motorTypeNameplate.AssetPropertyValue = ComoMotorEnums.MotorType.Synchronous.ToString();
                 }
@@ -456,7 +457,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     Localization.GetString("Text_QRCodeScanError"),
                     Localization.GetString("Button_Cancel"),
                     Localization.GetString("Button_Retry"),
-                    async dialogResult => { if (dialogResult == DialogResult.Right) await ReadQRCodeAsync(propertyType); });
+                    async dialogResult => { if (dialogResult == DialogResult.Ok) await ReadQRCodeAsync(propertyType); });
             }
         }
 
@@ -842,9 +843,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 await VM.Popup.ShowMessageAsync(
                     title: VM.Localization.GetString("Dialog_Title_Optional_Parameters"),
                     message: VM.Localization.GetString("Dialog_Description_Optional_Parameters"),
-                    buttonLabelLeft: VM.Localization.GetString("Button_Not_Now"),
-                    buttonLabelRight: VM.Localization.GetString("Button_OK"),
-                    closeCallback: r => { if (r == DialogResult.Right) ShowOptionalNameplateParameters(); else AddAsset(); });
+                    cancelText: VM.Localization.GetString("Button_Not_Now"),
+                    confirmText: VM.Localization.GetString("Button_OK"),
+                    dialogClosedCallback: r => { if (r == DialogResult.Ok) ShowOptionalNameplateParameters(); else AddAsset(); });
             }
 
             private async void ShowOptionalNameplateParameters()

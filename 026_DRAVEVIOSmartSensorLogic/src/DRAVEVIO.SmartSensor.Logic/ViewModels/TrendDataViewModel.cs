@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -140,7 +141,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             if (error.ErrorCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
-                Popup.ShowMessageAsync(Localization.GetString("Title_TrendData"), Localization.GetString("Text_InvalidSubscription"), buttonText: Localization.GetString("Button_OK"), closedHandler: r => Navigation.GoBackAsync(), isError: true);
+                Popup.ShowMessageAsync(Localization.GetString("Title_TrendData"), Localization.GetString("Text_InvalidSubscription"), confirmText: Localization.GetString("Button_OK"), dialogClosedCallback: r => Navigation.GoBackAsync(), dismissable: true);
             }
             else
             {

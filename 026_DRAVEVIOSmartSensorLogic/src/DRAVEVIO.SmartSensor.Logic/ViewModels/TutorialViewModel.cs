@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using System.Collections.ObjectModel;
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Model;

@@ -14,6 +14,7 @@ using DRAVEVIO.SmartSensor.Logic.LocalDb;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using DRAVEVIO.SmartSensor.Logic.ViewModels.Base;
 using Microsoft.Extensions.Logging;
+using IPlatformFeatures = DRAVEVIO.SmartSensor.Common.DataModels.Contracts.IPlatformFeatures;
 
 namespace DRAVEVIO.SmartSensor.Logic
 {

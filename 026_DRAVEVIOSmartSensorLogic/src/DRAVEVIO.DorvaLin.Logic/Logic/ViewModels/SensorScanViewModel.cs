@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
@@ -238,7 +239,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     }
                 };
 
-                await Navigation.GoPageAsync<IBarcodeScanPage>(scanParameters, trackInHistory: false);
+                await Navigation.GoPageAsync<IBarcodeScanPage>(scanParameters, closeCurrentPage: false);
             }
             else
             {
@@ -260,7 +261,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             if (!string.IsNullOrEmpty(sensorIdFromQR))
                 PairSensorBySensorId(sensorIdFromQR, commissioningRule.Key);
             else
-                await Popup.ShowMessageAsync(Localization.GetString("Error_QRNoValidDeviceId"), addCancel: true);
+                await Popup.ShowMessageAsync(Localization.GetString("Error_QRNoValidDeviceId"), isCancelable: true);
 
             await Navigation.GoBackAsync();
         }
@@ -508,7 +509,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
                 if (!string.IsNullOrEmpty(warningMessage))
                 {
-                    await VM.Popup.ShowMessageAsync(VM.Localization.GetString("Text_ReplaceSensorSuccess"), warningMessage, onClosed: r => VM.Navigation.GoBackAsync());
+                    await VM.Popup.ShowMessageAsync(VM.Localization.GetString("Text_ReplaceSensorSuccess"), warningMessage, dialogClosedCallback: r => VM.Navigation.GoBackAsync());
                 }
                 else
                 {

@@ -15,7 +15,7 @@ using DRAVEVIO.SmartSensor.Common.Utils.Data;
 using DRAVEVIO.SmartSensor.Common.Utils.Flow;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteCommissioningSettings;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteCommissioningSettings;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
@@ -339,7 +339,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 _localization.GetString("Button_Continue"),
                 dialogResult =>
                 {
-                    if (dialogResult == DialogResult.UserTappedRight)
+                    if (dialogResult == DialogResult.Ok)
                         _flow.Next();
                     else
                         _flow.Fail(_localization.GetString("Title_OldSensorNotInRange"));

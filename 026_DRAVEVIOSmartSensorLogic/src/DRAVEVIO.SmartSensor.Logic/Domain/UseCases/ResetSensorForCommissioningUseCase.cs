@@ -10,7 +10,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
     using Common.Utils.Flow;
 
-    using Sensors.Contracts.Jobs.ResetSensorData;
+    using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ResetSensorData;
 
     using Utils;
 
@@ -72,7 +72,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 _localization.GetString("Text_Proceed"),
                 dialogResult =>
                 {
-                    if (dialogResult == DialogResult.Positive)
+                    if (dialogResult == DialogResult.Ok)
                         _flow.Next();
                     else
                         _flow.Fail();

@@ -4,7 +4,7 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Contracts;
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
-using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.AddPictureForAssetUseCase;
+using static DRAVEVIO.SmartSensor.Logic.Domain.UseCases.AddPictureForAssetUseCase;
 
 using Plugin.Media.Abstractions;
 

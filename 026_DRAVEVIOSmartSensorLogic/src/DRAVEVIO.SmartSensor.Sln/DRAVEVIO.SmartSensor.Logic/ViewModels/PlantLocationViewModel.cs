@@ -8,6 +8,7 @@ using DRAVEVIO.SmartSensor.Common.Network.Apis;
 using DRAVEVIO.SmartSensor.Common.Network.Contracts;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
+using DRAVEVIO.SmartSensor.Logic.LocalDb;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;

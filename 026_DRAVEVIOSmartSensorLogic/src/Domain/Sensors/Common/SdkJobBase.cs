@@ -11,6 +11,7 @@ using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -91,7 +92,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common
             return false;
         }
 
-        protected async Task EndAsync(bool isSuccessful, string message = null, bool forceKeepingConnection = false, DispatchEndEvent dispatchEndEvent = DispatchEndEvent.Default)
+        protected async Task EndAsync(bool isSuccessful = true, string message = null, bool forceKeepingConnection = false, DispatchEndEvent dispatchEndEvent = DispatchEndEvent.Default)
         {
             var deviceToBeDisconnected = Device;
             var dispatchEnd = dispatchEndEvent == DispatchEndEvent.Always || (_isActive && dispatchEndEvent != DispatchEndEvent.Never);
@@ -175,7 +176,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common
         {
         }
 
-        protected async Task<TOutput> ExecuteCommandAsync<TDeviceType, TListener, TInput2, TOutput>(IDeviceCommand<TDeviceType, TListener, TInput2, TOutput> command, FlowEventType eventType = null, TListener listener = default(TListener), TInput2 parameter = default(TInput2), CancellationToken cancellation = default(CancellationToken))
+        protected async Task<TOutput> ExecuteCommandAsync<TDeviceType, TListener, TInput2, TOutput>(IDeviceCommand<TDeviceType, TListener, TInput2, TOutput> command, FlowEventType flowEvent = null, TListener listener = default(TListener), TInput2 parameter = default(TInput2), CancellationToken cancellation = default(CancellationToken))
             where TDeviceType : DeviceType
             where TListener : IDeviceCommandListener
         {
@@ -187,7 +188,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common
 
             if (_deviceConnection != null)
             {
-                DispatchStatusEvent(eventType);
+                DispatchStatusEvent(flowEvent);
                 var result = await _deviceConnection.ExecuteCommandAsync(command, parameter, listener, cancellation);
                 return result;
             }
@@ -235,9 +236,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common
 
         private async void PauseScanning()
         {
-            if (_scannerManager.IsScanning)
+            if (DeviceConstants.SupportedDeviceTypes.Any(_scannerManager.IsScanning))
             {
-                await _scannerManager.StopScanningAsync();
+                await _scannerManager.StopDiscoveryAsync(DeviceConstants.SupportedDeviceTypes);
                 _restartScanning = true;
             }
         }

@@ -79,7 +79,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
             return files.Select(f => f.Name);
         }
 
-        public static async Task<byte[]> GetFileDataAsync(string fileName)
+        public static async Task<byte[]> GetFileDataAsync(this string fileName)
         {
             try
             {

@@ -19,7 +19,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                 localization.GetString("Button_Retry"),
                 dialogResult =>
                 {
-                    if (dialogResult == DialogResult.RightButton)
+                    if (dialogResult == DialogResult.Ok)
                     {
                         flow.Retry();
                     }

@@ -37,7 +37,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                             confirmText: _localization.GetString("Text_Ok"),
                             dialogClosedCallback: result =>
                             {
-                                if (result == DialogResult.Confirmed)
+                                if (result == DialogResult.Ok)
                                     OpenAppSettings();
                             });
                     }

@@ -112,7 +112,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             await Popup.ShowMessageAsync(
                 Localization.GetString("Text_Error"),
                 Localization.GetString("Text_LocationError"),
-                positiveAction: true);
+                dismissable: true);
             await Navigation.GoBackAsync();
         }
 
@@ -155,7 +155,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 error,
                 null,
                 Localization.GetString("Button_OK"),
-                positiveAction: true);
+                dismissable: true);
         }
 
         public PlantLocationModel Plant

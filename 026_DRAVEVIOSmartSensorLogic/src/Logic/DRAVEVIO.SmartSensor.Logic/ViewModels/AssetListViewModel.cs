@@ -24,6 +24,7 @@ using DRAVEVIO.SmartSensor.Logic.Utils;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -45,7 +46,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         private readonly ShowBroadcastNotificationUseCase _showBroadcastNotificationUseCase;
         private readonly CheckLanguageChangeUseCase _checkLanguageChangeUseCase;
         private readonly ObservableCollection<ISyncPopupItemModel> _syncPopupItems;
-        private readonly MemoryStorage<AssetExtendedResponse> _assetMemoryStorage;
+        private readonly Common.Utils.Basic.MemoryStorage<AssetExtendedResponse> _assetMemoryStorage;
         private ISyncPopup _syncPopup;
         private bool _syncRequired;
         private bool _updateAssetsOnStart;
@@ -71,7 +72,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             AssetGroupRepository assetGroupRepository,
             EventRepository eventRepository,
             PackageDropRepository packageDropRepository,
-            MemoryStorage<AssetExtendedResponse> assetStorage)
+            Common.Utils.Basic.MemoryStorage<AssetExtendedResponse> assetStorage)
             : base(false)
         {
             _scanSensorUseCase = scanSensorsUseCase;
@@ -170,7 +171,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             await Popup.ShowMessageAsync(null, Localization.GetString("Text_Exit_Massage"), Localization.GetString("Text_Stay"), Localization.GetString("Text_Exit"), async (result) =>
             {
-                if (result == DialogResult.Right)
+                if (result == DialogResult.Ok)
                     await Navigation.GoBackAsync();
             });
         }
@@ -267,7 +268,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     Localization.GetString("Text_UnmonitoredCommissioningRequest"),
                     Localization.GetString("Button_Cancel").ToUpper(),
                     Localization.GetString("Button_Yes").ToUpper(),
-                    (result) => { if (result == DialogResult.Right) CommissionUnmonitoredAsset(asset); });
+                    (result) => { if (result == DialogResult.Ok) CommissionUnmonitoredAsset(asset); });
             }
         }
 
@@ -514,7 +515,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             }
         }
 
-        void ScanSensorsUseCase.ICallback.OnScanSensorStatusChanged(Device device, SensorStautusChangeType changeType)
+        void ScanSensorsUseCase.ICallback.OnScanSensorStatusChanged(DRAVEVIO.Connectivity.SDK.Core.Model.Device device, SensorStautusChangeType changeType)
         {
             bool somethingChanged = changeType == SensorStautusChangeType.Changed || changeType == SensorStautusChangeType.Exits;
             if (_selectedMenuAction == MenuFilterAction.InRange && somethingChanged)

@@ -13,12 +13,13 @@ using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Common.Utils.Flow;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
+using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.AddFeature;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadSensorValues;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ResetSensorData;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadSensorValues;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ResetSensorData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteFirmware;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteSensorConfig;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
@@ -192,7 +193,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 await Popup.ShowMessageAsync(null, Localization.GetString("FirmwareUpdate_CloseText"),
                 Localization.GetString("Button_No"), Localization.GetString("Button_Yes"), result =>
                 {
-                    if (result == DialogResult.Positive)
+                    if (result == DialogResult.Ok)
                     {
                         _isCancelled = true;
                         base.OnBackRequested();

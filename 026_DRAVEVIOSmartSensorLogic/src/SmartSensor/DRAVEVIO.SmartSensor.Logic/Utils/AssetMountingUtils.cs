@@ -18,11 +18,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
         private static readonly Dictionary<string, string> _mountingImageDictionary = new Dictionary<string, string>
         {
             // AssetMountingType
-            { AssetMountingType.Bottom.ToString(), "foot" },
-            { AssetMountingType.EndMountingFlange.ToString(), "flange" },
-            { AssetMountingType.EndMountingFoot.ToString(), "face" },
-            { AssetMountingType.FlangeOnEndAndFootOnBottom.ToString(), "flangefoot" },
-            { AssetMountingType.FootOnEndAndFootOnBottom.ToString(), "facefoot" },
+            { AssetMountingType.FootMount.ToString(), "foot" },
+            { AssetMountingType.FlangeMount.ToString(), "flange" },
+            { AssetMountingType.FaceMount.ToString(), "face" },
+            { AssetMountingType.FootMountFlangeMount.ToString(), "flangefoot" },
+            { AssetMountingType.FootMountFaceMount.ToString(), "facefoot" },
 
             // TerminalBoxPosition
             { TerminalBoxPosition.Top.ToString(), "top" },

@@ -122,7 +122,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                     cancelText, confirmText,
                     result =>
                     {
-                        if (result == DialogResult.OK)
+                        if (result == DialogResult.Ok)
                         {
                             if (_platformFeatures.ActivateBluetooth())
                             {
@@ -161,7 +161,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                         _localization.GetString("Button_Ok"),
                         result =>
                         {
-                            if (result == DialogResult.OK)
+                            if (result == DialogResult.Ok)
                             {
                                 _platformFeatures.ActivateLocation();
                             }

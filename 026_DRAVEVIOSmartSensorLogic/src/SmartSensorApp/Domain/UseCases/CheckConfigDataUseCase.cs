@@ -58,11 +58,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             (
                 _localization.GetString("Text_Error"),
                 _localization.GetString("Text_PlatformConfigMissing"),
-                negativeButtonStr: _localization.GetString("Button_Help"),
-                positiveButtonStr: _localization.GetString("Button_Retry"),
-                dialogClosedHandler: async (r) =>
+                cancelText: _localization.GetString("Button_Help"),
+                confirmText: _localization.GetString("Button_Retry"),
+                dialogClosedCallback: async (r) =>
                 {
-                    if (r == DialogResult.Positive)
+                    if (r == DialogResult.Ok)
                     {
                         GetConfigData();
                     }

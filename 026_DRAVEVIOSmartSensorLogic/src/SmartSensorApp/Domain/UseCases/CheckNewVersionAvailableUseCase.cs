@@ -76,7 +76,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                     updateButtonStr,
                     async dialogResult =>
                     {
-                        if (dialogResult == DialogResult.Positive)
+                        if (dialogResult == DialogResult.Ok)
                         {
                             if (!string.IsNullOrEmpty(appUpdate?.ApplicationUrl))
                             {

@@ -57,10 +57,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                         _dialogPopup = await _popup.ShowMessageAsync(
                             _localization.GetString("Title_Attention"),
                             _localization.GetString("Message_TimeNZoneMissmatch"),
-                            positiveButtonStr: _localization.GetString("Button_ChangeTime"),
-                            dialogClosedHandler: result =>
+                            confirmText: _localization.GetString("Button_ChangeTime"),
+                            dialogClosedCallback: result =>
                             {
-                                if (result == DialogResult.Positive)
+                                if (result == DialogResult.Ok)
                                     _navigation.OpenPhoneTimeSettings();
                             });
                     }

@@ -100,7 +100,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             await Popup.ShowChinaLawPopupAsync(
                (result) =>
                {
-                  var chinaSelected = result == DialogResult.Positive;
+                  var chinaSelected = result == DialogResult.Ok;
                   ShowChinaConfirmPopup(chinaSelected);
                });
          }
@@ -122,7 +122,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                Localization.GetString("Button_Yes"),
                result =>
                {
-                  if(result == DialogResult.Positive)
+                  if(result == DialogResult.Ok)
                   {
                      SaveHostingLocation(HostingLocation.ConnectChina);
                      ChinaLawPassed();

@@ -53,7 +53,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 if (CheckIfAllInputsEntered())
                 {
-                    DialogResult = DialogResult.Yes;
+                    DialogResult = DialogResult.Ok;
                     IsClosed = true;
                 }
                 else
@@ -65,7 +65,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private void CmdCancel()
         {
-            DialogResult = DialogResult.No;
+            DialogResult = DialogResult.Cancel;
             IsClosed = true;
         }
 

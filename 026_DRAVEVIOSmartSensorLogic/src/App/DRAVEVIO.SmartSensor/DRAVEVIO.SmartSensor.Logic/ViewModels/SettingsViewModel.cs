@@ -1,4 +1,5 @@
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Configurations;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
@@ -47,7 +48,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         public SettingsViewModel(UpdateProfileUseCase updateProfileUseCase, 
             DeleteUserUseCase deleteUserUseCase, 
             MeasurementUnitRepository measurementUnitRepository,
-            UserProfileRepository userProfileRepository) : base(usesCustomTitle: false)
+            UserProfileRepository userProfileRepository) : base(false)
         {
             _updateProfileUseCase = updateProfileUseCase;
             _deleteUserUseCase = deleteUserUseCase;

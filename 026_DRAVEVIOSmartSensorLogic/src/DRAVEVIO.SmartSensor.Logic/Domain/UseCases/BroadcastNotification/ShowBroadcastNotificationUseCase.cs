@@ -48,7 +48,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.BroadcastNotification
             {
                 await _popup.ShowBroadcastNotificationPopupAsync(pdfData, result =>
                 {
-                    if (result == DialogResult.OK)
+                    if (result == DialogResult.Ok)
                     {
                         DeleteUserBroadcastMessage(broadcastMessage);
                     }

@@ -6,7 +6,6 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.Utils;
-using DRAVEVIO.SmartSensor.Logic.ViewModels;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Firmware
 {
@@ -61,7 +60,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Firmware
                 _localization.GetString("Button_UpdateSensorFirmware"),
                 new DialogClosedEventHandler(async result =>
                 {
-                    if (result == DialogResult.OK)
+                    if (result == DialogResult.Ok)
                     {
                         // Update button. Continue with the update
                         await UpdateFirmwareAsync();
@@ -87,14 +86,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Firmware
                 _localization.GetString("Text_Proceed"),
                 new DialogClosedEventHandler(async result =>
                 {
-                    if (result == DialogResult.OK)
+                    if (result == DialogResult.Ok)
                     {
                         // Update button. Continue with the update
                         var parameters = new FirmwareUpdateViewModel.Parameters { Asset = _parameter.Asset };
                         await _navigation.GoPageAsync<IFirmwareUpdatePage>(parameters, data => OnFirmwareUpdateFinish());
                     }
                 }));
-            }, assetRange: _parameter.Asset.SensorRange);
+            }, sensorRange: _parameter.Asset.SensorRange);
             await _popup.HideProgressAsync();
         }
 

@@ -8,13 +8,11 @@ using DRAVEVIO.SmartSensor.Common.Network.Contracts;
 using DRAVEVIO.SmartSensor.Common.Network.Error;
 using DRAVEVIO.SmartSensor.Common.SDKUtils;
 using DRAVEVIO.SmartSensor.Common.Utils.Flow;
-using DRAVEVIO.SmartSensor.Common.Utils.Types;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
-using DRAVEVIO.SmartSensor.Logic.Extensions;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using Newtonsoft.Json;
 
@@ -237,14 +235,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor
                 message: string.IsNullOrEmpty(error)
                 ? _localization.GetString("Text_ChangePasswordFail")
                 : error,
-                dialogClosedAction: async dialogResult =>
+                dialogClosedCallback: async dialogResult =>
                 {
                     if (dialogResult == DialogResult.Ok && _canRetry)
                         await ExecuteAsync(_parameters, _callback);
                     else
                         _callback?.OnChangePasswordFail(error);
                 },
-                showNoInternetImage: false);
+                isError: false);
         }
 
         private bool ValidateUserInputs(string oldPassword, string newPassword, string confirmPassword)

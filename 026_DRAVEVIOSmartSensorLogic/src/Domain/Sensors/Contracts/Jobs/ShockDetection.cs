@@ -4,6 +4,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
     public static class ShockDetection
     {
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         /// <summary>
         /// Result of shock detection check
         /// </summary>

@@ -44,7 +44,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 
         public interface ISdkJob : Contracts.Jobs.ISdkJob<Parameter, ICallback>
         {
-            bool IsSupported(Common.DataModels.Responses.FirmwareFileResponse fwFile, bool isBootloader);
+            bool IsSupported(DRAVEVIO.SmartSensor.Common.DataModels.Responses.FirmwareFileResponse fwFile, bool isBootloader);
         }
     }
 }

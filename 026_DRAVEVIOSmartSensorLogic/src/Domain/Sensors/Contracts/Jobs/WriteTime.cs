@@ -2,6 +2,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
     public static class WriteTime
     {
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         /// <inheritdoc/>
         public class Parameter : SdkJobParameterBase
         {

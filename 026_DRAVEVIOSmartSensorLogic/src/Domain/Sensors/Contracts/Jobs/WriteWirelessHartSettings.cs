@@ -4,6 +4,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
     public static class WriteWirelessHartSettings
     {
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         /// <inheritdoc/>
         public class Parameter : SdkJobParameterBase
         {

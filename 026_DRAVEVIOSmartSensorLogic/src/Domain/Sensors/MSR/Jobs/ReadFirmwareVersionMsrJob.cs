@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion;
 using Device = DRAVEVIO.Connectivity.SDK.Core.Model.Device;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.MSR.Jobs

@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadSensorValues;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadSensorValues;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.MSR.Jobs
 {

@@ -1,9 +1,7 @@
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
-using DRAVEVIO.SmartSensor.Logic.Constants;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Motor.Utils;
-using DRAVEVIO.SmartSensor.Logic.Exceptions;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using Plugin.Geolocator;

@@ -1,10 +1,8 @@
 using System.Linq;
 using Xamarin.Essentials;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
-using DRAVEVIO.SmartSensor.Logic.Constants;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils;
-using DRAVEVIO.SmartSensor.Logic.Exceptions;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using Plugin.Geolocator;

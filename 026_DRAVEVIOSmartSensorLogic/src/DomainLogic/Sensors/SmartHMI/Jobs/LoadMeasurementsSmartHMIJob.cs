@@ -1,7 +1,7 @@
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartHMI.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Measurement;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using System.Threading.Tasks;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartHMI.Jobs

@@ -3,7 +3,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartHMI.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.SensorConfig;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadSensorValues;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadSensorValues;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

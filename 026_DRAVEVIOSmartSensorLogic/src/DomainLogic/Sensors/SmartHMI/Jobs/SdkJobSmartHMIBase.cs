@@ -10,7 +10,6 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SALT.Base.Helpers;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartHMI.Jobs
@@ -45,7 +44,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartHMI.Jobs
 
                 default:
 
-                    string message = Localization.GetString(nameof(Strings.Text_CommunicatingError));
+                    string message = Localization.GetString("Text_CommunicatingError");
                     await ShowMessageAsync(message);
                     await EndAsync(false);
 

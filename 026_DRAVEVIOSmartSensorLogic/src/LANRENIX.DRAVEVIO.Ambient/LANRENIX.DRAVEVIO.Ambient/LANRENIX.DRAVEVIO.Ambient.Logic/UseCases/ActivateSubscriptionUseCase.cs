@@ -58,7 +58,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                         }
                     };
 
-                    await _navigation.GoPageAsync<IBarcodeScanPage>(parameter: _barcodeScanParameters, action: OnReturnFromBarcodScanPage, popBackStack: false);
+                    await _navigation.GoPageAsync<IBarcodeScanPage>(parameter: _barcodeScanParameters, action: OnReturnFromBarcodScanPage, closeCurrentPage: false);
                 }
                 await _popup.HideProgressAsync();
             }

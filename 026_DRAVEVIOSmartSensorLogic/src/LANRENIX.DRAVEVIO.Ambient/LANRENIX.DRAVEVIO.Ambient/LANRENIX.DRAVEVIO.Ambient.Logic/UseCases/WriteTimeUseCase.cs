@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.Domain.Infrastructure.Entity;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteTime;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteTime;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Constants;
 using DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Models;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.AdvancedMeasurement;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.AdvancedMeasurement;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 
@@ -149,14 +149,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             await _editAssetUseCase.ExecuteAsync(new EditAssetUseCase.Parameters
             {
                 Asset = Parameters.Asset,
-                EditRequest = new DataModels.Requests.EditAssetRequest(Parameters.Asset.AssetName)
+                EditRequest = new Common.DataModels.Requests.EditAssetRequest(Parameters.Asset.AssetName)
                 {
                     ConfigurationProfileIDs = currentProfiles
                 }
             }, this);
         }
 
-        void EditAssetUseCase.ICallback.OnEditAssetSuccess(DataModels.Responses.AssetExtendedResponse response)
+        void EditAssetUseCase.ICallback.OnEditAssetSuccess(Common.DataModels.Responses.AssetExtendedResponse response)
         {
             _flow.Next();
         }

@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Disconnect;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Disconnect;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases

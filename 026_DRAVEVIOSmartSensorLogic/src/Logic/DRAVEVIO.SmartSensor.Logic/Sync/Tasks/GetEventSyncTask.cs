@@ -30,7 +30,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
             var orgId = _sessionStore.AuthSession?.OrganizationID;
             var jobName = _localization.GetString("Sync_GetEvents");
 
-            await InvokeApiAsync(jobName, EventLogApi.GetEventLogs(organizationId: orgId)
+            await InvokeApiAsync(jobName, EventLogApi.GetEventLogs(Common.DataModels.Enums.EventLogType.All, organizationId: orgId)
                 .OnSuccess(async response =>
                 {
                      await _eventRepository.PutAfterCleanAsync(response);

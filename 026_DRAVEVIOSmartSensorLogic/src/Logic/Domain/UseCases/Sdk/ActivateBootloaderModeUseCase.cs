@@ -3,7 +3,7 @@ using DRAVEVIO.Connectivity.SDK.Core.Helpers;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Constants;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ActivateBootloaderMode;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ActivateBootloaderMode;
 using Microsoft.Extensions.Logging;
 using IsolatedJob = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ActivateBootloaderMode.ISdkJob;
 

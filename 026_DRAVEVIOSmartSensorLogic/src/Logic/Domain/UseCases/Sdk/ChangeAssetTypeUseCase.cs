@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using IsolatedJob = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeAssetType.ISdkJob;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeAssetType;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeAssetType;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 {

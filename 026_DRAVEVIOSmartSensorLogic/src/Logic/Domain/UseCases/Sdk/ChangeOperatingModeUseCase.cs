@@ -4,9 +4,8 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.Network.Error;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.FeatureFactory.Base;
-using DRAVEVIO.SmartSensor.Logic.Domain.Repositories;
 using IsolatedJob = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeOperatingMode.ISdkJob;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeOperatingMode;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeOperatingMode;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk

@@ -6,14 +6,12 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
-using DRAVEVIO.SmartSensor.Common.Network.Constants;
 using DRAVEVIO.SmartSensor.Common.Network.Error;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Common.Utils.Data;
 using DRAVEVIO.SmartSensor.Common.Utils.Flow;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
-using DRAVEVIO.SmartSensor.Logic.Domain.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using Microsoft.Extensions.Logging;
@@ -106,7 +104,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor
                 _localization.GetString("Text_Cancel"),
                 _localization.GetString("Text_Proceed"),
                 result => {
-                    if (result == DialogResult.RightButton) _synchronizationFlow.Next();
+                    if (result == DialogResult.Ok) _synchronizationFlow.Next();
                     else _synchronizationFlow.Fail(null);
                 }
             );

@@ -254,7 +254,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 _localization.GetString("Text_Ok"),
                 result =>
                 {
-                    if (result == DialogResult.RightButton)
+                    if (result == DialogResult.Ok)
                         CreateNewOrganization(_input.RequestString, false);
                 },
                 dismissable: false,
@@ -360,7 +360,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 _localization.GetString("Text_Ok"),
                 async result =>
                 {
-                    if (result == DialogResult.RightButton)
+                    if (result == DialogResult.Ok)
                     {
                         await _popup.ShowProgressAsync();
                         confirmCallback?.Invoke();

@@ -57,11 +57,11 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.AdvancedMeasurement
             await Popup.ShowMessageAsync(
                 title: null,
                 message: Localization.GetString("Dialog_Add_Asset_Abort"),
-                negativeButtonText: Localization.GetString("Button_No"),
-                positiveButtonText: Localization.GetString("Button_Yes"),
+                cancelText: Localization.GetString("Button_No"),
+                confirmText: Localization.GetString("Button_Yes"),
                 dialogClosedCallback: dialogResult =>
                 {
-                    if (dialogResult == DialogResult.Positive)
+                    if (dialogResult == DialogResult.Ok)
                         base.OnBackRequested();
                 });
         }
@@ -166,7 +166,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.AdvancedMeasurement
 
         void AdvancedMeasurementUseCase.ICallback.OnMeasurementSuccess(HandHeldMeasurement measurement)
         {
-            Popup.ShowMessageAsync(Localization.GetString("Text_MeasurementsAdded"), customAutoHideEnabled: true, isCancelable: false, dialogClosedCallback: r => Navigation.GoBackAsync());
+            Popup.ShowMessageAsync(Localization.GetString("Text_MeasurementsAdded"), isError: true, isCancelable: false, dialogClosedCallback: r => Navigation.GoBackAsync());
         }
         void AdvancedMeasurementUseCase.ICallback.OnMeasurementFail(string message)
         {

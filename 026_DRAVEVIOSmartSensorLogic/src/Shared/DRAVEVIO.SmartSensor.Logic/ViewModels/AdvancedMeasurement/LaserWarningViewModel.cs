@@ -24,7 +24,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.AdvancedMeasurement
             await Navigation.GoPageAsync<IAdvancedMeasurementPage>(new AdvancedMeasurementParameters()
             {
                 Asset = _parameters.Asset
-            }, closeCurrent: true);
+            }, closeCurrentPage: true);
         }
     }
 

@@ -93,8 +93,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.Base
                     await Popup.ShowMessageAsync(
                         title: Localization.GetString("SessionExpired_Title"),
                         message: Localization.GetString("SessionExpired_Message"),
-                        negativeButtonText: null,
-                        positiveButtonText: null,
+                        cancelText: null,
+                        confirmText: null,
                         dialogClosedCallback: r =>
                         {
                             OnSessionInvalid();

@@ -100,8 +100,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.SensorActivation
         {
             Popup.ShowMessageAsync(Localization.GetString("Text_Error"),
                 Localization.GetString("Error_NoActivationSupported"),
-                okText: Localization.GetString("Button_OK"),
-                dialogClosed: async _ => await Navigation.GoBackAsync(),
+                confirmText: Localization.GetString("Button_OK"),
+                dialogClosedCallback: async _ => await Navigation.GoBackAsync(),
                 cancelable: false);
         }
     }

@@ -212,8 +212,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.SensorActivation
         {
             await Popup.ShowMessageAsync(Localization.GetString("Activation_Nfc_NotEnabled_title"),
                Localization.GetString("Activation_Nfc_NotEnabled_desc"),
-               okText: Localization.GetString("Button_OK"),
-               dialogClosed: _ => _nfcService.ActivateNfc()
+               confirmText: Localization.GetString("Button_OK"),
+               dialogClosedCallback: _ => _nfcService.ActivateNfc()
                );
         }
 

@@ -14,7 +14,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Utils
 
             // Clear time is always set, therefore we dont have to check
             flags.Add(FirmwareUpdateClearFlag.Time);
-            if (DRAVEVIO.SmartSensor.Common.Utils.Data.FirmwareDetailsExtensions.HasFirmwareUpdateClearFlag(firmwareDetails, FirmwarePropertyType.FlashData))
+            if (DRAVEVIO.SmartSensor.Common.Utils.Data.FirmwareDetailsExtensions.HasFirmwareUpdateClearFlag(firmwareDetails, FirmwarePropertyType.ClearFlashData))
                 flags.Add(FirmwareUpdateClearFlag.FlashData);
 
             return flags.ToArray();

@@ -4,7 +4,7 @@ using DRAVEVIO.SmartSensor.Common.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Configurations;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SetNetworkConfiguration;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SetNetworkConfiguration;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases;
 using System;
 using System.Threading.Tasks;
@@ -104,7 +104,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.MSR.Jobs
             var tcs = new TaskCompletionSource<MSRNetworkConfigurationRequest>();
             await _popup.ShowSetNetworkConfigPopupAsync((result, networkConfig) =>
             {
-                var request = result == DialogResult.Accept ? MapNetworkConfiguration(networkConfig) : null;
+                var request = result == DialogResult.Ok ? MapNetworkConfiguration(networkConfig) : null;
                 tcs.TrySetResult(request);
             });
 

@@ -4,7 +4,7 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Asset;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -2,7 +2,7 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
 using System.Threading.Tasks;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
@@ -108,7 +108,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                             var dialogLoadMeasurement = dialogResult == DialogResult.Ok;
                             _callback?.OnSetMeasurementIntervalSuccess(dialogLoadMeasurement);
                             if (!dialogLoadMeasurement) Stop();
-                        }, isMasterPopup: false);
+                        }, dismissable: false);
         }
         #endregion
     }

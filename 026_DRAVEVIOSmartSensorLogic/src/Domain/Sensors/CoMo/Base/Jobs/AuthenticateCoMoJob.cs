@@ -1,5 +1,5 @@
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Authenticate;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 

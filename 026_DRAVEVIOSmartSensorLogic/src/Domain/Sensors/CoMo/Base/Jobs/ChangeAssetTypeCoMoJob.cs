@@ -1,7 +1,7 @@
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeAssetType;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeAssetType;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using System;
 using System.Threading.Tasks;

@@ -1,6 +1,6 @@
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeOperatingMode;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ChangeOperatingMode;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using System.Threading.Tasks;
 using CoMoOperatingMode = DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models.CoMoOperatingMode;

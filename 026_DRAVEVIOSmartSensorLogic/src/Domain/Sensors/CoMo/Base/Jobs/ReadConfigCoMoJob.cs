@@ -2,7 +2,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.SensorConfig;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using System.Threading.Tasks;
 

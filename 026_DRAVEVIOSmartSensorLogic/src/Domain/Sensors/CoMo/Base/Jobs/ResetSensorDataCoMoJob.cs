@@ -2,7 +2,7 @@ using System;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ResetSensorData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ResetSensorData;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Utils;

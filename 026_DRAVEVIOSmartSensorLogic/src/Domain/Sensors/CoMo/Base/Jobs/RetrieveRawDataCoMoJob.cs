@@ -4,7 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.RawData;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
 using Device = DRAVEVIO.Connectivity.SDK.Core.Model.Device;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using System.Threading.Tasks;

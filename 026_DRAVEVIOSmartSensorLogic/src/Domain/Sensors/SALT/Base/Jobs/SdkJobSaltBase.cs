@@ -150,7 +150,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SALT.Base.Jobs
         {
             switch (error.Type)
             {
-                case SALTErrorType.AuthenticationError:
+                case SALTErrorType.Auth:
                     Callback?.OnAuthError();
                     await EndAsync(false, null, true, DispatchEndEvent.Never);
                     break;

@@ -4,7 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Utils;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
 using Device = DRAVEVIO.Connectivity.SDK.Core.Model.Device;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SALT.Base.Jobs

@@ -10,12 +10,12 @@ using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Measurement;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Motor.Jobs
 {
-    public class LoadMeasurementsSmartSensorJob : SdkJobSmartSensorMotorBase<Parameter, ICallback>
+    public class LoadMeasurementsSmartSensorJob : SdkJobSmartSensorMotorBase<Parameter, ICallback>, ISdkJob
     {
         private readonly MeasurementsMapperSmartSensor _measurementsMapper;
         private readonly NameplateMapperSmartSensor _nameplateMapper;

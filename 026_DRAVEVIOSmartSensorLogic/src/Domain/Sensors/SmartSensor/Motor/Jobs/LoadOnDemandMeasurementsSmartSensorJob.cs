@@ -4,12 +4,12 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Measurement;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadOnDemandMeasurement;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadOnDemandMeasurement;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Motor.Jobs
 {
-    public class LoadOnDemandMeasurementsSmartSensorJob : SdkJobSmartSensorMotorBase<Parameter, ICallback>
+    public class LoadOnDemandMeasurementsSmartSensorJob : SdkJobSmartSensorMotorBase<Parameter, ICallback>, ISdkJob
     {
         private readonly MeasurementsMapperSmartSensor _measurementsMapper;
         private SmartSensorTrend _trendData;

@@ -3,12 +3,12 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.CalibratedData;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadCalibratedData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadCalibratedData;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Motor.Jobs
 {
-    public class ReadCalibratedDataSmartSensorJob : SdkJobSmartSensorMotorBase<Parameter, ICallback>
+    public class ReadCalibratedDataSmartSensorJob : SdkJobSmartSensorMotorBase<Parameter, ICallback>, ISdkJob
     {
         private readonly SensorCalibratedDataMapperSmartSensor _calibratedDataMapper;
         private Result _result;

@@ -3,11 +3,11 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Motor.Jobs
 {
-    public class ReadNameplateSmartSensorJob : SdkJobSmartSensorMotorBase<Parameter, ICallback>
+    public class ReadNameplateSmartSensorJob : SdkJobSmartSensorMotorBase<Parameter, ICallback>, ISdkJob
     {
         private readonly NameplateMapperSmartSensor _nameplateMapper;
         private Result _result;

@@ -25,13 +25,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Motor.Utils
                 var calibrationSetting = 0;
                 switch (direction)
                 {
-                    case SpeedRotationDirection.ClockWise:
+                    case SpeedRotationDirection.Clockwise:
                         if (refDirection == "0")
                             calibrationSetting = 1;
                         else if (refDirection == "1")
                             calibrationSetting = -1;
                         break;
-                    case SpeedRotationDirection.AntiClockWise:
+                    case SpeedRotationDirection.CounterClockwise:
                         if (refDirection == "0")
                             calibrationSetting = -1;
                         else if (refDirection == "1")

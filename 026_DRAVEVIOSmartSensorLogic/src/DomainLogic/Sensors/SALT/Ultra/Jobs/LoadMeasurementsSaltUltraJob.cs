@@ -2,7 +2,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SALT.Base.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.FeatureFactory;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Measurement;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using System.Threading.Tasks;
 

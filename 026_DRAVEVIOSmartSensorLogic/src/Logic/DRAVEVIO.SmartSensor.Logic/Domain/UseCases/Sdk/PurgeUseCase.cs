@@ -5,7 +5,7 @@ using DRAVEVIO.SmartSensor.Common.Utils.Flow;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Purge;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.Purge;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 {
@@ -81,7 +81,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 
         private async void ShowProgressPopup()
         {
-            _purgePopup = await Popup.ShowMessageAsync(Localization.GetString("Text_Purge"),
+            _purgePopup = (IDialogPopup)await Popup.ShowMessageAsync(Localization.GetString("Text_Purge"),
                 BuildPurgePopupMessage(_statusText), null, Localization.GetString("Text_Stop"),
                 async result =>
                 {

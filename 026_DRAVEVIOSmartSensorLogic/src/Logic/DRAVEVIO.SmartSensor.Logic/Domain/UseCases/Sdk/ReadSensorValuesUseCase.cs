@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadSensorValues;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadSensorValues;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 {

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadWirelessHartSettings;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadWirelessHartSettings;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 {

@@ -3,8 +3,7 @@ using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Common.Utils.Flow;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
-using DRAVEVIO.SmartSensor.Logic.Resources;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
 using DRAVEVIO.SmartSensor.Common.Network.Error;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk

@@ -1,7 +1,8 @@
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SetSynchronization;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SetSynchronization;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 {

@@ -57,13 +57,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 _localization.GetString("Button_Cancel"),
                 _localization.GetString("Button_OK"),
                 async (dialogResult) => {
-                    if (dialogResult == DialogResult.OkButton)
+                    if (dialogResult == DialogResult.Ok)
                     {
                         await LoadMeasurementsAsync();
                     }
                 },
-                handleExceptions: false,
-                keepActive: true);
+                dismissable: false,
+                cancelable: true);
         }
 
         public void Stop()
@@ -100,16 +100,16 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 async (dialogResult) => {
                     switch (dialogResult)
                     {
-                        case DialogResult.OkButton: // Retry
+                        case DialogResult.Ok: // Retry
                             await LoadMeasurementsAsync();
                             break;
-                        case DialogResult.NegativeButton: // Proceed
+                        case DialogResult.Neutral: // Proceed
                             await NavigateToAdvancedMeasurementPageAsync();
                             break;
                     }
                 },
-                handleExceptions: false,
-                keepActive: true);
+                dismissable: false,
+                cancelable: true);
         }
 
         async void LoadMeasurementsUseCase.ICallback.OnMeasurementsSuccess(LoadMeasurements.Result result)

@@ -102,7 +102,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             SetRecentOrDefaultRangeValue();
 
             await _popup.ShowSetAccelerometerRangePopupAsync(_sensorConfig, async (result) => {
-                if (result == DialogResult.OkButton)
+                if (result == DialogResult.Ok)
                 {
                     // only if something has changed
                     if (_sensorConfig.IsModifiedFlag) await WriteConfigToSensorAsync();
@@ -150,7 +150,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             await _popup.ShowMessageAndAutoHideAsync(
                 title: null,
                 message: _localization.GetString("Text_SetAccelerometerRangeSuccess"),
-                onPopupClosed: null,
+                onClosed: null,
                 autoClosingTimeout: null);
 
             _callback?.OnSetAccelerometerRangeSuccess();

@@ -12,11 +12,11 @@ using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Common.Utils.Flow;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadOnDemandMeasurement;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadOnDemandMeasurement;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Utils;
-using static DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor.AddFeatureUseCase;
+using static DRAVEVIO.SmartSensor.Logic.Domain.UseCases.AddFeatureUseCase;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.FeatureFactory;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor
@@ -179,7 +179,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor
             await _popup.ShowProgressAsync();
 
             await _apiInvoker.InvokeAsync(
-                MeasurementApi.GetMeasurementAverage(_parameters.Asset.AssetID, _parameters.Asset.AssetType, CommonMeasurementTypeCode.RMS)
+                MeasurementApi.GetMeasurementAverage(_parameters.Asset.AssetID, _parameters.Asset.AssetType, CommonMeasurementTypeCode.RMS, null, null)
                               .OnSuccess((double response) => {
                                   _threshold = IsThresholdValid(response / 2) ? (double?)(response / 2) : null;
                                   _flow.Next();
@@ -188,7 +188,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor
                                   _flow.Fail();
                                   await _popup.ShowMessageAsync(
                                       _localization.GetString("CalibrateRunningState_Auto_Error"),
-                                      error: true
+                                      isError: true
                                   );
                               })
             );

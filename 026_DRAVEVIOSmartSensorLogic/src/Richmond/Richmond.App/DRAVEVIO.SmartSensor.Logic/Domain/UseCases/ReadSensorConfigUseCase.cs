@@ -4,7 +4,7 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.Network.Error;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.FeatureFactory.Base;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases

@@ -3,8 +3,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.HandHeld.Jobs
     using System.IO;
     using System.Threading.Tasks;
     using Connectivity.SDK.Sensors.HandHeld.Models;
-    using Contracts;
-    using Contracts.Jobs.AdvancedMeasurement;
+    using DRAVEVIO.SmartSensor.Logic.Contracts;
+    using static Contracts.Jobs.AdvancedMeasurement;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Bson;
     using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Measurement;

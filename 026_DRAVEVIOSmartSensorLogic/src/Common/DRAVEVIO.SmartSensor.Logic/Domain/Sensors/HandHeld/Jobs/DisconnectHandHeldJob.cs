@@ -1,8 +1,8 @@
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.HandHeld.Jobs
 {
     using System.Threading.Tasks;
-    using Contracts;
-    using Contracts.Jobs.Disconnect;
+    using DRAVEVIO.SmartSensor.Logic.Contracts;
+    using static Contracts.Jobs.Disconnect;
     using ICallback = Contracts.Jobs.Disconnect.ICallback;
     using ISdkJob = Contracts.Jobs.Disconnect.ISdkJob;
 

@@ -2,8 +2,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.HandHeld.Jobs
 {
     using System.Threading.Tasks;
     using Connectivity.SDK.Sensors.HandHeld.Models;
-    using Contracts;
-    using Contracts.Jobs.ReadNameplate;
+    using DRAVEVIO.SmartSensor.Logic.Contracts;
+    using static Contracts.Jobs.ReadNameplate;
     using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
     using ICallback = Contracts.Jobs.ReadNameplate.ICallback;
     using ISdkJob = Contracts.Jobs.ReadNameplate.ISdkJob;

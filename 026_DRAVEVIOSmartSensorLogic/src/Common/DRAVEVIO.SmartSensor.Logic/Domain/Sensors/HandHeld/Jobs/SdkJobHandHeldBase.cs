@@ -8,7 +8,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.HandHeld.Jobs
     using Connectivity.SDK.Sensors.HandHeld.Listeners.Common;
     using Connectivity.SDK.Sensors.HandHeld.Models;
     using Common;
-    using Contracts;
+    using DRAVEVIO.SmartSensor.Logic.Contracts;
     using Contracts.Jobs;
     using IDeviceCommandListener = Connectivity.SDK.Core.Command.IDeviceCommandListener;
 

@@ -1,8 +1,8 @@
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.HandHeld.Jobs
 {
     using System.Threading.Tasks;
-    using Contracts;
-    using Contracts.Jobs.WriteNameplate;
+    using DRAVEVIO.SmartSensor.Logic.Contracts;
+    using static Contracts.Jobs.WriteNameplate;
     using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
     using ICallback = Contracts.Jobs.WriteNameplate.ICallback;
     using ISdkJob = Contracts.Jobs.WriteNameplate.ISdkJob;

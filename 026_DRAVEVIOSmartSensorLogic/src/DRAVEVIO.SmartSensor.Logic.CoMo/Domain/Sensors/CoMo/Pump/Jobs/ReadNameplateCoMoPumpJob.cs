@@ -1,6 +1,6 @@
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using System;
 using System.Threading.Tasks;

@@ -1,6 +1,6 @@
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Models;
 using System.Threading.Tasks;

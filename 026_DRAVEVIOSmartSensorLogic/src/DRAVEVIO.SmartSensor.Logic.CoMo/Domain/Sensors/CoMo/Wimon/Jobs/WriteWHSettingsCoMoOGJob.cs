@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.WirelessHart;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteWirelessHartSettings;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteWirelessHartSettings;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.OG.Models;
 

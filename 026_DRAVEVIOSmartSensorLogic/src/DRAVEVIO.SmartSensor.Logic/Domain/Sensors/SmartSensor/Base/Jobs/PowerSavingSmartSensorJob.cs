@@ -2,7 +2,7 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.PowerSaving;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.PowerSaving;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.PowerSaving;
 using System;
 using System.Threading.Tasks;
 

@@ -4,7 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.SensorConfig;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadConfig;
 using System.Threading.Tasks;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Base.Jobs

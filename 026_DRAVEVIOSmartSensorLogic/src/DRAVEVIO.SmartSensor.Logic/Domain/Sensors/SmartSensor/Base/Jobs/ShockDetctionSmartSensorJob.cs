@@ -5,7 +5,7 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.FeatureFactory;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ShockDetection;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ShockDetection;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -39,7 +39,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Base.Jobs
       {
         return;
       }
-      _result.Status = damageReport.DamageReport?.Any() == true ? ResultStatus.DamageDetected : ResultStatus.DamageUndetected;
+      _result.Status = damageReport.DamageReport?.Any() == true ? ResultStatus.DamageDetected : ResultStatus.NoDamage;
       if (_result.Status == ResultStatus.DamageDetected)
       {
         _result.ShockDetectionFeature = _featureFactory.BuildShockDetectionFeature((AssetSensorResponse)parameter.Asset, damageReport);

@@ -107,13 +107,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                     _localization.GetString("Button_Retry"),
                     async (dialogResult) =>
                     {
-                        if (dialogResult == DialogResult.Accept)
+                        if (dialogResult == DialogResult.Ok)
                         {
                             await GetEulaAsync();
                         }
                     },
                     cancelable: false,
-                    allowBackPress: true
+                    dismissable: true
                     );
             }
             else
@@ -125,7 +125,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                     _localization.GetString("Button_OK"),
                     null,
                     cancelable: false,
-                    allowBackPress: true
+                    dismissable: true
                     );
             }
         }

@@ -5,7 +5,6 @@ using LoadMeasurements = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Job
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using System;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Measurement;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.FeatureFactory;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Models;

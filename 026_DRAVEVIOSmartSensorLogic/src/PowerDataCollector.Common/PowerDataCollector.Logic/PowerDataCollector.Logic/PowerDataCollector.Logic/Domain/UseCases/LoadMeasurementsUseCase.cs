@@ -11,7 +11,7 @@ using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Common.Utils.Data;
 using DRAVEVIO.SmartSensor.Common.Utils.Flow;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Firmware;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.Utils;
@@ -52,7 +52,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         private string _resultMessage;
         private bool _autoConnectionClose;
         private ICallback _callback;
-        private Flow.Flow _flow;
+        private Common.Utils.Flow.Flow _flow;
 
         public LoadMeasurementsUseCase(IConnectivityManager conectivityManager, ConnectionImprovementUseCase connectionImprovementUseCase,
             PostMeasurementsUseCase postMeasurementsUseCase, PostFirmwareVersionUseCase postFirmwareVersionUseCase,

@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadFirmwareVersion;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases

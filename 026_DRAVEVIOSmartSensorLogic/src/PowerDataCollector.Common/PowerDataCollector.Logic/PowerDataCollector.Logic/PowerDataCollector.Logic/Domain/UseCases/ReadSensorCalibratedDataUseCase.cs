@@ -4,14 +4,14 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.FeatureFactory;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadCalibratedData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadCalibratedData;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 {
-    public class ReadSensorCalibratedDataUseCase : SdkBaseUseCase<ISdkJob, ReadSensorCalibratedDataUseCase.Parameter, ReadSensorCalibratedDataUseCase.ICallback>, Sensors.Contracts.Jobs.ReadCalibratedData.ICallback, ISdkJobCallback
+    public class ReadSensorCalibratedDataUseCase : SdkBaseUseCase<Sensors.Contracts.Jobs.ReadCalibratedData.ISdkJob, ReadSensorCalibratedDataUseCase.Parameter, ReadSensorCalibratedDataUseCase.ICallback>, Sensors.Contracts.Jobs.ReadCalibratedData.ICallback, ISdkJobCallback
     {
         public class Parameter : Sensors.Contracts.Jobs.ReadCalibratedData.Parameter { }
 

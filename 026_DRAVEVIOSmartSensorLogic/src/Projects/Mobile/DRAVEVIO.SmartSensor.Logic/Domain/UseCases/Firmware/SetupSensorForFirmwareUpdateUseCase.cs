@@ -10,7 +10,6 @@ using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Utils;
-using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using static DRAVEVIO.SmartSensor.Common.Utils.Basic.EnumerableUtils;
@@ -243,7 +242,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Firmware
                     _sensorUpdateFlow.Next();
                 else
                     _sensorUpdateFlow.Fail();
-            }, goBackOnEnd: false);
+            }, closeCurrentPage: false);
         }
         #endregion
 
@@ -265,7 +264,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Firmware
             _readFirmwareVersionUseCase.Stop();
 
             if (failReason != null)
-                await _popup.ShowMessageAsync(_localization.GetString(failReason) ?? failReason, showCancel: false);
+                await _popup.ShowMessageAsync(_localization.GetString(failReason) ?? failReason, isCancelable: false);
         }
 
         private void ShowRetryPopup(string titleKey, bool networkError = false)

@@ -28,7 +28,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Other
             if (isLanguageChanged)
             {
                 await _popup.ShowMessageAsync(_localization.GetString("LanguageHasBeenChanged_Title"), _localization.GetString("LanguageHasBeenChanged_Text"), 
-                    confirmHandler: (DialogResult r) =>
+                    dialogClosedCallback: (DialogResult r) =>
                     {
                        _localStorage.PutData<bool>("LanguageChanged", false);
                        _navigation.GoPageAsRootAsync<IAssetListPage>(new AssetListViewModel.Parameters() { IsSyncEnabled = false });

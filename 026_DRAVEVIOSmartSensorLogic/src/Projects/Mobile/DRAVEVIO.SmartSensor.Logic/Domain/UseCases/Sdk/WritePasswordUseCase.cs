@@ -1,6 +1,6 @@
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WritePassword;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WritePassword;
 using System.Threading.Tasks;
 using Jobs = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 

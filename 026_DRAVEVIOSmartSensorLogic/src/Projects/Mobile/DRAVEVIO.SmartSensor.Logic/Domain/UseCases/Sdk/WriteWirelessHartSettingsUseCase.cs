@@ -3,7 +3,7 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.Network.Error;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteWirelessHartSettings;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteWirelessHartSettings;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using Jobs = DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;

@@ -4,7 +4,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.FeatureFactory;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SelfTest;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using System.Threading.Tasks;
 

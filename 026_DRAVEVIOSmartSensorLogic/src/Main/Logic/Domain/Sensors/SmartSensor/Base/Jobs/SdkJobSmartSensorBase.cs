@@ -9,7 +9,6 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Commands;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Configurations;
-using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Filters;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Listeners;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Listeners.Common;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Models;
@@ -17,7 +16,6 @@ using DRAVEVIO.SmartSensor.Common.Utils;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Exceptions;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Base.Jobs
@@ -427,11 +425,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Base.Jobs
                     message = string.Format(Localization.GetString("Text_MaintenanceError"), error.Code);
                     await ShowMessageAsync(message);
                     break;
-                case CommandErrorType.Authentication:
+                case CommandErrorType.Auth:
                     Callback?.OnAuthError();
                     await EndAsync(false, null, true, DispatchEndEvent.Never);
                     return;
-                case CommandErrorType.NotSynced:
+                case CommandErrorType.Lvdau:
                     if (error.Code == 319)
                     {
                         message = Localization.GetString("Text_MotorOffError");

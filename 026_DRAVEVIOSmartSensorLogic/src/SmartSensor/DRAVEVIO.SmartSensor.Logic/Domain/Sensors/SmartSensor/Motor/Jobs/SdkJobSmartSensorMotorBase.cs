@@ -7,7 +7,6 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Listeners.Common;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Models;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Base.Device;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Base.Jobs;
 using System.Collections.Generic;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;

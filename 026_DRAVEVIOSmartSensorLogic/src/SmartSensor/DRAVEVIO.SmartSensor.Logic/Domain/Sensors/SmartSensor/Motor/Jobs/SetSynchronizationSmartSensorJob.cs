@@ -37,7 +37,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Motor.Jobs
 
         protected override SpeedSyncSensorType GetSensorType()
         {
-            return SpeedSyncSensorType.SmartSensor;
+            return SpeedSyncSensorType.Motor;
         }
         #endregion
     }

@@ -76,7 +76,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
             Popup.ShowMessageAsync(null, Localization.GetString("Text_ChangeLostWarning"), Localization.GetString("Text_Cancel"), Localization.GetString("Text_Ok"), result =>
             {
-                if (result == DialogResult.Second) base.OnBackRequested();
+                if (result == DialogResult.Ok) base.OnBackRequested();
             });
         }
 
@@ -126,7 +126,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 return;
 
             await Popup.ShowMessageAsync(null, Localization.GetString("Text_ConfirmSetBearingSealed"), Localization.GetString("Button_No"),
-                Localization.GetString("Button_Yes"), p => BearingDesignation.IsSealed = p == DialogResult.Second);
+                Localization.GetString("Button_Yes"), p => BearingDesignation.IsSealed = p == DialogResult.Ok);
         }
 
         private async System.Threading.Tasks.Task CmdSelectBearingNonSealedAsync()
@@ -135,7 +135,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 return;
 
             await Popup.ShowMessageAsync(null, Localization.GetString("Text_ConfirmSetBearingNonSealed"), Localization.GetString("Button_No"),
-                Localization.GetString("Button_Yes"), p => BearingDesignation.IsSealed = p != DialogResult.Second);
+                Localization.GetString("Button_Yes"), p => BearingDesignation.IsSealed = p != DialogResult.Ok);
         }
 
         #endregion

@@ -214,7 +214,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils
                 PackageDrop = (await _packageDropRepository.GetAllAsync())?.FirstOrDefault();
             }
 
-            PackageDropAssetType assetType = PackageDrop?.AssetTypes?.FirstOrDefault(a => a.AssetTypeID == _sensorTypeKey.AssetType);
+            PackageDropAssetType assetType = PackageDrop?.AssetTypes?.FirstOrDefault(a => a.AssetTypeID == (int)_sensorTypeKey.AssetType);
             
             AssetTypeProperties = assetType == null ? new List<PackageDropAssetProperty>() : assetType?.AssetProperties?.OrderBy(a => a.AssetPropertySequenceNr).ToList();
 

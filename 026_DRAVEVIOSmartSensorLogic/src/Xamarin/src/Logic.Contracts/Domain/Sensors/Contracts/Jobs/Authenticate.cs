@@ -2,6 +2,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
 	public static class Authenticate
 	{
+		public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
 		public class Parameter : SdkJobParameterBase
 		{
 			public string Passkey { get; set; }

@@ -5,6 +5,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
     public static class ChangeAssetType
     {
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         public class Parameter : SdkJobParameterBase
         {
             /// <summary>

@@ -5,6 +5,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
     public static class LoadMeasurements
     {
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         public class Result
         {
             public MeasurementData MeasurementData { get; set; }

@@ -4,6 +4,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
 	public static class PowerSaving
 	{
+		public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
 		public class Parameter : SdkJobParameterBase
 		{
             public int UtcOffset { get; set; }

@@ -4,6 +4,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
 	public static class ReadNameplate
 	{
+		public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
 		public class Parameter : SdkJobParameterBase
 		{
 		}

@@ -5,6 +5,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
     public static class RetrieveRawData
     {
+        public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
         public class Parameter : SdkJobParameterBase
         {
             public RawDataCollectionRequestsModel RequestParameters { get; set; }

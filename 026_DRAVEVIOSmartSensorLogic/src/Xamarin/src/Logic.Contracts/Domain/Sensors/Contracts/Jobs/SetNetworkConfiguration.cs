@@ -2,6 +2,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs
 {
 	public static class SetNetworkConfiguration
 	{
+		public interface ISdkJob : ISdkJob<Parameter, ICallback> { }
+
 		public class Parameter : SdkJobParameterBase
 		{
 

@@ -3,7 +3,7 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteTime;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteTime;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.EcmDrive.Helpers;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.EcmDrive.Jobs

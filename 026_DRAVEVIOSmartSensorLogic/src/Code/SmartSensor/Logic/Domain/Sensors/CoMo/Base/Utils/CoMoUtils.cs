@@ -6,7 +6,6 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using System;
 using System.Collections.Generic;
 using DRAVEVIO.SmartSensor.Logic.Utils;
-using DRAVEVIO.SmartSensor.Logic.Resx;
 using DRAVEVIO.SmartSensor.Common.DataModels;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils;
 
@@ -67,7 +66,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Base.Utils
 
         public bool IsSensorActive(AssetExtendedResponse asset)
         {
-            return _sensorType != SensorType.VacuumSens || asset.SensorRange != VacuumRangeType.Local;
+            return _sensorType != SensorType.VacuumSens || asset.SensorRange != SensorRange.Close;
         }
     }
 }

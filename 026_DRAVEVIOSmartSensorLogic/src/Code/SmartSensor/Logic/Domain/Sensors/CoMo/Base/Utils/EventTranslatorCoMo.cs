@@ -1,7 +1,6 @@
 using DRAVEVIO.SmartSensor.Common;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Resx;
 using DRAVEVIO.Connectivity.SDK.Core.Command;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts;

@@ -15,10 +15,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Base.Utils
             FirmwareDetailsResponse firmwareDetails)
         {
             List<FirmwareUpdateClearFlag> result = new List<FirmwareUpdateClearFlag>();
-            if (firmwareDetails.HasFirmwareUpdateClearFlag(FirmwarePropertyType.ClearTrentdata))
+            if (firmwareDetails.HasFirmwareUpdateClearFlag(FirmwarePropertyType.ClearTrendData))
                 result.Add(FirmwareUpdateClearFlag.TrendData);
 
-            if (firmwareDetails.HasFirmwareUpdateClearFlag(FirmwarePropertyType.ClearPasskeyInformation))
+            if (firmwareDetails.HasFirmwareUpdateClearFlag(FirmwarePropertyType.EnablePasskeyRecovery))
                 result.Add(FirmwareUpdateClearFlag.PasskeyRecovery);
 
             return result.ToArray();

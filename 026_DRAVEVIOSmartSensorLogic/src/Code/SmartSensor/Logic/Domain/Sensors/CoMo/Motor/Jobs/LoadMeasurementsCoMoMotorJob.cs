@@ -10,7 +10,7 @@ using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Base.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Jobs

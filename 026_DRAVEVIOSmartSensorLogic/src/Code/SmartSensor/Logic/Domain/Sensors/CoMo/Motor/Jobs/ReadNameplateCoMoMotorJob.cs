@@ -4,7 +4,7 @@ using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Models;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Base.Jobs;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Jobs

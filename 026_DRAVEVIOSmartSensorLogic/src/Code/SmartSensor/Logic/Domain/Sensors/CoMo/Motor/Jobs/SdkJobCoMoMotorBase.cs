@@ -27,7 +27,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Jobs
             return await ExecuteCommandAsync<CoMoMotorDeviceType, IReadMeasurementsListener, CoMoMeasurementsRequest, CoMoMotorMeasurementsResponse>(
                                             CoMoMotorCommands.Instance.ReadMeasurements,
                                             listener: this,
-                                            payload: request);
+                                            parameter: request);
         }
 
         protected async Task<CoMoMotorNameplate> ReadNameplateAsync()

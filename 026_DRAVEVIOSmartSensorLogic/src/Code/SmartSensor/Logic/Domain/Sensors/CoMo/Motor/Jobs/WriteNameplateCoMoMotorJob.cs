@@ -5,7 +5,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Base.Jobs;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.WriteNameplate;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.CoMo.Motor.Jobs
 {

@@ -2,7 +2,7 @@ using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.RawData;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.RetrieveRawData;
 using System;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;

@@ -296,13 +296,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
 
             switch (error.Type)
             {
-                case EdwinErrorType.Data:
+                case EdwinErrorType.FirmwareCouldNotBeRead:
                     message = string.Format(Localization.GetString("Text_HardwareError"), error.Code);
                     await ShowMessageAsync(message);
                     break;
-                case EdwinErrorType.Authentication:
+                case EdwinErrorType.Auth:
                     Callback?.OnAuthError();
-                    await EndAsync(false, dispatchEnd: DispatchEndEvent.Never);
+                    await EndAsync(false, dispatchEndEvent: DispatchEndEvent.Never);
                     return;
                 default:
                     message = Localization.GetString("Text_CommunicatingError");

@@ -5,7 +5,7 @@ using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.LoadMeasurements;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using System;
 using System.Threading.Tasks;
@@ -60,12 +60,12 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Pump.Jobs
 			}
 		}
 
-		protected override void OnEnd(SDK.Core.Model.Device device, bool isSuccessful, string message)
+		protected override void OnEnd(Connectivity.SDK.Core.Model.Device device, bool isSuccessful, string message)
 		{
 			Callback?.OnJobEnd(isSuccessful, message, _result);
 		}
 
-		protected override void OnStatusChanged(SDK.Core.Model.Device device, string status)
+		protected override void OnStatusChanged(Connectivity.SDK.Core.Model.Device device, string status)
 		{
 			Callback?.OnJobStatusChanged(status);
 		}
@@ -76,7 +76,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Pump.Jobs
 			Callback?.OnBatteryRead(batteryFeature);
 		}
 
-		public override void OnSelfTestComplete(SDK.Sensors.SmartSensor.Base.Models.SmartSensorSelfTest result)
+		public override void OnSelfTestComplete(Connectivity.SDK.Sensors.SmartSensor.Base.Models.SmartSensorSelfTest result)
 		{
 			if (result != null)
 			{

@@ -2,7 +2,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.PumpSensor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Models;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadNameplate;
 using System;
 using System.Threading.Tasks;
 
@@ -52,12 +52,12 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Pump.Jobs
 			}
 		}
 
-		protected override void OnStatusChanged(SDK.Core.Model.Device device, string status)
+		protected override void OnStatusChanged(Connectivity.SDK.Core.Model.Device device, string status)
 		{
 			Callback?.OnStatusChanged(status);
 		}
 
-		protected override void OnEnd(SDK.Core.Model.Device device, bool isSuccessful, string message)
+		protected override void OnEnd(Connectivity.SDK.Core.Model.Device device, bool isSuccessful, string message)
 		{
 			Callback?.OnEnd(isSuccessful, _noNameplateSet, message, _result);
 		}

@@ -2,7 +2,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.SensorConfig;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadSensorValues;
+using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.ReadSensorValues;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -40,12 +40,12 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Pump.Jobs
 			}
 		}
 
-		protected override void OnStatusChanged(SDK.Core.Model.Device device, string status)
+		protected override void OnStatusChanged(Connectivity.SDK.Core.Model.Device device, string status)
 		{
 			Callback?.OnStatusChanged(status);
 		}
 
-		protected override void OnEnd(SDK.Core.Model.Device device, bool isSuccessful, string message)
+		protected override void OnEnd(Connectivity.SDK.Core.Model.Device device, bool isSuccessful, string message)
 		{
 			Callback?.OnJobEnd(isSuccessful, message, new Result
 			{

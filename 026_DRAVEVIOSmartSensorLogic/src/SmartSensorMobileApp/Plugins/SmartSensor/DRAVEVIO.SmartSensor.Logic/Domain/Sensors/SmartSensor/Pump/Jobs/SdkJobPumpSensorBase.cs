@@ -23,7 +23,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Pump.Jobs
 			
 		}
 
-		public override void OnDeviceDisconnected(SDK.Core.Model.Device device)
+		public override void OnDeviceDisconnected(Connectivity.SDK.Core.Model.Device device)
 		{
 			if(IsSpeedSyncEnabled())
 				EndWithErrorMessage("Text_ConnectionSensorLostSpeedSyncedPump");
@@ -31,7 +31,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Pump.Jobs
 				base.OnDeviceDisconnected(device);
 		}
 
-		public override void OnDeviceConnectionFailed(SDK.Core.Model.Device device)
+		public override void OnDeviceConnectionFailed(Connectivity.SDK.Core.Model.Device device)
 		{
 			if (IsSpeedSyncEnabled())
 				EndWithErrorMessage("Text_ConnectionSensorFailedSpeedSyncedPump");

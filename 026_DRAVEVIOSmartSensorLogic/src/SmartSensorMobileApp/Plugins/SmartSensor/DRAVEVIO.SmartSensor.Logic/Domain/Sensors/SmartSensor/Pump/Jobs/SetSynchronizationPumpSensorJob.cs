@@ -33,12 +33,12 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Pump.Jobs
 		{
 			string mac = Parameter.Enable ? Parameter.MasterSensorMAC : string.Empty;
 			string deviceId = Parameter.Enable ? Parameter.MasterSensorIdentifier : string.Empty;
-			return _featureFactory.BuildSyncSpeedFeature(Parameter.Asset, macMaster: mac, deviceIdMaster: deviceId);
+			return _featureFactory.BuildSyncSpeedFeature(Parameter.Asset, motorSensorMac: mac, motorSensorId: deviceId);
 		}
 
 		protected override SpeedSyncSensorType GetSensorType()
 		{
-			return SpeedSyncSensorType.PumpSensor;
+			return SpeedSyncSensorType.Pump;
 		}
 	}
 }

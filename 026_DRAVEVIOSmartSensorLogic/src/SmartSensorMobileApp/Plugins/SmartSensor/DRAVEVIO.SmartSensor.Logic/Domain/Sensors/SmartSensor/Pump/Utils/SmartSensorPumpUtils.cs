@@ -1,6 +1,5 @@
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts;
-using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Factories.SmartSensor;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Jobs;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Utils;

@@ -1,0 +1,13 @@
+namespace DRAVEVIO.SmartSensor.Logic.Model
+{
+    public class BearingDesignationModel
+    {
+        public string BearingType { get; set; }
+
+        public string Dimension { get; set; }
+
+        public string Diameter { get; set; }
+
+        public string Size { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DRAVEVIO.SmartSensor.Logic.Utils
+{
+    public enum BuildConfigurationType
+    {
+        Debug,
+        Release
+    }
+}
