@@ -25,7 +25,7 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Responses
         public bool IsCumulative { get; set; }
         public int MeasurementTypeSequenceNo { get; set; }
         public IList<ConfigurationProfile> ConfigurationProfiles { get; set; }
-        public int AssetTypeID { get; set; }
+        public AssetTypeId AssetTypeID { get; set; }
         public string AssetTypeName { get; set; }
         public string AssetTypeDescription { get; set; }
         public int FirmwareID { get; set; }

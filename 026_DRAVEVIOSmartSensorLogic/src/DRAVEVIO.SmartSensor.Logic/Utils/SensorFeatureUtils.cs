@@ -49,7 +49,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                 if (selfTestIntervalDayProperty?.PropertyValue != null)
                 {
                     var selfTest = asset.GetFeature(selfTestFeatureKey);
-                    var timeIntervalForSelfTest = TimeSpan.FromDays(ParseUtils.ParseDouble(selfTestIntervalDayProperty.PropertyValue));
+                    var timeIntervalForSelfTest = TimeSpan.FromDays(ParseUtils.ParseDouble(selfTestIntervalDayProperty.PropertyValue.ToString()));
                     return selfTest is null || DateTime.Now - selfTest.TimeStamp >= timeIntervalForSelfTest;
                 }
             }

@@ -17,7 +17,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
         public static async Task<FirmwareDetailsResponse> GetFirmwareDetailsAsync(SensorType sensorType, string firmwareVersion)
         {
             var firmwareDetailsRepository = DependencyManager.Resolve<FirmwareDetailsRepository>();
-            var firmware = await firmwareDetailsRepository.FindAsync(f => f.SensorType == (int)sensorType && f.FirmwareVersion == firmwareVersion);
+            var firmware = await firmwareDetailsRepository.FindAsync(f => f.SensorType == sensorType && f.FirmwareVersion == firmwareVersion);
             return firmware;
         }
 
