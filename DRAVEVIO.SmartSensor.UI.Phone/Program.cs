@@ -1,15 +1,121 @@
 using System;
-using DRAVEVIO.Connectivity.SDK.Core;
-using DRAVEVIO.SmartSensor.UI.Phone.Platform;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Input;
+using DRAVEVIO.SmartSensor.Logic;
+using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.Contracts.ViewModels;
+using DRAVEVIO.SmartSensor.UI.Phone.Navigation;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace DRAVEVIO.SmartSensor.UI.Phone
 {
+    /// <summary>
+    /// The console front end: what the Android activity and the page renderers do on the phone. It shows the current page
+    /// (its view model's values and commands); a line answers the open popup, sets a value (Name=Value), runs a command
+    /// (Name [argument]), goes `back` or `quit`s; an empty line shows the page again.
+    /// </summary>
     public static class Program
     {
         public static void Main(string[] args)
         {
-            ConnectivityCoreSdk.Init(new PhoneSdkSetup());
-            Console.WriteLine("SmartSensor: SDK started");
+            var app = new App(null, false);
+            app.SendStart();
+            var navigation = DependencyManager.Resolve<NavigationManager>();
+            var popups = DependencyManager.Resolve<PopupManager>();
+
+            string line = string.Empty;
+            while (!navigation.IsExitRequested && line != null && line.Trim() != "quit")
+            {
+                if (line.Trim() == "back")
+                    navigation.RequestBack();
+                else if (line.Trim().Length > 0 && !popups.Answer(line))
+                    Apply(navigation.IsNavigationMenuShown ? navigation.NavigationMenu : navigation.CurrentViewModel, line.Trim());
+
+                Thread.Sleep(500);
+                if (!popups.OpenPopups.Any())
+                    Show(navigation);
+                line = Console.ReadLine();
+            }
+
+            app.SendSleep();
+            AppLogic.Current.OnSaveData();
+            app.OnDestroy();
+        }
+
+        private static void Show(NavigationManager navigation)
+        {
+            var viewModel = navigation.IsNavigationMenuShown ? navigation.NavigationMenu : navigation.CurrentViewModel;
+            if (viewModel == null)
+                return;
+
+            Console.WriteLine($"--- {(navigation.IsNavigationMenuShown ? "Menu" : navigation.CurrentPage?.Name)} ---");
+            foreach (var property in viewModel.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                         .Where(p => p.GetIndexParameters().Length == 0 && p.Name != nameof(IPageViewModel.Commands) && p.DeclaringType.Assembly == typeof(AppLogic).Assembly))
+            {
+                var value = property.GetValue(viewModel);
+                if (value is IEnumerable items && !(value is string))
+                {
+                    Console.WriteLine($"{property.Name}:");
+                    foreach (var item in items)
+                        Console.WriteLine($"  - {Text(item)}");
+                }
+                else
+                    Console.WriteLine($"{property.Name} = {Text(value)}");
+            }
+
+            Console.WriteLine($"Commands: {string.Join(", ", viewModel.Commands.Keys)}");
+        }
+
+        private static void Apply(IPageViewModel viewModel, string line)
+        {
+            if (viewModel == null)
+                return;
+
+            var assignment = line.Split('=', 2);
+            var property = assignment.Length == 2 ? viewModel.GetType().GetProperty(assignment[0].Trim()) : null;
+            var words = line.Split(' ', 2);
+            try
+            {
+                if (property != null && property.CanWrite)
+                    property.SetValue(viewModel, Value(assignment[1].Trim(), property.PropertyType));
+                else if (viewModel.Commands.TryGetValue(words[0], out var command))
+                    Run(command, words.Length > 1 ? words[1] : null);
+                else
+                    Console.WriteLine($"Not a value or command here: {line}");
+            }
+            catch (Exception e) when (e is JsonException || e is FormatException || e is ArgumentException)
+            {
+                Console.WriteLine(e.Message);
+            }
+        }
+
+        private static void Run(ICommand command, string argument)
+        {
+            var type = command.GetType();
+            var parameterType = type.IsGenericType ? type.GetGenericArguments()[0] : typeof(object);
+            var parameter = argument == null ? null : Value(argument, parameterType);
+            if (command.CanExecute(parameter))
+                command.Execute(parameter);
+        }
+
+        private static object Value(string text, Type type) =>
+            (text.StartsWith("{") || text.StartsWith("[") ? JToken.Parse(text) : new JValue(text)).ToObject(type);
+
+        private static string Text(object value)
+        {
+            if (value == null)
+                return "-";
+
+            var type = value.GetType();
+            if (type.IsPrimitive || value is string || value is Enum || type.GetMethod(nameof(ToString), Type.EmptyTypes)?.DeclaringType != typeof(object))
+                return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+
+            var name = type.GetProperties().FirstOrDefault(p => p.Name.EndsWith("Name") && p.PropertyType == typeof(string));
+            return name != null ? $"{name.GetValue(value)}" : JsonConvert.SerializeObject(value);
         }
     }
 }

@@ -6,7 +6,8 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Model
     {
         MissingPermission,
         ConnectionIsNotAvailable,
-        ConnectionIsNotEnabled
+        ConnectionIsNotEnabled,
+        DeviceFoundTimeout
     }
 }
 

@@ -4,6 +4,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts.Utils
 
 namespace DRAVEVIO.SmartSensor.Logic.Contracts.Localization
 {
+    internal static class NamespaceMarker
+    {
+    }
 }
 
 namespace DRAVEVIO.SmartSensor.Logic.Contracts.Services

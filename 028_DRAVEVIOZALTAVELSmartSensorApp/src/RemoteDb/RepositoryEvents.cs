@@ -9,6 +9,10 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb
         Initialize,
         AddOrUpdate,
         Remove,
-        Clear
+        Clear,
+        UpdateAll = Initialize,
+        Add = AddOrUpdate,
+        Update = AddOrUpdate,
+        Delete = Remove
     }
 }

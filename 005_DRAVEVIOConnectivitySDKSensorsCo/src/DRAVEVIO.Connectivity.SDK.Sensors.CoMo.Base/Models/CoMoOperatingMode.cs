@@ -5,6 +5,10 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models
         Normal,
         Flight,
         Armed,
-        DeepSleep
+        DeepSleep,
+        Vibration,
+        AlarmVibration,
+        Temperature,
+        AlarmTemperature
     }
 }

@@ -5,5 +5,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Models
         Motor = 1,
         Pump,
         Turbo,
+        Standard,
+        LowSensitivity,
     }
 }

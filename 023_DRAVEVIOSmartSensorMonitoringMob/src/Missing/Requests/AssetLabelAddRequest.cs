@@ -10,5 +10,6 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Requests
 {
     public class AssetLabelAddRequest
     {
+        public string LabelValue { get; set; }
     }
 }

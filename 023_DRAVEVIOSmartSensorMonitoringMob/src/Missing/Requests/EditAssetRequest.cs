@@ -24,6 +24,12 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Requests
                 .ToList();
         }
 
+        public EditAssetRequest(string assetName)
+        {
+            AssetName = assetName;
+            UpdatedOn = DateTime.UtcNow;
+        }
+
         public EditAssetRequest(AssetExtendedResponse asset, AssetPropertyResponse assetProperty)
             : this(asset, new[] { assetProperty })
         {
@@ -40,5 +46,6 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Requests
         public string LocationLongitude { get; set; }
         public IList<AssetPropertyValueRequest> AssetProperties { get; set; }
         public DateTime UpdatedOn { get; set; }
+        public IList<int> ConfigurationProfileIDs { get; set; }
     }
 }

@@ -19,7 +19,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         private PictureDetailParameters _parameters = null;
 
         public PictureDetailViewModel(UserProfileRepository userProfileRepository)
-            : base(displayUserData: false)
+            : base(false)
         {
             _userProfileRepository = userProfileRepository;
 

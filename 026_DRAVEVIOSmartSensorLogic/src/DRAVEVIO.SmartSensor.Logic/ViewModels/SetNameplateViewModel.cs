@@ -23,6 +23,7 @@ using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using DRAVEVIO.SmartSensor.Logic.ViewModels.Base;
+using ComoMotorEnums = DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Models;
 
 namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 {
@@ -242,7 +243,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 if (CheckSuggestedValueValidity(suggestedValue))
                 {
-                    var value = suggestedValue.Value?.ToString();
+                    var value = suggestedValue.AssetPropertyValue?.ToString();
 
                     if (_measurementUnitUtils != null && nameplate.UnitGroup?.MeasurementUnitGroupID > 0)
                     {
@@ -482,7 +483,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
 				if (AssetImageSet.NameplateImageSource == null && (_parameters.Asset as AssetSensorResponse)?.UniqueID != null)
 				{
-					var imageData = await _parameters.Asset.GetNameplateImageAsync();
+					var imageData = await PictureUtils.GetNameplateImageAsync(_parameters.Asset);
 					AssetImageSet.NameplateImageSource = imageData;
 				}
 			}

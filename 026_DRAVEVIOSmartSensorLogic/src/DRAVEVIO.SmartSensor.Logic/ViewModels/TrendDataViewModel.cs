@@ -139,7 +139,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private void OnDownloadTrendDataFail(DRAVEVIO.SmartSensor.Common.Network.Error.ApiError error)
         {
-            if (error.ErrorCode == System.Net.HttpStatusCode.MethodNotAllowed)
+            if ((System.Net.HttpStatusCode)error.ErrorCode == System.Net.HttpStatusCode.MethodNotAllowed)
             {
                 Popup.ShowMessageAsync(Localization.GetString("Title_TrendData"), Localization.GetString("Text_InvalidSubscription"), confirmText: Localization.GetString("Button_OK"), dialogClosedCallback: r => Navigation.GoBackAsync(), dismissable: true);
             }
@@ -164,7 +164,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     .Select(item =>
                     {
                         var format = StringUtils.CreateFormatForPrecision(precision.Value);
-                        if (item.MeasurementValue != null && item.QualityFlag == DRAVEVIO.SmartSensor.Common.DataModels.Enums.QualityIndex.Valid)
+                        if (item.MeasurementValue != null && item.QualityFlag == (int)DRAVEVIO.SmartSensor.Common.DataModels.Enums.QualityIndex.Valid)
                         {
                             var measurementValue = item.MeasurementValue?.ToString();
 

@@ -9,5 +9,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Model
         public string Diameter { get; set; }
 
         public string Size { get; set; }
+
+        public bool IsSealed { get; set; }
     }
 }

@@ -31,6 +31,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Constants {
         CantFormatFilesystem = 0x9B,
         ErrorWhileUpdatingFirmware = 0x9C,
         CantTransferResultsFromM1 = 0x9D,
-        CantTransferResultsFromM2 = 0x9E
+        CantTransferResultsFromM2 = 0x9E,
+        ZeroError = None
     }
 }

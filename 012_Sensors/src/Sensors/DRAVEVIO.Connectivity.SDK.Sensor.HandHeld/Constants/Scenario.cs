@@ -4,6 +4,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Constants {
         SensorReading = 1,
         Peenya = 2,
         ShowOffFullCommisioning = 3,
-        ShowOffAdHoc = 4
+        ShowOffAdHoc = 4,
+        Advanced_Measurement = ShowOffAdHoc
     }
 }

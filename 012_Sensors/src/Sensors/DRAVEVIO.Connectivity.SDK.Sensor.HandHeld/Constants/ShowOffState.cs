@@ -18,6 +18,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Constants {
         ACRemoveM1 = 0x0F,
         ACRemoveM2 = 0x10,
         NDETemperatureMeasurement = 0x12,
-        DETemperatureMeasurement = 0x13
+        DETemperatureMeasurement = 0x13,
+        TurnOnDevice = Idle, RemoveActiveCouplingM1 = ACRemoveM1, RemoveActiveCouplingM2 = ACRemoveM2, PlaceLaserOnShaft = ContinuousTemperature,
+        PlaceLaserBeanNDE = NDETemperatureMeasurement, PlaceLaserBeamDE = DETemperatureMeasurement, BlinkingLEDs = Measurements
     }
 }

@@ -8,6 +8,9 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Attachment,
         AssetThumbnail = AssetImage,
         AssetNameplate = NameplateImage,
-        Report = Attachment
+        Report = Attachment,
+        Asset = AssetImage,
+        AssetPicture = AssetImage,
+        Nameplate = NameplateImage
     }
 }

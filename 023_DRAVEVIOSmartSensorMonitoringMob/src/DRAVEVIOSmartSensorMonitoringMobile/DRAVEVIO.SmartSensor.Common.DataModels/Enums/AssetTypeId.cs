@@ -23,6 +23,10 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Gearbox = 16,
         PLACE_HOLDER = Unknown,
         AC = Motor,
-        DC = 17
+        DC = 17,
+        MARSensorV8 = Motor,
+        Machine = Motor,
+        Component = Bearing,
+        All = Unknown
     }
 }

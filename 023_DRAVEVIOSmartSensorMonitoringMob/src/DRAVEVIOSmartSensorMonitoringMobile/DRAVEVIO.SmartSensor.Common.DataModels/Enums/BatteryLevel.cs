@@ -13,6 +13,7 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Full,
         Good15 = Full,
         Low15 = Low,
-        Depleted = Empty
+        Depleted = Empty,
+        BatteryGood = Full, BatteryLow = Low, BatteryBad = Empty
     }
 }

@@ -6,6 +6,7 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Maintenance = 2,
         SensorChange = 3,
         Other = 4,
-        AssetUpgrade = 5
+        AssetUpgrade = 5,
+        MachineRemoved = 6, StopMeasurement = 7, AssetModification = 8, AssetReplacement = 9
     }
 }

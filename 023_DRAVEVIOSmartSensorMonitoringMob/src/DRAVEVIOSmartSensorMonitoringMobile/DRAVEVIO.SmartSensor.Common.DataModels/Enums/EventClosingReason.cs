@@ -6,6 +6,7 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Dismiss = 1,
         FalseAlarm = 2,
         Corrected = 3,
-        Auto = 4
+        Auto = 4,
+        Invalid = None
     }
 }

@@ -20,6 +20,11 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         AssetNormalOperationStatus = 15,
         SensorReplaced = 16,
         SubscriptionExpired = 17,
-        LoadMeasurementComplete = 18
+        LoadMeasurementComplete = 18,
+        OfflineSync = 19,
+        Event = 20,
+        AlarmCleared = 21,
+        AlarmRaised = 22,
+        NoteAdded = 23
     }
 }

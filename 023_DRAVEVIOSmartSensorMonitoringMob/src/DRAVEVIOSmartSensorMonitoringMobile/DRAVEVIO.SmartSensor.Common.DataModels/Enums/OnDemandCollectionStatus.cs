@@ -8,5 +8,6 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         ConnectionFailed = 3,
         NoMeasurement = 4,
         InternalError = 999,
+        Collecting = 5,
     }
 }

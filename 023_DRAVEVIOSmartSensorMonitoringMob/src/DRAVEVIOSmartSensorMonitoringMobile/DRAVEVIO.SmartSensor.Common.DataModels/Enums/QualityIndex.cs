@@ -5,6 +5,7 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         OutOfRange = 1,
         OutOfOperationBoundaries = 2,
         UnableToCalculate = 3,
-        Normal = 9
+        Normal = 9,
+        Valid = Normal
     }
 }

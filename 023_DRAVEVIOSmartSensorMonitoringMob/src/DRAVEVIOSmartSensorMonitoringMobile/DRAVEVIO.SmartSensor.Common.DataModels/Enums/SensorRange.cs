@@ -9,6 +9,11 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         Off = OutOfRange,
         VeryClose = Close,
         Low = Far,
-        Connected = 4
+        Connected = 4,
+        SRAccessory = OutOfRange,
+        NotSetorEdwin = OutOfRange,
+        Default = OutOfRange,
+        Vibration = 6,
+        All = 5
     }
 }

@@ -23,6 +23,8 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Enums
         CoMoPump = 15,
         VacuumSens = 16,
         ServoRd = 17,
-        ExServoRd = 18
+        ExServoRd = 18,
+        Msr = MachSenseR,
+        ToolLeak = 19
     }
 }

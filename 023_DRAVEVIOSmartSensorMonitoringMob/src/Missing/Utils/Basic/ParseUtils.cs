@@ -11,7 +11,7 @@ namespace DRAVEVIO.SmartSensor.Common.Utils.Basic
     {
         private const NumberStyles FloatStyle = NumberStyles.Float | NumberStyles.AllowThousands;
 
-        public static bool TryParseDouble(string value, out double result) =>
+        public static bool TryParseDouble(this string value, out double result) =>
             double.TryParse(Normalize(value), FloatStyle, CultureInfo.InvariantCulture, out result);
 
         public static bool TryParseFloat(string value, out float result) =>
@@ -34,7 +34,7 @@ namespace DRAVEVIO.SmartSensor.Common.Utils.Basic
         public static bool TryParseUShort(string value, out ushort result) =>
             ushort.TryParse(value?.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
 
-        public static double ParseDouble(string value) => TryParseDouble(value, out double result) ? result : 0;
+        public static double ParseDouble(this string value) => TryParseDouble(value, out double result) ? result : 0;
 
         public static float ParseFloat(string value) => TryParseFloat(value, out float result) ? result : 0;
 
@@ -48,7 +48,7 @@ namespace DRAVEVIO.SmartSensor.Common.Utils.Basic
         public static byte ParseByte(string value) =>
             byte.TryParse(value?.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out byte result) ? result : (byte)0;
 
-        public static bool ParseBoolean(string value)
+        public static bool ParseBoolean(this string value)
         {
             if (string.IsNullOrWhiteSpace(value)) return false;
             if (bool.TryParse(value.Trim(), out bool result)) return result;

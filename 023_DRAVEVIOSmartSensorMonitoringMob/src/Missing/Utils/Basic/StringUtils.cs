@@ -46,5 +46,10 @@ namespace DRAVEVIO.SmartSensor.Common.Utils.Basic
             if (first == null || second == null) return first == second;
             return string.Equals(first.Replace("-", string.Empty), second.Replace("-", string.Empty), StringComparison.OrdinalIgnoreCase);
         }
+
+        public static bool ContainsIgnoreCase(this string text, string value)
+        {
+            return text != null && value != null && text.IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
     }
 }

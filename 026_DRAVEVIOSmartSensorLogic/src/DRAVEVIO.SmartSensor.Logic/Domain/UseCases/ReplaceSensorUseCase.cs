@@ -776,7 +776,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         private void ShowRetryDialog(string titleKey, bool isNetworkError = false, string message = null)
         {
             var sensorTypeKey = _parameters.NewSensor.SensorTypeKey;
-            _flow.ShowRetryDialog(_popup, _localization, titleKey, isNetworkError, sensorTypeKey: sensorTypeKey, message: message);
+            _flow.ShowRetryDialog(_popup, _localization, titleKey, isNetworkError, sensorTypeKey: sensorTypeKey, abortMessage: message);
         }
 
         private void AddWarning(string warning)

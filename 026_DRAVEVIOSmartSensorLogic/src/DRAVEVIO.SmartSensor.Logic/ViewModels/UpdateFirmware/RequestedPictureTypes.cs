@@ -4,6 +4,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
     {
         Both,
         Asset,
-        Nameplate
+        Nameplate,
+        All = Both,
+        AllExceptNameplate = Asset
     }
 }

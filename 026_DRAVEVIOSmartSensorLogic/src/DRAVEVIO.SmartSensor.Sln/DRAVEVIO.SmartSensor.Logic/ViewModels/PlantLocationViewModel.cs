@@ -25,7 +25,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         private bool _isAssetDeleted = false;
 
         public PlantLocationViewModel(AssetRepository assetRepository)
-            : base(sendPageView: false)
+            : base(false)
         {
             _assetRepo = assetRepository;
 

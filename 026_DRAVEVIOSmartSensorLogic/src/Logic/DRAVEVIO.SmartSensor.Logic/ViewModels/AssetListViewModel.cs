@@ -46,7 +46,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         private readonly ShowBroadcastNotificationUseCase _showBroadcastNotificationUseCase;
         private readonly CheckLanguageChangeUseCase _checkLanguageChangeUseCase;
         private readonly ObservableCollection<ISyncPopupItemModel> _syncPopupItems;
-        private readonly Common.Utils.Basic.MemoryStorage<AssetExtendedResponse> _assetMemoryStorage;
+        private readonly MemoryStorage<AssetExtendedResponse> _assetMemoryStorage;
         private ISyncPopup _syncPopup;
         private bool _syncRequired;
         private bool _updateAssetsOnStart;
@@ -72,7 +72,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             AssetGroupRepository assetGroupRepository,
             EventRepository eventRepository,
             PackageDropRepository packageDropRepository,
-            Common.Utils.Basic.MemoryStorage<AssetExtendedResponse> assetStorage)
+            MemoryStorage<AssetExtendedResponse> assetStorage)
             : base(false)
         {
             _scanSensorUseCase = scanSensorsUseCase;

@@ -410,7 +410,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     UpdateStatusText = _isBootloaderModeActivated ? Localization.GetString("BootloaderUpdate_Preparing") : Localization.GetString("FlashLoaderUpdate_Preparing");
                     break;
                 default:
-                case State.Writing:
+                case State.Updating:
                     UpdateState = UpdateFirmwareState.WritingBootloader;
                     UpdateStatusText = _isBootloaderModeActivated ? Localization.GetString("BootloaderUpdate_Updating") : Localization.GetString("FlashLoaderUpdate_Updating");
                     break;
@@ -435,7 +435,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     UpdateStatusText = Localization.GetString("FirmwareUpdate_Preparing");
                     break;
                 default:
-                case State.Writing:
+                case State.Updating:
                     UpdateState = UpdateFirmwareState.WritingFirmware;
                     UpdateStatusText = string.Format(Localization.GetString("FirmwareUpdate_Updating"), _targetFirmwareVersion);
                     break;

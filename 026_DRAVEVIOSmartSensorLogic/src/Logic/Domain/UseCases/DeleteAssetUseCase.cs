@@ -57,7 +57,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 if (result == DialogResult.Ok)
                 {
                     _comment = comment;
-                    _deleteReasonId = reasonId;
+                    _deleteReasonId = reasonId.GetValueOrDefault();
                     _resetSensor = resetSensor;
 
                     if (resetSensor)

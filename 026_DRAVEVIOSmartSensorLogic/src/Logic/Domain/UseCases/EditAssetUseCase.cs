@@ -217,7 +217,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         void ShowRetryDialog(string titleKey, string errorMessage)
         {
             var sensorType = _parameters.Asset.SensorTypeKey;
-            _flow.ShowRetryDialog(_popup, _localization, titleKey, false, sensorType, errorMessage, translateUsingPassPhrase: false);
+            _flow.ShowRetryDialog(_popup, _localization, titleKey, false, sensorType, errorMessage);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
                 return asset.LastSyncTimeStamp;
             }
             return asset.Measurements?.Any() == true ?
-                asset.Measurements.Max(m => m.TimeStamp) :
+                (DateTime)asset.Measurements.Max(m => m.TimeStamp) :
                 DateTime.MinValue;
         }
 

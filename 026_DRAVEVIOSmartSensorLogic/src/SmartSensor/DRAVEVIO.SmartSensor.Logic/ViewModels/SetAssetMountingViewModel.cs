@@ -209,9 +209,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         private bool IsFootSideMounted()
         {
             var assetMountingType = GetMountingNameplateItemValue<AssetMountingType>();
-            return assetMountingType == AssetMountingType.FootMounted ||
-                   assetMountingType == AssetMountingType.FootAndPerpendicularFlangeMounted ||
-                   assetMountingType == AssetMountingType.FootAndParallelFlangeMounted;
+            return assetMountingType == AssetMountingType.FootMount ||
+                   assetMountingType == AssetMountingType.FootMountFlangeMount ||
+                   assetMountingType == AssetMountingType.FootMountFaceMount;
         }
 
         private void SaveMountingNameplateItems()
@@ -279,7 +279,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 await VM.Popup.ShowProgressAsync();
 
-                var updatedAssetProperties = VM._nameplateBuilder.BuildUpdatedNameplateDataForServer(VM._parameters.UpdatedNameplateItems, VM._parameters.Nameplate);
+                var updatedAssetProperties = VM._nameplateBuilder.BuildUpdatedNameplateDataForServer(VM._parameters.UpdatedNameplateItems, VM._parameters.Nameplate, false);
 
                 await _editAssetUseCase.ExecuteAsync(new EditAssetUseCase.Parameters
                 {

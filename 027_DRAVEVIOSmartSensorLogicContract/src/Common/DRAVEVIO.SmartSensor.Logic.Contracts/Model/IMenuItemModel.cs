@@ -9,7 +9,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts.Model
 		Item,
 		Selectable,
 		Group,
-		Separator
+		Separator,
+		Default = Item,
+		Text,
+		Button,
+		Radio,
+		Plant,
+		AddPlantDropdownItem,
+		ClosingReason
 	}
 
 	public interface IMenuItemModel

@@ -6,6 +6,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts.Platform;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.Utils;
+using DRAVEVIO.SmartSensor.Logic.ViewModels;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Firmware
 {

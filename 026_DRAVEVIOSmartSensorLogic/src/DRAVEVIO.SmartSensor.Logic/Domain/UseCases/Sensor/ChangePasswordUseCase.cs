@@ -8,11 +8,13 @@ using DRAVEVIO.SmartSensor.Common.Network.Contracts;
 using DRAVEVIO.SmartSensor.Common.Network.Error;
 using DRAVEVIO.SmartSensor.Common.SDKUtils;
 using DRAVEVIO.SmartSensor.Common.Utils.Flow;
+using DRAVEVIO.SmartSensor.Common.Utils.Types;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
 using DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk;
+using DRAVEVIO.SmartSensor.Logic.Extensions;
 using DRAVEVIO.SmartSensor.Logic.Utils;
 using Newtonsoft.Json;
 

@@ -7,6 +7,7 @@ using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils;
+using DRAVEVIO.SmartSensor.Logic.Extensions;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using Refit;
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using Xamarin.Essentials;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
+using DRAVEVIO.SmartSensor.Logic.Constants;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;

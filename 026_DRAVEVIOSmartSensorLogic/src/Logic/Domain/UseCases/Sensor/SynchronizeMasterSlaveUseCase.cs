@@ -158,7 +158,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor
 
             string masterMac = _masterAsset?.Sensor?.Properties?.
                 FirstOrDefault(p => p.PropertyName.Equals("MAC"))?.
-                PropertyValue;
+                PropertyValue?.ToString();
 
             await _setSynchronizationUseCase.ExecuteAsync(new SetSynchronizationUseCase.Parameter
             {

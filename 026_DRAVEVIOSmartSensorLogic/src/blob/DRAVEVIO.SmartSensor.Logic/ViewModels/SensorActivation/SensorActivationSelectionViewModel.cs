@@ -18,7 +18,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.SensorActivation
         private ActivationParameters _parameters;
 
         public SensorActivationSelectionViewModel(GetSensorInfoUseCase getSensorInfoUseCase)
-            : base(bubleMessage: false)
+            : base(false)
         {
             _getSensorInfoUseCase = getSensorInfoUseCase;
 

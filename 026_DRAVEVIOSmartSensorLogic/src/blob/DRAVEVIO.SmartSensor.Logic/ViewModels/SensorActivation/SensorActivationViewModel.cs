@@ -24,7 +24,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.SensorActivation
                                          IVibrationService vibrationService,
                                          INfcService nfcService,
                                         IConnectionManager connectionManager)
-            : base(bubleMessage: false)
+            : base(false)
         {
             _scanSensorUseCase = scanSensorsUseCase;
             _vibrationService = vibrationService;

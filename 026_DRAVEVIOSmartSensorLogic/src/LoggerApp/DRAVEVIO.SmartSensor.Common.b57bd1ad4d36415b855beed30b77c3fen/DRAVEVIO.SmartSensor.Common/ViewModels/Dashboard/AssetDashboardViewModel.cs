@@ -359,9 +359,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     _ => VM._measurementUnitUtils.GetConvertedValue
                          (
                             value: value,
-                            unitGroupId: unitGroupId,
-                            standardFrom: null,
-                            standardTo: MeasurementUnitStandard.Default
+                            unitGroupID: unitGroupId,
+                            targetStandard: null,
+                            sourceStandard: MeasurementUnitStandard.Metric
                          ),
                 };
 
@@ -414,9 +414,9 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 var displayValue = VM._measurementUnitUtils.GetConvertedValue
                 (
                     value: value,
-                    unitGroupId: measurement.MeasurementTypeUnitGroupID,
-                    standardFrom: null,
-                    standardTo: MeasurementUnitStandard.Default
+                    unitGroupID: measurement.MeasurementTypeUnitGroupID,
+                    targetStandard: null,
+                    sourceStandard: MeasurementUnitStandard.Metric
                 );
 
                 return displayValue;
@@ -558,7 +558,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     new[] { EventClosingReason.Invalid, EventClosingReason.FalseAlarm }.Foreach(p => closingReasons.Remove(p));
                 }
 
-                var reasons = closingReasons.Select(p => new MenuItemModel
+                var reasons = closingReasons.Select(p => new MenuItemModel(null, -1)
                 {
                     Label = Localization.GetString($"EventClosingReason_Name_{p}"),
                     UniqueId = Localization.GetString($"EventClosingReason_Descr_{p}"),
@@ -1043,7 +1043,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                         AssetResponsibleId = SessionStore.AuthSession.UserId,
                         AssetResponsibleName = SessionStore.EmailAddress
                     });
-                }, range: VM.Asset.SensorRange);
+                }, sensorRange: VM.Asset.SensorRange);
             }
 
             [MenuAction(DashboardMenuAction.AddToFavorites)]
@@ -1204,7 +1204,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                         AutoConnectionClose = false,
                         NameplateToBeRestored = new Common.DataModels.Models.NameplateData(VM.Asset?.AssetProperties)
                     }, this);
-                }, range: VM.Asset.SensorRange);
+                }, sensorRange: VM.Asset.SensorRange);
             }
 
             async void ReadNameplateUseCase.ICallback.OnReadNameplateFinish(Domain.Sensors.Contracts.Jobs.ReadNameplate.Result result)
@@ -1503,7 +1503,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                         FilterBySensorTypes = new SensorType[] { SensorType.Pump },
                         Scenario = ScanSensorScenario.SyncMasterSlave
                     }, OnReturnFromSensorScanPage);
-                }, range: VM.Asset.SensorRange);
+                }, sensorRange: VM.Asset.SensorRange);
             }
 
             private void OnReturnFromSensorScanPage(object data)
@@ -1523,7 +1523,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                         Enable = false,
                         SlaveAsset = VM.Asset
                     }, this);
-                }, range: VM.Asset.SensorRange);
+                }, sensorRange: VM.Asset.SensorRange);
             }
 
             void SynchronizeMasterSlaveUseCase.ICallback.OnSyncMasterSlaveSuccess()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DRAVEVIO.SmartSensor.Logic.Resources;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Common.Utils.Flow;
 using DRAVEVIO.SmartSensor.Logic.Contracts;

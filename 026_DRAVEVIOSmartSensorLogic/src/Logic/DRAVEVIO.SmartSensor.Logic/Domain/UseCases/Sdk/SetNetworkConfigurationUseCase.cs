@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using DRAVEVIO.SmartSensor.Logic.Resources;
 using static DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs.SetNetworkConfiguration;
 
 namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk

@@ -145,7 +145,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         private async void DispatchSuccess()
         {
             _parameters.Asset.IsCommunicating = false;
-            _parameters.Asset.MeasurementStatus = _parameters.Asset.BuildAssetStatus();
+            _parameters.Asset.MeasurementStatus = AssetUtils.BuildAssetStatus(_parameters.Asset);
 
             await _popup.ShowMessageAndAutoHideAsync(
                 title: null,

@@ -71,7 +71,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         {
             Initialize();
 
-            _flow = Flow.Flow.CreateFlow(
+            _flow = Flow.CreateFlow(
 
                 FlowTask.New(SetAutoConnectionClose).ExecuteIf(IsSetAutoConnectionCloseRequiredAsync), // -> Required because Post commands needs to use the existed connection.
 

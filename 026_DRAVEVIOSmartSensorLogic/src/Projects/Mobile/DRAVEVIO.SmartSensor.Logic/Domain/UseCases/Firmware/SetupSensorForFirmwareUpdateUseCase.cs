@@ -10,6 +10,7 @@ using DRAVEVIO.SmartSensor.Logic.Domain.Core;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Utils;
+using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using static DRAVEVIO.SmartSensor.Common.Utils.Basic.EnumerableUtils;

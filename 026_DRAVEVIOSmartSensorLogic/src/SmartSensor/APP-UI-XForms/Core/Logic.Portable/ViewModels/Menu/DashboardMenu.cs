@@ -235,6 +235,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.Menu
 
       private bool CanLoadMeasurementsExecute() => _asset.SensorType != SensorType.ToolLeak;
 
+      private bool CanLoadAdvancedMeasurements() => _isAdvancedMeasurementEnabled;
+
       private bool CanSparePartsExecute() => _isSparePartEnabled && (_sessionStore.AuthSession?.IsManagedUser ?? false) && _asset.AssetType == AssetTypeId.Machine;
 
       private bool CanActivateSubscriptionExecute()
