@@ -22,7 +22,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
 
             Assert.True(keyed.Count > 150, keyed.Count.ToString());
             Assert.True(failed.Count == 0, string.Join("\n", failed));
-            Assert.Equal(17, keyed.Select(s => s.ServiceKey).Distinct().Count());
+            Assert.Equal(18, keyed.Select(s => s.ServiceKey).Distinct().Count());
         }
 
         private static bool Resolves(Service service)
