@@ -20,9 +20,12 @@ namespace DRAVEVIO.SmartSensor.Common.Utils.Basic
             }
         }
 
+        /// <summary>
+        /// Adds the items to the stored ones (callers put only items not stored yet, and clear first for a full reload).
+        /// </summary>
         public void Put(IEnumerable<T> items)
         {
-            lock (_lock) _items = items?.ToList() ?? new List<T>();
+            lock (_lock) _items.AddRange(items ?? Enumerable.Empty<T>());
         }
 
         public void Remove(Func<T, bool> predicate)

@@ -37,8 +37,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             {
                 ConnectionType = ConnectionType.LanSupply
             };
-            CreateCommand(CmdDone, updateCommandState: false);
-            CreateCommand(CmdCancel, updateCommandState: false);
+            CreateCommand(CmdDone, doNotLock: true);
+            CreateCommand(CmdCancel, doNotLock: true);
             CreateCommand(CmdSelectLan);
             CreateCommand(CmdSelectGprs);
         }

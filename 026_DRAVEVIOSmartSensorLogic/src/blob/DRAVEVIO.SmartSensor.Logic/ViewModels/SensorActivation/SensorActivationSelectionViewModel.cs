@@ -23,7 +23,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.SensorActivation
             _getSensorInfoUseCase = getSensorInfoUseCase;
 
             CreateCommand(CmdDoneAsync);
-            CreateCommand<ActivationMethod>(CmdSelectActivationMethod, parameterRequired: true);
+            CreateCommand<ActivationMethod>(CmdSelectActivationMethod);
         }
 
         public List<ActivationMethod> ActivationMethods
