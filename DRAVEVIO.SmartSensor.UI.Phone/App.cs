@@ -23,7 +23,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
             builder.RegisterModule(new LogicDependencyModule());
             builder.RegisterModule(phoneModule);
             DependencyManager.Initialize(builder.Build());
-            ConnectivityCoreSdk.Init(new PhoneSdkSetup());
+            StartSdk();
 
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
             TaskScheduler.UnobservedTaskException += OnUnobservedTaskException;
@@ -32,6 +32,17 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
             AppLogic.Current.OnConstruct(isLaunchedByNotification);
             AppLogic.Current.OnCreate();
         }
+
+        /// <summary>
+        /// The SDK is one per process: the first App starts it, an App created again (activity recreated) keeps it.
+        /// </summary>
+        public static void StartSdk() => _ = SdkStarted.Value;
+
+        private static readonly Lazy<bool> SdkStarted = new Lazy<bool>(() =>
+        {
+            ConnectivityCoreSdk.Init(new PhoneSdkSetup());
+            return true;
+        });
 
         public void OnDestroy()
         {

@@ -18,7 +18,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Sdk
     {
         private static readonly Lazy<bool> _init = new Lazy<bool>(() =>
         {
-            ConnectivityCoreSdk.Init(new PhoneSdkSetup());
+            DRAVEVIO.SmartSensor.UI.Phone.App.StartSdk();
             return true;
         });
 
