@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Core;
 using DRAVEVIO.Connectivity.SDK.Core.Model;
@@ -8,6 +10,7 @@ using Plugin.BLE.Abstractions;
 using Plugin.BLE.Simulation;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+[assembly: Xunit.TestCollectionOrderer("DRAVEVIO.Connectivity.SDK.Tests.Sdk.AppTestsLastOrderer", "DRAVEVIO.Connectivity.SDK.Tests")]
 
 namespace DRAVEVIO.Connectivity.SDK.Tests.Sdk
 {
@@ -78,5 +81,15 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Sdk
 
             public void OnError(ScanError error) => Found.TrySetException(new Exception($"Scan error {error.ErrorType}: {error.Detail}"));
         }
+    }
+
+    /// <summary>
+    /// Collections that hand DependencyManager a container of their own run first, the SDK's next and the started App's last:
+    /// what an App leaves running (the asset list's sensor scan and picture loads) then meets the app's container and no later scan.
+    /// </summary>
+    public class AppTestsLastOrderer : Xunit.ITestCollectionOrderer
+    {
+        public IEnumerable<Xunit.Abstractions.ITestCollection> OrderTestCollections(IEnumerable<Xunit.Abstractions.ITestCollection> testCollections) =>
+            testCollections.OrderBy(c => c.DisplayName.Contains("AppTests") ? 2 : c.DisplayName.Contains("Sdk") ? 1 : 0);
     }
 }
