@@ -57,13 +57,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.OtherSensors
 
         private static async Task<(bool, FirmwareListener)> UploadAsync(Bootloader bootloader, byte[] zip)
         {
-            var device = new SimulatedDevice(Guid.NewGuid(), "DfuTarg")
-                .Advertise(AdvertisementRecordType.ServiceData, new byte[] { 0xFE, 0x59 })
-                .Respond(bootloader.Respond);
-            device.AddService(Guid.Parse("0000fe59-0000-1000-8000-00805f9b34fb"))
-                .AddCharacteristic(ControlPoint, false, true, true)
-                .AddCharacteristic(Packet, false, true, false);
-            BleSimulation.Add(device);
+            var device = Device(bootloader);
             try
             {
                 var found = await SdkTestHost.DiscoverAsync(DFUDeviceType.Instance, device.Id);
@@ -80,14 +74,27 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.OtherSensors
             }
         }
 
-        private static byte[] Bytes(int count, int seed)
+        /// <summary>A device in DFU mode answering through the given bootloader.</summary>
+        internal static SimulatedDevice Device(Bootloader bootloader, string name = "DfuTarg")
+        {
+            var device = new SimulatedDevice(Guid.NewGuid(), name)
+                .Advertise(AdvertisementRecordType.ServiceData, new byte[] { 0xFE, 0x59 })
+                .Respond(bootloader.Respond);
+            device.AddService(Guid.Parse("0000fe59-0000-1000-8000-00805f9b34fb"))
+                .AddCharacteristic(ControlPoint, false, true, true)
+                .AddCharacteristic(Packet, false, true, false);
+            BleSimulation.Add(device);
+            return device;
+        }
+
+        internal static byte[] Bytes(int count, int seed)
         {
             var bytes = new byte[count];
             new Random(seed).NextBytes(bytes);
             return bytes;
         }
 
-        private static byte[] Zip(byte[] init, byte[] firmware)
+        internal static byte[] Zip(byte[] init, byte[] firmware)
         {
             using (var stream = new MemoryStream())
             {
@@ -109,7 +116,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.OtherSensors
         /// Secure DFU bootloader: objects of type 1 (command: init packet) and 2 (data: firmware) are selected, created, filled
         /// through the packet characteristic, checked by offset and CRC32 and executed; answers 0x60, opcode, result, values.
         /// </summary>
-        private class Bootloader
+        internal class Bootloader
         {
             private readonly Dictionary<byte, List<byte>> _received = new Dictionary<byte, List<byte>> { [1] = new List<byte>(), [2] = new List<byte>() };
             private readonly Dictionary<byte, int> _executed = new Dictionary<byte, int> { [1] = 0, [2] = 0 };

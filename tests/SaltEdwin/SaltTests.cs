@@ -125,16 +125,16 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SaltEdwin
         /// <summary>
         /// A SALT frame as the sensor and the phone exchange it: ASCII "Helloperma", command, body length (3 bytes), body; all hex text.
         /// </summary>
-        private static byte[] Frame(string command, string body) =>
+        internal static byte[] Frame(string command, string body) =>
             Encoding.ASCII.GetBytes("Helloperma" + command + (body.Length / 2).ToString("X6") + body);
 
-        private static string Hex(string text) => Convert.ToHexString(Encoding.ASCII.GetBytes(text));
+        internal static string Hex(string text) => Convert.ToHexString(Encoding.ASCII.GetBytes(text));
 
         /// <summary>
         /// A SALT lubricator: named "perma", its MAC, fill level 750, hardware type, run time 9, checksum, status and time in
         /// the manufacturer data, tx power -4 first in the service UUID record; the serial service with data and credits each way.
         /// </summary>
-        private static SimulatedDevice Salt(byte hardwareType, byte macEnd)
+        internal static SimulatedDevice Salt(byte hardwareType, byte macEnd)
         {
             var data = new byte[] { 0xA1, 0xB2, 0xC3, 0xD4, 0xE5, macEnd, 0xEE, 0x02, (byte)(hardwareType << 4), 9, 0, 0x41, 0x5F, 0x5E, 0x10, 0x00 };
             data[10] = (byte)data.Take(6).Concat(data.Skip(8).Take(2)).Sum(b => ~b & 0xFF);

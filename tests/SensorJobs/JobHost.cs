@@ -7,6 +7,7 @@ using DRAVEVIO.Connectivity.SDK.Tests.Sdk;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Logic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.LocalDb;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using DRAVEVIO.SmartSensor.UI.Phone;
 
@@ -20,10 +21,14 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
         private static readonly Lazy<IContainer> _container = new Lazy<IContainer>(() =>
         {
             SdkTestHost.EnsureInitialized();
+            Environment.SetEnvironmentVariable("SMARTSENSOR_APP_DATA", Directory.CreateTempSubdirectory("sensor-jobs-").FullName);
             var builder = new ContainerBuilder();
             builder.RegisterModule(new LogicDependencyModule());
             builder.RegisterModule(new PhoneModule { Output = TextWriter.Null });
-            return builder.Build();
+            var container = builder.Build();
+            DependencyManager.Initialize(container);
+            DatabaseHelper.InitializeAsync().GetAwaiter().GetResult();   // as AppLogic does at start
+            return container;
         });
 
         public static IContainer Container => _container.Value;
