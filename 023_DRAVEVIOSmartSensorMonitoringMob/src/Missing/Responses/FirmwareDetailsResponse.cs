@@ -16,6 +16,6 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Responses
         public IList<FirmwareSensorFeatureResponse> SensorFeatures { get; set; }
         public IList<FirmwarePropertyResponse> FirmwareProperties { get; set; }
         public string FirmwareVersion { get; set; }
-        public SensorTypeResponse SensorType { get; set; }
+        public SensorType SensorType { get; set; }
     }
 }

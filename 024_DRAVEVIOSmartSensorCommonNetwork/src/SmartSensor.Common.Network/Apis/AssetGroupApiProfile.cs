@@ -9,6 +9,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Apis
         public AssetGroupApiProfile()
         {
             CreateMap<AssetGroupWithCountResponseDTO, AssetGroupResponse>();
+            CreateMap<DRAVEVIO.DataTransferObjects.User.UserOrganizationResponseDTO, UserOrganizationResponse>();
         }
     }
 }

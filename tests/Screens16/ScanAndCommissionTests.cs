@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using DRAVEVIO.Connectivity.SDK.Tests.Sdk;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
+using DRAVEVIO.SmartSensor.Logic.ViewModels;
+using Plugin.BLE.Simulation;
+using System.Collections.Generic;
+using System.Text;
+using System.Reflection;
+using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Utils;
+using Xunit;
+
+namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
+{
+    /// <summary>
+    /// The sensor scan screen the menu's "add asset" opens, and the commissioning of a scanned sensor to a new asset.
+    /// </summary>
+    [Collection("AppTests")]
+    public class ScanAndCommissionTests : SensorScreenHost
+    {
+        public ScanAndCommissionTests() : base("--FirmwareFolder", Firmware("1_2.7.1.bin"))
+        {
+        }
+
+        /// <summary>The 179 bytes a motor sensor keeps as nameplate (big endian, CRC at the end).</summary>
+        private static byte[] Nameplate()
+        {
+            var data = new List<byte>();
+            void Text(string s, int size) => data.AddRange(Encoding.UTF8.GetBytes(s).Concat(new byte[size]).Take(size));
+            Text("M3BP 315 SMC 4", 40);
+            Text("3GZF500730-123", 20);
+            data.Add(0b0010_0111);
+            foreach (var value in new[] { 110f, 50f, 400f, 190f, 1485f, 0.86f }.Concat(new float[12]))
+                data.AddRange(BitConverter.GetBytes(value).Reverse());
+            Text("6316", 10);
+            data.AddRange(new byte[12]);
+            Text("6313", 10);
+            data.AddRange(new byte[12]);
+            var crc = SensorUtils.ComputeChecksum(data.ToArray());
+            return data.Concat(new[] { (byte)(crc >> 8), (byte)crc }).ToArray();
+        }
+
+        [Fact]
+        public void AddAsset_ScanScreenListsTheNearbySensors()
+        {
+            var first = SdkTestHost.SmartSensor(Guid.NewGuid(), "S7C0000016001");
+            var second = SdkTestHost.SmartSensor(Guid.NewGuid(), "S7C0000016002");
+            try
+            {
+                StartToAssetList();
+                Menu("AddAsset");
+                var scan = Page<ISensorScanPage, SensorScanViewModel>();
+                Until(() => scan.NearbyDevices.Count(d => d.Name.Replace("-", "").StartsWith("S7C000001600")) == 2);
+                Assert.True(scan.IsScanning);
+            }
+            finally
+            {
+                BleSimulation.Remove(first);
+                BleSimulation.Remove(second);
+            }
+        }
+
+        [Fact]
+        public void AddAsset_PairedSensorIsSetUpForANewAssetWithTheNameplateItHolds()
+        {
+            var sensor = SensorJobs.SmartSensorJobTests.Sensor("S7C0000016003")
+                .Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00"))
+                .Answer(Hex.ToBytes("21 22"), Hex.ToBytes("25 00 0C"))
+                .Answer(Hex.ToBytes("22 00 80 08"), SensorJobs.SmartSensorJobTests.Frames(Nameplate()));
+            var config = new byte[17].Concat(new byte[] { (byte)(SensorUtils.ComputeChecksum(new byte[17]) >> 8), (byte)SensorUtils.ComputeChecksum(new byte[17]) }).ToArray();
+            for (var n = 0; n < config.Length; n++)
+                sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
+            try
+            {
+                PostAsset("Group keeper", 1, 7);
+                RegisterSensor("S7C000001-6003", 1, "0");
+                StartToAssetList();
+                Menu("AddAsset");
+                var scan = Page<ISensorScanPage, SensorScanViewModel>();
+                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016003"));
+                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016003"));
+                var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
+                var commissioning = (CommissioningParameters)typeof(SetAssetInfoViewModel).GetField("_parameters", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(info);
+                Assert.Equal(("S7C000001-6003", "2.7.1"), (commissioning.SensorIdentifier, commissioning.FirmwareVersion));
+                var nameplate = commissioning.Nameplate.ToDictionary(p => p.AssetPropertyType, p => p.AssetPropertyValue);
+                Assert.Equal(("400", "6316"), (nameplate["Nameplate_Voltage"], nameplate["Nameplate_DSBearing"]));
+                Until(() => info.AssetGroupList?.Any() == true);
+                Assert.Contains(info.AssetGroupList, g => Equals(g.Id, 7));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
+        public void AddAsset_SensorGoneBeforePairing_EndsInTheRetryPopupAndAbortingScansAgain()
+        {
+            var sensor = SdkTestHost.SmartSensor(Guid.NewGuid(), "S7C0000016004");
+            try
+            {
+                PostAsset("Group keeper", 1, 7);
+                RegisterSensor("S7C000001-6004", 1, "0");
+                StartToAssetList();
+                Menu("AddAsset");
+                var scan = Page<ISensorScanPage, SensorScanViewModel>();
+                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016004"));
+                BleSimulation.Remove(sensor);
+                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016004"));
+                Answer("Dialog_Title_Retry_Booting", "Abort", 60);
+                Until(() => scan.IsScanning);
+                Assert.Equal(typeof(ISensorScanPage), Navigation.CurrentPage);
+                Assert.Empty(sensor.Written);
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+    }
+}
