@@ -92,7 +92,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
             Assert.Contains(sensor.Written, w => w[0] == 0x52);
         }
 
-        private static async Task RunAsync<TJob>(SimulatedDevice sensor, Func<SensorInformation, SdkJobParameterBase> parameter, JobCallback callback,
+        internal static async Task RunAsync<TJob>(SimulatedDevice sensor, Func<SensorInformation, SdkJobParameterBase> parameter, JobCallback callback,
             SensorTypeKey key = null, DRAVEVIO.Connectivity.SDK.Core.Model.DeviceType deviceType = null)
             where TJob : DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Utils.ISdkJob
         {
@@ -112,7 +112,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
         }
 
         /// <summary>A CoMo motor sensor (the CoMo test builder) with its security service: it accepts the passkey and takes the time.</summary>
-        private static SimulatedDevice Sensor(string name, byte profile = 1, byte variant = 1)
+        internal static SimulatedDevice Sensor(string name, byte profile = 1, byte variant = 1)
         {
             var sensor = NewFormat(name, profile, variant);
             sensor.AddService(Uuid("5555")).AddCharacteristic(Uuid("3344"), false, true, true);

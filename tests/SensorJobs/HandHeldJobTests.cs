@@ -39,11 +39,11 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
             Assert.Equal(("50", "1485", "6316", "SKF"), (nameplate["Nameplate_LineFrequency"], nameplate["Nameplate_Speed"], nameplate["Nameplate_DSBearing"], nameplate["Nameplate_DS_Manufacturer"]));
         }
 
-        private static string Hex(float value) => BitConverter.ToString(BitConverter.GetBytes(value).Reverse().ToArray()).Replace("-", "");
+        internal static string Hex(float value) => BitConverter.ToString(BitConverter.GetBytes(value).Reverse().ToArray()).Replace("-", "");
 
         private static byte[] Ascii(string text) => Encoding.ASCII.GetBytes(text);
 
-        private static SimulatedDevice HandHeld(string name)
+        internal static SimulatedDevice HandHeld(string name)
         {
             var sensor = new SimulatedDevice(Guid.NewGuid(), name);
             sensor.AddService(Guid.Parse("c9aa7570-62aa-478e-bc92-e07ae9c91633"))
