@@ -152,7 +152,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 return JArray.Parse(client.GetStringAsync(Url + path).Result);
         }
 
-        private HttpClient Client()
+        protected HttpClient Client()
         {
             var client = new HttpClient();
             var login = client.PostAsync(Url + "Auth/BearerOAuth2", new StringContent("{\"grant_type\":\"client_credentials\"}", Encoding.UTF8, "application/json")).Result;
