@@ -52,13 +52,19 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
 
         protected PopupManager Popups { get; private set; }
 
-        /// <summary>Starts the app and answers the first-run popups and pages until the asset list of an organization shows.</summary>
-        protected void StartToAssetList()
+        /// <summary>Starts the app as the phone's activity does.</summary>
+        protected void Start()
         {
             App = new DRAVEVIO.SmartSensor.UI.Phone.App(null, false, new PhoneModule { Output = _screen });
             App.SendStart();
             Navigation = DependencyManager.Resolve<NavigationManager>();
             Popups = DependencyManager.Resolve<PopupManager>();
+        }
+
+        /// <summary>Starts the app and answers the first-run popups and pages until the asset list of an organization shows.</summary>
+        protected void StartToAssetList()
+        {
+            Start();
             Answer("End user license agreement", "Accept");
             Answer("Language", "1");
             Answer("Jurisdiction", "No");
@@ -93,6 +99,12 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             Until(() => Popups.OpenPopups.Any() && Screen().IndexOf($"== {title}", _seen, StringComparison.Ordinal) >= 0, seconds);
             _seen = Screen().Length;
             Assert.True(Popups.Answer(choice));
+        }
+
+        protected void Shown(string text)
+        {
+            Until(() => Screen().IndexOf(text, _seen, StringComparison.Ordinal) >= 0);
+            _seen = Screen().IndexOf(text, _seen, StringComparison.Ordinal) + text.Length;
         }
 
         private static string Log() => string.Join(Environment.NewLine, ((DRAVEVIO.SmartSensor.Logic.Log.Logger)DependencyManager.Resolve<IAppLogger>())
