@@ -119,7 +119,7 @@ namespace SmartSensorCloud
             });
             app.MapGet("/api/v1/Assets/ProductInfo/{serialNumber}", (string serialNumber) =>
             {
-                var asset = store.Assets.FirstOrDefault(p => p.serialNumber == serialNumber);
+                var asset = store.Assets.FirstOrDefault(p => string.Equals(p.serialNumber, serialNumber, StringComparison.OrdinalIgnoreCase));
                 return asset == null ? NotFound("Product not found") : Json(new[]
                 {
                     new KeyValueResponseDTO { key = "AssetName", value = asset.assetName },
@@ -128,7 +128,7 @@ namespace SmartSensorCloud
                 }.Concat(asset.assetProperties.Select(p => new KeyValueResponseDTO { key = p.assetPropertyType, value = p.assetPropertyValue })));
             });
             app.MapGet("/api/v1/Assets/SparePartsInfo/{serialNumber}", (string serialNumber) =>
-                store.Assets.Any(p => p.serialNumber == serialNumber) ? Json(new List<SparePartItemDTO>()) : NotFound("Product not found"));
+                store.Assets.FirstOrDefault(p => string.Equals(p.serialNumber, serialNumber, StringComparison.OrdinalIgnoreCase)) is { } asset ? Json(SpareParts(asset)) : NotFound("Product not found"));
 
             app.MapGet("/AssetGroup", (int organizationId) => Json(OrganizationAssets(store, organizationId).Where(p => p.assetGroupID != null).GroupBy(p => p.assetGroupID.Value)
                 .Select(group => new AssetGroupWithCountResponseDTO { assetGroupID = group.Key, assetGroupName = $"Group {group.Key}", assetCount = group.Count(), organization = group.First().organization })));

@@ -322,6 +322,7 @@ namespace SmartSensorCloud
                 foreach (var trend in load.trendData ?? new List<TrendMeasurementRequestDTO>())
                     foreach (var value in trend.trendValues ?? new List<MeasurementRequestDTO>())
                         store.Measurements.Add((load.assetID, value.measurementTypeCode, trend.measurementCreatedOn, value.value));
+                KeepLatestMeasurements(store, load.assetID);
                 return Results.Ok();
             });
             app.MapGet("/Measurement/Value", (int assetID, string measurementTypes, string from, string to) =>
@@ -332,7 +333,7 @@ namespace SmartSensorCloud
                 return Json(store.MeasurementTypeIds.Where(p => types.Contains(p.Key) || types.Contains(p.Value.ToString())).Select(type => new MeasurementsResponseDTO
                 {
                     measurementTypeID = type.Value, measurementTypeCode = type.Key,
-                    measurements = InRange(store, assetID, type.Key, from, to).Select(p => new MeasurementValueResponseDTO { measurementValue = p.Value, measurementCreated = p.Time }).ToList()
+                    measurements = InRange(store, assetID, type.Key, from, to).Select(p => new MeasurementValueResponseDTO { measurementValue = p.Value, measurementCreated = p.Time, qualityFlag = Quality(p.Value) }).ToList()
                 }));
             });
             app.MapGet("/Measurement/Average", (int assetID, string measurementTypeCode, string from, string to) =>

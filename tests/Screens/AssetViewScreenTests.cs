@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
+using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
+using DRAVEVIO.SmartSensor.Logic.Model;
+using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;
+using DRAVEVIO.SmartSensor.Logic.ViewModels;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
+{
+    /// <summary>
+    /// What the user views and does from an asset's dashboard and the menu: events, trends, transfer, product info and spare parts.
+    /// </summary>
+    [Collection("AppTests")]
+    public class AssetViewScreenTests : AssetScreenHost
+    {
+        [Fact]
+        public void An_event_on_the_dashboard_gets_a_comment_and_is_closed_with_a_reason_in_the_cloud()
+        {
+            var dashboard = OpenDashboard("Fan 5");
+            dashboard.Commands["AddNewEvent"].Execute(null);
+            Answer("Title_AddEvent", "OK");
+            var events = (IEnumerable<EventLogResponse>)dashboard.DashboardCards.First(c => c.Type == DashboardCardType.Event).DataSource;
+            Until(() => events.Any());
+            var id = events.First().EventLogId;
+
+            dashboard.Commands["PostComment"].Execute(new EventLogCommentRequest { EventLogID = id, Comment = "Belt retensioned" });
+            Until(() => CloudEvent(id)["comments"].Any(c => (string)c["comment"] == "Belt retensioned"));
+            dashboard.Commands["DismissEventLog"].Execute(new EventLogCommentRequest { EventLogID = id });
+            Answer("Close the event", "1 fixed on site");
+            Until(() => (bool?)CloudEvent(id)["isClosed"] == true && CloudEvent(id)["comments"].Any(c => (string)c["comment"] == "fixed on site"));
+            Until(() => !events.Any());
+        }
+
+        [Fact]
+        public void Trend_data_opened_from_the_dashboard_shows_the_measurements_the_cloud_holds()
+        {
+            var assetId = PostMonitoredAsset(1, "Pump 6");
+            Post("Measurement/Load", new
+            {
+                assetID = assetId, uniqueID = Guid.NewGuid(), measurementTakenOn = DateTime.UtcNow,
+                trendData = new[] { (2, "61"), (1, "64") }.Select(p => new
+                {
+                    uniqueID = Guid.NewGuid(), measurementCreatedOn = DateTime.UtcNow.AddHours(-p.Item1),
+                    trendValues = new[] { new { measurementTypeCode = "Temperature", value = p.Item2 } }
+                })
+            });
+            ShowDashboard("Pump 6").Commands["ShowTrendData"].Execute(null);
+            var trendData = Page<ITrendDataPage, TrendDataViewModel>();
+            Until(() => trendData.HistoricalDataFirst?.Any() == true);
+            Assert.Equal(new[] { 61.0, 64.0 }, trendData.HistoricalDataFirst.Select(p => p.Value));
+        }
+
+        [Fact]
+        public void Transfer_moves_the_asset_to_another_asset_group_of_the_organization_in_the_cloud()
+        {
+            var organization = (int)JObject.Parse(Post("User/Organization", new { organizationName = "Acme" }))["organizationID"];
+            PostAsset("Fan 7", organization, 42);
+            var dashboard = OpenDashboard("Fan 8", organization);
+            dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.TransferAsset));
+            var transfer = Page<ITransferAssetPage, TransferAssetViewModel>();
+            Until(() => transfer.AssetGroups?.Any() == true);
+            transfer.SelectedAssetGroup = transfer.AssetGroups.Single();
+            transfer.Commands["Transfer"].Execute(null);
+            Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetName"] == "Fan 8" && (int?)a["assetGroupID"] == 42));
+        }
+
+        [Fact]
+        public void Spare_parts_and_product_info_are_looked_up_by_the_serial_number()
+        {
+            PostMonitoredAsset(1, "Motor 9", "mx-900", "[{\"assetPropertyType\":\"DEBearingNumber\",\"assetPropertyValue\":\"6309-2Z\"},{\"assetPropertyType\":\"DEBearingManufacturer\",\"assetPropertyValue\":\"SKF\"}]");
+            var dashboard = ShowDashboard("Motor 9");
+            dashboard.Commands["SelectMenuItem"].Execute(new DashboardMenuItem(DashboardMenuAction.SparePartsInfo));
+            var parts = Page<ISparePartsInformationPage, SparePartsInformationViewModel>();
+            Until(() => parts.SparePartsList?.Any() == true);
+            Assert.Equal("DE bearing 6309-2Z ", parts.SparePartsList.Single().ProductName);
+
+            Menu("QueryProductInfo");
+            Page<IBarcodeScanPage, BarcodeScanViewModel>().Commands["SendActivationCode"].Execute("https://dravevio.com/p?SN=mx-900");
+            var info = Page<IProductInfoPage, ProductInfoViewModel>();
+            Until(() => info.AssetProperties?.Any() == true);
+            Assert.Contains(info.AssetProperties, p => (string)p.Value == "Motor 9");
+        }
+
+        private string Post(string path, object body)
+        {
+            using (var client = Client())
+                return client.PostAsync(Url + path, new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json")).Result
+                    .EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
+        }
+
+        private JToken CloudEvent(long id) => Cloud("EventLog?eventLogType=All&groupEvents=false").First(e => (long)e["eventLogID"] == id);
+    }
+}
