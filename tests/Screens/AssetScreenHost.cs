@@ -3,7 +3,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
-using Newtonsoft.Json.Linq;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
@@ -11,6 +10,8 @@ using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
 {
@@ -42,11 +43,15 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         protected static DashboardMenuItem MenuItem(AssetDashboardViewModel dashboard, DashboardMenuAction action) =>
             dashboard.MenuItems.SelectMany(p => p.IsGroup ? p.SubItems : new[] { p }).First(p => p.Action == action);
 
-        protected int PostMonitoredAsset(int organizationId, string name, string serialNumber = null, string assetPropertiesJson = "[]")
+        protected int PostMonitoredAsset(int organizationId, string name, string serialNumber = null, object assetProperties = null)
         {
+            var body = JsonConvert.SerializeObject(new
+            {
+                uniqueID = Guid.NewGuid(), organizationID = organizationId, assetName = name, serialNumber, assetTypeID = 1, sensorTypeID = 1,
+                sensorIdentifier = $"SN-{name.GetHashCode():X}", firmWareVersion = "9.4", createdOn = DateTime.UtcNow, assetProperties
+            });
             using (var client = Client())
             {
-                var body = $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":{organizationId},\"assetName\":\"{name}\",\"serialNumber\":\"{serialNumber}\",\"assetProperties\":{assetPropertiesJson},\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"SN-{name.GetHashCode():X}\",\"firmWareVersion\":\"9.4\",\"createdOn\":\"{DateTime.UtcNow:O}\"}}";
                 var response = client.PostAsync(Url + "api/v3/assets", new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
                 return (int)JObject.Parse(response.Content.ReadAsStringAsync().Result)["assetID"];
             }

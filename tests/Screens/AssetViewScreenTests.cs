@@ -75,7 +75,10 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         [Fact]
         public void Spare_parts_and_product_info_are_looked_up_by_the_serial_number()
         {
-            PostMonitoredAsset(1, "Motor 9", "mx-900", "[{\"assetPropertyType\":\"DEBearingNumber\",\"assetPropertyValue\":\"6309-2Z\"},{\"assetPropertyType\":\"DEBearingManufacturer\",\"assetPropertyValue\":\"SKF\"}]");
+            PostMonitoredAsset(1, "Motor 9", "mx-900", new[]
+            {
+                new { assetPropertyType = "DEBearingNumber", assetPropertyValue = "6309-2Z" }, new { assetPropertyType = "DEBearingManufacturer", assetPropertyValue = "SKF" }
+            });
             var dashboard = ShowDashboard("Motor 9");
             dashboard.Commands["SelectMenuItem"].Execute(new DashboardMenuItem(DashboardMenuAction.SparePartsInfo));
             var parts = Page<ISparePartsInformationPage, SparePartsInformationViewModel>();
