@@ -19,7 +19,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             var dashboard = OpenDashboard("Fan 3");
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.AddToFavorites));
             Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetName"] == "Fan 3" && (bool?)a["isFavourite"] == true));
-            Assert.True(dashboard.Asset.IsFavorite);
+            Until(() => dashboard.Asset.IsFavorite);
 
             dashboard.Commands["AddNewEvent"].Execute(null);
             Answer("Title_AddEvent", "OK");
