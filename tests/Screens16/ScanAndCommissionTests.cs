@@ -104,7 +104,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         [Fact]
         public void AddAsset_CommissionsThePairedSensorToANewAssetTheCloudKeeps()
         {
-            var sensor = CommissionableSensor("S7C0000016006");
+            var sensor = CommissionableSensor("S7C0000016006").Answer(Hex.ToBytes("21 2A"), Hex.ToBytes("22 00"));
             try
             {
                 PostAsset("Group keeper", 1, 7);
@@ -133,6 +133,18 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 mounting.Commands["Done"].Execute(null);
                 var nameplate = Page<ISetNameplatePage, SetNameplateViewModel>();
                 Until(() => nameplate.NameplateList != null);
+                Assert.Equal("400", nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").PrimaryValue);
+                nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_DSBearing").PrimaryValue = "6320";
+                nameplate.Commands["Done"].Execute(null);
+                nameplate.Commands["Done"].Execute(null);
+                Answer("Dialog title optional parameters", "2");
+                Answer("Add asset success title", "Done", 60);
+                Page<IAssetDashboardPage, AssetDashboardViewModel>();
+                var written = sensor.Written.SkipWhile(w => !w.Take(2).SequenceEqual(Hex.ToBytes("21 2A"))).Skip(1).TakeWhile(w => w[0] != 0x24).SelectMany(f => f.Skip(4)).ToArray();
+                Assert.Contains("6320", Encoding.ASCII.GetString(written));
+                var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump motor 6");
+                Assert.Equal(("S7C000001-6006", "FootMount"), ((string)asset["sensor"]["sensorIdentifier"],
+                    (string)asset["assetProperties"].Single(p => (string)p["assetPropertyType"] == "AssetMountingType")["assetPropertyValue"]));
             }
             finally
             {
