@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net.Http;
 using DRAVEVIO.Connectivity.SDK.Tests.Sdk;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
@@ -150,6 +151,50 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             {
                 BleSimulation.Remove(sensor);
             }
+        }
+
+        [Fact]
+        public void Dashboard_LoadMeasurement_ReadsTheSensorsTrendAndPostsItToTheCloud()
+        {
+            var sensor = MeasuringSensor("S7C0000016007", (int)DateTimeOffset.UtcNow.AddMinutes(-10).ToUnixTimeSeconds());
+            try
+            {
+                RegisterSensor("S7C000001-6007", 1, "0");
+                using (var client = Client())
+                    client.PostAsync(Url + "api/v3/assets", new StringContent($"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Motor 7\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6007\",\"firmWareVersion\":\"2.7.1\"}}",
+                        Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+                StartToAssetList();
+                var list = (AssetListViewModel)Navigation.CurrentViewModel;
+                var memory = DRAVEVIO.SmartSensor.Logic.Contracts.DependencyManager.Resolve<DRAVEVIO.SmartSensor.Common.Utils.Basic.MemoryStorage<DRAVEVIO.SmartSensor.Common.DataModels.Responses.AssetExtendedResponse>>();
+                Until(() => memory.Items?.Any(a => a.AssetName == "Motor 7") == true);
+                list.Commands["GoDashboard"].Execute(memory.Items.First(a => a.AssetName == "Motor 7"));
+                var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
+                Until(() => dashboard.MenuItems != null && dashboard.Asset.SensorRange != DRAVEVIO.SmartSensor.Common.DataModels.Enums.SensorRange.OutOfRange);
+                dashboard.Commands["LoadMeasurement"].Execute(null);
+                var path = $"Measurement/Value?assetID={dashboard.Asset.AssetID}&measurementTypes=SkinTemp,Speed&from=2000-01-01&to=2100-01-01";
+                Until(() => Cloud(path).All(t => t["measurements"].Any()) && Cloud(path).Count == 2, 60);
+                var values = Cloud(path).ToDictionary(t => (string)t["measurementTypeCode"], t => double.Parse((string)t["measurements"][0]["measurementValue"], System.Globalization.CultureInfo.InvariantCulture));
+                Assert.Equal((33.6, 1485.0), (Math.Round(values["SkinTemp"], 1), values["Speed"]));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        /// <summary>A commissionable sensor that also answers a measurement read: no battery data, its cumulative values and one trend (firmware 2.7.1 layout).</summary>
+        private static SimulatedDevice MeasuringSensor(string name, int timestamp)
+        {
+            byte[] Crc(IEnumerable<byte> data) { var d = data.ToArray(); var crc = SensorUtils.ComputeChecksum(d); return d.Concat(new[] { (byte)(crc >> 8), (byte)crc }).ToArray(); }
+            byte[] Big(params object[] values) => values.SelectMany(v => (v is float f ? BitConverter.GetBytes(f) : v is int i ? BitConverter.GetBytes(i) : v is short h ? BitConverter.GetBytes(h) : new[] { (byte)v }).Reverse()).ToArray();
+            var cumulative = Crc(Big(1200f, (short)300, (short)12, (byte)1, (byte)0, 0));
+            var trend = Crc(Big(timestamp, (short)100, (short)120, (short)90, (short)30000, 50f, 24.75f, (short)2, (short)3, (byte)4, (byte)5, (byte)6));
+            return CommissionableSensor(name)
+                .Answer(Hex.ToBytes("21 29"), Hex.ToBytes("25 00 00 00"))
+                .Answer(Hex.ToBytes("21 0A"), Hex.ToBytes("25 00 00"))
+                .Answer(Hex.ToBytes("22 00 20 08"), Hex.ToBytes("23 00 00 00").Concat(cumulative).ToArray())
+                .Answer(Hex.ToBytes("21 12"), Hex.ToBytes("25 00 01 00"))
+                .Answer(Hex.ToBytes("22 00 40 08"), Hex.ToBytes("23 00 00 00").Concat(trend.Take(16)).ToArray(), Hex.ToBytes("23 00 00 00").Concat(trend.Skip(16)).ToArray());
         }
 
         [Fact]
