@@ -198,6 +198,29 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         }
 
         [Fact]
+        public void AddAsset_SensorThatNeverAnswers_TimesOutIntoTheRetryPopup()
+        {
+            var sensor = SdkTestHost.SmartSensor(Guid.NewGuid(), "S7C0000016008");
+            try
+            {
+                PostAsset("Group keeper", 1, 7);
+                RegisterSensor("S7C000001-6008", 1, "0");
+                StartToAssetList();
+                Menu("AddAsset");
+                var scan = Page<ISensorScanPage, SensorScanViewModel>();
+                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016008"));
+                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016008"));
+                Answer("Dialog_Title_Retry_Booting", "Abort", 60);
+                Until(() => scan.IsScanning);
+                Assert.NotEmpty(sensor.Written);
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
         public void AddAsset_SensorGoneBeforePairing_EndsInTheRetryPopupAndAbortingScansAgain()
         {
             var sensor = SdkTestHost.SmartSensor(Guid.NewGuid(), "S7C0000016004");

@@ -34,6 +34,8 @@ namespace DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth.Extensions
 
     internal static class BluetoothExtensions
     {
+        private static readonly TimeSpan DefaultNotifyTimeout = TimeSpan.FromSeconds(30);
+
         private static readonly ConcurrentDictionary<EventHandler<BleCharacteristicUpdatedEventArgs>, (EventHandler<BleCharacteristicUpdatedEventArgs> Wrapper, Timer Timer)> _subscriptions
             = new ConcurrentDictionary<EventHandler<BleCharacteristicUpdatedEventArgs>, (EventHandler<BleCharacteristicUpdatedEventArgs>, Timer)>();
 
@@ -130,10 +132,11 @@ namespace DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth.Extensions
         }
 
         /// <summary>
-        /// Subscribes the handler; with a timeout, the handler gets null args when no value comes within it.
+        /// Subscribes the handler; it gets null args when no value comes within the timeout (the default one when none is given, infinite when -1 ms).
         /// </summary>
         public static void AddValueUpdatedSafe(this IBleCharacteristic characteristic, EventHandler<BleCharacteristicUpdatedEventArgs> handler, TimeSpan? timeout = null)
         {
+            timeout = timeout ?? DefaultNotifyTimeout;
             Timer timer = null;
             if (timeout.HasValue) timer = new Timer(_ => handler(characteristic, null), null, timeout.Value, Timeout.InfiniteTimeSpan);
 
