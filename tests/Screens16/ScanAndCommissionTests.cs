@@ -136,7 +136,12 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Until(() => nameplate.NameplateList != null);
                 Assert.Equal("400", nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").PrimaryValue);
                 nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_DSBearing").PrimaryValue = "6320";
+                nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").PrimaryValue = "400000";
                 nameplate.Commands["Done"].Execute(null);
+                nameplate.Commands["Done"].Execute(null);
+                Answer("Message", "OK");
+                Assert.Contains("Voltage: 1 to 99999 V", Screen());
+                nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").PrimaryValue = "690";
                 nameplate.Commands["Done"].Execute(null);
                 Answer("Dialog title optional parameters", "2");
                 Answer("Add asset success title", "Done", 60);
@@ -156,7 +161,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         [Fact]
         public void Dashboard_LoadMeasurement_ReadsTheSensorsTrendAndPostsItToTheCloud()
         {
-            var sensor = MeasuringSensor("S7C0000016007", (int)DateTimeOffset.UtcNow.AddMinutes(-10).ToUnixTimeSeconds());
+            var measured = DateTimeOffset.UtcNow.AddMinutes(-10).ToUnixTimeSeconds();
+            var sensor = MeasuringSensor("S7C0000016007", (int)measured);
             try
             {
                 RegisterSensor("S7C000001-6007", 1, "0");
@@ -175,6 +181,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Until(() => Cloud(path).All(t => t["measurements"].Any()) && Cloud(path).Count == 2, 60);
                 var values = Cloud(path).ToDictionary(t => (string)t["measurementTypeCode"], t => double.Parse((string)t["measurements"][0]["measurementValue"], System.Globalization.CultureInfo.InvariantCulture));
                 Assert.Equal((33.6, 1485.0), (Math.Round(values["SkinTemp"], 1), values["Speed"]));
+                Until(() => dashboard.Asset.LastMeasurementTimeStamp.ToUniversalTime() == DateTimeOffset.FromUnixTimeSeconds(measured).UtcDateTime);
             }
             finally
             {
