@@ -133,7 +133,6 @@ namespace SmartSensorCloud
             app.MapGet("/AssetGroup", (int organizationId) => Json(OrganizationAssets(store, organizationId).Where(p => p.assetGroupID != null).GroupBy(p => p.assetGroupID.Value)
                 .Select(group => new AssetGroupWithCountResponseDTO { assetGroupID = group.Key, assetGroupName = $"Group {group.Key}", assetCount = group.Count(), organization = group.First().organization })));
             app.MapGet("/AssetType", () => Json(new List<AssetTypeDTO>()));
-            app.MapGet("/AssetType/PackageDrop", () => Json(new PackageDropDTO()));
         }
 
         private static IEnumerable<AssetExtendedResponseDTO> OrganizationAssets(CloudStore store, int? organizationId) =>

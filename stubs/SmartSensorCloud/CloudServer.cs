@@ -79,6 +79,7 @@ namespace SmartSensorCloud
             MapPlantsAndEvents(app, store);
             MapSensorsAndData(app, store, firmwareFolder);
             MapAssets(app, store, firmwareFolder);
+            MapPackageDrop(app);
 
             app.MapGet("/Files/{**path}", (string path) =>
             {

@@ -41,6 +41,19 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             return data.Concat(new[] { (byte)(crc >> 8), (byte)crc }).ToArray();
         }
 
+        /// <summary>A motor sensor that answers the commissioning reads: nameplate, configuration, firmware.</summary>
+        private static SimulatedDevice CommissionableSensor(string name)
+        {
+            var sensor = SensorJobs.SmartSensorJobTests.Sensor(name)
+                .Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00"))
+                .Answer(Hex.ToBytes("21 22"), Hex.ToBytes("25 00 0C"))
+                .Answer(Hex.ToBytes("22 00 80 08"), SensorJobs.SmartSensorJobTests.Frames(Nameplate()));
+            var config = new byte[17].Concat(new byte[] { (byte)(SensorUtils.ComputeChecksum(new byte[17]) >> 8), (byte)SensorUtils.ComputeChecksum(new byte[17]) }).ToArray();
+            for (var n = 0; n < config.Length; n++)
+                sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
+            return sensor;
+        }
+
         [Fact]
         public void AddAsset_ScanScreenListsTheNearbySensors()
         {
@@ -64,13 +77,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         [Fact]
         public void AddAsset_PairedSensorIsSetUpForANewAssetWithTheNameplateItHolds()
         {
-            var sensor = SensorJobs.SmartSensorJobTests.Sensor("S7C0000016003")
-                .Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00"))
-                .Answer(Hex.ToBytes("21 22"), Hex.ToBytes("25 00 0C"))
-                .Answer(Hex.ToBytes("22 00 80 08"), SensorJobs.SmartSensorJobTests.Frames(Nameplate()));
-            var config = new byte[17].Concat(new byte[] { (byte)(SensorUtils.ComputeChecksum(new byte[17]) >> 8), (byte)SensorUtils.ComputeChecksum(new byte[17]) }).ToArray();
-            for (var n = 0; n < config.Length; n++)
-                sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
+            var sensor = CommissionableSensor("S7C0000016003");
             try
             {
                 PostAsset("Group keeper", 1, 7);
@@ -87,6 +94,45 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Assert.Equal(("400", "6316"), (nameplate["Nameplate_Voltage"], nameplate["Nameplate_DSBearing"]));
                 Until(() => info.AssetGroupList?.Any() == true);
                 Assert.Contains(info.AssetGroupList, g => Equals(g.Id, 7));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
+        public void AddAsset_CommissionsThePairedSensorToANewAssetTheCloudKeeps()
+        {
+            var sensor = CommissionableSensor("S7C0000016006");
+            try
+            {
+                PostAsset("Group keeper", 1, 7);
+                PostPlant("Riverside", 1);
+                RegisterSensor("S7C000001-6006", 1, "0");
+                StartToAssetList();
+                Menu("AddAsset");
+                var scan = Page<ISensorScanPage, SensorScanViewModel>();
+                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016006"));
+                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016006"));
+                var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
+                Until(() => info.AssetGroupList?.Any(g => Equals(g.Id, 7)) == true && info.PlantList?.Any(p => p.Label == "Riverside") == true);
+                (info.AssetName, info.SerialNumber) = ("Pump motor 6", "3GZF500730-123");
+                info.SelectedAssetGroup = info.AssetGroupList.First(g => Equals(g.Id, 7));
+                info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == "Riverside"));
+                info.Commands["Done"].Execute(null);
+                var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
+                Until(() => mounting.MountingImage != null);
+                Assert.Equal(new[] { "AssetMountingType", "TerminalBoxPosition", "SensorMountingOrientation" }, mounting.MountingNameplateItems.Select(p => p.PropertyType));
+                foreach (var (page, value) in new[] { (0, "FootMount"), (1, "Top"), (2, "Landscape") })
+                {
+                    mounting.Commands["ChangePage"].Execute(page);
+                    mounting.Commands["SetMountingValue"].Execute(value);
+                }
+                Assert.Equal("mounting_foot_top_landscape.png", mounting.MountingImage);
+                mounting.Commands["Done"].Execute(null);
+                var nameplate = Page<ISetNameplatePage, SetNameplateViewModel>();
+                Until(() => nameplate.NameplateList != null);
             }
             finally
             {

@@ -23,8 +23,7 @@ namespace DRAVEVIO.SmartSensor.Common.Utils.Data
 
         public static bool IsAssetPropertySupported(this FirmwareDetailsResponse firmwareDetails, string assetPropertyType)
         {
-            if (firmwareDetails?.MeasurementTypes == null) return true;
-            return firmwareDetails.MeasurementTypes.Any(p => p.MeasurementTypeCode == assetPropertyType && p.IsEnabled);
+            return firmwareDetails?.MeasurementTypes?.FirstOrDefault(p => p.MeasurementTypeCode == assetPropertyType)?.IsEnabled ?? true;
         }
     }
 }

@@ -1,0 +1,18 @@
+// Stands in for the SmartSensor cloud API: the asset type package drop (asset types and their properties), kept as configuration in files/packagedrop.json.
+using System;
+using System.IO;
+using DRAVEVIO.DataTransferObjects.AssetType;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json;
+
+namespace SmartSensorCloud
+{
+    public static partial class CloudServer
+    {
+        private static void MapPackageDrop(WebApplication app)
+        {
+            var file = Path.Combine(AppContext.BaseDirectory, "files", "packagedrop.json");
+            app.MapGet("/AssetType/PackageDrop", () => Json(JsonConvert.DeserializeObject<PackageDropDTO>(File.ReadAllText(file))));
+        }
+    }
+}
