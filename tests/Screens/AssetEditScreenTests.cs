@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -10,6 +11,7 @@ using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
+using SkiaSharp;
 using Xunit;
 
 namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
@@ -32,6 +34,45 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             info.SerialNumber = "P-778";
             info.Commands["Done"].Execute(null);
             Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetName"] == "Pump 1b" && (string)a["description"] == "Cooling water"));
+        }
+
+        [Fact]
+        public void Edited_mounting_reaches_the_cloud()
+        {
+            var dashboard = OpenDashboard("Pump 2");
+            dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.EditMountingInformation));
+            var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
+            Until(() => mounting.MountingNameplateItems?.Any() == true);
+            var values = new[] { "FlangeMount", "Bottom", "Landscape" };
+            for (var page = 0; page < mounting.MountingNameplateItems.Count(); page++)
+            {
+                mounting.Commands["ChangePage"].Execute(page);
+                mounting.Commands["SetMountingValue"].Execute(values[page]);
+            }
+            mounting.Commands["Done"].Execute(null);
+            Until(() => Cloud("api/v1/Assets").Any(a => a["assetProperties"].Any(p => (string)p["assetPropertyType"] == "TerminalBoxPosition" && (string)p["assetPropertyValue"] == "Bottom")));
+        }
+
+        [Fact]
+        public void A_picture_picked_from_the_gallery_and_set_as_default_reaches_the_cloud()
+        {
+            var folder = Directory.CreateTempSubdirectory("a15-pictures-").FullName;
+            using (var bitmap = new SKBitmap(320, 240))
+            using (var file = File.Create(Path.Combine(folder, "pump.png")))
+            {
+                bitmap.Erase(SKColors.SteelBlue);
+                bitmap.Encode(file, SKEncodedImageFormat.Png, 100);
+            }
+            Environment.SetEnvironmentVariable("SMARTSENSOR_PICTURES", folder);
+            var dashboard = OpenDashboard("Pump 3");
+            dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.AddEditPhoto));
+            var pictures = Page<IPictureListPage, PictureListViewModel>();
+            pictures.Commands["OpenGallery"].Execute(null);
+            Page<IPictureDetailPage, PictureDetailViewModel>().Commands["SetDefaultImage"].Execute(null);
+            Until(() => Navigation.CurrentPage == typeof(IPictureListPage) && pictures.CurrentDefaultPicture.UnsavedFullSizePictureContent != null);
+            pictures.Commands["Done"].Execute(null);
+            Until(() => Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump 3")["assetPictures"].Select(p => (string)p["pictureType"]).OrderBy(t => t).SequenceEqual(new[] { "AssetImage", "Attachment" }));
+            Environment.SetEnvironmentVariable("SMARTSENSOR_PICTURES", null);
         }
 
         private AssetDashboardViewModel OpenDashboard(string assetName)
