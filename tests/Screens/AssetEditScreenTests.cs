@@ -4,6 +4,10 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
+using DRAVEVIO.Connectivity.SDK.Tests.Sdk;
+using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
@@ -11,6 +15,7 @@ using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
+using Plugin.BLE.Simulation;
 using SkiaSharp;
 using Xunit;
 
@@ -75,23 +80,55 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             Environment.SetEnvironmentVariable("SMARTSENSOR_PICTURES", null);
         }
 
-        private AssetDashboardViewModel OpenDashboard(string assetName)
+        [Fact]
+        public void A_plant_added_while_editing_the_asset_info_reaches_the_cloud()
+        {
+            Environment.SetEnvironmentVariable("SMARTSENSOR_POSITION", "59.3326,18.0649");
+            Environment.SetEnvironmentVariable("SMARTSENSOR_ADDRESS", "{\"CountryCode\":\"SE\",\"Locality\":\"Stockholm\",\"PostalCode\":\"11122\",\"Thoroughfare\":\"Drottninggatan\"}");
+            var sensor = SdkTestHost.SmartSensor(Guid.NewGuid(), "S7C0000015401");
+            try
+            {
+                var dashboard = OpenDashboard("Pump 4", "S7C000001-5401");
+                dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.EditAssetInformation));
+                var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
+                Until(() => info.ShowAddPlant && info.SelectedPlant != null);
+                info.Commands["AddPlant"].Execute(null);
+                var plant = Page<IAddPlantPage, AddPlantViewModel>();
+                Until(() => plant.Plant.Country != null);
+                (plant.Plant.Name, plant.Plant.Industry) = ("Harbour", plant.Industries.First());
+                plant.Commands["Done"].Execute(null);
+                Until(() => Navigation.CurrentPage == typeof(ISetAssetInfoPage) && info.SelectedPlant?.Label == "Harbour");
+                info.SerialNumber = "P-4";
+                info.Commands["Done"].Execute(null);
+                Until(() => Cloud("api/v1/Assets").Any(a => (string)a["plantName"] == "Harbour"));
+                var added = Cloud("Plant").Single(p => (string)p["plantName"] == "Harbour");
+                Assert.Equal(("Stockholm", "SE", 1), ((string)added["city"], (string)added["countryCode"], (int)added["industryTypeID"]));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+                Environment.SetEnvironmentVariable("SMARTSENSOR_POSITION", null);
+            }
+        }
+
+        private AssetDashboardViewModel OpenDashboard(string assetName, string sensorId = null)
         {
             PostPlant("Plant A", 1);
             var plantId = (int)Cloud("Plant").Last()["plantID"];
             using (var client = Client())
             {
-                var body = $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"plantID\":{plantId},\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"SN-{assetName.GetHashCode():X}\",\"firmWareVersion\":\"9.4\",\"createdOn\":\"{DateTime.UtcNow:O}\"}}";
+                var body = $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"plantID\":{plantId},\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"{sensorId ?? "SN-" + assetName}\",\"firmWareVersion\":\"2.7.1\",\"createdOn\":\"{DateTime.UtcNow:O}\"}}";
                 client.PostAsync(Url + "api/v3/assets", new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
             }
             StartToAssetList();
-            var assets = DependencyManager.Resolve<AssetRepository>();
-            Until(() => assets.GetAllAsync().Result.Any(a => a.AssetName == assetName));
-            var asset = assets.GetAllAsync().Result.First(a => a.AssetName == assetName);
-            Navigation.GoPageAsync<IAssetDashboardPage>(new AssetDashboardParameters(asset, DashboardCardType.Event)).Wait();
-            Until(() => Navigation.CurrentPage == typeof(IAssetDashboardPage) && !Popups.OpenPopups.Any());
-            var dashboard = (AssetDashboardViewModel)Navigation.CurrentViewModel;
-            Until(() => dashboard.MenuItems != null);
+            var list = (AssetListViewModel)Navigation.CurrentViewModel;
+            if (sensorId != null)
+                list.Commands["SelectFilterItem"].Execute(list.MenuItems.First(m => m.Id == (int)MenuFilterAction.InRange));
+            var assets = DependencyManager.Resolve<MemoryStorage<AssetExtendedResponse>>();
+            Until(() => assets.Items.Any(a => a.AssetName == assetName && (sensorId == null || a.SensorRange != SensorRange.OutOfRange)));
+            Navigation.GoPageAsync<IAssetDashboardPage>(new AssetDashboardParameters(assets.Items.First(a => a.AssetName == assetName), DashboardCardType.Event));
+            var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
+            Until(() => dashboard.MenuItems != null && !Popups.OpenPopups.Any());
             return dashboard;
         }
 

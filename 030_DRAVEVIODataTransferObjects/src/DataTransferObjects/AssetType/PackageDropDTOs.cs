@@ -92,6 +92,8 @@ namespace DRAVEVIO.DataTransferObjects.AssetType
 
     public class IndustryTypeDTO : BaseDTO
     {
+        public int industryTypeID { get; set; }
+        public string industryTypeName { get; set; }
     }
 
     public class ManufacturerDTO : BaseDTO
