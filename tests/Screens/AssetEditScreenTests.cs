@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Text;
 using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
 using DRAVEVIO.Connectivity.SDK.Tests.Sdk;
+using DRAVEVIO.Connectivity.SDK.Tests.SensorJobs;
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
@@ -109,6 +110,67 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
                 BleSimulation.Remove(sensor);
                 Environment.SetEnvironmentVariable("SMARTSENSOR_POSITION", null);
             }
+        }
+
+        [Fact]
+        public void A_nameplate_edited_with_the_bearing_designation_is_written_to_the_sensor_and_reaches_the_cloud()
+        {
+            var sensor = NameplateSensor("S7C0000015402");
+            try
+            {
+                var nameplate = OpenNameplate("Pump 5", "S7C000001-5402");
+                var bearing = nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_DSBearing");
+                nameplate.Commands["GoValueSelectionWizard"].Execute(bearing.PropertyType);
+                var designation = Page<IBearingDesignationPage, BearingDesignationViewModel>();
+                designation.BearingDesignation.Size = "20";
+                designation.Commands["CompleteEditingBearing"].Execute(null);
+                Until(() => Navigation.CurrentPage == typeof(ISetNameplatePage) && bearing.PrimaryValue == "6320");
+                nameplate.Commands["Done"].Execute(null);
+                nameplate.Commands["Done"].Execute(null);
+                Until(() => Cloud("api/v1/Assets").Single()["assetProperties"].Any(p => (string)p["assetPropertyType"] == "Nameplate_DSBearing" && (string)p["assetPropertyValue"] == "6320"));
+                var written = sensor.Written.SkipWhile(w => !w.Take(2).SequenceEqual(Hex.ToBytes("21 2A"))).Skip(1).TakeWhile(w => w[0] != 0x24).SelectMany(f => f.Skip(4)).ToArray();
+                Assert.Contains("6320", Encoding.ASCII.GetString(written));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
+        public void A_nameplate_value_out_of_range_is_refused_and_nothing_is_sent()
+        {
+            var sensor = NameplateSensor("S7C0000015403");
+            try
+            {
+                var nameplate = OpenNameplate("Pump 6", "S7C000001-5403");
+                nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").PrimaryValue = "123456";
+                nameplate.Commands["Done"].Execute(null);
+                nameplate.Commands["Done"].Execute(null);
+                Shown("Voltage: 1 to 99999 V");
+                Assert.Equal(typeof(ISetNameplatePage), Navigation.CurrentPage);
+                Assert.Empty(Cloud("api/v1/Assets").Single()["assetProperties"]);
+                Assert.DoesNotContain(sensor.Written, w => w.Take(2).SequenceEqual(Hex.ToBytes("21 2A")));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        private static SimulatedDevice NameplateSensor(string name) => SmartSensorJobTests.Sensor(name)
+            .Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00"))
+            .Answer(Hex.ToBytes("21 22"), Hex.ToBytes("25 00 0C"))
+            .Answer(Hex.ToBytes("22 00 80 08"), SmartSensorJobTests.Frames(SmartSensorJobTests.Nameplate()))
+            .Answer(Hex.ToBytes("21 2A"), Hex.ToBytes("22 00"));
+
+        private SetNameplateViewModel OpenNameplate(string assetName, string sensorId)
+        {
+            var dashboard = OpenDashboard(assetName, sensorId);
+            dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.EditNameplateInformation));
+            var nameplate = Page<ISetNameplatePage, SetNameplateViewModel>();
+            Until(() => nameplate.NameplateList?.Any() == true);
+            return nameplate;
         }
 
         private AssetDashboardViewModel OpenDashboard(string assetName, string sensorId = null)

@@ -95,7 +95,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
             .Answer(Hex.ToBytes("22 00 E0 08"), Hex.ToBytes("23 00 00 00").Concat(Encoding.ASCII.GetBytes("2.7.1")).Concat(new byte[11]).ToArray());
 
         /// <summary>The 179 bytes a motor sensor keeps as nameplate: big endian, CRC at the end.</summary>
-        private static byte[] Nameplate()
+        internal static byte[] Nameplate()
         {
             var data = new List<byte>();
             void Text(string s, int size) => data.AddRange(Encoding.UTF8.GetBytes(s).Concat(new byte[size]).Take(size));
