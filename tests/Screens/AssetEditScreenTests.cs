@@ -11,12 +11,12 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
-using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;
 using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using Plugin.BLE.Simulation;
+using Plugin.Connectivity;
 using SkiaSharp;
 using Xunit;
 
@@ -35,9 +35,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.EditAssetInformation));
             var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
             Until(() => info.AssetName == "Pump 1");
-            info.AssetName = "Pump 1b";
-            info.Description = "Cooling water";
-            info.SerialNumber = "P-778";
+            (info.AssetName, info.Description, info.SerialNumber) = ("Pump 1b", "Cooling water", "P-778");
             info.Commands["Done"].Execute(null);
             Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetName"] == "Pump 1b" && (string)a["description"] == "Cooling water"));
         }
@@ -49,11 +47,10 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.EditMountingInformation));
             var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
             Until(() => mounting.MountingNameplateItems?.Any() == true);
-            var values = new[] { "FlangeMount", "Bottom", "Landscape" };
-            for (var page = 0; page < mounting.MountingNameplateItems.Count(); page++)
+            foreach (var (page, value) in new[] { (0, "FlangeMount"), (1, "Bottom"), (2, "Landscape") })
             {
                 mounting.Commands["ChangePage"].Execute(page);
-                mounting.Commands["SetMountingValue"].Execute(values[page]);
+                mounting.Commands["SetMountingValue"].Execute(value);
             }
             mounting.Commands["Done"].Execute(null);
             Until(() => Cloud("api/v1/Assets").Any(a => a["assetProperties"].Any(p => (string)p["assetPropertyType"] == "TerminalBoxPosition" && (string)p["assetPropertyValue"] == "Bottom")));
@@ -79,6 +76,25 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             pictures.Commands["Done"].Execute(null);
             Until(() => Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump 3")["assetPictures"].Select(p => (string)p["pictureType"]).OrderBy(t => t).SequenceEqual(new[] { "AssetImage", "Attachment" }));
             Environment.SetEnvironmentVariable("SMARTSENSOR_PICTURES", null);
+        }
+
+        [Fact]
+        public void An_info_edit_made_offline_is_kept_in_the_change_log_and_reaches_the_cloud_on_sync()
+        {
+            var dashboard = OpenDashboard("Pump 7");
+            var network = (ConnectivityImplementation)CrossConnectivity.Current;
+            network.SetConnected(false);
+            dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.EditAssetInformation));
+            var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
+            Until(() => info.AssetName == "Pump 7");
+            (info.AssetName, info.SerialNumber) = ("Pump 7b", "P-7");
+            info.Commands["Done"].Execute(null);
+            Shown("Edit asset success");
+            Assert.DoesNotContain(Cloud("api/v1/Assets"), a => (string)a["assetName"] == "Pump 7b");
+            network.SetConnected(true);
+            Navigation.ReturnPageAsync<IAssetListPage>().Wait();
+            Page<IAssetListPage, AssetListViewModel>().Commands["Sync"].Execute(null);
+            Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetName"] == "Pump 7b" && (string)a["serialNumber"] == "P-7"));
         }
 
         [Fact]
@@ -109,6 +125,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             {
                 BleSimulation.Remove(sensor);
                 Environment.SetEnvironmentVariable("SMARTSENSOR_POSITION", null);
+                Environment.SetEnvironmentVariable("SMARTSENSOR_ADDRESS", null);
             }
         }
 
