@@ -130,7 +130,7 @@ namespace SmartSensorCloud
             app.MapGet("/api/v1/Assets/SparePartsInfo/{serialNumber}", (string serialNumber) =>
                 store.Assets.FirstOrDefault(p => string.Equals(p.serialNumber, serialNumber, StringComparison.OrdinalIgnoreCase)) is { } asset ? Json(SpareParts(asset)) : NotFound("Product not found"));
 
-            app.MapGet("/AssetGroup", (int organizationId) => Json(OrganizationAssets(store, organizationId).Where(p => p.assetGroupID != null).GroupBy(p => p.assetGroupID.Value)
+            app.MapGet("/AssetGroup", (int organizationId) => Json(OrganizationAssets(store, organizationId).Where(p => p.assetGroupID > 0).GroupBy(p => p.assetGroupID.Value)
                 .Select(group => new AssetGroupWithCountResponseDTO { assetGroupID = group.Key, assetGroupName = $"Group {group.Key}", assetCount = group.Count(), organization = group.First().organization })));
             app.MapGet("/AssetType", () => Json(new List<AssetTypeDTO>()));
         }
@@ -148,7 +148,7 @@ namespace SmartSensorCloud
             asset.plantName = store.Plants.FirstOrDefault(p => p.plantID == add.plantID)?.plantName;
             asset.assetType = new AssetTypeDTO { assetTypeID = add.assetTypeID };
             asset.sensorTypeID = add.sensorTypeID;
-            asset.assetGroupID = add.assetGroupID;
+            asset.assetGroupID = add.assetGroupID ?? 0; // no group: the user's own assets, the app's "My assets" (0)
             asset.isFavourite = add.isFavourite;
             asset.locationLatitude = add.locationLatitude;
             asset.locationLongitude = add.locationLongitude;

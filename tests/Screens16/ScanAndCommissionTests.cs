@@ -171,9 +171,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                         Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
                 StartToAssetList();
                 var list = (AssetListViewModel)Navigation.CurrentViewModel;
-                var memory = DRAVEVIO.SmartSensor.Logic.Contracts.DependencyManager.Resolve<DRAVEVIO.SmartSensor.Common.Utils.Basic.MemoryStorage<DRAVEVIO.SmartSensor.Common.DataModels.Responses.AssetExtendedResponse>>();
-                Until(() => memory.Items?.Any(a => a.AssetName == "Motor 7") == true);
-                list.Commands["GoDashboard"].Execute(memory.Items.First(a => a.AssetName == "Motor 7"));
+                Until(() => list.Assets.Any(a => a.AssetName == "Motor 7"));
+                list.Commands["GoDashboard"].Execute(list.Assets.First(a => a.AssetName == "Motor 7"));
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 Until(() => dashboard.MenuItems != null && dashboard.Asset.SensorRange != DRAVEVIO.SmartSensor.Common.DataModels.Enums.SensorRange.OutOfRange);
                 dashboard.Commands["LoadMeasurement"].Execute(null);
