@@ -83,7 +83,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
                 if (property != null && property.CanWrite)
                     property.SetValue(viewModel, Value(assignment[1].Trim(), property.PropertyType));
                 else if (viewModel.Commands.TryGetValue(words[0], out var command))
-                    Run(command, words.Length > 1 ? words[1] : null);
+                    Run(viewModel, command, words.Length > 1 ? words[1] : null);
                 else
                     Console.WriteLine($"Not a value or command here: {line}");
             }
@@ -93,14 +93,20 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
             }
         }
 
-        private static void Run(ICommand command, string argument)
+        private static void Run(IPageViewModel viewModel, ICommand command, string argument)
         {
             var type = command.GetType();
             var parameterType = type.IsGenericType ? type.GetGenericArguments()[0] : typeof(object);
-            var parameter = argument == null ? null : Value(argument, parameterType);
+            var parameter = argument == null ? null : Item(viewModel, argument, parameterType) ?? Value(argument, parameterType);
             if (command.CanExecute(parameter))
                 command.Execute(parameter);
         }
+
+        /// <summary>The item of one of the page's lists that shows as the argument: the one the user picks.</summary>
+        private static object Item(IPageViewModel viewModel, string text, Type type) =>
+            viewModel.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0 && typeof(IEnumerable).IsAssignableFrom(p.PropertyType) && p.PropertyType != typeof(string))
+                .SelectMany(p => (p.GetValue(viewModel) as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>())
+                .FirstOrDefault(item => type.IsInstanceOfType(item) && Text(item) == text);
 
         private static object Value(string text, Type type) =>
             (text.StartsWith("{") || text.StartsWith("[") ? JToken.Parse(text) : new JValue(text)).ToObject(type);

@@ -130,8 +130,10 @@ namespace SmartSensorCloud
             app.MapGet("/api/v1/Assets/SparePartsInfo/{serialNumber}", (string serialNumber) =>
                 store.Assets.FirstOrDefault(p => string.Equals(p.serialNumber, serialNumber, StringComparison.OrdinalIgnoreCase)) is { } asset ? Json(SpareParts(asset)) : NotFound("Product not found"));
 
-            app.MapGet("/AssetGroup", (int organizationId) => Json(OrganizationAssets(store, organizationId).Where(p => p.assetGroupID > 0).GroupBy(p => p.assetGroupID.Value)
-                .Select(group => new AssetGroupWithCountResponseDTO { assetGroupID = group.Key, assetGroupName = $"Group {group.Key}", assetCount = group.Count(), organization = group.First().organization })));
+            app.MapGet("/AssetGroup", (int organizationId) => Json(OrganizationAssets(store, organizationId).Where(p => p.assetGroupID > 0).Select(p => p.assetGroupID.Value)
+                .Concat(store.AssetGroups.TryGetValue(organizationId, out var first) ? new[] { first } : new int[0]).Distinct()
+                .Select(id => new AssetGroupWithCountResponseDTO { assetGroupID = id, assetGroupName = $"Group {id}", assetCount = OrganizationAssets(store, organizationId).Count(p => p.assetGroupID == id),
+                    organization = new UserOrganizationResponseDTO { organizationID = organizationId, organizationName = OrganizationName(store, organizationId) } })));
             app.MapGet("/AssetType", () => Json(new List<AssetTypeDTO>()));
         }
 

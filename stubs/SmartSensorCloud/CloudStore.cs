@@ -26,6 +26,7 @@ namespace SmartSensorCloud
         public UserProfileResponseDTO Profile { get; set; }
 
         public List<AssetExtendedResponseDTO> Assets { get; } = new List<AssetExtendedResponseDTO>();
+        public Dictionary<int, int> AssetGroups { get; } = new Dictionary<int, int>(); // an organization's first asset group
         public List<PlantResponseDTO> Plants { get; } = new List<PlantResponseDTO>();
         public List<(int OrganizationId, EventLogResponseDTO Event)> Events { get; } = new List<(int, EventLogResponseDTO)>();
         public Dictionary<string, SensorDetailResponseDTO> Sensors { get; } = new Dictionary<string, SensorDetailResponseDTO>();
@@ -57,6 +58,7 @@ namespace SmartSensorCloud
         public UserOrganizationResponseDTO NewOrganization(string name, bool isPrivate)
         {
             var organization = new UserOrganizationResponseDTO { organizationID = NextId(), organizationName = name, isPrivateOrgarnization = isPrivate };
+            AssetGroups[organization.organizationID.Value] = NextId();
             if (!isPrivate)
                 Organizations[name] = organization;
             return organization;

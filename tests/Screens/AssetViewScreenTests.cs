@@ -67,7 +67,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.TransferAsset));
             var transfer = Page<ITransferAssetPage, TransferAssetViewModel>();
             Until(() => transfer.AssetGroups?.Any() == true);
-            transfer.SelectedAssetGroup = transfer.AssetGroups.Single();
+            transfer.SelectedAssetGroup = transfer.AssetGroups.Single(g => g.AssetGroupID == 42);
             transfer.Commands["Transfer"].Execute(null);
             Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetName"] == "Fan 8" && (int?)a["assetGroupID"] == 42));
         }
