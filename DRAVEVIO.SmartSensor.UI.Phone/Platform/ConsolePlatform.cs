@@ -26,7 +26,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Platform
             Print($"E-mail to {string.Join(", ", emailAddresses ?? Array.Empty<string>())}: \"{subject}\"{Environment.NewLine}{message}" +
                   (attachmentPath != null ? $"{Environment.NewLine}attachment: {attachmentPath}" : ""));
 
-        public void StartVibration(int timeout) => Print($"Vibration: the phone vibrates for {timeout} ms");
+        public void StartVibration(int timeout) => Print($"Vibration: the phone vibrates for {timeout} s");
 
         public bool StopVibration() => Print("Vibration: stopped");
 

@@ -81,8 +81,14 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Base.Utils
 
         public List<ActivationMethod> GetActivationMethods(string firwareVersion) => new List<ActivationMethod> { ActivationMethod.Vibration, ActivationMethod.ManualFlip };
 
-        public bool IsSensorIdMatching(string sensorId) => sensorId?.Length == SensorIdLength && sensorId[0] != 'C' &&
-            long.TryParse(sensorId, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out _);
+        /// <summary>The id is the sensor's Bluetooth name: the letter of its type (as the SDK's device configs tell them apart) and 12 hex digits.</summary>
+        public bool IsSensorIdMatching(string sensorId)
+        {
+            var id = sensorId?.Replace("-", string.Empty);
+            var prefix = Key.SensorType == SensorType.Pump ? 'P' : Key.SensorType == SensorType.GenericMachine ? 'G' : 'S';
+            return id?.Length == SensorIdLength + 1 && id[0] == prefix &&
+                long.TryParse(id.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out _);
+        }
 
         public string GetSensorIdFromQrCode(string qrCode)
         {
