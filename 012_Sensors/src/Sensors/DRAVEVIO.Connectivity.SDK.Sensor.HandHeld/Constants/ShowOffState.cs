@@ -19,7 +19,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Constants {
         ACRemoveM2 = 0x10,
         NDETemperatureMeasurement = 0x12,
         DETemperatureMeasurement = 0x13,
-        TurnOnDevice = Idle, RemoveActiveCouplingM1 = ACRemoveM1, RemoveActiveCouplingM2 = ACRemoveM2, PlaceLaserOnShaft = ContinuousTemperature,
+        TurnOnDevice = None, RemoveActiveCouplingM1 = ACRemoveM1, RemoveActiveCouplingM2 = ACRemoveM2, PlaceLaserOnShaft = ContinuousTemperature,
         PlaceLaserBeanNDE = NDETemperatureMeasurement, PlaceLaserBeamDE = DETemperatureMeasurement, BlinkingLEDs = Measurements
     }
 }
