@@ -46,13 +46,39 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         [Fact]
         public void ActivateSensor_Edwin_GoesStraightToButtonClickAndConnectsWhenTheSensorWakes()
         {
-            var sensor = Asleep(new SimulatedDevice(Guid.NewGuid(), "Edwin")
-                .Advertise(AdvertisementRecordType.ManufacturerSpecificData, new byte[] { 0xA5, 0xA5 }.Concat(new byte[24]).ToArray())
-                .Advertise(AdvertisementRecordType.ServiceData, new byte[] { 0x34, 0x12 }.Concat(BitConverter.GetBytes(16000001u)).ToArray()));
+            var sensor = Edwin(16000001);
             OpenActivation("16000001");
 
             Wake(sensor, typeof(IButtonClickActivationPage), tap: false, null);
         }
+
+        [Fact]
+        public void ActivateSensor_TimeIsUpBeforeTheSensorWakes_FailsAndNoLongerLooksForIt()
+        {
+            var sensor = Edwin(16000002);
+            OpenActivation("16000002");
+            var activation = Page<IButtonClickActivationPage, SensorActivationViewModel>();
+            Until(() => activation.ActivationStatus == ActivationStatus.Activating);
+
+            activation.Commands["TimeIsUp"].Execute(null);
+            BleSimulation.Add(sensor);
+            try
+            {
+                Thread.Sleep(3000);
+                Assert.Equal(ActivationStatus.Failed, activation.ActivationStatus);
+                Assert.Equal(typeof(IButtonClickActivationPage), Navigation.CurrentPage);
+                Assert.NotEqual(DeviceState.Connected, sensor.State);
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        /// <summary>A sleeping Edwin bearing sensor: its serial (the activation id) is in the service data it advertises once clicked.</summary>
+        private static SimulatedDevice Edwin(uint serial) => new SimulatedDevice(Guid.NewGuid(), "Edwin")
+            .Advertise(AdvertisementRecordType.ManufacturerSpecificData, new byte[] { 0xA5, 0xA5 }.Concat(new byte[24]).ToArray())
+            .Advertise(AdvertisementRecordType.ServiceData, new byte[] { 0x34, 0x12 }.Concat(BitConverter.GetBytes(serial)).ToArray());
 
         private static SimulatedDevice Asleep(SimulatedDevice sensor)
         {
