@@ -2,9 +2,13 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Net;
+using System.Net.Sockets;
+using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.RestApi;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using Newtonsoft.Json.Linq;
+using MSRDevice;
 using Xunit;
 
 namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
@@ -15,6 +19,10 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
     [Collection("AppTests")]
     public class SensorScenarioScreenTests : SensorScreenHost
     {
+        public SensorScenarioScreenTests() : base("--FirmwareFolder", Firmware("6_1.0.0.bin"))
+        {
+        }
+
         private JObject Post(string path, string body)
         {
             using (var client = Client())
@@ -38,6 +46,26 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             location.Commands["ShowPlantAssets"].Execute(plant);
             Answer("Harbour", "1");
             Assert.Equal("Crane motor", Page<IAssetDashboardPage, AssetDashboardViewModel>().Asset.AssetName);
+        }
+    
+        [Fact]
+        public void AddAsset_MsrSensorPairedByItsSerial_GetsTheNetworkConfigurationEnteredInThePopup()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using var sensor = new MSRDeviceService($"http://127.0.0.1:{port}/", "M1616001", "M1616001");
+            sensor.Start();
+            RestApiSettings.BaseAddress = sensor.Address;
+            RegisterSensor("M1616001", 6, "M1616001");
+            StartToAssetList();
+            Menu("AddAsset");
+            Page<ISensorScanPage, SensorScanViewModel>().Commands["PairByQRCode"].Execute(null);
+            Page<IBarcodeScanPage, BarcodeScanViewModel>().Commands["SendActivationCode"].Execute("M1616001");
+            Answer("Network configuration", "OK ConnectionType=Lan LanConfig.AutoDHCP=false LanConfig.IPAddress=10.1.6.16 LanConfig.Gateway=10.1.6.1");
+            Until(() => sensor.DeviceInfo["Network"] != null);
+            Assert.Equal(("10.1.6.16", "10.1.6.1", true), ((string)sensor.DeviceInfo["Network"]["Lan"]["Address"], (string)sensor.DeviceInfo["Network"]["Lan"]["Gateway"], (bool)sensor.DeviceInfo["Network"]["Lan"]["StaticDhcp"]));
         }
     }
 }

@@ -19,9 +19,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts
             return Container.Resolve<T>();
         }
 
+        /// <summary>The component registered with the key, or default when none is (callers check for null).</summary>
         public static T ResolveKeyed<T>(object key)
         {
-            return Container.ResolveKeyed<T>(key);
+            return ResolveKeyedOrDefault<T>(key);
         }
 
         public static T ResolveKeyedOrDefault<T>(object key)
