@@ -19,10 +19,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts
             return Container.Resolve<T>();
         }
 
-        /// <summary>The component registered with the key, or default when none is (callers check for null).</summary>
+        /// <summary>The keyed component, or default when none is registered for the key (the callers check for null).</summary>
         public static T ResolveKeyed<T>(object key)
         {
-            return ResolveKeyedOrDefault<T>(key);
+            return Container.TryResolveKeyed(key, typeof(T), out object instance) ? (T)instance : default(T);
         }
 
         public static T ResolveKeyedOrDefault<T>(object key)
