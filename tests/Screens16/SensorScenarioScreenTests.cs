@@ -6,7 +6,9 @@ using System.Net;
 using System.Net.Sockets;
 using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.RestApi;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
+using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
+using DRAVEVIO.SmartSensor.Logic.ViewModels.AdvancedMeasurement;
 using Newtonsoft.Json.Linq;
 using MSRDevice;
 using Xunit;
@@ -66,6 +68,24 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             Answer("Network configuration", "OK ConnectionType=Lan LanConfig.AutoDHCP=false LanConfig.IPAddress=10.1.6.16 LanConfig.Gateway=10.1.6.1");
             Until(() => sensor.DeviceInfo["Network"] != null);
             Assert.Equal(("10.1.6.16", "10.1.6.1", true), ((string)sensor.DeviceInfo["Network"]["Lan"]["Address"], (string)sensor.DeviceInfo["Network"]["Lan"]["Gateway"], (bool)sensor.DeviceInfo["Network"]["Lan"]["StaticDhcp"]));
+        }
+    
+        [Fact]
+        public void Dashboard_AdvancedMeasurement_WithTheSensorUnreachable_ContinuesToTheLaserWarningThenTheMeasurementPage()
+        {
+            RegisterSensor("S7C000001-6103", 1, "0");
+            Post("api/v3/assets", $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Fan 6103\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6103\",\"firmWareVersion\":\"2.7.1\"}}");
+            StartToAssetList();
+            var list = (AssetListViewModel)Navigation.CurrentViewModel;
+            Until(() => list.Assets.Any(a => a.AssetName == "Fan 6103"));
+            list.Commands["GoDashboard"].Execute(list.Assets.First(a => a.AssetName == "Fan 6103"));
+            var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
+            Until(() => dashboard.MenuItems != null);
+            dashboard.Commands["SelectMenuItem"].Execute(dashboard.MenuItems.SelectMany(p => p.IsGroup ? p.SubItems : new[] { p }).First(p => p.Action == DashboardMenuAction.AdvancedMeasurement));
+            Answer("Advanced measurement", "Ok");
+            Answer("Dialog title retry load measurement", "Continue", 90);
+            Page<ILaserWarningPage, LaserWarningViewModel>().Commands["Acknowledge"].Execute(null);
+            Page<IAdvancedMeasurementPage, AdvancedMeasurementViewModel>();
         }
     }
 }
