@@ -156,13 +156,14 @@ namespace SmartSensorCloud
             asset.assetProperties = (add.assetProperties ?? new List<AssetPropertyValueRequestDTO>())
                 .Select(p => new AssetPropertyValueResponseDTO { assetPropertyType = p.assetPropertyType, assetPropertyValue = p.assetPropertyValue?.ToString() }).ToList();
             asset.lastUpdatedOn = DateTime.UtcNow;
+            asset.configurationProfiles = ConfigurationProfiles(add.configurationProfileIDs);
             asset.isMonitored = !string.IsNullOrEmpty(add.sensorIdentifier);
             if (asset.isMonitored)
             {
                 var sensor = Sensor(store, add.sensorIdentifier, add.sensorTypeID ?? 0);
                 sensor.isCommissioned = true;
                 sensor.firmwareVersion = add.firmWareVersion;
-                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = add.sensorIdentifier, firmwareVersion = add.firmWareVersion, commissioningDate = DateTime.UtcNow, properties = sensor.properties };
+                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = add.sensorIdentifier, firmwareVersion = add.firmWareVersion, commissioningDate = DateTime.UtcNow, properties = sensor.properties, subscription = Subscription(sensor) };
             }
             return asset;
         }

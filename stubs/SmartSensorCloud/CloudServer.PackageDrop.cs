@@ -11,8 +11,10 @@ namespace SmartSensorCloud
     {
         private static void MapPackageDrop(WebApplication app)
         {
-            var file = Path.Combine(AppContext.BaseDirectory, "files", "packagedrop.json");
-            app.MapGet("/AssetType/PackageDrop", () => Json(JsonConvert.DeserializeObject<PackageDropDTO>(File.ReadAllText(file))));
+            app.MapGet("/AssetType/PackageDrop", () => Json(PackageDrop()));
         }
+
+        private static PackageDropDTO PackageDrop() =>
+            JsonConvert.DeserializeObject<PackageDropDTO>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "files", "packagedrop.json")));
     }
 }

@@ -80,6 +80,7 @@ namespace SmartSensorCloud
             MapSensorsAndData(app, store, firmwareFolder);
             MapAssets(app, store, firmwareFolder);
             MapPackageDrop(app);
+            MapReplaceSensor(app, store, firmwareFolder);
 
             app.MapGet("/Files/{**path}", (string path) =>
             {

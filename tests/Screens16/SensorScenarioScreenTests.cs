@@ -11,6 +11,7 @@ using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using DRAVEVIO.SmartSensor.Logic.ViewModels.AdvancedMeasurement;
 using Newtonsoft.Json.Linq;
 using MSRDevice;
+using Plugin.BLE.Simulation;
 using Xunit;
 
 namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
@@ -21,8 +22,15 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
     [Collection("AppTests")]
     public class SensorScenarioScreenTests : SensorScreenHost
     {
-        public SensorScenarioScreenTests() : base("--FirmwareFolder", Firmware("6_1.0.0.bin"))
+        public SensorScenarioScreenTests() : base("--FirmwareFolder", Firmwares())
         {
+        }
+
+        private static string Firmwares()
+        {
+            var folder = Firmware("6_1.0.0.bin");
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, "1_2.7.1.bin"), new byte[16]);
+            return folder;
         }
 
         private JObject Post(string path, string body)
@@ -86,6 +94,43 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             Answer("Dialog title retry load measurement", "Continue", 90);
             Page<ILaserWarningPage, LaserWarningViewModel>().Commands["Acknowledge"].Execute(null);
             Page<IAdvancedMeasurementPage, AdvancedMeasurementViewModel>();
+        }
+    
+        [Fact]
+        public void Dashboard_ReplaceSensor_TheNewSensorInRangeTakesOverTheAssetInTheCloud()
+        {
+            var sensor = SensorJobs.SmartSensorJobTests.Sensor("S7C0000016105").Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00"))
+                .Answer(Hex.ToBytes("21 22"), Hex.ToBytes("25 00 0C")).Answer(Hex.ToBytes("21 2A"), Hex.ToBytes("22 00")).Answer(Hex.ToBytes("21 4A"), Hex.ToBytes("22 00"));
+            var crc = DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Utils.SensorUtils.ComputeChecksum(new byte[17]);
+            var config = new byte[17].Concat(new[] { (byte)(crc >> 8), (byte)crc }).ToArray();
+            for (var n = 0; n < config.Length; n++)
+                sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
+            try
+            {
+                PostAsset("Group keeper", 1, 7);
+                RegisterSensor("S7C000001-6104", 1, "0");
+                RegisterSensor("S7C000001-6105", 1, "0");
+                Post("api/v3/assets", $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Motor R\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6104\",\"firmWareVersion\":\"2.7.1\",\"configurationProfileIDs\":[11]}}");
+                StartToAssetList();
+                var list = (AssetListViewModel)Navigation.CurrentViewModel;
+                Until(() => list.Assets.Any(a => a.AssetName == "Motor R"));
+                list.Commands["GoDashboard"].Execute(list.Assets.First(a => a.AssetName == "Motor R"));
+                var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
+                Until(() => dashboard.MenuItems != null);
+                dashboard.Commands["SelectMenuItem"].Execute(dashboard.MenuItems.SelectMany(p => p.IsGroup ? p.SubItems : new[] { p }).First(p => p.Action == DashboardMenuAction.ReplaceSensor));
+                Answer("Replace sensor", "1");
+                var scan = Page<ISensorScanPage, SensorScanViewModel>();
+                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016105"));
+                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016105"));
+                Answer("Old sensor not in range", "Continue", 60);
+                Answer("Replace sensor success", "OK", 60);
+                Assert.Equal("S7C000001-6105", (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Motor R")["sensor"]["sensorIdentifier"]);
+                Page<IAssetDashboardPage, AssetDashboardViewModel>();
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
         }
     }
 }

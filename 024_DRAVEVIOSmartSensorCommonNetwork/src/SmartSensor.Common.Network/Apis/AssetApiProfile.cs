@@ -57,6 +57,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Apis
             CreateMap<DataTransferObjects.Sensor.SensorFeatureValueRequestDTO, DataModels.Requests.SensorFeatureValueRequest>();
             CreateMap<DataTransferObjects.Sensor.SensorPropertyValueResponseDTO, DataModels.Responses.SensorPropertyValueResponse>();
             CreateMap<DataTransferObjects.Sensor.SensorActiveSubscriptionResponseDTO, DataModels.Responses.SensorSubscriptionDetailsResponse>();
+            CreateMap<DataTransferObjects.SensorType.ConfigurationProfileDTO, DataModels.Responses.ConfigurationProfile>();
             
             #endregion
             #region FirmwareUpdate

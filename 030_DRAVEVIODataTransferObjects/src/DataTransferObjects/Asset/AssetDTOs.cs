@@ -84,6 +84,7 @@ namespace DRAVEVIO.DataTransferObjects.Asset
         public IList<SensorFeatureValueResponseDTO> features { get; set; }
         public string firmwareVersion { get; set; }
         public IList<SensorPropertyValueResponseDTO> properties { get; set; }
+        public SensorActiveSubscriptionResponseDTO subscription { get; set; }
     }
 
     public class AssetSimpleResponseDTO : BaseDTO
