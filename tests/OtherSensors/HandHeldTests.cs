@@ -96,7 +96,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.OtherSensors
         /// <summary>
         /// Answers the "get last measurement" pages of a raw data type (512 bytes each) with escaped frames in 20 byte notifications.
         /// </summary>
-        private static void Serve(SimulatedDevice sensor, int type, byte module, byte[] data)
+        internal static void Serve(SimulatedDevice sensor, int type, byte module, byte[] data)
         {
             for (var page = 0; page < Math.Max(data.Length, 1); page += 512)
             {
@@ -126,7 +126,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.OtherSensors
             return frame.ToArray();
         }
 
-        private static byte[] MeasurementInformation()
+        internal static byte[] MeasurementInformation()
         {
             var data = new List<byte>(Ascii("SHOW"));
             data.AddRange(new byte[] { 26, 12, 10, 9, 30, 0 });
@@ -144,14 +144,14 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.OtherSensors
         /// <summary>
         /// 512 unsigned 16 bit samples (7 s at 100 Hz, rounded down to a power of 2) of a sine around the middle of the range.
         /// </summary>
-        private static byte[] Sine(int amplitude, double frequency)
+        internal static byte[] Sine(int amplitude, double frequency)
         {
             return Enumerable.Range(0, 512)
                 .SelectMany(n => BitConverter.GetBytes((ushort)(32768 + Math.Round(amplitude * Math.Sin(2 * Math.PI * frequency * n / SampleRate)))))
                 .ToArray();
         }
 
-        private static string FloatHex(float value) => BitConverter.ToString(BitConverter.GetBytes(value).Reverse().ToArray()).Replace("-", "");
+        internal static string FloatHex(float value) => BitConverter.ToString(BitConverter.GetBytes(value).Reverse().ToArray()).Replace("-", "");
 
         private static byte[] Ascii(string text) => Encoding.ASCII.GetBytes(text);
 
