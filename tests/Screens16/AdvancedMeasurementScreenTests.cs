@@ -20,7 +20,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
     public class AdvancedMeasurementScreenTests : SensorScreenHost
     {
         [Fact]
-        public void AdvancedMeasurement_HandHeldPairedInTheScan_GetsTheAssetsNameplateBeforeTheMeasurement()
+        public void AdvancedMeasurement_HandHeldPairedInTheScan_GetsTheAssetsNameplateAndMeasuresUntilTheMeasurementsAreAdded()
         {
             var handheld = HandHeldJobTests.HandHeld("SSHH1616").Answer(Ascii(":SV"), Ascii(":VV\r")).Answer(Ascii(":SC"), Ascii(":OK\r"));
             var states = new[] { 0x01, 0x0F, 0x10, 0x09, 0x12, 0x13, 0x0A, 0x08, 0x0E };
