@@ -307,7 +307,8 @@ namespace SmartSensorCloud
             // firmware files named <sensorTypeID>_<version>.<ext>; ids follow the sorted file names
             app.MapGet("/Firmware/Details", () => Json(Firmwares(firmwareFolder).Select(p => new FirmwareDetailsExtendedResponseDTO
             {
-                firmwareID = p.Id, firmwareVersion = p.Version, firmwarePath = Path.GetFileName(p.File), sensorType = new SensorTypeDTO { sensorTypeID = p.SensorTypeId }
+                firmwareID = p.Id, firmwareVersion = p.Version, firmwarePath = Path.GetFileName(p.File), sensorType = new SensorTypeDTO { sensorTypeID = p.SensorTypeId },
+                sensorFeatures = FirmwareFeatures(p.SensorTypeId)
             })));
             app.MapGet("/Firmware/FOTA/{firmwareId}", (int firmwareId) =>
             {
