@@ -1,9 +1,10 @@
-// Stands in for the SmartSensor cloud API: the sensor features each sensor type's firmware supports, kept as configuration in files/firmwarefeatures.json.
+// Stands in for the SmartSensor cloud API: the sensor features each sensor type's firmware supports (configuration in files/firmwarefeatures.json) and the feature values sensors report.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DRAVEVIO.DataTransferObjects.Firmware;
+using DRAVEVIO.DataTransferObjects.Sensor;
 using Newtonsoft.Json;
 
 namespace SmartSensorCloud
@@ -15,6 +16,19 @@ namespace SmartSensorCloud
             var features = JsonConvert.DeserializeObject<Dictionary<int, string[]>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "files", "firmwarefeatures.json")));
             return (features.TryGetValue(sensorTypeId, out var keys) ? keys : new string[0])
                 .Select((key, index) => new FirmwareSensorFeatureResponseDTO { featureTypeKey = key, featureTypeName = key, isEnabled = true, isVisible = true, featureKeySequenceNo = index + 1 }).ToList();
+        }
+
+        /// <summary>Keeps the values a sensor reported as the features of the asset it monitors (the latest value of each key).</summary>
+        private static void KeepFeatures(CloudStore store, SensorFeatureRequestDTO request)
+        {
+            foreach (var asset in store.Assets.Where(a => a.sensor?.sensorIdentifier == request.sensorIdentifier))
+            {
+                var kept = (asset.sensor.features ?? new List<SensorFeatureValueResponseDTO>()).Where(f => request.features?.Any(r => r.featureKey == f.featureKey) != true);
+                asset.sensor.features = kept.Concat((request.features ?? new List<SensorFeatureValueRequestDTO>()).Select(f => new SensorFeatureValueResponseDTO
+                {
+                    featureKey = f.featureKey, featureName = f.featureKey, featureValue = f.featureValue, timeStamp = f.timeStamp, isVisible = true
+                })).ToList();
+            }
         }
     }
 }

@@ -271,6 +271,7 @@ namespace SmartSensorCloud
                 var features = await Body<SensorFeatureRequestDTO>(request);
                 Sensor(store, features.sensorIdentifier, features.sensorTypeID);
                 store.Received.Add(features);
+                KeepFeatures(store, features);
                 return Results.Ok();
             });
             app.MapPost("/Sensor/{sensorID}/AuthenticationID", async (string sensorID, int sensorTypeID, HttpRequest request) =>

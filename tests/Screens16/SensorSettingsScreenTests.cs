@@ -27,7 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         /// <summary>A motor sensor that answers its configuration read (17 bytes, CRC at the end) and acknowledges writes.</summary>
         private static SimulatedDevice MotorSensor(string name)
         {
-            var sensor = SensorJobs.SmartSensorJobTests.Sensor(name).Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00")).Answer(Hex.ToBytes("21 4A"), Hex.ToBytes("22 00"));
+            var sensor = SensorJobs.SmartSensorJobTests.Sensor(name).Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00")).Answer(Hex.ToBytes("21 4A"), Hex.ToBytes("22 00")).Answer(Hex.ToBytes("85"), Hex.ToBytes("80 00"));
             var config = new byte[17].Concat(new byte[] { (byte)(SensorUtils.ComputeChecksum(new byte[17]) >> 8), (byte)SensorUtils.ComputeChecksum(new byte[17]) }).ToArray();
             for (var n = 0; n < config.Length; n++)
                 sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
@@ -38,12 +38,17 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         private static byte[] Config(SimulatedDevice sensor) => sensor.Written.SkipWhile(w => !w.Take(2).SequenceEqual(Hex.ToBytes("21 4A"))).Skip(1).TakeWhile(w => w[0] != 0x24).SelectMany(f => f.Skip(4)).ToArray();
 
         /// <summary>Opens the dashboard of a motor asset monitored by the sensor, once the sensor is in range.</summary>
-        private AssetDashboardViewModel Dashboard(SimulatedDevice sensor, string sensorId, string assetName)
+        private AssetDashboardViewModel Dashboard(SimulatedDevice sensor, string sensorId, string assetName, string powerSaving = null)
         {
             RegisterSensor(sensorId, 1, "0");
             using (var client = Client())
+            {
                 client.PostAsync(Url + "api/v3/assets", new StringContent($"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"{sensorId}\",\"firmWareVersion\":\"2.7.1\"}}",
                     Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+                if (powerSaving != null)
+                    client.PostAsync(Url + "Sensor/Feature", new StringContent($"{{\"sensorIdentifier\":\"{sensorId}\",\"sensorTypeID\":1,\"features\":[{{\"featureKey\":\"PowerSavingConfiguration\",\"featureValue\":{powerSaving},\"timeStamp\":\"{DateTime.UtcNow:O}\"}}]}}",
+                        Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+            }
             StartToAssetList();
             var list = (AssetListViewModel)Navigation.CurrentViewModel;
             Until(() => list.Assets.Any(a => a.AssetName == assetName));
@@ -71,6 +76,47 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Answer("Measurement interval", "OK MeasurementInterval=02:00:00");
                 Answer("Load measurement", "Skip");
                 Assert.Equal(new byte[] { 0x20, 0x1C }, Config(sensor).Skip(11).Take(2));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
+        public void SetAccelerometerRange_WritesTheRangeTheUserChoseToTheSensor()
+        {
+            var sensor = MotorSensor("S7C0000016102");
+            try
+            {
+                var dashboard = Dashboard(sensor, "S7C000001-6102", "Motor 102");
+                Pick(dashboard, DashboardMenuAction.SetAccelerometerRange);
+                Answer("Accelerometer range", "OK Range=Eight");
+                Until(() => Config(sensor).Length > 0);
+                Assert.Equal(8, Config(sensor)[4] >> 4);
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
+        public void SaveBatteryPower_WritesTheScheduleToTheSensorAndTheCloudKeepsIt()
+        {
+            var sensor = MotorSensor("S7C0000016103");
+            try
+            {
+                var dashboard = Dashboard(sensor, "S7C000001-6103", "Motor 103", "{\"timeZone\":0,\"daily\":[{\"startTime\":\"22:00\",\"duration\":480}]}");
+                Pick(dashboard, DashboardMenuAction.SaveBatteryPower);
+                Answer("Power saving", "OK DayConfig.StartTime=23:00:00");
+                Answer("Power saving week", "Close");
+                var days = sensor.Written.Where(w => w.Take(2).SequenceEqual(Hex.ToBytes("85 20"))).ToList();
+                Assert.Equal(7, days.Count);
+                Assert.All(days, d => Assert.Equal(Hex.ToBytes("0F 00 00 00"), d.Skip(14)));
+                Func<string> kept = () => (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Motor 103")["sensor"]["features"]
+                    .Single(f => (string)f["featureKey"] == "PowerSavingConfiguration")["featureValue"]["daily"][0]["startTime"];
+                Until(() => kept() == "23:00");
             }
             finally
             {
