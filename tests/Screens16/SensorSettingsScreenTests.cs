@@ -20,8 +20,11 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
     [Collection("AppTests")]
     public class SensorSettingsScreenTests : SensorScreenHost
     {
-        public SensorSettingsScreenTests() : base("--FirmwareFolder", Firmware("1_2.7.1.bin"))
+        private static readonly string Firmwares = Firmware("1_2.7.1.bin");
+
+        public SensorSettingsScreenTests() : base("--FirmwareFolder", Firmwares)
         {
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(Firmwares, "3_3.2.8.bin"), new byte[16]);
         }
 
         /// <summary>A motor sensor that answers its configuration read (17 bytes, CRC at the end) and acknowledges writes.</summary>
@@ -37,13 +40,13 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         /// <summary>The configuration the sensor was given: the frames written after the configuration write command.</summary>
         private static byte[] Config(SimulatedDevice sensor) => sensor.Written.SkipWhile(w => !w.Take(2).SequenceEqual(Hex.ToBytes("21 4A"))).Skip(1).TakeWhile(w => w[0] != 0x24).SelectMany(f => f.Skip(4)).ToArray();
 
-        /// <summary>Opens the dashboard of a motor asset monitored by the sensor, once the sensor is in range.</summary>
-        private AssetDashboardViewModel Dashboard(SimulatedDevice sensor, string sensorId, string assetName, string powerSaving = null)
+        /// <summary>Opens the dashboard of an asset monitored by the sensor (of the type, with the firmware) the cloud knows, once the sensor is in range.</summary>
+        private AssetDashboardViewModel Dashboard(string sensorId, string assetName, string powerSaving = null, int sensorTypeId = 1, string firmware = "2.7.1")
         {
-            RegisterSensor(sensorId, 1, "0");
+            RegisterSensor(sensorId, sensorTypeId, "0");
             using (var client = Client())
             {
-                client.PostAsync(Url + "api/v3/assets", new StringContent($"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"{sensorId}\",\"firmWareVersion\":\"2.7.1\"}}",
+                client.PostAsync(Url + "api/v3/assets", new StringContent($"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"assetTypeID\":1,\"sensorTypeID\":{sensorTypeId},\"sensorIdentifier\":\"{sensorId}\",\"firmWareVersion\":\"{firmware}\"}}",
                     Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
                 if (powerSaving != null)
                     client.PostAsync(Url + "Sensor/Feature", new StringContent($"{{\"sensorIdentifier\":\"{sensorId}\",\"sensorTypeID\":1,\"features\":[{{\"featureKey\":\"PowerSavingConfiguration\",\"featureValue\":{powerSaving},\"timeStamp\":\"{DateTime.UtcNow:O}\"}}]}}",
@@ -54,7 +57,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             Until(() => list.Assets.Any(a => a.AssetName == assetName));
             list.Commands["GoDashboard"].Execute(list.Assets.First(a => a.AssetName == assetName));
             var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
-            Until(() => dashboard.MenuItems != null && dashboard.Asset.SensorRange != SensorRange.OutOfRange);
+            Until(() => dashboard.MenuItems != null && (sensorTypeId != 1 || dashboard.Asset.SensorRange != SensorRange.OutOfRange));
             return dashboard;
         }
 
@@ -71,7 +74,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             var sensor = MotorSensor("S7C0000016101");
             try
             {
-                var dashboard = Dashboard(sensor, "S7C000001-6101", "Motor 101");
+                var dashboard = Dashboard("S7C000001-6101", "Motor 101");
                 Pick(dashboard, DashboardMenuAction.SetMeasurementInterval);
                 Answer("Measurement interval", "OK MeasurementInterval=02:00:00");
                 Answer("Load measurement", "Skip");
@@ -89,7 +92,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             var sensor = MotorSensor("S7C0000016102");
             try
             {
-                var dashboard = Dashboard(sensor, "S7C000001-6102", "Motor 102");
+                var dashboard = Dashboard("S7C000001-6102", "Motor 102");
                 Pick(dashboard, DashboardMenuAction.SetAccelerometerRange);
                 Answer("Accelerometer range", "OK Range=Eight");
                 Until(() => Config(sensor).Length > 0);
@@ -107,7 +110,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             var sensor = MotorSensor("S7C0000016103");
             try
             {
-                var dashboard = Dashboard(sensor, "S7C000001-6103", "Motor 103", "{\"timeZone\":0,\"daily\":[{\"startTime\":\"22:00\",\"duration\":480}]}");
+                var dashboard = Dashboard("S7C000001-6103", "Motor 103", "{\"timeZone\":0,\"daily\":[{\"startTime\":\"22:00\",\"duration\":480}]}");
                 Pick(dashboard, DashboardMenuAction.SaveBatteryPower);
                 Answer("Power saving", "OK DayConfig.StartTime=23:00:00");
                 Answer("Power saving week", "Close");
@@ -122,6 +125,18 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             {
                 BleSimulation.Remove(sensor);
             }
+        }
+
+        [Fact]
+        public void CalibrateRunningState_SkippedToTheThreshold_TheCloudKeepsTheThresholdTheUserGave()
+        {
+            var dashboard = Dashboard("EDWIN-6104", "Fan 104", sensorTypeId: 3, firmware: "3.2.8");
+            Pick(dashboard, DashboardMenuAction.CalibrateRunningState);
+            Answer("Calibrate running state title1", "Skip");
+            Answer("Calibrate running state title4", "OK 0.5");
+            Func<string> kept = () => (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Fan 104")["sensor"]["features"]?
+                .SingleOrDefault(f => (string)f["featureKey"] == "RunningStateCalibration")?["featureValue"];
+            Until(() => kept() == "0.5");
         }
     }
 }
