@@ -40,16 +40,16 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         /// <summary>The configuration the sensor was given: the frames written after the configuration write command.</summary>
         private static byte[] Config(SimulatedDevice sensor) => sensor.Written.SkipWhile(w => !w.Take(2).SequenceEqual(Hex.ToBytes("21 4A"))).Skip(1).TakeWhile(w => w[0] != 0x24).SelectMany(f => f.Skip(4)).ToArray();
 
-        /// <summary>Opens the dashboard of an asset monitored by the sensor (of the type, with the firmware) the cloud knows, once the sensor is in range.</summary>
-        private AssetDashboardViewModel Dashboard(string sensorId, string assetName, string powerSaving = null, int sensorTypeId = 1, string firmware = "2.7.1")
+        /// <summary>Opens the dashboard of an asset monitored by the sensor (of the type, with the firmware and the feature values) the cloud knows, once the sensor is in range.</summary>
+        private AssetDashboardViewModel Dashboard(string sensorId, string assetName, string features = null, int sensorTypeId = 1, string firmware = "2.7.1")
         {
             RegisterSensor(sensorId, sensorTypeId, "0");
             using (var client = Client())
             {
                 client.PostAsync(Url + "api/v3/assets", new StringContent($"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"assetTypeID\":1,\"sensorTypeID\":{sensorTypeId},\"sensorIdentifier\":\"{sensorId}\",\"firmWareVersion\":\"{firmware}\"}}",
                     Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
-                if (powerSaving != null)
-                    client.PostAsync(Url + "Sensor/Feature", new StringContent($"{{\"sensorIdentifier\":\"{sensorId}\",\"sensorTypeID\":1,\"features\":[{{\"featureKey\":\"PowerSavingConfiguration\",\"featureValue\":{powerSaving},\"timeStamp\":\"{DateTime.UtcNow:O}\"}}]}}",
+                if (features != null)
+                    client.PostAsync(Url + "Sensor/Feature", new StringContent($"{{\"sensorIdentifier\":\"{sensorId}\",\"sensorTypeID\":{sensorTypeId},\"features\":[{features}]}}",
                         Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
             }
             StartToAssetList();
@@ -110,7 +110,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             var sensor = MotorSensor("S7C0000016103");
             try
             {
-                var dashboard = Dashboard("S7C000001-6103", "Motor 103", "{\"timeZone\":0,\"daily\":[{\"startTime\":\"22:00\",\"duration\":480}]}");
+                var dashboard = Dashboard("S7C000001-6103", "Motor 103", "{\"featureKey\":\"PowerSavingConfiguration\",\"featureValue\":{\"timeZone\":0,\"daily\":[{\"startTime\":\"22:00\",\"duration\":480}]}}");
                 Pick(dashboard, DashboardMenuAction.SaveBatteryPower);
                 Answer("Power saving", "OK DayConfig.StartTime=23:00:00");
                 Answer("Power saving week", "Close");
@@ -137,6 +137,29 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             Func<string> kept = () => (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Fan 104")["sensor"]["features"]?
                 .SingleOrDefault(f => (string)f["featureKey"] == "RunningStateCalibration")?["featureValue"];
             Until(() => kept() == "0.5");
+        }
+
+        [Fact]
+        public void RetrieveRawData_PendingInTheCloud_ReadsTheSensorsRawDataAndMarksTheRequestCompleted()
+        {
+            var raw = Enumerable.Range(0, 18444).Select(i => (byte)(i % 251)).ToArray();
+            var sensor = MotorSensor("S7C0000016105").Answer(Hex.ToBytes("21 31"), Hex.ToBytes("25 00 00 01"))
+                .Answer(Hex.ToBytes("22"), raw.Chunk(240).Select(c => Hex.ToBytes("23 00 00 00").Concat(c).ToArray()).ToArray());
+            try
+            {
+                var dashboard = Dashboard("S7C000001-6105", "Motor 105", "{\"featureKey\":\"RawDataCollectionRequest\",\"featureValue\":1}");
+                Pick(dashboard, DashboardMenuAction.RetrieveRawData);
+                Answer("Retrieve raw data", "OK");
+                Answer("Message", "OK");
+                Assert.Contains(sensor.Written, w => w.Take(2).SequenceEqual(Hex.ToBytes("21 31")));
+                Func<string> status = () => (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Motor 105")["sensor"]["features"]
+                    .Single(f => (string)f["featureKey"] == "RawDataCollectionRequest")["featureValue"];
+                Until(() => status() == "2");
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
         }
     }
 }
