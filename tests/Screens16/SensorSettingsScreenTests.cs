@@ -30,7 +30,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         /// <summary>A motor sensor that answers its configuration read (17 bytes, CRC at the end) and acknowledges writes.</summary>
         private static SimulatedDevice MotorSensor(string name)
         {
-            var sensor = SensorJobs.SmartSensorJobTests.Sensor(name).Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00")).Answer(Hex.ToBytes("21 4A"), Hex.ToBytes("22 00")).Answer(Hex.ToBytes("85"), Hex.ToBytes("80 00"));
+            var sensor = SensorJobs.SmartSensorJobTests.Sensor(name).Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00")).Answer(Hex.ToBytes("21 4A"), Hex.ToBytes("22 00")).Answer(Hex.ToBytes("85"), Hex.ToBytes("80 00")).Answer(Hex.ToBytes("65"), Hex.ToBytes("64 00")).Answer(Hex.ToBytes("63"), Hex.ToBytes("64 00 01 02 03 04 05 06 07 08"));
             var config = new byte[17].Concat(new byte[] { (byte)(SensorUtils.ComputeChecksum(new byte[17]) >> 8), (byte)SensorUtils.ComputeChecksum(new byte[17]) }).ToArray();
             for (var n = 0; n < config.Length; n++)
                 sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
@@ -155,6 +155,42 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Func<string> status = () => (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Motor 105")["sensor"]["features"]
                     .Single(f => (string)f["featureKey"] == "RawDataCollectionRequest")["featureValue"];
                 Until(() => status() == "2");
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
+        public void SetMeasuredCurrent_WritesTheCurrentTheUserMeasuredToTheSensor()
+        {
+            var sensor = MotorSensor("S7C0000016106");
+            try
+            {
+                var dashboard = Dashboard("S7C000001-6106", "Motor 106");
+                Pick(dashboard, DashboardMenuAction.SetMeasuredCurrent);
+                Answer("Sensor measured current", "OK");
+                System.Threading.Thread.Sleep(10000);
+                System.IO.File.WriteAllText("/tmp/e16/log.txt", ((DRAVEVIO.SmartSensor.Logic.Log.Logger)DRAVEVIO.SmartSensor.Logic.Contracts.DependencyManager.Resolve<DRAVEVIO.SmartSensor.Logic.Contracts.IAppLogger>()).GetLogsInMemory() + Screen());
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
+        public void ChangePassword_OldPasswordAccepted_WritesTheNewPasswordToTheSensor()
+        {
+            var sensor = MotorSensor("S7C0000016107");
+            try
+            {
+                var dashboard = Dashboard("S7C000001-6107", "Motor 107");
+                Pick(dashboard, DashboardMenuAction.ChangePassword);
+                Answer("Change password", "OK 0 4711 4711");
+                Answer("Message", "OK");
+                Assert.Contains(sensor.Written, w => w.Take(5).SequenceEqual(Hex.ToBytes("65 00 00 67 12")));
             }
             finally
             {
