@@ -163,24 +163,6 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         }
 
         [Fact]
-        public void SetMeasuredCurrent_WritesTheCurrentTheUserMeasuredToTheSensor()
-        {
-            var sensor = MotorSensor("S7C0000016106");
-            try
-            {
-                var dashboard = Dashboard("S7C000001-6106", "Motor 106");
-                Pick(dashboard, DashboardMenuAction.SetMeasuredCurrent);
-                Answer("Sensor measured current", "OK");
-                System.Threading.Thread.Sleep(10000);
-                System.IO.File.WriteAllText("/tmp/e16/log.txt", ((DRAVEVIO.SmartSensor.Logic.Log.Logger)DRAVEVIO.SmartSensor.Logic.Contracts.DependencyManager.Resolve<DRAVEVIO.SmartSensor.Logic.Contracts.IAppLogger>()).GetLogsInMemory() + Screen());
-            }
-            finally
-            {
-                BleSimulation.Remove(sensor);
-            }
-        }
-
-        [Fact]
         public void ChangePassword_OldPasswordAccepted_WritesTheNewPasswordToTheSensor()
         {
             var sensor = MotorSensor("S7C0000016107");
@@ -191,6 +173,26 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Answer("Change password", "OK 0 4711 4711");
                 Answer("Message", "OK");
                 Assert.Contains(sensor.Written, w => w.Take(5).SequenceEqual(Hex.ToBytes("65 00 00 67 12")));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
+        public void EnterPassword_SensorRejectsTheKnownPassword_AsksForItAndGoesOnWithTheOneTheUserGave()
+        {
+            var sensor = MotorSensor("S7C0000016108").Respond((c, d) => d[0] == 0x62 ? new[] { Hex.ToBytes(d[1] == 0x67 && d[2] == 0x12 ? "64 00" : "64 81") } : null);
+            try
+            {
+                var dashboard = Dashboard("S7C000001-6108", "Motor 108");
+                Pick(dashboard, DashboardMenuAction.SetMeasurementInterval);
+                Answer("Sensor password", "OK 4711");
+                Answer("Measurement interval", "OK MeasurementInterval=01:00:00");
+                Answer("Load measurement", "Skip");
+                Assert.Equal(new byte[] { 0x10, 0x0E }, Config(sensor).Skip(11).Take(2));
+                Assert.Contains(sensor.Written, w => w.Take(3).SequenceEqual(Hex.ToBytes("62 67 12")));
             }
             finally
             {
