@@ -199,5 +199,33 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 BleSimulation.Remove(sensor);
             }
         }
+
+        [Fact]
+        public void SetMeasuredCurrent_WritesTheCurrentTheUserMeasuredToTheSensor()
+        {
+            byte[] Floats(params float[] values) => values.SelectMany(v => BitConverter.GetBytes(v).Reverse()).ToArray();
+            var firmware = System.IO.Path.Combine(Firmwares, "1_8.5.0.bin");
+            System.IO.File.WriteAllBytes(firmware, new byte[16]);
+            var sensor = MotorSensor("S7C0000016109")
+                .Respond((c, d) => d.Take(4).SequenceEqual(Hex.ToBytes("22 00 E0 08")) ? new[] { Hex.ToBytes("23 00 00 00").Concat(Encoding.ASCII.GetBytes("8.5.0")).Concat(new byte[11]).ToArray() } : null)
+                .Answer(Hex.ToBytes("21 72"), Hex.ToBytes("23 00 00 00").Concat(Floats(10f, 10f, 0.02f, 1470f)).ToArray())
+                .Answer(Hex.ToBytes("21 6A"), Hex.ToBytes("23 00 00 00").Concat(Floats(12.5f, 12.5f, 0.01f, 1482f)).ToArray());
+            try
+            {
+                var dashboard = Dashboard("S7C000001-6109", "Motor 109", firmware: "8.5.0");
+                Pick(dashboard, DashboardMenuAction.SetMeasuredCurrent);
+                Answer("Sensor measured current", "OK");
+                Answer("Calibration", "OK MeasuredCurrent=12.5");
+                Func<string> kept = () => (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Motor 109")["sensor"]["features"]?
+                    .SingleOrDefault(f => (string)f["featureKey"] == "MeasuredCurrent")?["featureValue"];
+                Until(() => kept() == "12.5");
+                Assert.Contains(sensor.Written, w => w.Take(2).SequenceEqual(Hex.ToBytes("21 6A")) && w.Skip(w.Length - 4).SequenceEqual(BitConverter.GetBytes(12.5f)));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+                System.IO.File.Delete(firmware);
+            }
+        }
     }
 }
