@@ -25,6 +25,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         public SensorSettingsScreenTests() : base("--FirmwareFolder", Firmwares)
         {
             System.IO.File.WriteAllBytes(System.IO.Path.Combine(Firmwares, "3_3.2.8.bin"), new byte[16]);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(Firmwares, "10_1.2.0.bin"), new byte[16]);
         }
 
         /// <summary>A motor sensor that answers its configuration read (17 bytes, CRC at the end) and acknowledges writes.</summary>
@@ -41,12 +42,12 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         private static byte[] Config(SimulatedDevice sensor) => sensor.Written.SkipWhile(w => !w.Take(2).SequenceEqual(Hex.ToBytes("21 4A"))).Skip(1).TakeWhile(w => w[0] != 0x24).SelectMany(f => f.Skip(4)).ToArray();
 
         /// <summary>Opens the dashboard of an asset monitored by the sensor (of the type, with the firmware and the feature values) the cloud knows, once the sensor is in range.</summary>
-        private AssetDashboardViewModel Dashboard(string sensorId, string assetName, string features = null, int sensorTypeId = 1, string firmware = "2.7.1")
+        private AssetDashboardViewModel Dashboard(string sensorId, string assetName, string features = null, int sensorTypeId = 1, string firmware = "2.7.1", int assetTypeId = 1)
         {
             RegisterSensor(sensorId, sensorTypeId, "0");
             using (var client = Client())
             {
-                client.PostAsync(Url + "api/v3/assets", new StringContent($"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"assetTypeID\":1,\"sensorTypeID\":{sensorTypeId},\"sensorIdentifier\":\"{sensorId}\",\"firmWareVersion\":\"{firmware}\"}}",
+                client.PostAsync(Url + "api/v3/assets", new StringContent($"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"assetTypeID\":{assetTypeId},\"sensorTypeID\":{sensorTypeId},\"sensorIdentifier\":\"{sensorId}\",\"firmWareVersion\":\"{firmware}\"}}",
                     Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
                 if (features != null)
                     client.PostAsync(Url + "Sensor/Feature", new StringContent($"{{\"sensorIdentifier\":\"{sensorId}\",\"sensorTypeID\":{sensorTypeId},\"features\":[{features}]}}",
@@ -57,7 +58,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             Until(() => list.Assets.Any(a => a.AssetName == assetName));
             list.Commands["GoDashboard"].Execute(list.Assets.First(a => a.AssetName == assetName));
             var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
-            Until(() => dashboard.MenuItems != null && (sensorTypeId != 1 || dashboard.Asset.SensorRange != SensorRange.OutOfRange));
+            Until(() => dashboard.MenuItems != null && (sensorTypeId == 3 || dashboard.Asset.SensorRange != SensorRange.OutOfRange));
             return dashboard;
         }
 
@@ -225,6 +226,30 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             {
                 BleSimulation.Remove(sensor);
                 System.IO.File.Delete(firmware);
+            }
+        }
+
+        [Fact]
+        public void SetupWirelessHart_WritesTheTagNameTheUserGaveToTheCoMoOGSensor()
+        {
+            var sensor = CoMo.CoMoDevices.WithFirmware(SensorJobs.CoMoJobTests.Sensor("CoMoWH6110", 0, 3), "1.2.0")
+                .Answer(Hex.ToBytes("23 00"), CoMo.CoMoDevices.Frames(Hex.ToBytes("00 1B 1E 00 61 10")))
+                .Answer(Hex.ToBytes("23 02"), CoMo.CoMoDevices.Frames(Hex.ToBytes("CD 04")))
+                .Answer(Hex.ToBytes("23 03"), CoMo.CoMoDevices.Frames(new byte[16]))
+                .Answer(Hex.ToBytes("23 04"), CoMo.CoMoDevices.Frames(Encoding.ASCII.GetBytes("WIMON-110").Concat(new byte[23]).ToArray()))
+                .Answer(Hex.ToBytes("22"), CoMo.CoMoDevices.Ack);
+            BleSimulation.Add(sensor);
+            try
+            {
+                var dashboard = Dashboard("CoMoWH6110", "Wimon 110", sensorTypeId: 10, firmware: "1.2.0", assetTypeId: 11);
+                Pick(dashboard, DashboardMenuAction.SetupWirelessHart);
+                Answer("WirelessHART", "OK TagName=PUMP-110");
+                Until(() => sensor.Written.Any(w => w.Take(2).SequenceEqual(Hex.ToBytes("22 04"))));
+                Assert.StartsWith("PUMP-110\0", Encoding.ASCII.GetString(sensor.Written.Last(w => w.Take(2).SequenceEqual(Hex.ToBytes("22 04"))).Skip(2).ToArray()));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
             }
         }
     }
