@@ -252,5 +252,25 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 BleSimulation.Remove(sensor);
             }
         }
+
+        [Fact]
+        public void ChangeOperatingMode_EdwinBackToStandard_TheCloudKeepsTheModeTheSensorConfirmed()
+        {
+            var sensor = SensorJobs.EdwinJobTests.Edwin(6111);
+            try
+            {
+                var dashboard = Dashboard("6111", "Fan 111", "{\"featureKey\":\"OperatingMode\",\"featureValue\":0}", sensorTypeId: 3, firmware: "3.2.8", assetTypeId: 3);
+                Until(() => dashboard.Asset.SensorRange != SensorRange.OutOfRange);
+                Pick(dashboard, DashboardMenuAction.ChangeOperatingMode);
+                Answer("Operating mode", "StandardMode");
+                Func<DateTime> confirmed = () => (DateTime)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Fan 111")["sensor"]["features"]
+                    .Single(f => (string)f["featureKey"] == "OperatingMode")["timeStamp"];
+                Until(() => confirmed().Year > 2000);
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
     }
 }

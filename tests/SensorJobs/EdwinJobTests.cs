@@ -43,7 +43,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
         }
 
         /// <summary>An Edwin sensor as the Edwin SDK test builds it: advertised serial, nameplate, clock and firmware revision 3.2.8.</summary>
-        private static SimulatedDevice Edwin(uint serial)
+        internal static SimulatedDevice Edwin(uint serial)
         {
             var device = new SimulatedDevice(Guid.NewGuid(), "Edwin")
                 .Advertise(AdvertisementRecordType.ManufacturerSpecificData, new byte[] { 0xA5, 0xA5 }.Concat(new byte[24]).ToArray())
