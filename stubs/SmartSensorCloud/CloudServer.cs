@@ -272,6 +272,7 @@ namespace SmartSensorCloud
                 var features = await Body<SensorFeatureRequestDTO>(request);
                 Sensor(store, features.sensorIdentifier, features.sensorTypeID);
                 store.Received.Add(features);
+                KeepFeatures(store, features);
                 return Results.Ok();
             });
             app.MapPost("/Sensor/{sensorID}/AuthenticationID", async (string sensorID, int sensorTypeID, HttpRequest request) =>
@@ -308,7 +309,8 @@ namespace SmartSensorCloud
             // firmware files named <sensorTypeID>_<version>.<ext>; ids follow the sorted file names
             app.MapGet("/Firmware/Details", () => Json(Firmwares(firmwareFolder).Select(p => new FirmwareDetailsExtendedResponseDTO
             {
-                firmwareID = p.Id, firmwareVersion = p.Version, firmwarePath = Path.GetFileName(p.File), sensorType = new SensorTypeDTO { sensorTypeID = p.SensorTypeId }
+                firmwareID = p.Id, firmwareVersion = p.Version, firmwarePath = Path.GetFileName(p.File), sensorType = new SensorTypeDTO { sensorTypeID = p.SensorTypeId },
+                sensorFeatures = FirmwareFeatures(p.SensorTypeId)
             })));
             app.MapGet("/Firmware/FOTA/{firmwareId}", (int firmwareId) =>
             {
