@@ -380,7 +380,7 @@ namespace SmartSensorCloud
                 store.Sensors[sensorID] = sensor = new SensorDetailResponseDTO
                 {
                     sensorIdentifier = sensorID, sensorType = new SensorTypeDTO { sensorTypeID = sensorTypeID },
-                    properties = new List<SensorPropertyValueResponseDTO>(), assetProperties = new List<DRAVEVIO.DataTransferObjects.Asset.AssetPropertyValueResponseDTO>()
+                    properties = new List<SensorPropertyValueResponseDTO> { new SensorPropertyValueResponseDTO { propertyKey = "MAC", propertyName = "MAC", propertyValue = sensorID.Substring(1).Replace("-", "") } }, assetProperties = new List<DRAVEVIO.DataTransferObjects.Asset.AssetPropertyValueResponseDTO>()
                 };
             return sensor;
         }

@@ -1500,7 +1500,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     {
                         AssetCurrent = VM.Asset,
                         Title = Localization.GetString("Text_SyncSpeed"),
-                        FilterBySensorTypes = new SensorType[] { SensorType.Pump },
+                        FilterBySensorTypes = new SensorType[] { SensorType.SmartSensor },
                         Scenario = ScanSensorScenario.SyncMasterSlave
                     }, OnReturnFromSensorScanPage);
                 }, sensorRange: VM.Asset.SensorRange);
