@@ -8,6 +8,7 @@ using DRAVEVIO.DataTransferObjects.AssetType;
 using DRAVEVIO.DataTransferObjects.Enumerations;
 using DRAVEVIO.DataTransferObjects.Measurement;
 using DRAVEVIO.DataTransferObjects.Plant;
+using DRAVEVIO.DataTransferObjects.Sensor;
 using DRAVEVIO.DataTransferObjects.User;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -165,7 +166,7 @@ namespace SmartSensorCloud
                 var sensor = Sensor(store, add.sensorIdentifier, add.sensorTypeID ?? 0);
                 sensor.isCommissioned = true;
                 sensor.firmwareVersion = add.firmWareVersion;
-                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = add.sensorIdentifier, firmwareVersion = add.firmWareVersion, commissioningDate = DateTime.UtcNow, properties = sensor.properties, subscription = Subscription(sensor) };
+                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = add.sensorIdentifier, firmwareVersion = add.firmWareVersion, commissioningDate = DateTime.UtcNow, properties = sensor.properties, features = new List<SensorFeatureValueResponseDTO>(), subscription = Subscription(sensor) };
             }
             return asset;
         }

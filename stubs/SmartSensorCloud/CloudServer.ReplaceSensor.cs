@@ -26,7 +26,7 @@ namespace SmartSensorCloud
                 sensor.isCommissioned = true;
                 sensor.firmwareVersion = replace.firmwareVersion;
                 asset.sensorTypeID = replace.sensorTypeID;
-                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = replace.sensorIdentifier, firmwareVersion = replace.firmwareVersion, commissioningDate = System.DateTime.UtcNow, properties = sensor.properties, subscription = Subscription(sensor) };
+                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = replace.sensorIdentifier, firmwareVersion = replace.firmwareVersion, commissioningDate = System.DateTime.UtcNow, properties = sensor.properties, features = new List<SensorFeatureValueResponseDTO>(), subscription = Subscription(sensor) };
                 asset.firmwareUpdate = FirmwareUpdate(firmwareFolder, replace.sensorTypeID, replace.firmwareVersion);
                 asset.configurationProfiles = ConfigurationProfiles(replace.configurationProfileIDs?.Select(i => (int?)i)) ?? asset.configurationProfiles;
                 return Json(asset);
