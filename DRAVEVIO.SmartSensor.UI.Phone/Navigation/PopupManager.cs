@@ -13,6 +13,7 @@ using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
+using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using DRAVEVIO.SmartSensor.UI.Phone.Platform;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -296,11 +297,26 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Navigation
 
         public Task ShowSetNetworkConfigPopupAsync(Action<DialogResult, NetworkConfiguration> dialogClosedCallback)
         {
-            var config = new NetworkConfiguration();
-            return Show("Network configuration", $"ConnectionType ({string.Join("|", Enum.GetNames(typeof(ConnectionType)))}), " +
+            return ShowNetworkConfig(DependencyManager.Resolve<SetNetworkConfigurationViewModel>(), dialogClosedCallback);
+        }
+
+        /// <summary>The popup's view model takes the user's commands until it closes itself.</summary>
+        private Task<IPopup> ShowNetworkConfig(SetNetworkConfigurationViewModel viewModel, Action<DialogResult, NetworkConfiguration> closed)
+        {
+            Action<string> Run(string command) => _ =>
+            {
+                viewModel.Commands[command].Execute(null);
+                if (viewModel.IsClosed)
+                    closed?.Invoke(viewModel.DialogResult, viewModel.NetworkConfig);
+                else
+                    ShowNetworkConfig(viewModel, closed);
+            };
+            return Show("Network configuration", $"Step {viewModel.CurrentSetupStep}: ConnectionType ({string.Join("|", Enum.GetNames(typeof(ConnectionType)))}), " +
                     "LanConfig.AutoDHCP/IPAddress/SubnetMask/Gateway/Dns1/Dns2, GprsConfig.IsDRAVEVIOSim/APN/PhoneNo/Username/Password",
-                new Choice("OK", "Name=Value ...", v => Edit(config, v), _ => dialogClosedCallback?.Invoke(DialogResult.Ok, config)),
-                new Choice("Cancel", null, null, _ => dialogClosedCallback?.Invoke(DialogResult.Cancel, config)));
+                new Choice("Done", "[Name=Value ...]", v => Edit(viewModel.NetworkConfig, v), Run("Done")),
+                new Choice("SelectLan", null, null, Run("SelectLan")),
+                new Choice("SelectGprs", null, null, Run("SelectGprs")),
+                new Choice("Cancel", null, null, Run("Cancel")));
         }
 
         private Task<IPopup> ShowEditor(string title, object target, DialogClosedEventHandler closed, params string[] names)

@@ -4,7 +4,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts.Model
     {
         None,
         Lan,
-        LanSupply,
+        LanSupply = Lan,
         Gprs
     }
 
