@@ -162,7 +162,7 @@ namespace SmartSensorCloud
                 var sensor = Sensor(store, add.sensorIdentifier, add.sensorTypeID ?? 0);
                 sensor.isCommissioned = true;
                 sensor.firmwareVersion = add.firmWareVersion;
-                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = add.sensorIdentifier, firmwareVersion = add.firmWareVersion, commissioningDate = DateTime.UtcNow, properties = sensor.properties };
+                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = add.sensorIdentifier, firmwareVersion = add.firmWareVersion, commissioningDate = DateTime.UtcNow, properties = sensor.properties, features = new List<DRAVEVIO.DataTransferObjects.Sensor.SensorFeatureValueResponseDTO>() };
             }
             return asset;
         }

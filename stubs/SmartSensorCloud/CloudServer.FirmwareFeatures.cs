@@ -11,10 +11,11 @@ namespace SmartSensorCloud
 {
     public static partial class CloudServer
     {
-        private static IList<FirmwareSensorFeatureResponseDTO> FirmwareFeatures(int sensorTypeId)
+        /// <summary>The features of every firmware of the sensor type (key "type") and those a version adds (key "type_version").</summary>
+        private static IList<FirmwareSensorFeatureResponseDTO> FirmwareFeatures(int sensorTypeId, string version)
         {
-            var features = JsonConvert.DeserializeObject<Dictionary<int, string[]>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "files", "firmwarefeatures.json")));
-            return (features.TryGetValue(sensorTypeId, out var keys) ? keys : new string[0])
+            var features = JsonConvert.DeserializeObject<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "files", "firmwarefeatures.json")));
+            return new[] { $"{sensorTypeId}", $"{sensorTypeId}_{version}" }.SelectMany(k => features.TryGetValue(k, out var keys) ? keys : new string[0])
                 .Select((key, index) => new FirmwareSensorFeatureResponseDTO { featureTypeKey = key, featureTypeName = key, isEnabled = true, isVisible = true, featureKeySequenceNo = index + 1 }).ToList();
         }
 

@@ -309,7 +309,7 @@ namespace SmartSensorCloud
             app.MapGet("/Firmware/Details", () => Json(Firmwares(firmwareFolder).Select(p => new FirmwareDetailsExtendedResponseDTO
             {
                 firmwareID = p.Id, firmwareVersion = p.Version, firmwarePath = Path.GetFileName(p.File), sensorType = new SensorTypeDTO { sensorTypeID = p.SensorTypeId },
-                sensorFeatures = FirmwareFeatures(p.SensorTypeId)
+                sensorFeatures = FirmwareFeatures(p.SensorTypeId, p.Version)
             })));
             app.MapGet("/Firmware/FOTA/{firmwareId}", (int firmwareId) =>
             {
