@@ -45,9 +45,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         [Fact]
         public void PlantLocation_MapOfAPlantOpensTheDashboardOfTheAssetSelected()
         {
-            RegisterSensor("S7C000001-6101", 1, "0");
+            RegisterSensor("S7C000001-6111", 1, "0");
             var plant = (int)Post("Plant", $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"plantName\":\"Harbour\",\"organizationID\":1,\"locationLatitude\":\"60.17\",\"locationLongitude\":\"24.94\"}}")["plantID"];
-            Post("api/v3/assets", $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Crane motor\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6101\",\"firmWareVersion\":\"2.7.1\",\"plantID\":{plant}}}");
+            Post("api/v3/assets", $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Crane motor\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6111\",\"firmWareVersion\":\"2.7.1\",\"plantID\":{plant}}}");
             StartToAssetList();
             Until(() => ((AssetListViewModel)Navigation.CurrentViewModel).Assets.Any(a => a.AssetName == "Crane motor"));
             Menu("GoPlantLocation");
@@ -82,12 +82,12 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         [Fact]
         public void Dashboard_AdvancedMeasurement_WithTheSensorUnreachable_ContinuesToTheLaserWarningThenTheMeasurementPage()
         {
-            RegisterSensor("S7C000001-6103", 1, "0");
-            Post("api/v3/assets", $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Fan 6103\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6103\",\"firmWareVersion\":\"2.7.1\"}}");
+            RegisterSensor("S7C000001-6113", 1, "0");
+            Post("api/v3/assets", $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Fan 6113\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6113\",\"firmWareVersion\":\"2.7.1\"}}");
             StartToAssetList();
             var list = (AssetListViewModel)Navigation.CurrentViewModel;
-            Until(() => list.Assets.Any(a => a.AssetName == "Fan 6103"));
-            list.Commands["GoDashboard"].Execute(list.Assets.First(a => a.AssetName == "Fan 6103"));
+            Until(() => list.Assets.Any(a => a.AssetName == "Fan 6113"));
+            list.Commands["GoDashboard"].Execute(list.Assets.First(a => a.AssetName == "Fan 6113"));
             var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
             Until(() => dashboard.MenuItems != null);
             dashboard.Commands["SelectMenuItem"].Execute(dashboard.MenuItems.SelectMany(p => p.IsGroup ? p.SubItems : new[] { p }).First(p => p.Action == DashboardMenuAction.AdvancedMeasurement));
@@ -100,7 +100,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         [Fact]
         public void Dashboard_ReplaceSensor_TheNewSensorInRangeTakesOverTheAssetInTheCloud()
         {
-            var sensor = SensorJobs.SmartSensorJobTests.Sensor("S7C0000016105").Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00"))
+            var sensor = SensorJobs.SmartSensorJobTests.Sensor("S7C0000016115").Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00"))
                 .Answer(Hex.ToBytes("21 22"), Hex.ToBytes("25 00 0C")).Answer(Hex.ToBytes("21 2A"), Hex.ToBytes("22 00")).Answer(Hex.ToBytes("21 4A"), Hex.ToBytes("22 00"));
             var crc = DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Utils.SensorUtils.ComputeChecksum(new byte[17]);
             var config = new byte[17].Concat(new[] { (byte)(crc >> 8), (byte)crc }).ToArray();
@@ -109,9 +109,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             try
             {
                 PostAsset("Group keeper", 1, 7);
-                RegisterSensor("S7C000001-6104", 1, "0");
-                RegisterSensor("S7C000001-6105", 1, "0");
-                Post("api/v3/assets", $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Motor R\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6104\",\"firmWareVersion\":\"2.7.1\",\"configurationProfileIDs\":[11]}}");
+                RegisterSensor("S7C000001-6114", 1, "0");
+                RegisterSensor("S7C000001-6115", 1, "0");
+                Post("api/v3/assets", $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Motor R\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6114\",\"firmWareVersion\":\"2.7.1\",\"configurationProfileIDs\":[11]}}");
                 StartToAssetList();
                 var list = (AssetListViewModel)Navigation.CurrentViewModel;
                 Until(() => list.Assets.Any(a => a.AssetName == "Motor R"));
@@ -121,11 +121,11 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 dashboard.Commands["SelectMenuItem"].Execute(dashboard.MenuItems.SelectMany(p => p.IsGroup ? p.SubItems : new[] { p }).First(p => p.Action == DashboardMenuAction.ReplaceSensor));
                 Answer("Replace sensor", "1");
                 var scan = Page<ISensorScanPage, SensorScanViewModel>();
-                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016105"));
-                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016105"));
+                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016115"));
+                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016115"));
                 Answer("Old sensor not in range", "Continue", 60);
                 Answer("Replace sensor success", "OK", 60);
-                Assert.Equal("S7C000001-6105", (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Motor R")["sensor"]["sensorIdentifier"]);
+                Assert.Equal("S7C000001-6115", (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Motor R")["sensor"]["sensorIdentifier"]);
                 Page<IAssetDashboardPage, AssetDashboardViewModel>();
             }
             finally
