@@ -120,7 +120,7 @@ namespace SmartSensorCloud
             });
             app.MapGet("/api/v1/Assets/ProductInfo/{serialNumber}", (string serialNumber) =>
             {
-                var asset = store.Assets.FirstOrDefault(p => string.Equals(p.serialNumber, serialNumber, StringComparison.OrdinalIgnoreCase));
+                var asset = AssetBySerialNumber(store, serialNumber);
                 return asset == null ? NotFound("Product not found") : Json(new[]
                 {
                     new KeyValueResponseDTO { key = "AssetName", value = asset.assetName },
@@ -129,13 +129,24 @@ namespace SmartSensorCloud
                 }.Concat(asset.assetProperties.Select(p => new KeyValueResponseDTO { key = p.assetPropertyType, value = p.assetPropertyValue })));
             });
             app.MapGet("/api/v1/Assets/SparePartsInfo/{serialNumber}", (string serialNumber) =>
-                store.Assets.FirstOrDefault(p => string.Equals(p.serialNumber, serialNumber, StringComparison.OrdinalIgnoreCase)) is { } asset ? Json(SpareParts(asset)) : NotFound("Product not found"));
+                AssetBySerialNumber(store, serialNumber) is { } asset ? Json(SpareParts(asset)) : NotFound("Product not found"));
 
             app.MapGet("/AssetGroup", (int organizationId) => Json(OrganizationAssets(store, organizationId).Where(p => p.assetGroupID > 0).Select(p => p.assetGroupID.Value)
                 .Concat(store.AssetGroups.TryGetValue(organizationId, out var first) ? new[] { first } : new int[0]).Distinct()
                 .Select(id => new AssetGroupWithCountResponseDTO { assetGroupID = id, assetGroupName = $"Group {id}", assetCount = OrganizationAssets(store, organizationId).Count(p => p.assetGroupID == id),
                     organization = new UserOrganizationResponseDTO { organizationID = organizationId, organizationName = OrganizationName(store, organizationId) } })));
             app.MapGet("/AssetType", () => Json(new List<AssetTypeDTO>()));
+        }
+
+        private static AssetExtendedResponseDTO AssetBySerialNumber(CloudStore store, string serialNumber) =>
+            store.Assets.FirstOrDefault(p => string.Equals(p.serialNumber, serialNumber, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>The sensor, now commissioned with the firmware it runs, as the asset that it monitors shows it.</summary>
+        private static SensorDetailsResponseDTO AssignSensor(SensorDetailResponseDTO sensor, string firmwareVersion)
+        {
+            sensor.isCommissioned = true;
+            sensor.firmwareVersion = firmwareVersion;
+            return new SensorDetailsResponseDTO { sensorIdentifier = sensor.sensorIdentifier, firmwareVersion = firmwareVersion, commissioningDate = DateTime.UtcNow, properties = sensor.properties, features = new List<SensorFeatureValueResponseDTO>(), subscription = Subscription(sensor) };
         }
 
         private static IEnumerable<AssetExtendedResponseDTO> OrganizationAssets(CloudStore store, int? organizationId) =>
@@ -163,10 +174,7 @@ namespace SmartSensorCloud
             asset.isMonitored = !string.IsNullOrEmpty(add.sensorIdentifier);
             if (asset.isMonitored)
             {
-                var sensor = Sensor(store, add.sensorIdentifier, add.sensorTypeID ?? 0);
-                sensor.isCommissioned = true;
-                sensor.firmwareVersion = add.firmWareVersion;
-                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = add.sensorIdentifier, firmwareVersion = add.firmWareVersion, commissioningDate = DateTime.UtcNow, properties = sensor.properties, features = new List<SensorFeatureValueResponseDTO>(), subscription = Subscription(sensor) };
+                asset.sensor = AssignSensor(Sensor(store, add.sensorIdentifier, add.sensorTypeID ?? 0), add.firmWareVersion);
             }
             return asset;
         }

@@ -23,10 +23,8 @@ namespace SmartSensorCloud
                     return Error(400, "The sensor is not registered or already assigned");
                 if (asset.sensor != null && store.Sensors.TryGetValue(asset.sensor.sensorIdentifier, out var old))
                     old.isCommissioned = false;
-                sensor.isCommissioned = true;
-                sensor.firmwareVersion = replace.firmwareVersion;
                 asset.sensorTypeID = replace.sensorTypeID;
-                asset.sensor = new SensorDetailsResponseDTO { sensorIdentifier = replace.sensorIdentifier, firmwareVersion = replace.firmwareVersion, commissioningDate = System.DateTime.UtcNow, properties = sensor.properties, features = new List<SensorFeatureValueResponseDTO>(), subscription = Subscription(sensor) };
+                asset.sensor = AssignSensor(sensor, replace.firmwareVersion);
                 asset.firmwareUpdate = FirmwareUpdate(firmwareFolder, replace.sensorTypeID, replace.firmwareVersion);
                 asset.configurationProfiles = ConfigurationProfiles(replace.configurationProfileIDs?.Select(i => (int?)i)) ?? asset.configurationProfiles;
                 return Json(asset);
@@ -37,8 +35,11 @@ namespace SmartSensorCloud
         private static SensorActiveSubscriptionResponseDTO Subscription(SensorDetailResponseDTO sensor) => sensor.subscription ?? new SensorActiveSubscriptionResponseDTO { isBasicSubscription = true };
 
         /// <summary>The profiles of the package drop's sensor types with the given ids.</summary>
-        private static IList<ConfigurationProfileDTO> ConfigurationProfiles(IEnumerable<int?> ids) =>
-            ids?.Select(id => PackageDrop().sensorTypes?.SelectMany(t => t.configurationProfiles ?? new List<DRAVEVIO.DataTransferObjects.AssetType.PackageDropConfigurationProfileDTO>()).FirstOrDefault(p => p.configurationProfileID == id))
+        private static IList<ConfigurationProfileDTO> ConfigurationProfiles(IEnumerable<int?> ids)
+        {
+            var profiles = ids == null ? null : PackageDrop().sensorTypes?.SelectMany(t => t.configurationProfiles ?? new List<DRAVEVIO.DataTransferObjects.AssetType.PackageDropConfigurationProfileDTO>()).ToList();
+            return ids?.Select(id => profiles?.FirstOrDefault(p => p.configurationProfileID == id))
                 .Where(p => p != null).Select(p => new ConfigurationProfileDTO { configurationProfileID = p.configurationProfileID, configurationProfileName = p.configurationProfileName, isVisible = p.isVisible, minimumFirmwareVersion = p.minimumFirmwareVersion }).ToList();
+        }
     }
 }

@@ -331,8 +331,8 @@ namespace SmartSensorCloud
             });
             app.MapGet("/Measurement/Value", (int assetID, string measurementTypes, string from, string to) =>
             {
-                foreach (var code in store.Measurements.Select(p => p.Code).Distinct().Where(p => !store.MeasurementTypeIds.ContainsKey(p)).ToList())
-                    store.MeasurementTypeIds[code] = store.NextId();
+                foreach (var code in store.Measurements.Select(p => p.Code).Distinct().ToList())
+                    MeasurementTypeId(store, code);
                 var types = (measurementTypes ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries);
                 return Json(store.MeasurementTypeIds.Where(p => types.Contains(p.Key) || types.Contains(p.Value.ToString())).Select(type => new MeasurementsResponseDTO
                 {
