@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Input;
 using DRAVEVIO.SmartSensor.Logic;
@@ -70,18 +71,20 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
             Console.WriteLine($"Commands: {string.Join(", ", viewModel.Commands.Keys)}");
         }
 
-        private static void Apply(IPageViewModel viewModel, string line)
+        internal static void Apply(IPageViewModel viewModel, string line)
         {
             if (viewModel == null)
                 return;
 
             var assignment = line.Split('=', 2);
-            var property = assignment.Length == 2 ? viewModel.GetType().GetProperty(assignment[0].Trim()) : null;
+            var path = Regex.Split(assignment[0].Trim(), @"\.(?![^\[]*\])");
+            var owner = path.SkipLast(1).Aggregate((object)viewModel, Member);
+            var property = assignment.Length == 2 ? owner?.GetType().GetProperty(path.Last()) : null;
             var words = line.Split(' ', 2);
             try
             {
                 if (property != null && property.CanWrite)
-                    property.SetValue(viewModel, Value(assignment[1].Trim(), property.PropertyType));
+                    property.SetValue(owner, Item(viewModel, assignment[1].Trim(), property.PropertyType) ?? Value(assignment[1].Trim(), property.PropertyType));
                 else if (viewModel.Commands.TryGetValue(words[0], out var command))
                     Run(viewModel, command, words.Length > 1 ? words[1] : null);
                 else
@@ -108,6 +111,14 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
                 .SelectMany(p => (p.GetValue(viewModel) as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>())
                 .FirstOrDefault(item => type.IsInstanceOfType(item) && Text(item) == text);
 
+        /// <summary>What a step of a Name=Value path names: a value of the page (or of the value before), or List[text], the item that shows as the text.</summary>
+        private static object Member(object owner, string name)
+        {
+            var parts = name.TrimEnd(']').Split('[', 2);
+            var value = owner?.GetType().GetProperty(parts[0])?.GetValue(owner);
+            return parts.Length == 2 ? (value as IEnumerable)?.Cast<object>().FirstOrDefault(item => Text(item) == parts[1]) : value;
+        }
+
         private static object Value(string text, Type type) =>
             (text.StartsWith("{") || text.StartsWith("[") ? JToken.Parse(text) : new JValue(text)).ToObject(type);
 
@@ -121,7 +132,18 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
                 return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 
             var name = type.GetProperties().FirstOrDefault(p => p.Name.EndsWith("Name") && p.PropertyType == typeof(string));
-            return name != null ? $"{name.GetValue(value)}" : JsonConvert.SerializeObject(value);
+            return name != null ? $"{name.GetValue(value)}" : JsonConvert.SerializeObject(value, new PictureText());
+        }
+
+        /// <summary>A picture's content shows as its size and a delegate (the stream of its image source) as its type, not as the code and objects behind it.</summary>
+        private class PictureText : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) => typeof(Delegate).IsAssignableFrom(objectType) || objectType == typeof(byte[]);
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) =>
+                writer.WriteValue(value is byte[] bytes ? $"{bytes.Length} bytes" : value.GetType().Name);
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) => throw new NotSupportedException();
         }
     }
 }

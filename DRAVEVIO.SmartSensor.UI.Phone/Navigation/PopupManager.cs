@@ -129,7 +129,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Navigation
 
         public Task ShowLanguageSelectorPopupAsync(IEnumerable<IMenuItemModel> languages, IMenuItemModel selectedLanguage, Action<IMenuItemModel> languageSelected)
         {
-            return Show("Language", null, Items(languages, l => l.Label + (l == selectedLanguage ? " (current)" : ""), l => languageSelected?.Invoke(l)).ToArray());
+            return Show("Language", null, Items(languages?.Where(l => l.IsEnabled), l => l.Label + (l == selectedLanguage ? " (current)" : ""), l => languageSelected?.Invoke(l)).ToArray());
         }
 
         public Task ShowChinaLawPopupAsync(DialogClosedEventHandler dialogClosedCallback)
@@ -213,7 +213,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Navigation
         {
             string error = null;
             return Show("Power saving", Describe(powerSavingConfig, nameof(PowerSavingConfig.IsWeeklyPowerSavingEnabled), nameof(PowerSavingConfig.DayConfig), nameof(PowerSavingConfig.WeekConfig)),
-                new Choice("OK", "[Name=Value ...]", v => Edit(powerSavingConfig, v) ?? (validateConfig == null || validateConfig(powerSavingConfig, out error) ? null : error ?? "The times are not valid"),
+                new Choice("OK", "[Name=Value ...]", v => Edit(powerSavingConfig, v) ?? CheckTimes(powerSavingConfig) ?? (validateConfig == null || validateConfig(powerSavingConfig, out error) ? null : error ?? "The times are not valid"),
                     _ => dialogClosedCallback?.Invoke(DialogResult.Ok, powerSavingConfig)),
                 new Choice("Cancel", null, null, _ => dialogClosedCallback?.Invoke(DialogResult.Cancel, powerSavingConfig)));
         }
@@ -426,7 +426,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Navigation
                         }
                     }
                 }
-                catch (Exception e) when (e is JsonException || e is FormatException || e is ArgumentException || e is KeyNotFoundException || e is InvalidCastException)
+                catch (Exception e) when (e is JsonException || e is FormatException || e is ArgumentException || e is KeyNotFoundException || e is InvalidCastException || e is OverflowException)
                 {
                     return $"{assignment}: {e.Message}";
                 }
@@ -434,6 +434,11 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Navigation
 
             return null;
         }
+
+        /// <summary>The phone's time pickers offer times of the day in 15-minute steps only.</summary>
+        private static string CheckTimes(PowerSavingConfig config) =>
+            (config?.WeekConfig.Values.Append(config.DayConfig) ?? Enumerable.Empty<PowerSavingPeriod>()).SelectMany(p => new[] { p.StartTime, p.Duration })
+                .All(t => t >= TimeSpan.Zero && t < TimeSpan.FromDays(1) && t.TotalMinutes % 15 == 0) ? null : "Give times of the day in 15-minute steps (00:00 to 23:45)";
 
         private static object ToValue(string text, Type type) =>
             (text.StartsWith("{") || text.StartsWith("[") ? JToken.Parse(text) : new JValue(text)).ToObject(type);

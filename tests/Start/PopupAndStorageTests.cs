@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
+using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.UI.Phone.Navigation;
 using DRAVEVIO.SmartSensor.UI.Phone.Platform;
@@ -46,6 +47,23 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Start
             Assert.Equal(DialogResult.Ok, result);
             Assert.Equal(TimeSpan.FromMinutes(30), config.MeasurementInterval);
             Assert.True(config.IsModifiedFlag);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task The_power_saving_popup_refuses_a_time_the_phones_picker_does_not_offer()
+        {
+            var popups = new PopupManager(_screen);
+            PowerSavingConfig saved = null;
+
+            await popups.ShowPowerSavingConfigPopupAsync(new PowerSavingConfig(), null, (r, c) => saved = c);
+            popups.Answer("ok DayConfig.StartTime=25:00 DayConfig.Duration=02:00");
+            popups.Answer("ok DayConfig.StartTime=1.01:00");
+            popups.Answer("ok DayConfig.StartTime=22:10");
+            Assert.Null(saved);
+            Assert.Contains("15-minute steps", _screen.ToString());
+            popups.Answer("ok DayConfig.StartTime=22:15");
+
+            Assert.Equal(TimeSpan.FromMinutes(22 * 60 + 15), saved.DayConfig.StartTime);
         }
 
         [Fact]
