@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -17,7 +16,6 @@ using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using Plugin.BLE.Simulation;
 using Plugin.Connectivity;
-using SkiaSharp;
 using Xunit;
 
 namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
@@ -59,23 +57,10 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         [Fact]
         public void A_picture_picked_from_the_gallery_and_set_as_default_reaches_the_cloud()
         {
-            var folder = Directory.CreateTempSubdirectory("a15-pictures-").FullName;
-            using (var bitmap = new SKBitmap(320, 240))
-            using (var file = File.Create(Path.Combine(folder, "pump.png")))
-            {
-                bitmap.Erase(SKColors.SteelBlue);
-                bitmap.Encode(file, SKEncodedImageFormat.Png, 100);
-            }
-            Environment.SetEnvironmentVariable("SMARTSENSOR_PICTURES", folder);
             var dashboard = OpenDashboard("Pump 3");
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.AddEditPhoto));
-            var pictures = Page<IPictureListPage, PictureListViewModel>();
-            pictures.Commands["OpenGallery"].Execute(null);
-            Page<IPictureDetailPage, PictureDetailViewModel>().Commands["SetDefaultImage"].Execute(null);
-            Until(() => Navigation.CurrentPage == typeof(IPictureListPage) && pictures.CurrentDefaultPicture.UnsavedFullSizePictureContent != null);
-            pictures.Commands["Done"].Execute(null);
+            PickDefaultPicture();
             Until(() => Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump 3")["assetPictures"].Select(p => (string)p["pictureType"]).OrderBy(t => t).SequenceEqual(new[] { "AssetImage", "Attachment" }));
-            Environment.SetEnvironmentVariable("SMARTSENSOR_PICTURES", null);
         }
 
         [Fact]

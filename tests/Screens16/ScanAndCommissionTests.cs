@@ -121,6 +121,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 (info.AssetName, info.SerialNumber) = ("Pump motor 6", "3GZF500730-123");
                 info.SelectedAssetGroup = info.AssetGroupList.First(g => Equals(g.Id, 7));
                 info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == "Riverside"));
+                info.Commands["AddAssetPicture"].Execute(null);
+                PickDefaultPicture();
+                Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
                 info.Commands["Done"].Execute(null);
                 var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
                 Until(() => mounting.MountingImage != null);
@@ -151,6 +154,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump motor 6");
                 Assert.Equal(("S7C000001-6006", "FootMount"), ((string)asset["sensor"]["sensorIdentifier"],
                     (string)asset["assetProperties"].Single(p => (string)p["assetPropertyType"] == "AssetMountingType")["assetPropertyValue"]));
+                Until(() => Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump motor 6")["assetPictures"].Any(p => (string)p["pictureType"] == "AssetImage"));
             }
             finally
             {

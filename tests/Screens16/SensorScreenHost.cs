@@ -16,6 +16,8 @@ using DRAVEVIO.SmartSensor.UI.Phone;
 using DRAVEVIO.SmartSensor.UI.Phone.Navigation;
 using Microsoft.AspNetCore.Builder;
 using Plugin.Connectivity;
+using DRAVEVIO.SmartSensor.Logic.ViewModels;
+using SkiaSharp;
 using Xunit;
 
 namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
@@ -51,6 +53,25 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         protected NavigationManager Navigation { get; private set; }
 
         protected PopupManager Popups { get; private set; }
+
+        /// <summary>On the picture list page: a picture picked from the gallery (a PNG in the folder the Media stand-in reads) set as default, and Done.</summary>
+        protected void PickDefaultPicture()
+        {
+            var folder = Directory.CreateTempSubdirectory("pictures-").FullName;
+            using (var bitmap = new SKBitmap(320, 240))
+            using (var file = File.Create(Path.Combine(folder, "asset.png")))
+            {
+                bitmap.Erase(SKColors.SteelBlue);
+                bitmap.Encode(file, SKEncodedImageFormat.Png, 100);
+            }
+            Environment.SetEnvironmentVariable("SMARTSENSOR_PICTURES", folder);
+            var pictures = Page<IPictureListPage, PictureListViewModel>();
+            pictures.Commands["OpenGallery"].Execute(null);
+            Page<IPictureDetailPage, PictureDetailViewModel>().Commands["SetDefaultImage"].Execute(null);
+            Until(() => Navigation.CurrentPage == typeof(IPictureListPage) && pictures.CurrentDefaultPicture.UnsavedFullSizePictureContent != null);
+            Environment.SetEnvironmentVariable("SMARTSENSOR_PICTURES", null);
+            pictures.Commands["Done"].Execute(null);
+        }
 
         /// <summary>Starts the app as the phone's activity does.</summary>
         protected void Start()

@@ -30,7 +30,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Model.Navigation
         public string Description { get; set; }
         public int? AssetGroupID { get; set; }
         public IAssetImageSet AssetImageSet { get; set; }
-        public ICollection<AddPictureForAssetUseCase.Parameter> AddPictureRequests { get; set; }
+        public ICollection<AddPictureForAssetUseCase.Parameter> AddPictureRequests { get; set; } = new List<AddPictureForAssetUseCase.Parameter>();
         public IEnumerable<NameplateModel> UpdatedNameplateItems { get; set; }
         public bool IsAssetUpdatedResult { get; set; }
     }
