@@ -21,7 +21,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.App
     public class AppTests : SensorScreenHost
     {
         [Fact]
-        public void A_user_starts_the_app_signs_in_joins_an_organization_sees_the_assets_uses_the_menu_and_logs_out()
+        public void A_user_starts_the_app_signs_in_joins_an_organization_sees_the_assets_uses_the_menu_skips_back_to_a_private_organization_and_logs_out()
         {
             Start();
 
@@ -51,6 +51,11 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.App
             list.Commands["Sync"].Execute(null);
             Shown("Synchronisation finished");
             Until(() => list.Assets.Any(a => a.AssetName == "Pump 7"));
+            PostAsset("Pump 8", session.AuthSession.OrganizationID.Value);
+            list.Commands["Sync"].Execute(null);
+            Shown("Synchronisation finished");
+            Until(() => list.Assets.Any(a => a.AssetName == "Pump 8"));
+            Assert.Single(list.Assets, a => a.AssetName == "Pump 7"); // a later sync reloads the list: each asset once
 
             foreach (var (command, page) in new[] { ("GoSettings", typeof(ISettingsPage)), ("GoAbout", typeof(IAboutPage)), ("GoHelp", typeof(IHelpPage)) })
             {
@@ -60,6 +65,15 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.App
                 Navigation.RequestBack();
                 Page<IAssetListPage>();
             }
+
+            Navigation.ShowNavigationMenu();
+            Navigation.NavigationMenu.Commands["GoJoinOrganization"].Execute(null);
+            join = (JoinOrganizationViewModel)Page<IJoinOrganizationPage>();
+            join.Commands["SelectSkip"].Execute(null);
+            join.Commands["Done"].Execute(null);
+            Answer("Beware", "1");
+            Until(() => session.AuthSession.IsPrivateOrganization && session.AuthSession.OrganizationName != "Acme");
+            Page<IAssetListPage>();
 
             Navigation.ShowNavigationMenu();
             Navigation.NavigationMenu.Commands["Logout"].Execute(null);

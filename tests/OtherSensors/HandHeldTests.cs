@@ -33,7 +33,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.OtherSensors
                 for (var module = 0; module < 3; module++)
                     sensor.Answer(Ascii($":GV02{variable:X2}{module:X2}\r"), Ascii($":VV03{variable:X2}{module:X2}{FloatHex(variable + module / 4f)}\r"));
             Serve(sensor, 0, 0, MeasurementInformation());
-            Serve(sensor, 1, 1, Sine(1000, 25));   // 1 g at 25 Hz
+            Serve(sensor, 1, 1, Sine(2000, 20));   // 2 g at 20 Hz
             Serve(sensor, 2, 2, Sine(1000, 37.5)); // 0.5 g at 37.5 Hz
             Serve(sensor, 5, 0, new byte[64 * 6 * 2]);
 
@@ -46,9 +46,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.OtherSensors
             Assert.Equal(0x16, measurement.TemperatureNDE);
             Assert.Equal(0x0C + 0.25f, measurement.RMSVelocityXM1);
             Assert.Equal(0x55 + 0.5f, measurement.HighFrequencyCrestFactorM2);
-            Assert.Equal(1 / Math.Sqrt(2), measurement.AccelerationHorizontalM1, 0.03);
+            Assert.Equal(2 / Math.Sqrt(2), measurement.AccelerationHorizontalM1, 0.03);
             Assert.Equal(0.5 / Math.Sqrt(2), measurement.AccelerationHorizontalM2, 0.03);
-            Assert.Equal(9806.65 / (2 * Math.PI * 25) / Math.Sqrt(2), measurement.VelocityHorizontalM1, 1.5);
+            Assert.Equal(2 * 9806.65 / (2 * Math.PI * 20) / Math.Sqrt(2), measurement.VelocityHorizontalM1, 1.5);
             Assert.Equal(0.5 * 9806.65 / (2 * Math.PI * 37.5) / Math.Sqrt(2), measurement.VelocityHorizontalM2, 0.5);
             Assert.Equal(measurement.VelocityHorizontalM1, measurement.OverallVibration);
         }

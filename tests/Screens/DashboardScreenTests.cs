@@ -14,7 +14,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
     public class DashboardScreenTests : AssetScreenHost
     {
         [Fact]
-        public void The_dashboard_of_an_asset_marks_it_favorite_and_logs_a_maintenance_event_in_the_cloud()
+        public void The_dashboard_of_an_asset_marks_it_favorite_and_logs_a_maintenance_event_with_its_description_in_the_cloud()
         {
             var dashboard = OpenDashboard("Fan 3");
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.AddToFavorites));
@@ -23,7 +23,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
 
             dashboard.Commands["AddNewEvent"].Execute(null);
             Answer("Title_AddEvent", "OK");
-            Until(() => Cloud("EventLog?eventLogType=Maintenance").Any(e => (int?)e["assetID"] == dashboard.Asset.AssetID));
+            var description = DependencyManager.Resolve<ILocalization>().GetString("Text_MaintenanceEvent");
+            Until(() => Cloud("EventLog?eventLogType=Maintenance").Any(e => (int?)e["assetID"] == dashboard.Asset.AssetID && (string)e["eventLogDescription"] == description));
         }
 
         [Fact]

@@ -69,8 +69,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                     Until(() => measurement.State == (DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Constants.ShowOffState)step, 60);
                     measurement.Commands["Continue"].Execute(null);
                 }
-                Shown("Measurements added");
-                Assert.True(Popups.Answer("1"));
+                Shown("== Message ==" + Environment.NewLine + "Measurements added"); // a message that hides itself, no error
                 Until(() => Navigation.CurrentPage == typeof(IAssetListPage));
             }
             finally

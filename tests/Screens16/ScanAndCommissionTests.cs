@@ -181,6 +181,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 var values = Cloud(path).ToDictionary(t => (string)t["measurementTypeCode"], t => double.Parse((string)t["measurements"][0]["measurementValue"], System.Globalization.CultureInfo.InvariantCulture));
                 Assert.Equal((33.6, 1485.0), (Math.Round(values["SkinTemp"], 1), values["Speed"]));
                 Until(() => dashboard.Asset.LastMeasurementTimeStamp.ToUniversalTime() == DateTimeOffset.FromUnixTimeSeconds(measured).UtcDateTime);
+                var operational = (IEnumerable<DRAVEVIO.SmartSensor.Logic.Model.Dashboard.DashboardDataField>)dashboard.DashboardCards
+                    .Single(c => c.Type == DRAVEVIO.SmartSensor.Logic.Model.Dashboard.DashboardCardType.OperationalParameter).DataSource;
+                Until(() => operational.ToList().Any(f => f.Name == "Speed" && f.Value as string == "1485")); // the card shows the new values
             }
             finally
             {

@@ -95,9 +95,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             {
                 var dashboard = Dashboard("S7C000001-6102", "Motor 102");
                 Pick(dashboard, DashboardMenuAction.SetAccelerometerRange);
-                Answer("Accelerometer range", "OK Range=Eight");
+                Answer("Accelerometer range", "OK Range=SixTeen");
                 Until(() => Config(sensor).Length > 0);
-                Assert.Equal(8, Config(sensor)[4] >> 4);
+                Assert.Equal(12, Config(sensor)[4] >> 4);
             }
             finally
             {
@@ -105,20 +105,22 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             }
         }
 
-        [Fact]
-        public void SaveBatteryPower_WritesTheScheduleToTheSensorAndTheCloudKeepsIt()
+        [Theory]
+        [InlineData("6103", "{\"featureKey\":\"PowerSavingConfiguration\",\"featureValue\":{\"timeZone\":0,\"daily\":[{\"startTime\":\"22:00\",\"duration\":480}]}}", "")]
+        [InlineData("6123", null, " DayConfig.Duration=08:00:00")] // just commissioned: the sensor has no schedule yet
+        public void SaveBatteryPower_WritesTheScheduleToTheSensorAndTheCloudKeepsIt(string number, string features, string duration)
         {
-            var sensor = MotorSensor("S7C0000016103");
+            var sensor = MotorSensor("S7C000001" + number);
             try
             {
-                var dashboard = Dashboard("S7C000001-6103", "Motor 103", "{\"featureKey\":\"PowerSavingConfiguration\",\"featureValue\":{\"timeZone\":0,\"daily\":[{\"startTime\":\"22:00\",\"duration\":480}]}}");
+                var dashboard = Dashboard("S7C000001-" + number, "Motor " + number, features);
                 Pick(dashboard, DashboardMenuAction.SaveBatteryPower);
-                Answer("Power saving", "OK DayConfig.StartTime=23:00:00");
+                Answer("Power saving", "OK DayConfig.StartTime=23:00:00" + duration);
                 Answer("Power saving week", "Close");
                 var days = sensor.Written.Where(w => w.Take(2).SequenceEqual(Hex.ToBytes("85 20"))).ToList();
                 Assert.Equal(7, days.Count);
                 Assert.All(days, d => Assert.Equal(Hex.ToBytes("0F 00 00 00"), d.Skip(14)));
-                Func<string> kept = () => (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Motor 103")["sensor"]["features"]
+                Func<string> kept = () => (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Motor " + number)["sensor"]["features"]
                     .Single(f => (string)f["featureKey"] == "PowerSavingConfiguration")["featureValue"]["daily"][0]["startTime"];
                 Until(() => kept() == "23:00");
             }

@@ -83,22 +83,22 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SdkUtils
         [Fact]
         public void SensorConfig_TrendIntervalSecondsAndRangeToConfigDataAndBack()
         {
-            var tagConfig = new SmartSensorTagConfig { TrendInterval = 3600, AccSampRange = 8, TagUptimeCount = 12 };
+            var tagConfig = new SmartSensorTagConfig { TrendInterval = 3600, AccSampRange = 12, TagUptimeCount = 12 };
             var mapper = new SensorConfigMapperSmartSensor();
 
             var config = mapper.Map(tagConfig);
 
             Assert.Equal(TimeSpan.FromHours(1), config.MeasurementInterval);
-            Assert.Equal(AccelerometerRange.Eight, config.Range);
+            Assert.Equal(AccelerometerRange.SixTeen, config.Range);
             Assert.Equal(60d, config.Single(f => f.FeatureKey == "SensorMeasurementInterval").FeatureValue);
 
             config.MeasurementInterval = TimeSpan.FromMinutes(5);
-            config.Range = AccelerometerRange.SixTeen;
+            config.Range = AccelerometerRange.Two;
             var written = mapper.Map(config);
 
             Assert.Same(tagConfig, written);
             Assert.Equal(300, written.TrendInterval);
-            Assert.Equal(16, written.AccSampRange);
+            Assert.Equal(3, written.AccSampRange);
             Assert.Equal(12, written.TagUptimeCount);
         }
 

@@ -16,6 +16,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts
     {
         Task<IPopup> ShowMessageAsync(string message, bool isError = false, bool isCancelable = true, DialogClosedEventHandler dialogClosedCallback = null);
 
+        /// <summary>A message that hides itself after a while (customAutoHideEnabled) as ShowMessageAndAutoHideAsync does, else the message above.</summary>
+        Task<IPopup> ShowMessageAsync(string message, bool customAutoHideEnabled, bool isCancelable, DialogClosedEventHandler dialogClosedCallback, bool isError = false) =>
+            customAutoHideEnabled ? ShowMessageAndAutoHideAsync(null, message, dialogClosedCallback) : ShowMessageAsync(message, isError, isCancelable, dialogClosedCallback);
+
         Task<IPopup> ShowMessageAsync(string title, string message, string cancelText = null, string confirmText = null,
             DialogClosedEventHandler dialogClosedCallback = null, bool dismissable = true, bool cancelable = true);
 

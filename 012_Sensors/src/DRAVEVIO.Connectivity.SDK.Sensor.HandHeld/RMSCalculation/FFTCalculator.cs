@@ -71,7 +71,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.RMSCalculation
 
         private void FilterFFT(float[] input, int length, float sampleRate)
         {
-            var spectrumResolution = GetSpectrumResolution(sampleRate, length);
+            var spectrumResolution = GetSpectrumResolution(sampleRate, length / 2);
             var startFrequency = 0.0f;
             var upperCutoffFreQ = sampleRate / 2f - spectrumResolution;
             var lowIndex = 0;

@@ -106,7 +106,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             _joinOrganizationType = JoinOrganizationType.Migrate;
         }
 
-        private void CmdSelectSkip() { }
+        private void CmdSelectSkip() { _joinOrganizationType = JoinOrganizationType.Skip; }
 
         // **********************************
         // Popup handling

@@ -59,7 +59,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 AssetID = asset.AssetID,
                 AssetName = asset.AssetName,
                 EventTypeID = EventLogType.Maintenance,
-                EventLogDescription = description,
+                EventDescription = description,
                 EventLogCreatedOn = DateTime.UtcNow,
                 EventLogCreatedByUserID = _sessionStore.AuthSession?.UserId ?? 0,
                 EventLogCreatedByUserName = _sessionStore.EmailAddress,

@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DRAVEVIO.SmartSensor.Common.DataModels.Contracts;
 
 namespace DRAVEVIO.SmartSensor.Common.Utils.Basic
 {
     /// <summary>
-    /// Thread safe in-memory cache of a list of items (e.g. the assets shown in the asset list).
+    /// Thread safe in-memory cache of a list of items (e.g. the assets shown in the asset list), one item per UniqueID.
     /// </summary>
-    public class MemoryStorage<T>
+    public class MemoryStorage<T> where T : IAssetImageSet
     {
         private readonly object _lock = new object();
         private List<T> _items = new List<T>();
@@ -21,11 +22,16 @@ namespace DRAVEVIO.SmartSensor.Common.Utils.Basic
         }
 
         /// <summary>
-        /// Adds the items to the stored ones (callers put only items not stored yet, and clear first for a full reload).
+        /// Stores the items: an item takes the place of the stored one of the same UniqueID (a full reload puts them all again), the others are added.
         /// </summary>
         public void Put(IEnumerable<T> items)
         {
-            lock (_lock) _items.AddRange(items ?? Enumerable.Empty<T>());
+            var put = items?.ToList() ?? new List<T>();
+            lock (_lock)
+            {
+                _items.RemoveAll(p => put.Any(i => i.UniqueID == p.UniqueID));
+                _items.AddRange(put);
+            }
         }
 
         public void Remove(Func<T, bool> predicate)

@@ -34,7 +34,7 @@ namespace DRAVEVIO.SmartSensor.Common.Utils.Data
 
         public static PowerSavingConfig GetPowerSavingConfiguration(this AssetSensorResponse asset)
         {
-            return asset.GetFeature(SensorFeatureConstants.PowerSavingConfiguration)?.FeatureValue as PowerSavingConfig;
+            return asset.GetFeature(SensorFeatureConstants.PowerSavingConfiguration)?.FeatureValue as PowerSavingConfig ?? new PowerSavingConfig();
         }
 
         public static bool IsRawDataCollectionRequested(this AssetSensorResponse asset)

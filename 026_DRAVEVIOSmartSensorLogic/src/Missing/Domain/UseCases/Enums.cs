@@ -13,6 +13,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         JoinViaName,
         JoinViaMail,
         Migrate,
-        RequestMoreInfo
+        RequestMoreInfo,
+        Skip
     }
 }

@@ -70,6 +70,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                         MigratePrivateOrganization(input.RequestString);
                         break;
 
+                    case JoinOrganizationType.Skip:
+                        SkipJoiningAnOrganization();
+                        break;
+
                     default:
                         await _navigation.GoBackAsync();
                         break;
@@ -372,7 +376,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         private bool CheckRequiredFields()
         {
-            if (_input.JoinType != JoinOrganizationType.RequestMoreInfo)
+            if (_input.JoinType != JoinOrganizationType.RequestMoreInfo && _input.JoinType != JoinOrganizationType.Skip)
             {
                 //check if request text is null
                 if (string.IsNullOrEmpty(_input.RequestString))

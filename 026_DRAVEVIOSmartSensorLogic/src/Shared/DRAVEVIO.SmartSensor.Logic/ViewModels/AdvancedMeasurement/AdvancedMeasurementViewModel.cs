@@ -166,7 +166,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels.AdvancedMeasurement
 
         void AdvancedMeasurementUseCase.ICallback.OnMeasurementSuccess(HandHeldMeasurement measurement)
         {
-            Popup.ShowMessageAsync(Localization.GetString("Text_MeasurementsAdded"), isError: true, isCancelable: false, dialogClosedCallback: r => Navigation.GoBackAsync());
+            Popup.ShowMessageAsync(Localization.GetString("Text_MeasurementsAdded"), customAutoHideEnabled: true, isCancelable: false, dialogClosedCallback: r => Navigation.GoBackAsync());
         }
         void AdvancedMeasurementUseCase.ICallback.OnMeasurementFail(string message)
         {

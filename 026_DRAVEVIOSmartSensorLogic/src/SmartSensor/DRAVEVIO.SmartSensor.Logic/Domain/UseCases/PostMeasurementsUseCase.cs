@@ -54,8 +54,12 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
                         await _measurementDataRepository.PutAsync(measurementData);
                     }
+                    else // the cloud keeps the measurements now: the asset's latest values come from there
+                        await _apiInvoker.InvokeAsync(AssetApi.GetAssets(parameter.Asset.OrganizationID)
+                            .OnSuccess(assets => parameter.Asset.Measurements = assets.FirstOrDefault(p => p.UniqueID == parameter.Asset.UniqueID)?.Measurements ?? parameter.Asset.Measurements));
 
                     await _assetRepository.PutAsync(parameter.Asset);
+                    MessagingUtils.Send(parameter.Asset, "AssetUpdated");
 
                     callback?.OnPostMeasurementsSuccess();
                 })
