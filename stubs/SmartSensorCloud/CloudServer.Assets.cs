@@ -25,8 +25,8 @@ namespace SmartSensorCloud
                 return asset == null ? NotFound("Asset not found") : action(asset);
             }
 
-            app.MapGet("/api/v1/Assets", (int? organizationId) => Json(OrganizationAssets(store, organizationId)));
-            app.MapGet("/api/v1/AssetsWithHealthInfo", (int? organizationId) => Json(OrganizationAssets(store, organizationId)));
+            app.MapGet("/api/v1/Assets", (int? organizationId) => Json(OrganizationAssets(store, organizationId).Select(p => Served(p, firmwareFolder))));
+            app.MapGet("/api/v1/AssetsWithHealthInfo", (int? organizationId) => Json(OrganizationAssets(store, organizationId).Select(p => Served(p, firmwareFolder))));
             app.MapPost("/api/v3/assets", async (HttpRequest request) =>
             {
                 var asset = new AssetExtendedResponseDTO
@@ -36,12 +36,12 @@ namespace SmartSensorCloud
                 };
                 Commission(store, asset, await Body<AssetAddRequestDTO>(request));
                 store.Assets.Add(asset);
-                return Json(asset);
+                return Json(Served(asset, firmwareFolder));
             });
             app.MapPut("/api/v2/assets/{assetID}/commissionunmonitored", async (int assetID, HttpRequest request) =>
             {
                 var add = await Body<AssetAddRequestDTO>(request);
-                return WithAsset(assetID, asset => Json(Commission(store, asset, add)));
+                return WithAsset(assetID, asset => Json(Served(Commission(store, asset, add), firmwareFolder)));
             });
             app.MapPut("/api/v2/assets/{assetID}", async (int assetID, HttpRequest request) =>
             {
@@ -59,9 +59,10 @@ namespace SmartSensorCloud
                     if (edit.firmwareVersion != null && asset.sensor != null)
                         asset.sensor.firmwareVersion = edit.firmwareVersion;
                     if (edit.assetProperties != null)
-                        asset.assetProperties = edit.assetProperties.Select(p => new AssetPropertyValueResponseDTO { assetPropertyType = p.assetPropertyType, assetPropertyValue = p.assetPropertyValue?.ToString() }).ToList();
+                        asset.assetProperties = asset.assetProperties.Where(p => edit.assetProperties.All(e => e.assetPropertyType != p.assetPropertyType))
+                            .Concat(edit.assetProperties.Select(p => new AssetPropertyValueResponseDTO { assetPropertyType = p.assetPropertyType, assetPropertyValue = p.assetPropertyValue?.ToString() })).ToList();
                     asset.lastUpdatedOn = DateTime.UtcNow;
-                    return Json(asset);
+                    return Json(Served(asset, firmwareFolder));
                 });
             });
             app.MapDelete("/api/v2/assets/{assetID}", (int assetID) => WithAsset(assetID, asset =>
@@ -78,7 +79,7 @@ namespace SmartSensorCloud
                     var picture = new AssetPictureResponseDTO
                     {
                         uniqueId = add.uniqueId, pictureType = add.pictureType, timestamp = DateTime.UtcNow,
-                        picturePath = new List<AssetPicturePathResponseDTO> { new AssetPicturePathResponseDTO { path = $"{BlobHost}/pictures/{add.uniqueId}", size = PictureSize.FullSize } }
+                        picturePath = Enum.GetValues<PictureSize>().Select(size => new AssetPicturePathResponseDTO { path = $"{BlobHost}/pictures/{add.uniqueId}", size = size }).ToList()
                     };
                     asset.assetPictures.Add(picture);
                     return Json(picture);
@@ -102,8 +103,8 @@ namespace SmartSensorCloud
             });
             app.MapPut("/api/v2/assets/{assetID}/responsibility/me", (int assetID) => WithAsset(assetID, asset =>
             {
-                asset.assetResponsibleID = 1;
-                asset.assetResponsibleName = "user";
+                asset.assetResponsibleID = store.UserId(store.SignedInUser);
+                asset.assetResponsibleName = store.SignedInUser;
                 return Results.Ok();
             }));
             app.MapPut("/api/v2/assets/{assetID}/firmware", async (int assetID, HttpRequest request) =>
@@ -135,7 +136,15 @@ namespace SmartSensorCloud
                 .Concat(store.AssetGroups.TryGetValue(organizationId, out var first) ? new[] { first } : new int[0]).Distinct()
                 .Select(id => new AssetGroupWithCountResponseDTO { assetGroupID = id, assetGroupName = $"Group {id}", assetCount = OrganizationAssets(store, organizationId).Count(p => p.assetGroupID == id),
                     organization = new UserOrganizationResponseDTO { organizationID = organizationId, organizationName = OrganizationName(store, organizationId) } })));
-            app.MapGet("/AssetType", () => Json(new List<AssetTypeDTO>()));
+            app.MapGet("/AssetType", () => Json(PackageDrop().assetTypes.Select(p => new AssetTypeDTO { assetTypeID = p.assetTypeID, assetTypeName = p.assetTypeName })));
+        }
+
+        /// <summary>The asset as it is served: with the update the firmware folder holds for the firmware its sensor runs.</summary>
+        private static AssetExtendedResponseDTO Served(AssetExtendedResponseDTO asset, string firmwareFolder)
+        {
+            if (asset.sensor?.firmwareVersion != null)
+                asset.firmwareUpdate = FirmwareUpdate(firmwareFolder, asset.sensorTypeID ?? 0, asset.sensor.firmwareVersion);
+            return asset;
         }
 
         private static AssetExtendedResponseDTO AssetBySerialNumber(CloudStore store, string serialNumber) =>

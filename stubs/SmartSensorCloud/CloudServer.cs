@@ -68,6 +68,8 @@ namespace SmartSensorCloud
                 finally { gate.Release(); }
             });
 
+            foreach (var type in MeasurementTypes().Values.SelectMany(p => p))
+                store.MeasurementTypeIds[type.measurementTypeCode] = type.measurementTypeID;
             foreach (var pdf in Directory.Exists(Path.Combine(filesFolder, "broadcasts")) ? Directory.GetFiles(Path.Combine(filesFolder, "broadcasts"), "*.pdf") : new string[0])
                 store.Profile.broadcastMessages.Add(new BroadcastMessageResponseDTO
                 {
@@ -97,12 +99,17 @@ namespace SmartSensorCloud
         {
             app.MapGet("/Auth/UTCTime", () => Json(new UTCTimeStampResponseDTO { UTCTime = DateTime.UtcNow }));
 
-            // sign-in stand-in: any client/user is let in; a refresh token must be one this server issued
+            // sign-in stand-in: any client/user is let in; a refresh token must be one this server issued (and stays its user's)
             app.MapPost("/Auth/BearerOAuth2", async (HttpRequest request) =>
             {
                 var login = await Body<OAuth2LoginRequestDTO>(request);
-                if (login.grant_type == GrantType.refresh_token && !store.RefreshTokens.Remove(login.refresh_token ?? string.Empty))
+                string user = null;
+                if (login.grant_type == GrantType.refresh_token && !store.RefreshTokens.Remove(login.refresh_token ?? string.Empty, out user))
                     return Results.Unauthorized();
+                user ??= login.username ?? IdTokenEmail(login.id_token);
+                if (user != null)
+                    store.SignedInUser = user;
+                var name = user ?? login.client_id ?? "user";
 
                 var response = new OAuth2LoginResponseDTO
                 {
@@ -110,13 +117,13 @@ namespace SmartSensorCloud
                     expires_in = 3600, scope = login.scope, timestamp = DateTime.UtcNow, api_url = $"{request.Scheme}://{request.Host}{request.PathBase}",
                     user_claims = new Dictionary<ClaimType, object>
                     {
-                        { ClaimType.UserID, 1 }, { ClaimType.UserName, login.username ?? login.client_id ?? "user" },
+                        { ClaimType.UserID, store.UserId(name) }, { ClaimType.UserName, name },
                         { ClaimType.OrganizationID, store.Organization.organizationID }, { ClaimType.OrganizationName, store.Organization.organizationName },
                         { ClaimType.IsPrivateOrganization, store.Organization.isPrivateOrgarnization }
                     }
                 };
                 store.AccessTokens[response.access_token] = response.timestamp.Value.AddSeconds(response.expires_in);
-                store.RefreshTokens.Add(response.refresh_token);
+                store.RefreshTokens[response.refresh_token] = user;
                 return Json(response);
             });
 
@@ -132,15 +139,15 @@ namespace SmartSensorCloud
             app.MapGet("/UserProfile", () => Json(store.Profile));
             app.MapPost("/UserProfile", (MeasurementUnitStandard standard) =>
             {
-                foreach (var unit in store.Profile.userMeasurementUnits)
-                    unit.measurementUnitStandard = standard;
+                store.Profile.userMeasurementUnits = UserMeasurementUnits(_ => standard);
                 return Results.Ok();
             });
             app.MapPut("/UserProfile", async (HttpRequest request) =>
             {
                 var edit = await Body<UserProfileRequestDTO>(request);
                 if (edit.userMeasurementUnits != null)
-                    store.Profile.userMeasurementUnits = edit.userMeasurementUnits.Select(Copy<UserMeasurementUnitResponseDTO>).ToList();
+                    store.Profile.userMeasurementUnits = UserMeasurementUnits(id => edit.userMeasurementUnits.FirstOrDefault(p => p.measurementUnitGroupID == id)?.measurementUnitStandard
+                        ?? store.Profile.userMeasurementUnits.FirstOrDefault(p => p.measurementUnitGroupID == id)?.measurementUnitStandard ?? MeasurementUnitStandard.Metric);
                 if (edit.selectedLanguageCode != null)
                     store.Profile.userLanguage = new UserLanguageResponseDTO { languageCode = edit.selectedLanguageCode };
                 store.Profile.disableNotifications = edit.disableNotifications ?? store.Profile.disableNotifications;
@@ -266,7 +273,13 @@ namespace SmartSensorCloud
         private static void MapSensorsAndData(WebApplication app, CloudStore store, string firmwareFolder)
         {
             app.MapGet("/Sensor/{sensorID}", (string sensorID) =>
-                store.Sensors.TryGetValue(sensorID, out var sensor) ? Json(sensor) : NotFound("Sensor not found"));
+            {
+                if (!store.Sensors.TryGetValue(sensorID, out var sensor))
+                    return NotFound("Sensor not found");
+                if (sensor.firmwareVersion != null)
+                    sensor.firmwareUpdate = FirmwareUpdate(firmwareFolder, sensor.sensorType.sensorTypeID, sensor.firmwareVersion);
+                return Json(sensor);
+            });
             app.MapPost("/Sensor/Feature", async (HttpRequest request) =>
             {
                 var features = await Body<SensorFeatureRequestDTO>(request);
@@ -310,7 +323,7 @@ namespace SmartSensorCloud
             app.MapGet("/Firmware/Details", () => Json(Firmwares(firmwareFolder).Select(p => new FirmwareDetailsExtendedResponseDTO
             {
                 firmwareID = p.Id, firmwareVersion = p.Version, firmwarePath = Path.GetFileName(p.File), sensorType = new SensorTypeDTO { sensorTypeID = p.SensorTypeId },
-                sensorFeatures = FirmwareFeatures(p.SensorTypeId, p.Version)
+                sensorFeatures = FirmwareFeatures(p.SensorTypeId, p.Version), measurementTypes = MeasurementTypes().GetValueOrDefault(p.SensorTypeId)
             })));
             app.MapGet("/Firmware/FOTA/{firmwareId}", (int firmwareId) =>
             {
@@ -319,12 +332,13 @@ namespace SmartSensorCloud
                     : Json(new FirmwareFileResponseDTO { fileName = Path.GetFileName(firmware.File), firmwareContent = Convert.ToBase64String(File.ReadAllBytes(firmware.File)) });
             });
 
+            // the unit groups (MeasurementUnits()) wait for the app's MeasurementApi mapper to map their MeasurementUnitGroupDTO: served now, the config load fails
             app.MapGet("/Measurement/Unit", () => Json(new List<MeasurementUnitGroupResponseDTO>()));
             app.MapPost("/Measurement/Load", async (HttpRequest request) =>
             {
                 var load = await Body<MeasurementAddRequestDTO>(request);
                 foreach (var trend in load.trendData ?? new List<TrendMeasurementRequestDTO>())
-                    foreach (var value in trend.trendValues ?? new List<MeasurementRequestDTO>())
+                    foreach (var value in (trend.trendValues ?? new List<MeasurementRequestDTO>()).Where(v => !store.Measurements.Any(p => p.AssetId == load.assetID && p.Code == v.measurementTypeCode && p.Time == trend.measurementCreatedOn)))
                         store.Measurements.Add((load.assetID, value.measurementTypeCode, trend.measurementCreatedOn, value.value));
                 KeepLatestMeasurements(store, load.assetID);
                 return Results.Ok();
@@ -347,6 +361,13 @@ namespace SmartSensorCloud
             });
             app.MapPost("/TimeBasedAnalytics/{kpiType}", async (TimeBasedKPIType kpiType, HttpRequest request) =>
                 Received(store, await Body<List<TimeBasedKPIRequestDTO>>(request)));
+        }
+
+        /// <summary>The e-mail address an OpenID id token is issued for.</summary>
+        private static string IdTokenEmail(string idToken)
+        {
+            var payload = idToken?.Split('.').ElementAtOrDefault(1)?.Replace('-', '+').Replace('_', '/');
+            return payload == null ? null : (string)JObject.Parse(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(payload.PadRight(payload.Length + (4 - payload.Length % 4) % 4, '='))))["email"];
         }
 
         private static bool IsValidToken(CloudStore store, string authorization)

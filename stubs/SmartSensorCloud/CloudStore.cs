@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Threading;
 using DRAVEVIO.DataTransferObjects.Asset;
 using DRAVEVIO.DataTransferObjects.Broadcast;
+using DRAVEVIO.DataTransferObjects.Enumerations;
 using DRAVEVIO.DataTransferObjects.EventLog;
 using DRAVEVIO.DataTransferObjects.Plant;
 using DRAVEVIO.DataTransferObjects.Sensor;
@@ -17,8 +18,18 @@ namespace SmartSensorCloud
 
         public int NextId() => Interlocked.Increment(ref _nextId);
 
+        /// <summary>The id of the user (or client) with this name, numbered as they first sign in.</summary>
+        public int UserId(string name)
+        {
+            if (!UserIds.TryGetValue(name, out var id))
+                UserIds[name] = id = UserIds.Count + 1;
+            return id;
+        }
+
         public Dictionary<string, DateTime> AccessTokens { get; } = new Dictionary<string, DateTime>();
-        public HashSet<string> RefreshTokens { get; } = new HashSet<string>();
+        public Dictionary<string, string> RefreshTokens { get; } = new Dictionary<string, string>(); // the user each was issued to (none: a client's)
+        public string SignedInUser { get; set; } = "user"; // the user a token was last issued to
+        public Dictionary<string, int> UserIds { get; } = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
         public UserOrganizationResponseDTO Organization { get; set; }
         public Dictionary<string, UserOrganizationResponseDTO> Organizations { get; } = new Dictionary<string, UserOrganizationResponseDTO>(StringComparer.OrdinalIgnoreCase);
@@ -49,7 +60,7 @@ namespace SmartSensorCloud
             Organization = NewOrganization("Private organization", true);
             Profile = new UserProfileResponseDTO
             {
-                userMeasurementUnits = new List<UserMeasurementUnitResponseDTO>(),
+                userMeasurementUnits = CloudServer.UserMeasurementUnits(_ => MeasurementUnitStandard.Metric),
                 broadcastMessages = new List<BroadcastMessageResponseDTO>(),
                 landingPages = new List<UserLandingPageResponseDTO>()
             };

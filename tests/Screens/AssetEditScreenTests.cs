@@ -8,6 +8,7 @@ using DRAVEVIO.Connectivity.SDK.Tests.Sdk;
 using DRAVEVIO.Connectivity.SDK.Tests.SensorJobs;
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Common.Network.Contracts;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
@@ -41,9 +42,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         }
 
         [Fact]
-        public void Edited_mounting_reaches_the_cloud()
+        public void Edited_mounting_reaches_the_cloud_beside_the_nameplate()
         {
-            var dashboard = OpenDashboard("Pump 2");
+            var dashboard = OpenDashboard("Pump 2", properties: "[{\"assetPropertyType\":\"Nameplate_Voltage\",\"assetPropertyValue\":\"400\"}]");
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.EditMountingInformation));
             var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
             Until(() => mounting.MountingNameplateItems?.Any() == true);
@@ -54,6 +55,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             }
             mounting.Commands["Done"].Execute(null);
             Until(() => Cloud("api/v1/Assets").Any(a => a["assetProperties"].Any(p => (string)p["assetPropertyType"] == "TerminalBoxPosition" && (string)p["assetPropertyValue"] == "Bottom")));
+            Assert.Contains(Cloud("api/v1/Assets").Single()["assetProperties"], p => (string)p["assetPropertyType"] == "Nameplate_Voltage" && (string)p["assetPropertyValue"] == "400");
         }
 
         [Fact]
@@ -130,6 +132,23 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         }
 
         [Fact]
+        public void Taking_responsibility_for_an_asset_in_range_records_the_signed_in_user_in_the_cloud()
+        {
+            var sensor = SdkTestHost.SmartSensor(Guid.NewGuid(), "S7C0000015404");
+            try
+            {
+                var dashboard = OpenDashboard("Pump 8", "S7C000001-5404");
+                dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.TakeResponsibility));
+                var user = DependencyManager.Resolve<ISessionStore>().AuthSession.UserId;
+                Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetResponsibleName"] == "carl@example.com" && (int?)a["assetResponsibleID"] == user));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
         public void A_nameplate_edited_with_the_bearing_designation_is_written_to_the_sensor_and_reaches_the_cloud()
         {
             var sensor = NameplateSensor("S7C0000015402");
@@ -190,13 +209,13 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             return nameplate;
         }
 
-        private AssetDashboardViewModel OpenDashboard(string assetName, string sensorId = null)
+        private AssetDashboardViewModel OpenDashboard(string assetName, string sensorId = null, string properties = "[]")
         {
             PostPlant("Plant A", 1);
             var plantId = (int)Cloud("Plant").Last()["plantID"];
             using (var client = Client())
             {
-                var body = $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"plantID\":{plantId},\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"{sensorId ?? "SN-" + assetName}\",\"firmWareVersion\":\"2.7.1\",\"createdOn\":\"{DateTime.UtcNow:O}\"}}";
+                var body = $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"plantID\":{plantId},\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"{sensorId ?? "SN-" + assetName}\",\"firmWareVersion\":\"2.7.1\",\"createdOn\":\"{DateTime.UtcNow:O}\",\"assetProperties\":{properties}}}";
                 client.PostAsync(Url + "api/v3/assets", new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
             }
             StartToAssetList();

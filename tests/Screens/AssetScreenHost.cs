@@ -43,12 +43,19 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         protected static DashboardMenuItem MenuItem(AssetDashboardViewModel dashboard, DashboardMenuAction action) =>
             dashboard.MenuItems.SelectMany(p => p.IsGroup ? p.SubItems : new[] { p }).First(p => p.Action == action);
 
-        protected int PostMonitoredAsset(int organizationId, string name, string serialNumber = null, object assetProperties = null)
+        protected string Post(string path, object body)
+        {
+            using (var client = Client())
+                return client.PostAsync(Url + path, new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json")).Result
+                    .EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
+        }
+
+        protected int PostMonitoredAsset(int organizationId, string name, string serialNumber = null, object assetProperties = null, string firmwareVersion = "9.4")
         {
             var body = JsonConvert.SerializeObject(new
             {
                 uniqueID = Guid.NewGuid(), organizationID = organizationId, assetName = name, serialNumber, assetTypeID = 1, sensorTypeID = 1,
-                sensorIdentifier = $"SN-{name.GetHashCode():X}", firmWareVersion = "9.4", createdOn = DateTime.UtcNow, assetProperties
+                sensorIdentifier = $"SN-{name.GetHashCode():X}", firmWareVersion = firmwareVersion, createdOn = DateTime.UtcNow, assetProperties
             });
             using (var client = Client())
             {

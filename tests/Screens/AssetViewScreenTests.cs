@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
@@ -40,22 +41,42 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         }
 
         [Fact]
-        public void Trend_data_opened_from_the_dashboard_shows_the_measurements_the_cloud_holds()
+        public void Trend_data_opened_from_the_dashboard_shows_the_measurements_the_cloud_holds_once_each()
         {
             var assetId = PostMonitoredAsset(1, "Pump 6");
-            Post("Measurement/Load", new
+            var load = new
             {
                 assetID = assetId, uniqueID = Guid.NewGuid(), measurementTakenOn = DateTime.UtcNow,
                 trendData = new[] { (2, "61"), (1, "64") }.Select(p => new
                 {
                     uniqueID = Guid.NewGuid(), measurementCreatedOn = DateTime.UtcNow.AddHours(-p.Item1),
                     trendValues = new[] { new { measurementTypeCode = "Temperature", value = p.Item2 } }
-                })
-            });
+                }).ToList()
+            };
+            Post("Measurement/Load", load);
+            Post("Measurement/Load", load);
             ShowDashboard("Pump 6").Commands["ShowTrendData"].Execute(null);
             var trendData = Page<ITrendDataPage, TrendDataViewModel>();
             Until(() => trendData.HistoricalDataFirst?.Any() == true);
             Assert.Equal(new[] { 61.0, 64.0 }, trendData.HistoricalDataFirst.Select(p => p.Value));
+        }
+
+        [Fact]
+        public void The_health_card_shows_the_latest_health_values_with_their_units_and_health()
+        {
+            var assetId = PostMonitoredAsset(1, "Motor 11");
+            Post("Measurement/Load", new
+            {
+                assetID = assetId, uniqueID = Guid.NewGuid(), measurementTakenOn = DateTime.UtcNow,
+                trendData = new[] { new { uniqueID = Guid.NewGuid(), measurementCreatedOn = DateTime.UtcNow, trendValues = new[]
+                {
+                    new { measurementTypeCode = "SkinTemp", value = "43.5" }, new { measurementTypeCode = "OverallVibration", value = "2.1" }, new { measurementTypeCode = "Speed", value = "1490" }
+                } } }
+            });
+            var dashboard = ShowDashboard("Motor 11");
+            var health = (IEnumerable<DashboardDataField>)dashboard.DashboardCards.First(c => c.Type == DashboardCardType.HealthParameter).DataSource;
+            Until(() => health.Any());
+            Assert.Equal(new[] { ("2.1", "mm/s", AssetHealthStatus.Healthy), ("43.5", "°C", AssetHealthStatus.Healthy) }, health.Select(f => ((string)f.Value, f.Metric, f.Status)));
         }
 
         [Fact]
@@ -77,26 +98,19 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         {
             PostMonitoredAsset(1, "Motor 9", "mx-900", new[]
             {
-                new { assetPropertyType = "DEBearingNumber", assetPropertyValue = "6309-2Z" }, new { assetPropertyType = "DEBearingManufacturer", assetPropertyValue = "SKF" }
+                new { assetPropertyType = "Nameplate_DSBearing", assetPropertyValue = "6316" }, new { assetPropertyType = "Nameplate_NDSBearing", assetPropertyValue = "6313" }
             });
             var dashboard = ShowDashboard("Motor 9");
             dashboard.Commands["SelectMenuItem"].Execute(new DashboardMenuItem(DashboardMenuAction.SparePartsInfo));
             var parts = Page<ISparePartsInformationPage, SparePartsInformationViewModel>();
             Until(() => parts.SparePartsList?.Any() == true);
-            Assert.Equal("DE bearing 6309-2Z ", parts.SparePartsList.Single().ProductName);
+            Assert.Equal(new[] { "DE bearing 6316 ", "NDE bearing 6313 " }, parts.SparePartsList.Select(p => p.ProductName));
 
             Menu("QueryProductInfo");
             Page<IBarcodeScanPage, BarcodeScanViewModel>().Commands["SendActivationCode"].Execute("https://dravevio.com/p?SN=mx-900");
             var info = Page<IProductInfoPage, ProductInfoViewModel>();
             Until(() => info.AssetProperties?.Any() == true);
             Assert.Contains(info.AssetProperties, p => (string)p.Value == "Motor 9");
-        }
-
-        private string Post(string path, object body)
-        {
-            using (var client = Client())
-                return client.PostAsync(Url + path, new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json")).Result
-                    .EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
         }
 
         private JToken CloudEvent(long id) => Cloud("EventLog?eventLogType=All&groupEvents=false").First(e => (long)e["eventLogID"] == id);

@@ -1,7 +1,14 @@
+using System;
 using System.Linq;
+using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
+using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.LocalDb.Repositories;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Model;
+using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;
+using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using Xunit;
 
@@ -24,6 +31,28 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             dashboard.Commands["AddNewEvent"].Execute(null);
             Answer("Title_AddEvent", "OK");
             Until(() => Cloud("EventLog?eventLogType=Maintenance").Any(e => (int?)e["assetID"] == dashboard.Asset.AssetID));
+        }
+
+        [Fact]
+        public void The_dashboard_offers_the_update_of_a_newer_firmware_file_in_the_cloud()
+        {
+            PostMonitoredAsset(1, "Fan 12", firmwareVersion: "2.6.0");
+            StartToAssetList();
+            var assets = DependencyManager.Resolve<AssetRepository>();
+            Until(() => assets.GetAllAsync().Result.Any(a => a.AssetName == "Fan 12"));
+            Navigation.GoPageAsync<IAssetDashboardPage>(new AssetDashboardParameters(assets.GetAllAsync().Result.First(a => a.AssetName == "Fan 12"), DashboardCardType.Event)).Wait();
+            Answer("Firmware update available", "Remind me later");
+        }
+
+        [Fact]
+        public void The_asset_list_offers_the_asset_types_and_shows_the_picture_another_phone_posted()
+        {
+            var assetId = PostMonitoredAsset(1, "Fan 10");
+            Post($"api/v1/Assets/{assetId}/Pictures", new { uniqueId = Guid.NewGuid().ToString(), pictureType = "AssetImage", fileContent = Convert.ToBase64String(new byte[] { 1, 2, 3 }) });
+            StartToAssetList();
+            var list = (AssetListViewModel)Navigation.CurrentViewModel;
+            Until(() => list.AssetTypes.Any(t => t.Id == (int)AssetTypeId.Motor && t.Description == "1"));
+            Until(() => DependencyManager.Resolve<MemoryStorage<AssetExtendedResponse>>().Items.Any(a => a.AssetName == "Fan 10" && a.AssetImageSource != null));
         }
 
         [Fact]
