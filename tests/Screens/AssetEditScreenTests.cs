@@ -7,6 +7,7 @@ using DRAVEVIO.Connectivity.SDK.Tests.Sdk;
 using DRAVEVIO.Connectivity.SDK.Tests.SensorJobs;
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
+using DRAVEVIO.SmartSensor.Common.Network.Contracts;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
@@ -39,9 +40,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         }
 
         [Fact]
-        public void Edited_mounting_reaches_the_cloud()
+        public void Edited_mounting_reaches_the_cloud_beside_the_nameplate()
         {
-            var dashboard = OpenDashboard("Pump 2");
+            var dashboard = OpenDashboard("Pump 2", properties: "[{\"assetPropertyType\":\"Nameplate_Voltage\",\"assetPropertyValue\":\"400\"}]");
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.EditMountingInformation));
             var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
             Until(() => mounting.MountingNameplateItems?.Any() == true);
@@ -52,6 +53,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             }
             mounting.Commands["Done"].Execute(null);
             Until(() => Cloud("api/v1/Assets").Any(a => a["assetProperties"].Any(p => (string)p["assetPropertyType"] == "TerminalBoxPosition" && (string)p["assetPropertyValue"] == "Bottom")));
+            Assert.Contains(Cloud("api/v1/Assets").Single()["assetProperties"], p => (string)p["assetPropertyType"] == "Nameplate_Voltage" && (string)p["assetPropertyValue"] == "400");
         }
 
         [Fact]
@@ -111,6 +113,23 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
                 BleSimulation.Remove(sensor);
                 Environment.SetEnvironmentVariable("SMARTSENSOR_POSITION", null);
                 Environment.SetEnvironmentVariable("SMARTSENSOR_ADDRESS", null);
+            }
+        }
+
+        [Fact]
+        public void Taking_responsibility_for_an_asset_in_range_records_the_signed_in_user_in_the_cloud()
+        {
+            var sensor = SdkTestHost.SmartSensor(Guid.NewGuid(), "S7C0000015404");
+            try
+            {
+                var dashboard = OpenDashboard("Pump 8", "S7C000001-5404");
+                dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.TakeResponsibility));
+                var user = DependencyManager.Resolve<ISessionStore>().AuthSession.UserId;
+                Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetResponsibleName"] == "carl@example.com" && (int?)a["assetResponsibleID"] == user));
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
             }
         }
 
@@ -175,13 +194,13 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             return nameplate;
         }
 
-        private AssetDashboardViewModel OpenDashboard(string assetName, string sensorId = null)
+        private AssetDashboardViewModel OpenDashboard(string assetName, string sensorId = null, string properties = "[]")
         {
             PostPlant("Plant A", 1);
             var plantId = (int)Cloud("Plant").Last()["plantID"];
             using (var client = Client())
             {
-                var body = $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"plantID\":{plantId},\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"{sensorId ?? "SN-" + assetName}\",\"firmWareVersion\":\"2.7.1\",\"createdOn\":\"{DateTime.UtcNow:O}\"}}";
+                var body = $"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"{assetName}\",\"plantID\":{plantId},\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"{sensorId ?? "SN-" + assetName}\",\"firmWareVersion\":\"2.7.1\",\"createdOn\":\"{DateTime.UtcNow:O}\",\"assetProperties\":{properties}}}";
                 client.PostAsync(Url + "api/v3/assets", new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
             }
             StartToAssetList();
