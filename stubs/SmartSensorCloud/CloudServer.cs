@@ -332,8 +332,7 @@ namespace SmartSensorCloud
                     : Json(new FirmwareFileResponseDTO { fileName = Path.GetFileName(firmware.File), firmwareContent = Convert.ToBase64String(File.ReadAllBytes(firmware.File)) });
             });
 
-            // the unit groups (MeasurementUnits()) wait for the app's MeasurementApi mapper to map their MeasurementUnitGroupDTO: served now, the config load fails
-            app.MapGet("/Measurement/Unit", () => Json(new List<MeasurementUnitGroupResponseDTO>()));
+            app.MapGet("/Measurement/Unit", () => Json(MeasurementUnits()));
             app.MapPost("/Measurement/Load", async (HttpRequest request) =>
             {
                 var load = await Body<MeasurementAddRequestDTO>(request);

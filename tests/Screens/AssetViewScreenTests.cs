@@ -27,7 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         {
             var dashboard = OpenDashboard("Fan 5");
             dashboard.Commands["AddNewEvent"].Execute(null);
-            Answer("Title_AddEvent", "OK");
+            Answer("Add event", "OK");
             var events = (IEnumerable<EventLogResponse>)dashboard.DashboardCards.First(c => c.Type == DashboardCardType.Event).DataSource;
             Until(() => events.Any());
             var id = events.First().EventLogId;
@@ -62,7 +62,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         }
 
         [Fact]
-        public void The_health_card_shows_the_latest_health_values_with_their_units_and_health()
+        public void The_health_card_shows_the_latest_health_values_with_their_units_and_health_and_settings_offer_the_unit_groups()
         {
             var assetId = PostMonitoredAsset(1, "Motor 11");
             Post("Measurement/Load", new
@@ -77,6 +77,10 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             var health = (IEnumerable<DashboardDataField>)dashboard.DashboardCards.First(c => c.Type == DashboardCardType.HealthParameter).DataSource;
             Until(() => health.Any());
             Assert.Equal(new[] { ("2.1", "mm/s", AssetHealthStatus.Healthy), ("43.5", "°C", AssetHealthStatus.Healthy) }, health.Select(f => ((string)f.Value, f.Metric, f.Status)));
+
+            Menu("GoSettings");
+            var settings = Page<ISettingsPage, SettingsViewModel>();
+            Until(() => settings.Settings.Any(p => p.ToString() == "Velocity: mm/s"));
         }
 
         [Fact]

@@ -29,7 +29,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             Until(() => dashboard.Asset.IsFavorite);
 
             dashboard.Commands["AddNewEvent"].Execute(null);
-            Answer("Title_AddEvent", "OK");
+            Answer("Add event", "OK");
             var description = DependencyManager.Resolve<ILocalization>().GetString("Text_MaintenanceEvent");
             Until(() => Cloud("EventLog?eventLogType=Maintenance").Any(e => (int?)e["assetID"] == dashboard.Asset.AssetID && (string)e["eventLogDescription"] == description));
         }

@@ -10,7 +10,6 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Responses
 {
     public class MeasurementUnitGroupResponse
     {
-        public MeasurementUnitGroup MeasurementUnitGroup { get; set; }
         public IList<MeasurementUnitResponse> MeasurementUnits { get; set; }
         public int MeasurementUnitGroupID { get; set; }
         public string MeasurementUnitGroupName { get; set; }
