@@ -209,6 +209,7 @@ namespace SmartSensorCloud
                 var add = await Body<PlantAddRequestDTO>(request);
                 var plant = Copy<PlantResponseDTO>(add);
                 plant.plantID = store.NextId();
+                plant.industryTypeName = PackageDrop().industryTypes.FirstOrDefault(p => p.industryTypeID == add.industryTypeID)?.industryTypeName;
                 plant.organization = new UserOrganizationResponseDTO { organizationID = add.organizationID, organizationName = OrganizationName(store, add.organizationID) };
                 store.Plants.Add(plant);
                 return Json(plant);
