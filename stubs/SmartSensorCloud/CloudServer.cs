@@ -412,7 +412,10 @@ namespace SmartSensorCloud
             return files.Select((file, index) =>
             {
                 var name = Path.GetFileNameWithoutExtension(file).Split('_', 2);
-                return (index + 1, int.TryParse(name[0], out var type) ? type : 0, name.Length > 1 ? name[1] : string.Empty, file);
+                var sensorType = int.TryParse(name[0], out var type) ? type : 0;
+                // a firmware's own id, as the phone keeps downloaded files by it: from its sensor type and version
+                var id = name.Length > 1 && Version.TryParse(name[1], out var version) ? sensorType * 1_000_000 + version.Major * 10_000 + version.Minor * 100 + Math.Max(version.Build, 0) : index + 1;
+                return (id, sensorType, name.Length > 1 ? name[1] : string.Empty, file);
             }).ToList();
         }
 

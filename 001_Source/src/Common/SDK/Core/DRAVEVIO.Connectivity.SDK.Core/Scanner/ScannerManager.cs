@@ -33,7 +33,7 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Scanner
                 return;
             }
 
-            _scanningDeviceTypes.UnionWith(deviceTypes);
+            lock (_scanningDeviceTypes) _scanningDeviceTypes.UnionWith(deviceTypes);
             var deviceTypeGroupsByComm = deviceTypes.GroupBy(d => d.GetCommunicationType());
 
             foreach (var deviceTypeGroup in deviceTypeGroupsByComm)
@@ -51,10 +51,10 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Scanner
 
             if (deviceTypes?.Any() != true)
             {
-                deviceTypes = _scanningDeviceTypes.ToArray();
+                lock (_scanningDeviceTypes) deviceTypes = _scanningDeviceTypes.ToArray();
             }
 
-            _scanningDeviceTypes.ExceptWith(deviceTypes);
+            lock (_scanningDeviceTypes) _scanningDeviceTypes.ExceptWith(deviceTypes);
 
             foreach (var deviceType in deviceTypes)
             {
