@@ -18,10 +18,11 @@ namespace SmartSensorCloud
             var asset = store.Assets.FirstOrDefault(p => p.assetID == assetId);
             if (asset == null)
                 return;
+            var listedTypes = MeasurementTypes().GetValueOrDefault(asset.sensorTypeID ?? 0);
             asset.measurements = store.Measurements.Where(p => p.AssetId == assetId).GroupBy(p => p.Code).Select(type =>
             {
                 var latest = type.OrderBy(p => p.Time).Last();
-                var listed = MeasurementType(asset.sensorTypeID, type.Key);
+                var listed = listedTypes?.FirstOrDefault(p => p.measurementTypeCode == type.Key);
                 return new AssetMeasurementResponseDTO
                 {
                     uniqueID = $"{assetId}-{type.Key}", measurementTypeCode = type.Key, measurementTypeID = MeasurementTypeId(store, type.Key), measurementTypeName = listed?.measurementTypeName ?? type.Key,

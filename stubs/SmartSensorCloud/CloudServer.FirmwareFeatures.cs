@@ -1,11 +1,9 @@
 // Stands in for the SmartSensor cloud API: the sensor features each sensor type's firmware supports (configuration in files/firmwarefeatures.json) and the feature values sensors report.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using DRAVEVIO.DataTransferObjects.Firmware;
 using DRAVEVIO.DataTransferObjects.Sensor;
-using Newtonsoft.Json;
 
 namespace SmartSensorCloud
 {
@@ -14,7 +12,7 @@ namespace SmartSensorCloud
         /// <summary>The features of every firmware of the sensor type (key "type") and those a version adds (key "type_version").</summary>
         private static IList<FirmwareSensorFeatureResponseDTO> FirmwareFeatures(int sensorTypeId, string version)
         {
-            var features = JsonConvert.DeserializeObject<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "files", "firmwarefeatures.json")));
+            var features = DataFile<Dictionary<string, string[]>>("firmwarefeatures.json");
             return new[] { $"{sensorTypeId}", $"{sensorTypeId}_{version}" }.SelectMany(k => features.TryGetValue(k, out var keys) ? keys : new string[0])
                 .Select((key, index) => new FirmwareSensorFeatureResponseDTO { featureTypeKey = key, featureTypeName = key, isEnabled = true, isVisible = true, featureKeySequenceNo = index + 1 }).ToList();
         }

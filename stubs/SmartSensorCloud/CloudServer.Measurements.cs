@@ -1,28 +1,22 @@
 // Stands in for the SmartSensor cloud API: the measurement unit groups (configuration in files/measurementunits.json), the measurement types of each sensor type (files/measurementtypes.json) and the units of a user's profile.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using DRAVEVIO.DataTransferObjects.Enumerations;
 using DRAVEVIO.DataTransferObjects.Firmware;
 using DRAVEVIO.DataTransferObjects.Measurement;
 using DRAVEVIO.DataTransferObjects.User;
-using Newtonsoft.Json;
 
 namespace SmartSensorCloud
 {
     public static partial class CloudServer
     {
         /// <summary>The unit groups, each with its metric and its imperial unit.</summary>
-        private static List<MeasurementUnitGroupResponseDTO> MeasurementUnits() =>
-            JsonConvert.DeserializeObject<List<MeasurementUnitGroupResponseDTO>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "files", "measurementunits.json")));
+        private static List<MeasurementUnitGroupResponseDTO> MeasurementUnits() => DataFile<List<MeasurementUnitGroupResponseDTO>>("measurementunits.json");
 
         /// <summary>The measurement types of each sensor type (by sensor type id).</summary>
         private static Dictionary<int, List<FirmwareMeasurementTypeResponseDTO>> MeasurementTypes() =>
-            JsonConvert.DeserializeObject<Dictionary<int, List<FirmwareMeasurementTypeResponseDTO>>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "files", "measurementtypes.json")));
-
-        private static FirmwareMeasurementTypeResponseDTO MeasurementType(int? sensorTypeId, string code) =>
-            MeasurementTypes().GetValueOrDefault(sensorTypeId ?? 0)?.FirstOrDefault(p => p.measurementTypeCode == code);
+            DataFile<Dictionary<int, List<FirmwareMeasurementTypeResponseDTO>>>("measurementtypes.json");
 
         /// <summary>A profile's unit of each group, in the standard chosen for the group (by its id).</summary>
         internal static List<UserMeasurementUnitResponseDTO> UserMeasurementUnits(Func<int, MeasurementUnitStandard> standardOf) => MeasurementUnits().Select(group =>

@@ -14,7 +14,10 @@ namespace SmartSensorCloud
             app.MapGet("/AssetType/PackageDrop", () => Json(PackageDrop()));
         }
 
-        private static PackageDropDTO PackageDrop() =>
-            JsonConvert.DeserializeObject<PackageDropDTO>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "files", "packagedrop.json")));
+        private static PackageDropDTO PackageDrop() => DataFile<PackageDropDTO>("packagedrop.json");
+
+        /// <summary>One of the data files the cloud serves from (files/ beside the program), read as JSON.</summary>
+        private static T DataFile<T>(string name) =>
+            JsonConvert.DeserializeObject<T>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "files", name)));
     }
 }

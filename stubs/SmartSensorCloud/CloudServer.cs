@@ -320,12 +320,16 @@ namespace SmartSensorCloud
                 return Json(sensor.firmwareUpdate);
             });
 
-            // firmware files named <sensorTypeID>_<version>.<ext>; ids follow the sorted file names
-            app.MapGet("/Firmware/Details", () => Json(Firmwares(firmwareFolder).Select(p => new FirmwareDetailsExtendedResponseDTO
+            // firmware files named <sensorTypeID>_<version>.<ext>; ids follow sensor type and version
+            app.MapGet("/Firmware/Details", () =>
             {
-                firmwareID = p.Id, firmwareVersion = p.Version, firmwarePath = Path.GetFileName(p.File), sensorType = new SensorTypeDTO { sensorTypeID = p.SensorTypeId },
-                sensorFeatures = FirmwareFeatures(p.SensorTypeId, p.Version), measurementTypes = MeasurementTypes().GetValueOrDefault(p.SensorTypeId)
-            })));
+                var measurementTypes = MeasurementTypes();
+                return Json(Firmwares(firmwareFolder).Select(p => new FirmwareDetailsExtendedResponseDTO
+                {
+                    firmwareID = p.Id, firmwareVersion = p.Version, firmwarePath = Path.GetFileName(p.File), sensorType = new SensorTypeDTO { sensorTypeID = p.SensorTypeId },
+                    sensorFeatures = FirmwareFeatures(p.SensorTypeId, p.Version), measurementTypes = measurementTypes.GetValueOrDefault(p.SensorTypeId)
+                }));
+            });
             app.MapGet("/Firmware/FOTA/{firmwareId}", (int firmwareId) =>
             {
                 var firmware = Firmwares(firmwareFolder).FirstOrDefault(p => p.Id == firmwareId);
