@@ -37,7 +37,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             dashboard.Commands["DismissEventLog"].Execute(new EventLogCommentRequest { EventLogID = id });
             Answer("Close the event", "1 fixed on site");
             Until(() => (bool?)CloudEvent(id)["isClosed"] == true && CloudEvent(id)["comments"].Any(c => (string)c["comment"] == "fixed on site"));
-            Until(() => !events.Any());
+            Until(() => events.All(e => e.EventLogId != id)); // the card lists the open events of its asset id, and the phone database is one per test process
         }
 
         [Fact]
