@@ -140,12 +140,19 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         protected void Until(Func<bool> condition, int seconds = 30)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
-            while (!condition())
+            while (!Holds(condition))
             {
                 if (DateTime.UtcNow > end)
                     Assert.Fail("Timed out; the screen:" + Environment.NewLine + Screen() + Environment.NewLine + Log());
                 Thread.Sleep(50);
             }
+        }
+
+        /// <summary>The condition read once; a page's list the app changed while it was read is read again.</summary>
+        private static bool Holds(Func<bool> condition)
+        {
+            try { return condition(); }
+            catch (InvalidOperationException) { return false; }
         }
 
         /// <summary>A folder of firmware files the cloud serves (named sensorTypeID_version.ext).</summary>
