@@ -26,6 +26,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         public void An_event_on_the_dashboard_gets_a_comment_and_is_closed_with_a_reason_in_the_cloud()
         {
             var dashboard = OpenDashboard("Fan 5");
+            Until(() => dashboard.SelectedCard == DashboardCardType.HealthParameter); // the event card has loaded the asset's events (none), as a user sees before adding one
             dashboard.Commands["AddNewEvent"].Execute(null);
             Answer("Add event", "OK");
             var events = (IEnumerable<EventLogResponse>)dashboard.DashboardCards.First(c => c.Type == DashboardCardType.Event).DataSource;
@@ -37,7 +38,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             dashboard.Commands["DismissEventLog"].Execute(new EventLogCommentRequest { EventLogID = id });
             Answer("Close the event", "1 fixed on site");
             Until(() => (bool?)CloudEvent(id)["isClosed"] == true && CloudEvent(id)["comments"].Any(c => (string)c["comment"] == "fixed on site"));
-            Until(() => events.All(e => e.EventLogId != id)); // the card lists the open events of its asset id, and the phone database is one per test process
+            Until(() => !events.Any());
         }
 
         [Fact]
