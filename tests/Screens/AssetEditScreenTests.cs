@@ -179,6 +179,24 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             }
         }
 
+        [Fact]
+        public void A_nameplate_value_validated_with_go_next_moves_to_the_next_value()
+        {
+            var sensor = NameplateSensor("S7C0000012851");
+            try
+            {
+                var nameplate = OpenNameplate("Pump 7", "S7C000001-2851");
+                var voltage = nameplate.NameplateList.IndexOf(nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage"));
+                nameplate.SelectedIndex = voltage;
+                nameplate.Commands["ValidateNameplateValue"].Execute(new NameplateValueChangedArgs { PropertyType = "Nameplate_Voltage", GoNext = true });
+                Until(() => nameplate.SelectedIndex == voltage + 1);
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
         private static SimulatedDevice NameplateSensor(string name) => SmartSensorJobTests.Sensor(name)
             .Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00"))
             .Answer(Hex.ToBytes("21 22"), Hex.ToBytes("25 00 0C"))

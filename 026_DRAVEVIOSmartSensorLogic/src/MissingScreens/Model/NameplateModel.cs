@@ -21,6 +21,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Model
     /// </summary>
     public class NameplateModel : ObservableDictionary
     {
+        public NameplateModel()
+        {
+            CanGoNext = true;
+        }
+
         public string PropertyType { get; set; }
         public string PropertyName { get; set; }
         public string PropertyDescription { get; set; }
