@@ -131,6 +131,26 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         }
 
         [Fact]
+        public void SaveBatteryPower_WeeklyScheduleOfTwoDays_WritesEachDayItsOwnPeriods()
+        {
+            var sensor = MotorSensor("S7C0000012852");
+            try
+            {
+                var dashboard = Dashboard("S7C000001-2852", "Motor 2852");
+                Pick(dashboard, DashboardMenuAction.SaveBatteryPower);
+                Answer("Power saving", "OK IsWeeklyPowerSavingEnabled=true WeekConfig.Monday={\"StartTime\":\"22:00\",\"Duration\":\"04:00\"} WeekConfig.Wednesday={\"StartTime\":\"08:00\",\"Duration\":\"02:00\"}");
+                Answer("Power saving week", "Close");
+                var days = sensor.Written.Where(w => w.Take(2).SequenceEqual(Hex.ToBytes("85 20"))).Select(d => BitConverter.ToString(d, 6)).ToList();
+                var none = "00-00-00-00-00-00-00-00-00-00-00-00"; // the time slots of a day, Sunday first
+                Assert.Equal(new[] { none, "00-00-00-00-00-00-00-00-FF-00-00-00", "00-00-00-FF-00-00-00-00-00-00-00-00", "00-00-00-00-00-00-00-FF-00-00-00-00", none, none, none }, days);
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
+        [Fact]
         public void CalibrateRunningState_SkippedToTheThreshold_TheCloudKeepsTheThresholdTheUserGave()
         {
             var dashboard = Dashboard("EDWIN-6104", "Fan 104", sensorTypeId: 3, firmware: "3.2.8");

@@ -18,5 +18,10 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels
 
     public class PowerSavingWeekConfig : Dictionary<DayOfWeek, PowerSavingPeriod>
     {
+        public PowerSavingWeekConfig()
+        {
+            foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
+                this[day] = new PowerSavingPeriod(TimeSpan.Zero, TimeSpan.Zero);
+        }
     }
 }

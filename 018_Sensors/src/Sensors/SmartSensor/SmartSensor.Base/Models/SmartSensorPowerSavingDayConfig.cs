@@ -34,6 +34,15 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Models
         }
 
         /// <summary>
+        /// A constructor for <see cref="SmartSensorPowerSavingDayConfig"/> copying another day configuration (with its own list of time periods).
+        /// </summary>
+        /// <param name="dayConfig">The day configuration to copy.</param>
+        public SmartSensorPowerSavingDayConfig(SmartSensorPowerSavingDayConfig dayConfig)
+            : this(new List<SmartSensorPowerSavingPeriod>(dayConfig.TimePeriods), dayConfig.EnablePowerSaving, dayConfig.IsRepeating)
+        {
+        }
+
+        /// <summary>
         /// A constructor for <see cref="SmartSensorPowerSavingDayConfig"/> with a single time period.
         /// </summary>
         /// <param name="startTime">Start time of the time period.</param>

@@ -52,7 +52,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Models
             SmartSensorPowerSavingDayConfig dayConfig)
         {
             return Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToDictionary(
-                dayOfWeek => dayOfWeek, dayOfWeek => new SmartSensorPowerSavingDayConfig(dayConfig.TimePeriods, dayConfig.EnablePowerSaving, dayConfig.IsRepeating));
+                dayOfWeek => dayOfWeek, dayOfWeek => new SmartSensorPowerSavingDayConfig(dayConfig));
         }
     }
 }
