@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Input;
 using DRAVEVIO.SmartSensor.Logic;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
+using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.Contracts.ViewModels;
 using DRAVEVIO.SmartSensor.UI.Phone.Navigation;
 using Newtonsoft.Json;
@@ -61,7 +62,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
                 if (value is IEnumerable items && !(value is string))
                 {
                     Console.WriteLine($"{property.Name}:");
-                    foreach (var item in items)
+                    foreach (var item in items.Cast<object>().ToList())
                         Console.WriteLine($"  - {Text(item)}");
                 }
                 else
@@ -105,11 +106,11 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
                 command.Execute(parameter);
         }
 
-        /// <summary>The item of one of the page's lists that shows as the argument: the one the user picks.</summary>
+        /// <summary>The item of one of the page's lists that shows as the argument: the one the user picks (not a list's header nor a disabled item, which the phone does not let the user pick).</summary>
         private static object Item(IPageViewModel viewModel, string text, Type type) =>
             viewModel.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0 && typeof(IEnumerable).IsAssignableFrom(p.PropertyType) && p.PropertyType != typeof(string))
                 .SelectMany(p => (p.GetValue(viewModel) as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>())
-                .FirstOrDefault(item => type.IsInstanceOfType(item) && Text(item) == text);
+                .FirstOrDefault(item => type.IsInstanceOfType(item) && Text(item) == text && !(item is IMenuItemModel menuItem && (menuItem.Type == MenuItemType.Header || !menuItem.IsEnabled)));
 
         /// <summary>What a step of a Name=Value path names: a value of the page (or of the value before), or List[text], the item that shows as the text.</summary>
         private static object Member(object owner, string name)
@@ -120,7 +121,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
         }
 
         private static object Value(string text, Type type) =>
-            (text.StartsWith("{") || text.StartsWith("[") ? JToken.Parse(text) : new JValue(text)).ToObject(type);
+            (text.StartsWith("{") || text.StartsWith("[") || text.StartsWith("\"") ? JToken.Parse(text) : new JValue(text)).ToObject(type);
 
         private static string Text(object value)
         {

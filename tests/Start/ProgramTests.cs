@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Model;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
@@ -20,6 +22,34 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Start
             var nameplate = new SmartSensor.Logic.ViewModels.SetNameplateViewModel(null, null) { NameplateList = new ObservableCollection<NameplateModel> { new NameplateModel { PropertyName = "Voltage" } } };
             Program.Apply(nameplate, "NameplateList[Voltage].PrimaryValue=400");
             Assert.Equal("400", nameplate.NameplateList[0].PrimaryValue);
+        }
+
+        [Fact]
+        public void A_command_argument_given_as_a_json_string_is_that_string()
+        {
+            var mounting = new SetAssetMountingViewModel(null)
+            {
+                MountingNameplateItems = new[] { "AssetMountingType", "TerminalBoxPosition", "SensorMountingOrientation" }
+                    .Select(t => new NameplateModel { PropertyType = t, SuggestedPrimaryValues = new ObservableCollection<string> { "Top", "Bottom" } }).ToList()
+            };
+            Program.Apply(mounting, "SetMountingValue \"FootMount\"");
+            Assert.Equal(("FootMount", "mounting_foot.png"), (mounting.MountingNameplateItems.First().PrimaryValue, mounting.MountingImage));
+        }
+
+        [Fact]
+        public void A_list_header_or_a_disabled_item_can_not_be_picked()
+        {
+            var info = new SetAssetInfoViewModel(null, null, null, null, null, null)
+            {
+                AssetGroupList = new IMenuItemModel[] { new MenuItemModel("Asset group", -1, MenuItemType.Header), new MenuItemModel("Main group", 7) }
+            };
+            Program.Apply(info, "SelectedAssetGroup=Asset group");
+            Assert.Null(info.SelectedAssetGroup);
+
+            var settings = new SettingsViewModel(null, null, null, null) { Languages = new List<MenuItemModel> { new MenuItemModel("English", "en"), MenuItemModel.CreateSeparator() } };
+            Program.Apply(settings, "SelectedLanguage=English");
+            Program.Apply(settings, "SelectedLanguage=Separator");
+            Assert.Equal("en", settings.SelectedLanguage.UniqueId);
         }
     }
 }
