@@ -223,7 +223,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 var scan = Page<ISensorScanPage, SensorScanViewModel>();
                 Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016008"));
                 scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016008"));
-                Answer("Dialog_Title_Retry_Booting", "Abort", 60);
+                Answer("Connecting to the sensor failed", "Abort", 60);
                 Until(() => scan.IsScanning);
                 Assert.NotEmpty(sensor.Written);
             }
@@ -247,7 +247,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016004"));
                 BleSimulation.Remove(sensor);
                 scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016004"));
-                Answer("Dialog_Title_Retry_Booting", "Abort", 60);
+                Answer("Connecting to the sensor failed", "Abort", 60);
                 Until(() => scan.IsScanning);
                 Assert.Equal(typeof(ISensorScanPage), Navigation.CurrentPage);
                 Assert.Empty(sensor.Written);
