@@ -154,6 +154,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils
 
     /// <summary>
     /// Commissioning rules of a sensor type that has no own ones: every step is shown, the sensor id comes from its activation QR code.
+    /// The mounting page builds its items with the type's nameplate builder, so a type without one (ambient, ECM drive, SMART HMI) has none.
     /// </summary>
     public class SensorCommissioningDefault : ISensorCommissioning
     {
@@ -166,7 +167,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils
 
         public virtual bool IsAddPlantEnabled => true;
 
-        public virtual bool IsMountingSettingsEnabled => true;
+        public virtual bool IsMountingSettingsEnabled => DependencyManager.IsSupported<INameplateModelBuilder>(Key);
 
         public virtual bool IsVerificationRequired => true;
 
