@@ -17,7 +17,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
     /// <summary>
     /// The console front end: what the Android activity and the page renderers do on the phone. It shows the current page
     /// (its view model's values and commands); a line answers the open popup, sets a value (Name=Value), runs a command
-    /// (Name [argument]), goes `back` or `quit`s; an empty line shows the page again.
+    /// (Name [argument]), shows a value inside the page (List[item].Name), goes `back` or `quit`s; an empty line shows the page again.
     /// </summary>
     public static class Program
     {
@@ -87,6 +87,8 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
                     property.SetValue(owner, Item(viewModel, assignment[1].Trim(), property.PropertyType) ?? Value(assignment[1].Trim(), property.PropertyType));
                 else if (viewModel.Commands.TryGetValue(words[0], out var command))
                     Run(viewModel, command, words.Length > 1 ? words[1] : null);
+                else if (assignment.Length == 1 && Member(owner, path.Last()) is { } value) // a value inside the page, as the page shows it
+                    Console.WriteLine($"{line} = {JsonConvert.SerializeObject(value, new PictureText())}");
                 else
                     Console.WriteLine($"Not a value or command here: {line}");
             }

@@ -12,7 +12,7 @@ namespace SmartSensorCloud
 {
     public static partial class CloudServer
     {
-        /// <summary>Keeps on the asset the latest value of each measurement type loaded for it (as its sensor type lists the type), and the health their quality gives.</summary>
+        /// <summary>Keeps on the asset the latest value of each measurement type loaded for it (as its sensor type lists the type), and the health their health intervals give.</summary>
         private static void KeepLatestMeasurements(CloudStore store, int assetId)
         {
             var asset = store.Assets.FirstOrDefault(p => p.assetID == assetId);
@@ -29,7 +29,7 @@ namespace SmartSensorCloud
                     isVisible = listed?.isVisible ?? true, isHealthParameter = listed?.isHealthParameter == true, measurementTypePrecision = listed?.measurementTypePrecision ?? 0,
                     measurementTypeSequenceNo = listed?.measurementTypeSequenceNo ?? 0, measurementTypeUnitGroupID = listed?.measurementUnitGroup?.measurementUnitGroupID,
                     measurementTypeUnitGroupName = listed?.measurementUnitGroup?.measurementUnitGroupName, measurementValue = latest.Value, timeStamp = latest.Time,
-                    healthStatus = new HealthStatusDTO { healthCode = Quality(latest.Value) == QualityFlag.Normal ? AssetHealthStatus.Healthy : AssetHealthStatus.Undefined }
+                    healthStatus = new HealthStatusDTO { healthCode = Health(listed, latest.Value) }
                 };
             }).ToList();
             asset.healthStatus = new HealthStatusDTO { healthCode = asset.measurements.Where(p => p.isHealthParameter).Select(p => p.healthStatus.healthCode).DefaultIfEmpty(AssetHealthStatus.Undefined).Max() };
@@ -43,6 +43,16 @@ namespace SmartSensorCloud
                 store.MeasurementTypeIds[code] = id;
             }
             return id;
+        }
+
+        /// <summary>A value's health: that of its type's health interval it falls in (a type without intervals: healthy when its quality is normal).</summary>
+        private static AssetHealthStatus Health(MeasurementTypeData type, string value)
+        {
+            if (Quality(value) != QualityFlag.Normal)
+                return AssetHealthStatus.Undefined;
+            var number = double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
+            return type?.healthIntervals == null ? AssetHealthStatus.Healthy
+                : type.healthIntervals.FirstOrDefault(p => number >= p.valueFrom && number < p.valueTo)?.healthStatus?.healthCode ?? AssetHealthStatus.Undefined;
         }
 
         private static QualityFlag Quality(string value) =>

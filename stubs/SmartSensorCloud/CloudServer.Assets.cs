@@ -26,7 +26,7 @@ namespace SmartSensorCloud
             }
 
             app.MapGet("/api/v1/Assets", (int? organizationId) => Json(OrganizationAssets(store, organizationId).Select(p => Served(p, firmwareFolder))));
-            app.MapGet("/api/v1/AssetsWithHealthInfo", (int? organizationId) => Json(OrganizationAssets(store, organizationId).Select(p => Served(p, firmwareFolder))));
+            app.MapGet("/api/v1/AssetsWithHealthInfo", (int? organizationId) => Json(OrganizationAssets(store, organizationId).Where(p => p.sensor != null).Select(p => Served(p, firmwareFolder)))); // the monitored ones
             app.MapPost("/api/v3/assets", async (HttpRequest request) =>
             {
                 var asset = new AssetExtendedResponseDTO
@@ -109,7 +109,7 @@ namespace SmartSensorCloud
             }));
             app.MapPut("/api/v2/assets/{assetID}/firmware", async (int assetID, HttpRequest request) =>
             {
-                var version = await Body<string>(request);
+                var version = await new System.IO.StreamReader(request.Body).ReadToEndAsync(); // the version as plain text
                 return WithAsset(assetID, asset =>
                 {
                     if (asset.sensor == null)
@@ -133,7 +133,7 @@ namespace SmartSensorCloud
                 AssetBySerialNumber(store, serialNumber) is { } asset ? Json(SpareParts(asset)) : NotFound("Product not found"));
 
             app.MapGet("/AssetGroup", (int organizationId) => Json(OrganizationAssets(store, organizationId).Where(p => p.assetGroupID > 0).Select(p => p.assetGroupID.Value)
-                .Concat(store.AssetGroups.TryGetValue(organizationId, out var first) ? new[] { first } : new int[0]).Distinct()
+                .Concat(store.AssetGroups.GetValueOrDefault(organizationId) ?? new int[0]).Distinct()
                 .Select(id => new AssetGroupWithCountResponseDTO { assetGroupID = id, assetGroupName = $"Group {id}", assetCount = OrganizationAssets(store, organizationId).Count(p => p.assetGroupID == id),
                     organization = new UserOrganizationResponseDTO { organizationID = organizationId, organizationName = OrganizationName(store, organizationId) } })));
             app.MapGet("/AssetType", () => Json(PackageDrop().assetTypes.Select(p => new AssetTypeDTO { assetTypeID = p.assetTypeID, assetTypeName = p.assetTypeName })));

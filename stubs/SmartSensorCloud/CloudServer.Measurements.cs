@@ -15,8 +15,13 @@ namespace SmartSensorCloud
         private static List<MeasurementUnitGroupResponseDTO> MeasurementUnits() => DataFile<List<MeasurementUnitGroupResponseDTO>>("measurementunits.json");
 
         /// <summary>The measurement types of each sensor type (by sensor type id).</summary>
-        private static Dictionary<int, List<FirmwareMeasurementTypeResponseDTO>> MeasurementTypes() =>
-            DataFile<Dictionary<int, List<FirmwareMeasurementTypeResponseDTO>>>("measurementtypes.json");
+        private static Dictionary<int, List<MeasurementTypeData>> MeasurementTypes() => DataFile<Dictionary<int, List<MeasurementTypeData>>>("measurementtypes.json");
+
+        /// <summary>A measurement type as the data file holds it: a health parameter with its health intervals.</summary>
+        private class MeasurementTypeData : FirmwareMeasurementTypeResponseDTO
+        {
+            public List<MeasurementHealthIntervalResponseDTO> healthIntervals { get; set; }
+        }
 
         /// <summary>A profile's unit of each group, in the standard chosen for the group (by its id).</summary>
         internal static List<UserMeasurementUnitResponseDTO> UserMeasurementUnits(Func<int, MeasurementUnitStandard> standardOf) => MeasurementUnits().Select(group =>

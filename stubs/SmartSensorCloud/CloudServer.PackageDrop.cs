@@ -1,7 +1,11 @@
-// Stands in for the SmartSensor cloud API: the asset type package drop (asset types and their properties), kept as configuration in files/packagedrop.json.
+// Stands in for the SmartSensor cloud API: the asset type package drop (asset types and their properties), kept as configuration in files/packagedrop.json,
+// with each configuration profile's measurement types (files/measurementtypes.json).
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using DRAVEVIO.DataTransferObjects.AssetType;
+using DRAVEVIO.DataTransferObjects.Firmware;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json;
 
@@ -11,7 +15,15 @@ namespace SmartSensorCloud
     {
         private static void MapPackageDrop(WebApplication app)
         {
-            app.MapGet("/AssetType/PackageDrop", () => Json(PackageDrop()));
+            app.MapGet("/AssetType/PackageDrop", () =>
+            {
+                var packageDrop = PackageDrop();
+                var measurementTypes = MeasurementTypes();
+                foreach (var sensorType in packageDrop.sensorTypes ?? new List<PackageDropSensorTypeDTO>())
+                    foreach (var profile in sensorType.configurationProfiles ?? new List<PackageDropConfigurationProfileDTO>())
+                        profile.measurementTypes = measurementTypes.GetValueOrDefault(sensorType.sensorTypeID)?.ToList<FirmwareMeasurementTypeResponseDTO>(); // its sensor type's measurement types
+                return Json(packageDrop);
+            });
         }
 
         private static PackageDropDTO PackageDrop() => DataFile<PackageDropDTO>("packagedrop.json");

@@ -58,20 +58,25 @@ namespace SmartSensorCloud
             {
                 // a bearer token, where the app sends one, must be one this server issued and still valid; sign-in and time are open
                 var authorization = context.Request.Headers.Authorization.ToString();
-                if (authorization.Length > 0 && !context.Request.Path.StartsWithSegments("/Auth") && !IsValidToken(store, authorization))
+                string user = null;
+                if (authorization.Length > 0 && !context.Request.Path.StartsWithSegments("/Auth") && (user = TokenUser(store, authorization)) == null)
                 {
                     context.Response.StatusCode = StatusCodes.Status401Unauthorized;
                     return;
                 }
                 await gate.WaitAsync();
-                try { await next(); }
+                try
+                {
+                    store.SignedInUser = user ?? store.LastSignedInUser; // the request is answered for the user its token was issued to
+                    await next();
+                }
                 finally { gate.Release(); }
             });
 
             foreach (var type in MeasurementTypes().Values.SelectMany(p => p))
                 store.MeasurementTypeIds[type.measurementTypeCode] = type.measurementTypeID;
             foreach (var pdf in Directory.Exists(Path.Combine(filesFolder, "broadcasts")) ? Directory.GetFiles(Path.Combine(filesFolder, "broadcasts"), "*.pdf") : new string[0])
-                store.Profile.broadcastMessages.Add(new BroadcastMessageResponseDTO
+                store.Broadcasts.Add(new BroadcastMessageResponseDTO
                 {
                     BroadcastMessageID = store.NextId(), CreatedOn = DateTime.UtcNow, StartDate = DateTime.UtcNow.Date, EndDate = DateTime.UtcNow.Date.AddYears(1),
                     MessagePath = $"{BlobHost}/broadcasts/{Path.GetFileName(pdf)}"
@@ -99,7 +104,9 @@ namespace SmartSensorCloud
         {
             app.MapGet("/Auth/UTCTime", () => Json(new UTCTimeStampResponseDTO { UTCTime = DateTime.UtcNow }));
 
-            // sign-in stand-in: any client/user is let in; a refresh token must be one this server issued (and stays its user's)
+            // sign-in stand-in: any client/user is let in; a refresh token must be one this server issued (and stays its user's);
+            // a user gets the claims of their organization (its creator is its admin) and is a managed user if the setting ManagedUsers names them
+            var managedUsers = (app.Configuration["ManagedUsers"] ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
             app.MapPost("/Auth/BearerOAuth2", async (HttpRequest request) =>
             {
                 var login = await Body<OAuth2LoginRequestDTO>(request);
@@ -107,22 +114,24 @@ namespace SmartSensorCloud
                 if (login.grant_type == GrantType.refresh_token && !store.RefreshTokens.Remove(login.refresh_token ?? string.Empty, out user))
                     return Results.Unauthorized();
                 user ??= login.username ?? IdTokenEmail(login.id_token);
-                if (user != null)
-                    store.SignedInUser = user;
-                var name = user ?? login.client_id ?? "user";
+                store.LastSignedInUser = user ?? store.LastSignedInUser;
+                var name = store.SignedInUser = user ?? login.client_id ?? "user";
 
                 var response = new OAuth2LoginResponseDTO
                 {
                     access_token = Guid.NewGuid().ToString("N"), refresh_token = Guid.NewGuid().ToString("N"), token_type = "bearer",
                     expires_in = 3600, scope = login.scope, timestamp = DateTime.UtcNow, api_url = $"{request.Scheme}://{request.Host}{request.PathBase}",
-                    user_claims = new Dictionary<ClaimType, object>
-                    {
-                        { ClaimType.UserID, store.UserId(name) }, { ClaimType.UserName, name },
-                        { ClaimType.OrganizationID, store.Organization.organizationID }, { ClaimType.OrganizationName, store.Organization.organizationName },
-                        { ClaimType.IsPrivateOrganization, store.Organization.isPrivateOrgarnization }
-                    }
+                    user_claims = new Dictionary<ClaimType, object> { { ClaimType.UserID, store.UserId(name) }, { ClaimType.UserName, name } }
                 };
-                store.AccessTokens[response.access_token] = response.timestamp.Value.AddSeconds(response.expires_in);
+                if (user != null) // a client's sign-in is no user's: no organization
+                {
+                    response.user_claims[ClaimType.OrganizationID] = store.Organization.organizationID;
+                    response.user_claims[ClaimType.OrganizationName] = store.Organization.organizationName;
+                    response.user_claims[ClaimType.IsPrivateOrganization] = store.Organization.isPrivateOrgarnization;
+                    response.user_claims[ClaimType.IsOrganizationAdmin] = store.AllOrganizations.Any(p => p.Organization == store.Organization && p.Creator == user);
+                    response.user_claims[ClaimType.UserRegistrationType] = managedUsers.Contains(user, StringComparer.OrdinalIgnoreCase) ? UserRegistrationType.ManagedExternalUser : UserRegistrationType.SelfRegisteredUser;
+                }
+                store.AccessTokens[response.access_token] = (name, response.timestamp.Value.AddSeconds(response.expires_in));
                 store.RefreshTokens[response.refresh_token] = user;
                 return Json(response);
             });
@@ -327,7 +336,7 @@ namespace SmartSensorCloud
                 return Json(Firmwares(firmwareFolder).Select(p => new FirmwareDetailsExtendedResponseDTO
                 {
                     firmwareID = p.Id, firmwareVersion = p.Version, firmwarePath = Path.GetFileName(p.File), sensorType = new SensorTypeDTO { sensorTypeID = p.SensorTypeId },
-                    sensorFeatures = FirmwareFeatures(p.SensorTypeId, p.Version), measurementTypes = measurementTypes.GetValueOrDefault(p.SensorTypeId)
+                    sensorFeatures = FirmwareFeatures(p.SensorTypeId, p.Version), measurementTypes = measurementTypes.GetValueOrDefault(p.SensorTypeId)?.ToList<FirmwareMeasurementTypeResponseDTO>()
                 }));
             });
             app.MapGet("/Firmware/FOTA/{firmwareId}", (int firmwareId) =>
@@ -352,10 +361,12 @@ namespace SmartSensorCloud
                 foreach (var code in store.Measurements.Select(p => p.Code).Distinct().ToList())
                     MeasurementTypeId(store, code);
                 var types = (measurementTypes ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries);
-                return Json(store.MeasurementTypeIds.Where(p => types.Contains(p.Key) || types.Contains(p.Value.ToString())).Select(type => new MeasurementsResponseDTO
+                var listedTypes = MeasurementTypes().GetValueOrDefault(store.Assets.FirstOrDefault(p => p.assetID == assetID)?.sensorTypeID ?? 0); // as the asset's sensor type lists them
+                return Json(store.MeasurementTypeIds.Where(p => types.Contains(p.Key) || types.Contains(p.Value.ToString()))
+                    .Select(type => (Id: type.Value, Code: type.Key, Listed: listedTypes?.FirstOrDefault(p => p.measurementTypeCode == type.Key))).Select(type => new MeasurementsResponseDTO
                 {
-                    measurementTypeID = type.Value, measurementTypeCode = type.Key,
-                    measurements = InRange(store, assetID, type.Key, from, to).Select(p => new MeasurementValueResponseDTO { measurementValue = p.Value, measurementCreated = p.Time, qualityFlag = Quality(p.Value) }).ToList()
+                    measurementTypeID = type.Id, measurementTypeCode = type.Code, measurementTypeName = type.Listed?.measurementTypeName ?? type.Code, measurementTypePrecision = type.Listed?.measurementTypePrecision ?? 0,
+                    measurements = InRange(store, assetID, type.Code, from, to).Select(p => new MeasurementValueResponseDTO { measurementValue = p.Value, measurementCreated = p.Time, qualityFlag = Quality(p.Value) }).ToList()
                 }));
             });
             app.MapGet("/Measurement/Average", (int assetID, string measurementTypeCode, string from, string to) =>
@@ -374,10 +385,11 @@ namespace SmartSensorCloud
             return payload == null ? null : (string)JObject.Parse(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(payload.PadRight(payload.Length + (4 - payload.Length % 4) % 4, '='))))["email"];
         }
 
-        private static bool IsValidToken(CloudStore store, string authorization)
+        /// <summary>The user (or client) a valid bearer token was issued to; none for a token this server did not issue or that expired.</summary>
+        private static string TokenUser(CloudStore store, string authorization)
         {
             var token = authorization.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? authorization.Substring(7).Trim() : null;
-            return token != null && store.AccessTokens.TryGetValue(token, out var expires) && expires > DateTime.UtcNow;
+            return token != null && store.AccessTokens.TryGetValue(token, out var issued) && issued.Expires > DateTime.UtcNow ? issued.User : null;
         }
 
         private static EventLogResponseDTO AddEvent(CloudStore store, EventLogResponseDTO eventLog)
@@ -442,7 +454,7 @@ namespace SmartSensorCloud
         }
 
         private static string OrganizationName(CloudStore store, int? organizationId) =>
-            store.OrganizationHistory.Concat(new[] { store.Organization }).FirstOrDefault(p => p.organizationID == organizationId)?.organizationName;
+            store.AllOrganizations.FirstOrDefault(p => p.Organization.organizationID == organizationId).Organization?.organizationName;
 
         private static double DistanceKm(string latitude1, string longitude1, string latitude2, string longitude2)
         {

@@ -42,17 +42,16 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Network
 
             Assert.False(string.IsNullOrEmpty(session.AuthToken));
             Assert.True(session.Expiration > DateTime.UtcNow);
-            Assert.NotNull(session.OrganizationID);
         }
 
         [Fact]
         public async Task AddedPlantIsListed()
         {
-            var session = await SignInAsync();
-            var plant = new PlantResponse { UniqueID = Guid.NewGuid().ToString(), OrganizationID = session.OrganizationID.Value, PlantName = "Plant A", City = "Gothenburg" };
+            await SignInAsync(); // the app's sign-in, no user's: it posts to an organization it names
+            var plant = new PlantResponse { UniqueID = Guid.NewGuid().ToString(), OrganizationID = 7, PlantName = "Plant A", City = "Gothenburg" };
 
             PlantResponse added = await InvokeAsync(PlantApi.AddPlant(plant));
-            List<PlantResponse> plants = await InvokeAsync(PlantApi.GetPlantList(session.OrganizationID));
+            List<PlantResponse> plants = await InvokeAsync(PlantApi.GetPlantList(7));
 
             Assert.True(added.PlantID > 0);
             Assert.Contains(plants, p => p.PlantID == added.PlantID && p.UniqueID == plant.UniqueID && p.PlantName == "Plant A");

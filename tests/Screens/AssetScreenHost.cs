@@ -20,6 +20,10 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
     /// </summary>
     public abstract class AssetScreenHost : SensorScreenHost
     {
+        protected AssetScreenHost(params string[] cloudArgs) : base(cloudArgs)
+        {
+        }
+
         protected AssetDashboardViewModel OpenDashboard(string assetName, int organizationId = 1)
         {
             PostMonitoredAsset(organizationId, assetName);
@@ -43,9 +47,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         protected static DashboardMenuItem MenuItem(AssetDashboardViewModel dashboard, DashboardMenuAction action) =>
             dashboard.MenuItems.SelectMany(p => p.IsGroup ? p.SubItems : new[] { p }).First(p => p.Action == action);
 
-        protected string Post(string path, object body)
+        protected string Post(string path, object body, string user = null)
         {
-            using (var client = Client())
+            using (var client = Client(user))
                 return client.PostAsync(Url + path, new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json")).Result
                     .EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
         }

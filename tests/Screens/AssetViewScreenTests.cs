@@ -63,7 +63,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         }
 
         [Fact]
-        public void The_health_card_shows_the_latest_health_values_with_their_units_and_health_and_settings_offer_the_unit_groups()
+        public void The_health_card_shows_the_latest_health_values_with_their_units_and_the_health_their_intervals_give_and_settings_offer_the_unit_groups()
         {
             var assetId = PostMonitoredAsset(1, "Motor 11");
             Post("Measurement/Load", new
@@ -71,13 +71,14 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
                 assetID = assetId, uniqueID = Guid.NewGuid(), measurementTakenOn = DateTime.UtcNow,
                 trendData = new[] { new { uniqueID = Guid.NewGuid(), measurementCreatedOn = DateTime.UtcNow, trendValues = new[]
                 {
-                    new { measurementTypeCode = "SkinTemp", value = "43.5" }, new { measurementTypeCode = "OverallVibration", value = "2.1" }, new { measurementTypeCode = "Speed", value = "1490" }
+                    new { measurementTypeCode = "SkinTemp", value = "43.5" }, new { measurementTypeCode = "OverallVibration", value = "4.5" }, new { measurementTypeCode = "Speed", value = "1490" }
                 } } }
             });
             var dashboard = ShowDashboard("Motor 11");
             var health = (IEnumerable<DashboardDataField>)dashboard.DashboardCards.First(c => c.Type == DashboardCardType.HealthParameter).DataSource;
             Until(() => health.Any());
-            Assert.Equal(new[] { ("2.1", "mm/s", AssetHealthStatus.Healthy), ("43.5", "°C", AssetHealthStatus.Healthy) }, health.Select(f => ((string)f.Value, f.Metric, f.Status)));
+            Assert.Equal(new[] { ("4.5", "mm/s", AssetHealthStatus.Weak), ("43.5", "°C", AssetHealthStatus.Healthy) }, health.Select(f => ((string)f.Value, f.Metric, f.Status)));
+            Assert.Equal(AssetHealthStatus.Weak, dashboard.Asset.HealthStatus); // the asset's as the list shows it: the worst of its health values
 
             Menu("GoSettings");
             var settings = Page<ISettingsPage, SettingsViewModel>();
@@ -85,17 +86,18 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         }
 
         [Fact]
-        public void Transfer_moves_the_asset_to_another_asset_group_of_the_organization_in_the_cloud()
+        public void Transfer_moves_the_asset_to_the_other_asset_group_its_organization_starts_with_in_the_cloud()
         {
-            var organization = (int)JObject.Parse(Post("User/Organization", new { organizationName = "Acme" }))["organizationID"];
-            PostAsset("Fan 7", organization, 42);
-            var dashboard = OpenDashboard("Fan 8", organization);
+            var organization = (int)JObject.Parse(Post("User/Organization", new { organizationName = "Acme" }, "carl@example.com"))["organizationID"];
+            var groups = Cloud($"AssetGroup?organizationId={organization}").Select(g => (int)g["assetGroupID"]).ToList();
+            Post("api/v3/assets", new { uniqueID = Guid.NewGuid(), organizationID = organization, assetName = "Fan 8", assetTypeID = 1, sensorTypeID = 1, sensorIdentifier = "SN-Fan8", assetGroupID = groups[0] });
+            var dashboard = ShowDashboard("Fan 8");
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.TransferAsset));
             var transfer = Page<ITransferAssetPage, TransferAssetViewModel>();
             Until(() => transfer.AssetGroups?.Any() == true);
-            transfer.SelectedAssetGroup = transfer.AssetGroups.Single(g => g.AssetGroupID == 42);
+            transfer.SelectedAssetGroup = transfer.AssetGroups.Single();
             transfer.Commands["Transfer"].Execute(null);
-            Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetName"] == "Fan 8" && (int?)a["assetGroupID"] == 42));
+            Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetName"] == "Fan 8" && (int?)a["assetGroupID"] == groups[1]));
         }
 
         [Fact]

@@ -102,20 +102,22 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             }
         }
 
-        [Fact]
-        public void AddAsset_CommissionsThePairedSensorToANewAssetTheCloudKeeps()
+        [Theory]
+        [InlineData("6006", "2")]
+        [InlineData("6026", "1")] // the optional parameters shown too: the mounting is kept
+        public void AddAsset_CommissionsThePairedSensorToANewAssetTheCloudKeeps(string number, string optionalParameters)
         {
-            var sensor = CommissionableSensor("S7C0000016006").Answer(Hex.ToBytes("21 2A"), Hex.ToBytes("22 00"));
+            var sensor = CommissionableSensor("S7C000001" + number).Answer(Hex.ToBytes("21 2A"), Hex.ToBytes("22 00"));
             try
             {
                 PostAsset("Group keeper", 1, 7);
                 PostPlant("Riverside", 1);
-                RegisterSensor("S7C000001-6006", 1, "0");
+                RegisterSensor("S7C000001-" + number, 1, "0");
                 StartToAssetList();
                 Menu("AddAsset");
                 var scan = Page<ISensorScanPage, SensorScanViewModel>();
-                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016006"));
-                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016006"));
+                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C000001" + number));
+                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C000001" + number));
                 var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
                 Until(() => info.AssetGroupList?.Any(g => Equals(g.Id, 7)) == true && info.PlantList?.Any(p => p.Label == "Riverside") == true);
                 (info.AssetName, info.SerialNumber) = ("Pump motor 6", "3GZF500730-123");
@@ -138,6 +140,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 var nameplate = Page<ISetNameplatePage, SetNameplateViewModel>();
                 Until(() => nameplate.NameplateList != null);
                 Assert.Equal("400", nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").PrimaryValue);
+                Until(() => nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").SuggestedPrimaryValues?.SequenceEqual(new[] { "230", "400", "690" }) == true); // those for its 50 Hz
                 nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_DSBearing").PrimaryValue = "6320";
                 nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").PrimaryValue = "400000";
                 nameplate.Commands["Done"].Execute(null);
@@ -146,13 +149,19 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Assert.Contains("Voltage: 1 to 99999 V", Screen());
                 nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").PrimaryValue = "690";
                 nameplate.Commands["Done"].Execute(null);
-                Answer("Dialog title optional parameters", "2");
+                Answer("Dialog title optional parameters", optionalParameters);
+                if (optionalParameters == "1")
+                {
+                    Until(() => nameplate.NameplateList.Any(p => p.PropertyType == "ShaftRotationType"));
+                    nameplate.Commands["Done"].Execute(null);
+                    nameplate.Commands["Done"].Execute(null);
+                }
                 Answer("Add asset success title", "Done", 60);
                 Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var written = sensor.Written.SkipWhile(w => !w.Take(2).SequenceEqual(Hex.ToBytes("21 2A"))).Skip(1).TakeWhile(w => w[0] != 0x24).SelectMany(f => f.Skip(4)).ToArray();
                 Assert.Contains("6320", Encoding.ASCII.GetString(written));
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump motor 6");
-                Assert.Equal(("S7C000001-6006", "FootMount"), ((string)asset["sensor"]["sensorIdentifier"],
+                Assert.Equal(("S7C000001-" + number, "FootMount"), ((string)asset["sensor"]["sensorIdentifier"],
                     (string)asset["assetProperties"].Single(p => (string)p["assetPropertyType"] == "AssetMountingType")["assetPropertyValue"]));
                 Until(() => Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump motor 6")["assetPictures"].Any(p => (string)p["pictureType"] == "AssetImage"));
             }
@@ -163,7 +172,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         }
 
         [Fact]
-        public void Dashboard_LoadMeasurement_ReadsTheSensorsTrendAndPostsItToTheCloud()
+        public void Dashboard_LoadMeasurement_ReadsTheSensorsTrendAndFirmwareVersionAndPostsThemToTheCloud()
         {
             var measured = DateTimeOffset.UtcNow.AddMinutes(-10).ToUnixTimeSeconds();
             var sensor = MeasuringSensor("S7C0000016007", (int)measured);
@@ -171,7 +180,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             {
                 RegisterSensor("S7C000001-6007", 1, "0");
                 using (var client = Client())
-                    client.PostAsync(Url + "api/v3/assets", new StringContent($"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Motor 7\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6007\",\"firmWareVersion\":\"2.7.1\"}}",
+                    client.PostAsync(Url + "api/v3/assets", new StringContent($"{{\"uniqueID\":\"{Guid.NewGuid()}\",\"organizationID\":1,\"assetName\":\"Motor 7\",\"assetTypeID\":1,\"sensorTypeID\":1,\"sensorIdentifier\":\"S7C000001-6007\",\"firmWareVersion\":\"2.8.0\"}}",
                         Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
                 StartToAssetList();
                 var list = (AssetListViewModel)Navigation.CurrentViewModel;
@@ -188,6 +197,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 var operational = (IEnumerable<DRAVEVIO.SmartSensor.Logic.Model.Dashboard.DashboardDataField>)dashboard.DashboardCards
                     .Single(c => c.Type == DRAVEVIO.SmartSensor.Logic.Model.Dashboard.DashboardCardType.OperationalParameter).DataSource;
                 Until(() => operational.ToList().Any(f => f.Name == "Speed" && f.Value as string == "1485")); // the card shows the new values
+                Until(() => (string)Cloud("api/v1/Assets").Single()["sensor"]["firmwareVersion"] == "2.7.1"); // the version the sensor reports replaces the one the cloud held
             }
             finally
             {

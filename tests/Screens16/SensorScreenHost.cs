@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using System.Threading;
+using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Common.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.ViewModels;
@@ -82,8 +83,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             Popups = DependencyManager.Resolve<PopupManager>();
         }
 
-        /// <summary>Starts the app and answers the first-run popups and pages until the asset list of an organization shows.</summary>
-        protected void StartToAssetList()
+        /// <summary>Starts the app and answers the first-run popups and pages (the tutorial with the units chosen) until the asset list of an organization shows.</summary>
+        protected void StartToAssetList(MeasurementUnitStandard? units = null)
         {
             Start();
             Answer("End user license agreement", "Accept");
@@ -97,7 +98,11 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 if (Popups.OpenPopups.Any())
                     Popups.Answer("1");
                 else if ((page == typeof(ITutorialPage) || page == typeof(ILoginPage)) && done.Add(page))
+                {
+                    if (page == typeof(ITutorialPage) && units != null)
+                        Navigation.CurrentViewModel.Commands["SelectUnitStandart"].Execute(units.Value);
                     Navigation.CurrentViewModel.Commands[page == typeof(ITutorialPage) ? "Done" : "Login"].Execute(null);
+                }
                 return page == typeof(IAssetListPage) && !Popups.OpenPopups.Any() && session.AuthSession?.OrganizationID != null;
             });
             _seen = Screen().Length;
@@ -192,10 +197,12 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 return JArray.Parse(client.GetStringAsync(Url + path).Result);
         }
 
-        protected HttpClient Client()
+        /// <summary>A client of the cloud signed in as the app (client credentials) or as a user of the cloud.</summary>
+        protected HttpClient Client(string user = null)
         {
             var client = new HttpClient();
-            var login = client.PostAsync(Url + "Auth/BearerOAuth2", new StringContent("{\"grant_type\":\"client_credentials\"}", Encoding.UTF8, "application/json")).Result;
+            var grant = user == null ? "{\"grant_type\":\"client_credentials\"}" : $"{{\"grant_type\":\"password\",\"username\":\"{user}\"}}";
+            var login = client.PostAsync(Url + "Auth/BearerOAuth2", new StringContent(grant, Encoding.UTF8, "application/json")).Result;
             var token = JObject.Parse(login.Content.ReadAsStringAsync().Result)["access_token"].ToString();
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
             return client;

@@ -16,8 +16,8 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Responses
         public bool IsTrustedOrganization { get; set; }
         public bool IsOrganizationAdmin { get; set; }
         public bool IsSuperAdmin { get; set; }
-        public bool? IsAdmin { get; set; }
-        public bool? IsManagedUser { get; set; }
+        public bool? IsAdmin => IsOrganizationAdmin || IsSuperAdmin;
+        public bool? IsManagedUser => UserRegistrationType == UserRegistrationType.ManagedExternalUser;
         public bool IsManagedUserRequestAllowed { get; set; }
         public string FirstName { get; set; }
         public string LastName { get; set; }

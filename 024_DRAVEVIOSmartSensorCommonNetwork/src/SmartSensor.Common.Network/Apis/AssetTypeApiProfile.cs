@@ -18,10 +18,12 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Apis
 
 			CreateMap<DataTransferObjects.Measurement.MeasurementTypeDTO, MeasurementType>();
 			CreateMap<PackageDropConfigurationProfileDTO, ConfigurationProfile>();
+			CreateMap<DataTransferObjects.Firmware.FirmwareMeasurementTypeResponseDTO, FirmwareMeasurementTypeResponse>();
 
 			CreateMap<DataTransferObjects.Sensor.SensorPropertyValueResponseDTO, SensorPropertyValueResponse>();
 
 			CreateMap<AssetPropertySuggestedValueDTO, AssetPropertySuggestedValue>();
+			CreateMap<DataTransferObjects.Asset.AssetPropertyValueResponseDTO, AssetPropertyValueResponse>();
 			CreateMap<DataTransferObjects.Asset.AssetPropertyValueRequestDTO, DataModels.Requests.AssetPropertyValueRequest>();
 			CreateMap<DataTransferObjects.Measurement.MeasurementUnitGroupDTO, MeasurementUnitGroup>();
 			CreateMap<AssetPropertyIdentifierValueDTO, AssetPropertyIdentifierValue>();

@@ -73,6 +73,7 @@ namespace DRAVEVIO.DataTransferObjects.AssetType
         public string assetTypeName { get; set; }
         public string assetTypeDescription { get; set; }
         public object connectionData { get; set; }
+        public IList<Firmware.FirmwareMeasurementTypeResponseDTO> measurementTypes { get; set; }
     }
 
     public class PackageDropFirmwareResponseDTO : BaseDTO
@@ -88,6 +89,9 @@ namespace DRAVEVIO.DataTransferObjects.AssetType
 
     public class AssetPropertySuggestedValueDTO : BaseDTO
     {
+        public string assetPropertyType { get; set; }
+        public string assetPropertyValue { get; set; }
+        public IList<Asset.AssetPropertyValueResponseDTO> relatedProperties { get; set; }
     }
 
     public class IndustryTypeDTO : BaseDTO
