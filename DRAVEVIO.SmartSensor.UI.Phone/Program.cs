@@ -32,7 +32,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
             string line = string.Empty;
             while (!navigation.IsExitRequested && line != null && line.Trim() != "quit")
             {
-                if (line.Trim() == "back")
+                if (line.Trim() == "back" && !popups.OpenPopups.Any())
                     navigation.RequestBack();
                 else if (line.Trim().Length > 0 && !popups.Answer(line))
                     Apply(navigation.IsNavigationMenuShown ? navigation.NavigationMenu : navigation.CurrentViewModel, line.Trim());

@@ -1,5 +1,7 @@
 using System;
 using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Threading;
 using System.Threading.Tasks;
 using DRAVEVIO.SmartSensor.Common.DataModels.Contracts;
 using DRAVEVIO.SmartSensor.Common.Network.Contracts;
@@ -40,7 +42,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.NetworkManager
 
         internal static TApi CreateApi<TApi>(string apiUrl)
         {
-            var client = new HttpClient
+            var client = new HttpClient(new SessionTokenHandler())
             {
                 BaseAddress = new Uri(apiUrl)
             };
@@ -50,6 +52,24 @@ namespace DRAVEVIO.SmartSensor.Common.Network.NetworkManager
                 AuthorizationHeaderValueGetter = (request, token) => new ValueTask<string>(SessionStore?.AuthSession?.AuthToken ?? string.Empty)
             };
             return RestService.For<TApi>(client, settings);
+        }
+
+        /// <summary>
+        /// Sends the session's token with every call: the /api/vN interfaces (IAssetApi) declare no Authorization header.
+        /// </summary>
+        private class SessionTokenHandler : DelegatingHandler
+        {
+            public SessionTokenHandler() : base(new HttpClientHandler())
+            {
+            }
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                var token = SessionStore?.AuthSession?.AuthToken;
+                if (request.Headers.Authorization == null && !string.IsNullOrEmpty(token))
+                    request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+                return base.SendAsync(request, cancellationToken);
+            }
         }
 
         /// <summary>
