@@ -153,7 +153,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils
     using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 
     /// <summary>
-    /// Commissioning rules of a sensor type that has no own ones: every step is shown, the sensor id comes from its activation QR code.
+    /// Commissioning rules of a sensor type that has no own ones: every step is shown (the mounting page where a nameplate builder sets it up), the sensor id comes from its activation QR code.
     /// </summary>
     public class SensorCommissioningDefault : ISensorCommissioning
     {
@@ -166,7 +166,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils
 
         public virtual bool IsAddPlantEnabled => true;
 
-        public virtual bool IsMountingSettingsEnabled => true;
+        public virtual bool IsMountingSettingsEnabled => DependencyManager.IsSupported<INameplateModelBuilder>(Key);
 
         public virtual bool IsVerificationRequired => true;
 
