@@ -21,7 +21,8 @@ namespace SmartSensorCloud
                 var measurementTypes = MeasurementTypes();
                 foreach (var sensorType in packageDrop.sensorTypes ?? new List<PackageDropSensorTypeDTO>())
                     foreach (var profile in sensorType.configurationProfiles ?? new List<PackageDropConfigurationProfileDTO>())
-                        profile.measurementTypes = measurementTypes.GetValueOrDefault(sensorType.sensorTypeID)?.ToList<FirmwareMeasurementTypeResponseDTO>(); // its sensor type's measurement types
+                        profile.measurementTypes = measurementTypes.GetValueOrDefault(sensorType.sensorTypeID)?.Where(p => p.assetTypeID == profile.assetTypeID)
+                            .ToList<FirmwareMeasurementTypeResponseDTO>(); // its sensor type's measurement types on its asset type
                 return Json(packageDrop);
             });
         }
