@@ -100,6 +100,18 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Network
         }
 
         [Fact]
+        public async Task AssetCallsCarryTheSessionToken() // IAssetApi declares no Authorization header
+        {
+            var session = await SignInAsync();
+            session.AuthToken = "expired";
+            ApiError failed = null;
+
+            await _invoker.InvokeAsync(AssetApi.GetAssets(session.OrganizationID).OnFailure(e => failed = e));
+
+            Assert.Equal(ApiErrorCode.Unauthorized, failed?.ErrorCode);
+        }
+
+        [Fact]
         public async Task OfflineAddPlantIsQueuedForSync()
         {
             await SignInAsync();
