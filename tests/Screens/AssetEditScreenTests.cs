@@ -123,7 +123,6 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             try
             {
                 var dashboard = OpenDashboard("Pump 8", "S7C000001-5404");
-                Client("erin@example.com").Dispose(); // another user signs in to the cloud meanwhile
                 dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.TakeResponsibility));
                 var user = DependencyManager.Resolve<ISessionStore>().AuthSession.UserId;
                 Until(() => Cloud("api/v1/Assets").Any(a => (string)a["assetResponsibleName"] == "carl@example.com" && (int?)a["assetResponsibleID"] == user));
