@@ -25,17 +25,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
             {
                 PostPlant("Riverside", 1);
                 RegisterSensor("A1-A1B2C3D4F1", 4, "0");
-                StartToAssetList();
-                Menu("AddAsset");
-                var scan = Page<ISensorScanPage, SensorScanViewModel>();
-                Until(() => scan.NearbyDevices.Any(d => d.Name == "A1-A1B2C3D4F1"));
-                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name == "A1-A1B2C3D4F1"));
-                var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
-                Until(() => info.AssetGroupList?.Any() == true && info.PlantList?.Any(p => p.Label == "Riverside") == true);
-                (info.AssetName, info.SerialNumber) = ("Pump room", "AMB-0001");
-                info.SelectedAssetGroup = info.AssetGroupList.First();
-                info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == "Riverside"));
-                info.Commands["Done"].Execute(null);
+                PairFromAddAssetScan("A1-A1B2C3D4F1");
+                CompleteAssetInfo("Pump room", "AMB-0001");
                 Answer("Add asset success title", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump room");

@@ -106,19 +106,10 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
         {
             PostPlant("Riverside", 1);
             RegisterSensor(sensorId, sensorTypeId, "0");
-            StartToAssetList();
-            Menu("AddAsset");
-            var scan = Page<ISensorScanPage, SensorScanViewModel>();
-            Until(() => scan.NearbyDevices.Any(d => d.Name == sensorId));
-            scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name == sensorId));
+            PairFromAddAssetScan(sensorId);
             if (profile != null)
                 Answer("Configuration profile", profile, 60);
-            var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
-            Until(() => info.AssetGroupList?.Any(g => g.Id != null) == true && info.PlantList?.Any(p => p.Label == "Riverside") == true);
-            (info.AssetName, info.SerialNumber) = (assetName, "SN-" + sensorId);
-            info.SelectedAssetGroup = info.AssetGroupList.First(g => g.Id != null);
-            info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == "Riverside"));
-            info.Commands["Done"].Execute(null);
+            CompleteAssetInfo(assetName, "SN-" + sensorId);
             if (nameplatePage != null)
             {
                 var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();

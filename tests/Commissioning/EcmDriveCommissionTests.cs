@@ -60,17 +60,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
             {
                 PostPlant("Riverside", 1);
                 RegisterSensor("12345678931", 7, "0");
-                StartToAssetList();
-                Menu("AddAsset");
-                var scan = Page<ISensorScanPage, SensorScanViewModel>();
-                Until(() => scan.NearbyDevices.Any(d => d.Name == "12345678931"));
-                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name == "12345678931"));
-                var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
-                Until(() => info.AssetGroupList?.Any() == true && info.PlantList?.Any(p => p.Label == "Riverside") == true);
-                (info.AssetName, info.SerialNumber) = ("Drive 7", "12345678931");
-                info.SelectedAssetGroup = info.AssetGroupList.First();
-                info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == "Riverside"));
-                info.Commands["Done"].Execute(null);
+                PairFromAddAssetScan("12345678931");
+                CompleteAssetInfo("Drive 7", "12345678931");
                 Answer("Add asset success title", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Drive 7");

@@ -32,19 +32,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
             {
                 PostPlant("Riverside", 1);
                 RegisterSensor("20310002", 3, "0");
-                StartToAssetList();
-                Menu("AddAsset");
-                var scan = Page<ISensorScanPage, SensorScanViewModel>();
-                Until(() => scan.NearbyDevices.Any(d => d.Name == "20310002"));
-                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name == "20310002"));
+                PairFromAddAssetScan("20310002");
                 Answer("Configuration profile", "Gearing");
-                var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
-                Until(() => info.AssetGroupList?.Any(g => g.Label?.StartsWith("Group ") == true) == true && info.PlantList?.Any(p => p.Label == "Riverside") == true);
-                Assert.Equal(AssetTypeId.Gearing, info.AssetType);
-                (info.AssetName, info.SerialNumber) = ("Kiln gear 2", "GR-0002");
-                info.SelectedAssetGroup = info.AssetGroupList.First(g => g.Label?.StartsWith("Group ") == true);
-                info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == "Riverside"));
-                info.Commands["Done"].Execute(null);
+                Assert.Equal(AssetTypeId.Gearing, CompleteAssetInfo("Kiln gear 2", "GR-0002").AssetType);
                 var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
                 Until(() => mounting.MountingImage != null);
                 foreach (var (page, value) in new[] { (0, "FootMount"), (1, "Right"), (2, "Landscape") })

@@ -51,17 +51,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
             {
                 PostPlant("Riverside", 1);
                 RegisterSensor("G7C000002-8101", 8, "0");
-                StartToAssetList();
-                Menu("AddAsset");
-                var scan = Page<ISensorScanPage, SensorScanViewModel>();
-                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "G7C0000028101"));
-                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "G7C0000028101"));
-                var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
-                Until(() => info.AssetGroupList?.Any() == true && info.PlantList?.Any(p => p.Label == "Riverside") == true);
-                (info.AssetName, info.SerialNumber) = ("Fan 1", "FAN-0001");
-                info.SelectedAssetGroup = info.AssetGroupList.First();
-                info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == "Riverside"));
-                info.Commands["Done"].Execute(null);
+                PairFromAddAssetScan("G7C0000028101");
+                CompleteAssetInfo("Fan 1", "FAN-0001");
                 var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
                 Until(() => mounting.MountingImage != null);
                 foreach (var (page, value) in new[] { (0, "FlangeMount"), (1, "Left"), (2, "Portrait") })

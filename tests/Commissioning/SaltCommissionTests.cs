@@ -31,18 +31,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
             {
                 PostPlant("Riverside", 1);
                 RegisterSensor("SALTA1B2C3D4E571", 14, "0");
-                StartToAssetList();
-                Menu("AddAsset");
-                var scan = Page<ISensorScanPage, SensorScanViewModel>();
-                Until(() => scan.NearbyDevices.Any(d => d.Name == "SALTA1B2C3D4E571"));
-                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name == "SALTA1B2C3D4E571"));
-                var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
-                Until(() => info.AssetGroupList?.Any(g => g.Label?.StartsWith("Group ") == true) == true && info.PlantList?.Any(p => p.Label == "Riverside") == true);
-                Assert.Equal(AssetTypeId.MovingPart, info.AssetType);
-                (info.AssetName, info.SerialNumber) = ("Fan bearing lubricator", "LUB-0071");
-                info.SelectedAssetGroup = info.AssetGroupList.First(g => g.Label?.StartsWith("Group ") == true);
-                info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == "Riverside"));
-                info.Commands["Done"].Execute(null);
+                PairFromAddAssetScan("SALTA1B2C3D4E571");
+                Assert.Equal(AssetTypeId.MovingPart, CompleteAssetInfo("Fan bearing lubricator", "LUB-0071").AssetType);
                 var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
                 Until(() => mounting.MountingImage != null);
                 foreach (var (page, value) in new[] { (0, "FootMount"), (1, "Left"), (2, "Portrait") })

@@ -29,17 +29,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
             {
                 PostPlant("Riverside", 1);
                 RegisterSensor("HMI0051", 12, "0");
-                StartToAssetList();
-                Menu("AddAsset");
-                var scan = Page<ISensorScanPage, SensorScanViewModel>();
-                Until(() => scan.NearbyDevices.Any(d => d.Name == "HMI0051"));
-                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name == "HMI0051"));
-                var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
-                Until(() => info.AssetGroupList?.Any() == true && info.PlantList?.Any(p => p.Label == "Riverside") == true);
-                (info.AssetName, info.SerialNumber) = ("Tank pressure", "TTX-0051");
-                info.SelectedAssetGroup = info.AssetGroupList.First();
-                info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == "Riverside"));
-                info.Commands["Done"].Execute(null);
+                PairFromAddAssetScan("HMI0051");
+                CompleteAssetInfo("Tank pressure", "TTX-0051");
                 Answer("Add asset success title", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Tank pressure");

@@ -77,17 +77,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
             {
                 PostPlant("Riverside", 1);
                 RegisterSensor("P7C000001-6301", 2, "0");
-                StartToAssetList();
-                Menu("AddAsset");
-                var scan = Page<ISensorScanPage, SensorScanViewModel>();
-                Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "P7C0000016301"));
-                scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "P7C0000016301"));
-                var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
-                Until(() => info.AssetGroupList?.Any(g => g.Id != null) == true && info.PlantList?.Any(p => p.Label == "Riverside") == true);
-                (info.AssetName, info.SerialNumber) = ("Pump 6301", "NPK-6301");
-                info.SelectedAssetGroup = info.AssetGroupList.First(g => g.Id != null);
-                info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == "Riverside"));
-                info.Commands["Done"].Execute(null);
+                PairFromAddAssetScan("P7C0000016301");
+                CompleteAssetInfo("Pump 6301", "NPK-6301");
                 var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
                 Until(() => mounting.MountingImage != null);
                 foreach (var (page, value) in new[] { (0, "FlangeMount"), (1, "Top"), (2, "Portrait") })

@@ -114,6 +114,29 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             Navigation.NavigationMenu.Commands[command].Execute(null);
         }
 
+        /// <summary>Starts the app to the add asset scan and pairs the sensor that shows there with the name given (dashes aside).</summary>
+        protected void PairFromAddAssetScan(string sensorName)
+        {
+            StartToAssetList();
+            Menu("AddAsset");
+            var scan = Page<ISensorScanPage, SensorScanViewModel>();
+            Func<string, bool> named = name => name.Replace("-", "") == sensorName.Replace("-", "");
+            Until(() => scan.NearbyDevices.Any(d => named(d.Name)));
+            scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => named(d.Name)));
+        }
+
+        /// <summary>Fills the new asset's info page as the user does (name, serial number, an asset group, the plant) and goes on with Done.</summary>
+        protected SetAssetInfoViewModel CompleteAssetInfo(string assetName, string serialNumber, string plant = "Riverside")
+        {
+            var info = Page<ISetAssetInfoPage, SetAssetInfoViewModel>();
+            Until(() => info.AssetGroupList?.Any(g => g.Label?.StartsWith("Group ") == true) == true && info.PlantList?.Any(p => p.Label == plant) == true);
+            (info.AssetName, info.SerialNumber) = (assetName, serialNumber);
+            info.SelectedAssetGroup = info.AssetGroupList.First(g => g.Label?.StartsWith("Group ") == true);
+            info.Commands["SelectPlant"].Execute(info.PlantList.First(p => p.Label == plant));
+            info.Commands["Done"].Execute(null);
+            return info;
+        }
+
         protected TViewModel Page<TPage, TViewModel>() where TViewModel : class, IPageViewModel
         {
             Until(() => Navigation.CurrentPage == typeof(TPage));
