@@ -112,14 +112,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
             CompleteAssetInfo(assetName, "SN-" + sensorId);
             if (nameplatePage != null)
             {
-                var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
-                Until(() => mounting.MountingImage != null);
-                foreach (var (page, value) in new[] { (0, "FootMount"), (1, "Left"), (2, "Landscape") })
-                {
-                    mounting.Commands["ChangePage"].Execute(page);
-                    mounting.Commands["SetMountingValue"].Execute(value);
-                }
-                mounting.Commands["Done"].Execute(null);
+                CompleteMounting("FootMount", "Left", "Landscape");
                 var nameplate = Page<ISetNameplatePage, SetNameplateViewModel>();
                 Until(() => nameplate.NameplateList != null);
                 nameplatePage(nameplate);

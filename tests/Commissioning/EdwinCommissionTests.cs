@@ -35,14 +35,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 PairFromAddAssetScan("20310002");
                 Answer("Configuration profile", "Gearing");
                 Assert.Equal(AssetTypeId.Gearing, CompleteAssetInfo("Kiln gear 2", "GR-0002").AssetType);
-                var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
-                Until(() => mounting.MountingImage != null);
-                foreach (var (page, value) in new[] { (0, "FootMount"), (1, "Right"), (2, "Landscape") })
-                {
-                    mounting.Commands["ChangePage"].Execute(page);
-                    mounting.Commands["SetMountingValue"].Execute(value);
-                }
-                mounting.Commands["Done"].Execute(null);
+                CompleteMounting("FootMount", "Right", "Landscape");
                 var nameplate = Page<ISetNameplatePage, SetNameplateViewModel>();
                 Until(() => nameplate.NameplateList != null);
                 Assert.Equal(new[] { "Gearing_PartNumber", "Gearing_NominalSpeed" }, nameplate.NameplateList.Select(p => p.PropertyType));

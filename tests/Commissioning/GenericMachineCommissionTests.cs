@@ -53,14 +53,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 RegisterSensor("G7C000002-8101", 8, "0");
                 PairFromAddAssetScan("G7C0000028101");
                 CompleteAssetInfo("Fan 1", "FAN-0001");
-                var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
-                Until(() => mounting.MountingImage != null);
-                foreach (var (page, value) in new[] { (0, "FlangeMount"), (1, "Left"), (2, "Portrait") })
-                {
-                    mounting.Commands["ChangePage"].Execute(page);
-                    mounting.Commands["SetMountingValue"].Execute(value);
-                }
-                mounting.Commands["Done"].Execute(null);
+                CompleteMounting("FlangeMount", "Left", "Portrait");
                 var nameplate = Page<ISetNameplatePage, SetNameplateViewModel>();
                 Until(() => nameplate.NameplateList != null);
                 Assert.Equal(new[] { "Nameplate_Speed", "Nameplate_Power" }, nameplate.NameplateList.Select(p => p.PropertyType));

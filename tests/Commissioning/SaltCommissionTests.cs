@@ -33,14 +33,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 RegisterSensor("SALTA1B2C3D4E571", 14, "0");
                 PairFromAddAssetScan("SALTA1B2C3D4E571");
                 Assert.Equal(AssetTypeId.MovingPart, CompleteAssetInfo("Fan bearing lubricator", "LUB-0071").AssetType);
-                var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
-                Until(() => mounting.MountingImage != null);
-                foreach (var (page, value) in new[] { (0, "FootMount"), (1, "Left"), (2, "Portrait") })
-                {
-                    mounting.Commands["ChangePage"].Execute(page);
-                    mounting.Commands["SetMountingValue"].Execute(value);
-                }
-                mounting.Commands["Done"].Execute(null);
+                CompleteMounting("FootMount", "Left", "Portrait");
                 var nameplate = Page<ISetNameplatePage, SetNameplateViewModel>();
                 Until(() => nameplate.NameplateList != null);
                 Assert.Equal("LC1000", nameplate.NameplateList.First(p => p.PropertyType == "SALT_cartridgeCapacity").PrimaryValue);

@@ -79,14 +79,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 RegisterSensor("P7C000001-6301", 2, "0");
                 PairFromAddAssetScan("P7C0000016301");
                 CompleteAssetInfo("Pump 6301", "NPK-6301");
-                var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
-                Until(() => mounting.MountingImage != null);
-                foreach (var (page, value) in new[] { (0, "FlangeMount"), (1, "Top"), (2, "Portrait") })
-                {
-                    mounting.Commands["ChangePage"].Execute(page);
-                    mounting.Commands["SetMountingValue"].Execute(value);
-                }
-                mounting.Commands["Done"].Execute(null);
+                CompleteMounting("FlangeMount", "Top", "Portrait");
                 var nameplate = Page<ISetNameplatePage, SetNameplateViewModel>();
                 Until(() => nameplate.NameplateList != null);
                 Assert.Equal(("NPK 65-200", "400", "Channel impeller"), (nameplate.NameplateList.First(p => p.PropertyType == "PumpModel").PrimaryValue,

@@ -137,6 +137,19 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             return info;
         }
 
+        /// <summary>Sets the mounting page's three values page by page, as the user does, and goes on with Done.</summary>
+        protected void CompleteMounting(string mountingType, string terminalBoxPosition, string orientation)
+        {
+            var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
+            Until(() => mounting.MountingImage != null);
+            foreach (var (page, value) in new[] { mountingType, terminalBoxPosition, orientation }.Select((value, page) => (page, value)))
+            {
+                mounting.Commands["ChangePage"].Execute(page);
+                mounting.Commands["SetMountingValue"].Execute(value);
+            }
+            mounting.Commands["Done"].Execute(null);
+        }
+
         protected TViewModel Page<TPage, TViewModel>() where TViewModel : class, IPageViewModel
         {
             Until(() => Navigation.CurrentPage == typeof(TPage));
