@@ -37,9 +37,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 .Answer(Hex.ToBytes("21 29"), Hex.ToBytes("25 00 00 00"))
                 .Answer(Hex.ToBytes("21 12"), Hex.ToBytes("25 00 01 00"))
                 .Answer(Hex.ToBytes("22 00 40 08"), Hex.ToBytes("23 00 00 00").Concat(trend.Take(16)).ToArray(), Hex.ToBytes("23 00 00 00").Concat(trend.Skip(16)).ToArray());
-            for (var n = 0; n < config.Length; n++)
-                sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
-            return sensor;
+            return SensorJobs.SmartSensorJobTests.AnswerConfiguration(sensor, config);
         }
 
         [Fact]

@@ -50,9 +50,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 .Answer(Hex.ToBytes("21 22"), Hex.ToBytes("25 00 0C"))
                 .Answer(Hex.ToBytes("22 00 80 08"), SensorJobs.SmartSensorJobTests.Frames(Nameplate()));
             var config = new byte[17].Concat(new byte[] { (byte)(SensorUtils.ComputeChecksum(new byte[17]) >> 8), (byte)SensorUtils.ComputeChecksum(new byte[17]) }).ToArray();
-            for (var n = 0; n < config.Length; n++)
-                sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
-            return sensor;
+            return SensorJobs.SmartSensorJobTests.AnswerConfiguration(sensor, config);
         }
 
         [Fact]

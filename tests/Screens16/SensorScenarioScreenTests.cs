@@ -104,8 +104,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 .Answer(Hex.ToBytes("21 22"), Hex.ToBytes("25 00 0C")).Answer(Hex.ToBytes("21 2A"), Hex.ToBytes("22 00")).Answer(Hex.ToBytes("21 4A"), Hex.ToBytes("22 00"));
             var crc = DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Utils.SensorUtils.ComputeChecksum(new byte[17]);
             var config = new byte[17].Concat(new[] { (byte)(crc >> 8), (byte)crc }).ToArray();
-            for (var n = 0; n < config.Length; n++)
-                sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
+            SensorJobs.SmartSensorJobTests.AnswerConfiguration(sensor, config);
             try
             {
                 PostAsset("Group keeper", 1, 7);

@@ -33,9 +33,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         {
             var sensor = SensorJobs.SmartSensorJobTests.Sensor(name).Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00")).Answer(Hex.ToBytes("21 4A"), Hex.ToBytes("22 00")).Answer(Hex.ToBytes("85"), Hex.ToBytes("80 00")).Answer(Hex.ToBytes("65"), Hex.ToBytes("64 00")).Answer(Hex.ToBytes("63"), Hex.ToBytes("64 00 01 02 03 04 05 06 07 08"));
             var config = new byte[17].Concat(new byte[] { (byte)(SensorUtils.ComputeChecksum(new byte[17]) >> 8), (byte)SensorUtils.ComputeChecksum(new byte[17]) }).ToArray();
-            for (var n = 0; n < config.Length; n++)
-                sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
-            return sensor;
+            return SensorJobs.SmartSensorJobTests.AnswerConfiguration(sensor, config);
         }
 
         /// <summary>The configuration the sensor was given: the frames written after the configuration write command.</summary>

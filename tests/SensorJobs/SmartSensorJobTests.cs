@@ -112,6 +112,14 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
             return data.Concat(new[] { (byte)(crc >> 8), (byte)crc }).ToArray();
         }
 
+        /// <summary>Answers a sensor's configuration reads: the read from offset n gets the configuration's bytes from n on (16 at most).</summary>
+        internal static SimulatedDevice AnswerConfiguration(SimulatedDevice sensor, byte[] config)
+        {
+            for (var n = 0; n < config.Length; n++)
+                sensor.Answer(new byte[] { 0x22, 0x00, 0x00, 0x09, 0x00, (byte)n }, new byte[] { 0x23, 0x00, 0x00, 0x00 }.Concat(config.Skip(n).Take(16)).ToArray());
+            return sensor;
+        }
+
         /// <summary>Lvdau response frames: header 0x23, status, sequence number (little endian), up to 16 bytes of data.</summary>
         internal static byte[][] Frames(byte[] data) => Enumerable.Range(0, (data.Length + 15) / 16)
             .Select(i => new byte[] { 0x23, 0x00, (byte)i, 0x00 }.Concat(data.Skip(i * 16).Take(16)).ToArray()).ToArray();
