@@ -1,8 +1,14 @@
 // Stand-in for the MSR (MACHsense-R) sensor's own web service, which the phone reaches after joining the sensor's WiFi network.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 
@@ -14,7 +20,6 @@ namespace MSRDevice
         private readonly string _serialNumber;
         private readonly string _password;
         private string _token;
-        private int _nextAssetId = 1;
 
         public MSRDeviceService(string address, string serialNumber, string password)
         {
@@ -97,10 +102,15 @@ namespace MSRDevice
                     Reply(context, 200, null);
                     return;
                 case "POST /Asset":
+                    // as the sensor does with the platform's API key: the asset made in the cloud, the cloud's asset answered (its empty values left out)
                     var asset = body.AsObject().DeepClone().AsObject();
-                    asset["AssetID"] = _nextAssetId++;
+                    asset["uniqueID"] = Guid.NewGuid().ToString();
+                    asset["sensorTypeID"] = 6;
+                    asset["sensorIdentifier"] = _serialNumber;
+                    asset["firmWareVersion"] = DeviceInfo["FirmwareVersion"].DeepClone();
+                    asset["configurationProfileIDs"] = new JsonArray(body["ConfigurationProfileID"]?.DeepClone());
+                    asset = WithoutNulls(Cloud(HttpMethod.Post, "api/v3/assets", asset)).AsObject();
                     asset["SensorIdentifier"] = _serialNumber;
-                    asset["ConfigurationProfiles"] = new JsonArray(new JsonObject { ["ConfigurationProfileID"] = body["ConfigurationProfileID"]?.DeepClone() });
                     DeviceInfo["IsCommissioned"] = true;
                     Reply(context, 200, asset);
                     return;
@@ -109,6 +119,10 @@ namespace MSRDevice
                     return;
                 case "POST /Write_NamePlate":
                     Nameplate = body.DeepClone();
+                    var assetId = (int?)body["Machine"]?["AssetId"] ?? 0;
+                    if (DeviceInfo["Platform"] != null && assetId != 0)
+                        Cloud(HttpMethod.Put, $"api/v2/assets/{assetId}", new JsonObject { ["assetProperties"] = new JsonArray(NameplateProperties.Where(p => !string.IsNullOrEmpty(body["Machine"][p.Key]?.ToString()))
+                            .Select(p => (JsonNode)new JsonObject { ["assetPropertyType"] = p.Value, ["assetPropertyValue"] = body["Machine"][p.Key].GetValueKind() == JsonValueKind.Number ? ((double)body["Machine"][p.Key]).ToString(CultureInfo.InvariantCulture) : body["Machine"][p.Key].ToString() }).ToArray()) });
                     Reply(context, 200, JsonValue.Create("OK"));
                     return;
                 case "GET /TriggerMeasurement":
@@ -126,6 +140,36 @@ namespace MSRDevice
             }
 
             Reply(context, 401, null);
+        }
+
+        /// <summary>The nameplate's machine values as the cloud's asset properties of a motor.</summary>
+        private static readonly Dictionary<string, string> NameplateProperties = new Dictionary<string, string>
+        {
+            ["Voltage"] = "Nameplate_Voltage", ["Current"] = "Nameplate_Current", ["Speed"] = "Nameplate_Speed", ["PowerFact"] = "Nameplate_PowerFact",
+            ["Power"] = "Nameplate_Power", ["LineFrequency"] = "Nameplate_LineFrequency", ["ShaftRotationType"] = "ShaftRotationType",
+            ["DSBearing"] = "Nameplate_DSBearing", ["NDSBearing"] = "Nameplate_NDSBearing"
+        };
+
+        /// <summary>A call to the cloud the app set (its URL and API key), as the sensor makes it.</summary>
+        private JsonNode Cloud(HttpMethod method, string path, JsonNode content)
+        {
+            using (var client = new HttpClient())
+            {
+                var request = new HttpRequestMessage(method, (string)DeviceInfo["Platform"]["Url"] + path) { Content = new StringContent(content.ToJsonString(), Encoding.UTF8, "application/json") };
+                request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", (string)DeviceInfo["Platform"]["ApiKey"]);
+                return JsonNode.Parse(client.Send(request).EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        private static JsonNode WithoutNulls(JsonNode node)
+        {
+            if (node is JsonObject item)
+                foreach (var property in item.ToList())
+                    if (property.Value == null) item.Remove(property.Key);
+                    else WithoutNulls(property.Value);
+            else if (node is JsonArray items)
+                foreach (var element in items) WithoutNulls(element);
+            return node;
         }
 
         private bool IsAuthorized(HttpListenerRequest request)
