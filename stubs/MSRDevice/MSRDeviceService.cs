@@ -121,8 +121,7 @@ namespace MSRDevice
                     Nameplate = body.DeepClone();
                     var assetId = (int?)body["Machine"]?["AssetId"] ?? 0;
                     if (DeviceInfo["Platform"] != null && assetId != 0)
-                        Cloud(HttpMethod.Put, $"api/v2/assets/{assetId}", new JsonObject { ["assetProperties"] = new JsonArray(NameplateProperties.Where(p => !string.IsNullOrEmpty(body["Machine"][p.Key]?.ToString()))
-                            .Select(p => (JsonNode)new JsonObject { ["assetPropertyType"] = p.Value, ["assetPropertyValue"] = body["Machine"][p.Key].GetValueKind() == JsonValueKind.Number ? ((double)body["Machine"][p.Key]).ToString(CultureInfo.InvariantCulture) : body["Machine"][p.Key].ToString() }).ToArray()) });
+                        Cloud(HttpMethod.Put, $"api/v2/assets/{assetId}", new JsonObject { ["assetProperties"] = AssetProperties(body["Machine"]) });
                     Reply(context, 200, JsonValue.Create("OK"));
                     return;
                 case "GET /TriggerMeasurement":
@@ -149,6 +148,16 @@ namespace MSRDevice
             ["Power"] = "Nameplate_Power", ["LineFrequency"] = "Nameplate_LineFrequency", ["ShaftRotationType"] = "ShaftRotationType",
             ["DSBearing"] = "Nameplate_DSBearing", ["NDSBearing"] = "Nameplate_NDSBearing"
         };
+
+        private static JsonArray AssetProperties(JsonNode machine)
+        {
+            var values = NameplateProperties.Where(p => !string.IsNullOrEmpty(machine[p.Key]?.ToString())).Select(p => (Type: p.Value, Value: machine[p.Key]));
+            return new JsonArray(values.Select(p => (JsonNode)new JsonObject
+            {
+                ["assetPropertyType"] = p.Type,
+                ["assetPropertyValue"] = p.Value.GetValueKind() == JsonValueKind.Number ? ((double)p.Value).ToString(CultureInfo.InvariantCulture) : p.Value.ToString()
+            }).ToArray());
+        }
 
         /// <summary>A call to the cloud the app set (its URL and API key), as the sensor makes it.</summary>
         private JsonNode Cloud(HttpMethod method, string path, JsonNode content)
