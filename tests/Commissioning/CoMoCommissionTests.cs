@@ -142,7 +142,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 Until(() => dashboard.MenuItems != null && dashboard.Asset.SensorRange != DRAVEVIO.SmartSensor.Common.DataModels.Enums.SensorRange.OutOfRange, 60);
                 dashboard.Commands["LoadMeasurement"].Execute(null);
                 var health = (IEnumerable<DashboardDataField>)dashboard.DashboardCards.Single(c => c.Type == DashboardCardType.HealthParameter).DataSource;
-                Until(() => health.ToList().Any(f => f.Name == "SkinTemp" && f.Value as string == "41.5"), 60);
+                Until(() => health.ToList().Any(f => f.Name == "Skin temperature" && f.Value as string == "41.5"), 60);
+                var kpi = Cloud($"Measurement/Value?assetID={(int)asset["assetID"]}&measurementTypes=MagneticFluxIntermediateKPI").Single()["measurements"].Single();
+                Assert.Equal(126, Convert.FromBase64String((string)kpi["measurementValue"]).Length); // the KPI's bytes, as Base64
             }
             finally
             {
@@ -169,7 +171,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 Until(() => dashboard.MenuItems != null && dashboard.Asset.SensorRange != DRAVEVIO.SmartSensor.Common.DataModels.Enums.SensorRange.OutOfRange, 60);
                 dashboard.Commands["LoadMeasurement"].Execute(null);
                 var operational = (IEnumerable<DashboardDataField>)dashboard.DashboardCards.Single(c => c.Type == DashboardCardType.OperationalParameter).DataSource;
-                Until(() => operational.ToList().Any(f => f.Name == "RunningSpeed" && f.Value as string == "2950"), 60);
+                Until(() => operational.ToList().Any(f => f.Name == "Running speed" && f.Value as string == "2950"), 60);
             }
             finally
             {

@@ -18,7 +18,7 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Requests
             return new MeasurementDataField
             {
                 MeasurementTypeCode = measurementTypeCode,
-                Value = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)
+                Value = value is byte[] bytes ? Convert.ToBase64String(bytes) : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)
             };
         }
 
