@@ -195,6 +195,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 var operational = (IEnumerable<DRAVEVIO.SmartSensor.Logic.Model.Dashboard.DashboardDataField>)dashboard.DashboardCards
                     .Single(c => c.Type == DRAVEVIO.SmartSensor.Logic.Model.Dashboard.DashboardCardType.OperationalParameter).DataSource;
                 Until(() => operational.ToList().Any(f => f.Name == "Speed" && f.Value as string == "1485")); // the card shows the new values
+                Assert.NotEqual(DRAVEVIO.SmartSensor.Common.DataModels.Enums.AssetHealthStatus.Undefined, list.Assets.First(a => a.AssetName == "Motor 7").HealthStatus); // the list shows the cloud's health
                 Until(() => (string)Cloud("api/v1/Assets").Single()["sensor"]["firmwareVersion"] == "2.7.1"); // the version the sensor reports replaces the one the cloud held
             }
             finally

@@ -56,7 +56,12 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                     }
                     else // the cloud keeps the measurements now: the asset's latest values come from there
                         await _apiInvoker.InvokeAsync(AssetApi.GetAssets(parameter.Asset.OrganizationID)
-                            .OnSuccess(assets => parameter.Asset.Measurements = assets.FirstOrDefault(p => p.UniqueID == parameter.Asset.UniqueID)?.Measurements ?? parameter.Asset.Measurements));
+                            .OnSuccess(assets =>
+                            {
+                                var asset = assets.FirstOrDefault(p => p.UniqueID == parameter.Asset.UniqueID);
+                                parameter.Asset.Measurements = asset?.Measurements ?? parameter.Asset.Measurements;
+                                parameter.Asset.HealthStatus = asset?.HealthStatus ?? parameter.Asset.HealthStatus;
+                            }));
 
                     await _assetRepository.PutAsync(parameter.Asset);
                     MessagingUtils.Send(parameter.Asset, "AssetUpdated");
