@@ -12,7 +12,7 @@ namespace DRAVEVIO.SmartSensor.Logic.LocalDb
         Clear,
         UpdateAll = Initialize,
         Add = AddOrUpdate,
-        Update = AddOrUpdate,
-        Delete = Remove
+        Update = Remove,
+        Delete = Clear
     }
 }

@@ -87,7 +87,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private void OnAssetRepositoryModified(RepositoryModifyAction action, IEnumerable<AssetExtendedResponse> elements)
         {
-            _isAssetDeleted = action == RepositoryModifyAction.Delete;
+            _isAssetDeleted = action == RepositoryModifyAction.Remove;
         }
 
         #endregion
