@@ -97,7 +97,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens27
             Until(() => dashboard.MenuItems?.Any(i => i.Action == DashboardMenuAction.GroupCalibration) == true);
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.CalibrateRunningState));
             Answer("Calibrate running state title1", "Skip");
-            Shown("<threshold in g>"); // the acceleration RMS it is calibrated on
+            Shown("[threshold in g]"); // the acceleration RMS it is calibrated on
         }
 
         [Theory]
@@ -115,6 +115,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens27
                 Environment.SetEnvironmentVariable("SMARTSENSOR_USER", user);
             }
             PostMonitoredAsset(organization, "Motor M", firmwareVersion: "2.7.1");
+            if (!offered) // an admin's raw data request failed
+                Post("Sensor/Feature", new { sensorIdentifier = $"SN-{"Motor M".GetHashCode():X}", sensorTypeID = 1, features = new[] { new { featureKey = "RawDataCollectionRequest", featureValue = 3 } } });
             var dashboard = ShowDashboard("Motor M");
             Func<DashboardMenuAction[]> actions = () => dashboard.MenuItems.SelectMany(p => p.IsGroup ? p.SubItems : new[] { p }).Select(p => p.Action).ToArray();
             Until(() => actions().Contains(DashboardMenuAction.AddToFavorites));

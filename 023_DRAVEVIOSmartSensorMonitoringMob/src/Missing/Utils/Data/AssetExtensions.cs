@@ -39,7 +39,7 @@ namespace DRAVEVIO.SmartSensor.Common.Utils.Data
 
         public static bool IsRawDataCollectionRequested(this AssetSensorResponse asset)
         {
-            return ParseUtils.ParseBoolean(asset.GetFeature(SensorFeatureConstants.RawDataCollectionRequest)?.FeatureValue?.ToString());
+            return (RawDataCollectionRequestValue)ParseUtils.ParseInt(asset.GetFeature(SensorFeatureConstants.RawDataCollectionRequest)?.FeatureValue?.ToString()) == RawDataCollectionRequestValue.Pending;
         }
 
         /// <summary>
