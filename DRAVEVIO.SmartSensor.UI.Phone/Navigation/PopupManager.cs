@@ -193,7 +193,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Navigation
             Func<double, bool> validateThreshold, Action<DialogResult, string> dialogClosedCallback)
         {
             return Show(title, $"{description}{Environment.NewLine}Threshold: {threshold?.ToString(CultureInfo.InvariantCulture) ?? "-"} {unitSymbol}",
-                new Choice("OK", $"<threshold in {unitSymbol}>", v => double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) && (validateThreshold?.Invoke(d) ?? true) ? null : "The threshold is not valid",
+                new Choice("OK", $"[threshold in {unitSymbol}]", v => string.IsNullOrEmpty(v) || double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) && (validateThreshold?.Invoke(d) ?? true) ? null : "The threshold is not valid",
                     v => dialogClosedCallback?.Invoke(DialogResult.Ok, v)),
                 new Choice("Cancel", null, null, _ => dialogClosedCallback?.Invoke(DialogResult.Cancel, null)));
         }
@@ -305,9 +305,16 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Navigation
         {
             Action<string> Run(string command) => _ =>
             {
+                var open = OpenPopups.Count;
                 viewModel.Commands[command].Execute(null);
                 if (viewModel.IsClosed)
                     closed?.Invoke(viewModel.DialogResult, viewModel.NetworkConfig);
+                else if (OpenPopups.Count > open && OpenPopups.Last() is ConsolePopup message) // the phone's popup shows again once its message is answered
+                    for (var i = 0; i < message.Choices.Count; i++)
+                    {
+                        var answer = message.Choices[i];
+                        message.Choices[i] = new Choice(answer.Label, answer.Hint, answer.Check, v => { answer.Then?.Invoke(v); ShowNetworkConfig(viewModel, closed); });
+                    }
                 else
                     ShowNetworkConfig(viewModel, closed);
             };

@@ -74,6 +74,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             Page<ISensorScanPage, SensorScanViewModel>().Commands["PairByQRCode"].Execute(null);
             Page<IBarcodeScanPage, BarcodeScanViewModel>().Commands["SendActivationCode"].Execute("M1616001");
             Answer("Network configuration", "Done");
+            Answer("Network configuration", "Done LanConfig.AutoDHCP=false");
+            Answer("Message", "OK"); // all fields to be completed
             Answer("Network configuration", "Done LanConfig.AutoDHCP=false LanConfig.IPAddress=10.1.6.16 LanConfig.SubnetMask=255.255.255.0 LanConfig.Gateway=10.1.6.1 LanConfig.Dns1=10.1.6.2 LanConfig.Dns2=10.1.6.3");
             Until(() => sensor.DeviceInfo["Network"] != null);
             Assert.Equal(("10.1.6.16", "10.1.6.1", true), ((string)sensor.DeviceInfo["Network"]["Lan"]["Address"], (string)sensor.DeviceInfo["Network"]["Lan"]["Gateway"], (bool)sensor.DeviceInfo["Network"]["Lan"]["StaticDhcp"]));
