@@ -53,7 +53,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 dashboard.Commands["LoadMeasurement"].Execute(null);
                 Answer("Message", "OK", 60);
                 var health = (IEnumerable<DashboardDataField>)dashboard.DashboardCards.Single(c => c.Type == DashboardCardType.HealthParameter).DataSource;
-                Until(() => health.ToList().Any(f => f.Name == "RMS" && f.Value as string == "2"));
+                Until(() => health.ToList().Any(f => f.Name == "Acceleration RMS" && f.Value as string == "2"));
             }
             finally
             {

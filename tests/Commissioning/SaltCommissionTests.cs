@@ -56,7 +56,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 dashboard.Commands["LoadMeasurement"].Execute(null);
                 Answer("Message", "OK", 60);
                 var health = (IEnumerable<DashboardDataField>)dashboard.DashboardCards.Single(c => c.Type == DashboardCardType.HealthParameter).DataSource;
-                Until(() => health.ToList().Any(f => f.Name == "FillLevel" && f.Value as string == "750"));
+                Until(() => health.ToList().Any(f => f.Name == "Fill level" && f.Value as string == "750"));
             }
             finally
             {

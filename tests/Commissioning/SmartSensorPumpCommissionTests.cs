@@ -96,7 +96,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 Until(() => dashboard.MenuItems != null && dashboard.Asset.SensorRange != DRAVEVIO.SmartSensor.Common.DataModels.Enums.SensorRange.OutOfRange, 60);
                 dashboard.Commands["LoadMeasurement"].Execute(null);
                 var health = (IEnumerable<DashboardDataField>)dashboard.DashboardCards.Single(c => c.Type == DashboardCardType.HealthParameter).DataSource;
-                Until(() => health.ToList().Any(f => f.Name == "PumpTemperature" && f.Value as string == "25.54441"), 60); // the skin temperature the trend gave
+                Until(() => health.ToList().Any(f => f.Name == "Pump temperature" && f.Value as string == "25.54441"), 60); // the skin temperature the trend gave
             }
             finally
             {

@@ -57,13 +57,26 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         }
 
         [Fact]
+        public void The_asset_card_names_the_asset_type_and_the_nameplate_properties_as_the_package_drop_does()
+        {
+            PostMonitoredAsset(1, "Fan 32", assetProperties: new[] { new { assetPropertyType = "Nameplate_Voltage", assetPropertyValue = "400" } });
+            var asset = (DashboardAssetDataSource)ShowDashboard("Fan 32").DashboardCards.Single(c => c.Type == DashboardCardType.Asset).DataSource;
+            Until(() => asset.MandatoryValues.Any());
+            Assert.Equal(("Motor", "Voltage: 400"), (asset.AssetType, asset.MandatoryValues.First().ToString()));
+        }
+
+        [Fact]
         public void Deleting_an_asset_from_its_dashboard_with_a_reason_removes_it_from_the_cloud_and_the_phone()
         {
+            PostMonitoredAsset(1, "Fan 5");
             var dashboard = OpenDashboard("Fan 4");
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.DeleteAsset));
             Answer("Delete Fan 4", "Delete 1 machine scrapped");
             Until(() => !Cloud("api/v1/Assets").Any(a => (string)a["assetName"] == "Fan 4"));
             Until(() => !DependencyManager.Resolve<AssetRepository>().GetAllAsync().Result.Any(a => a.AssetName == "Fan 4"));
+            var listed = DependencyManager.Resolve<MemoryStorage<AssetExtendedResponse>>().Items;
+            Until(() => !listed.Any(a => a.AssetName == "Fan 4"));
+            Assert.Contains(listed, a => a.AssetName == "Fan 5"); // the list drops the deleted asset only
         }
     }
 }

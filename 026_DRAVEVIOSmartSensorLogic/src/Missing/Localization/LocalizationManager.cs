@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 namespace DRAVEVIO.SmartSensor.Logic.Localization
 {
     /// <summary>
-    /// The app's texts, read from the strings resource (English) of this assembly; a missing key reads as itself.
+    /// The app's texts, read from the strings resource (English) of this assembly; a missing key reads as null.
     /// </summary>
     public class LocalizationManager : ILocalization
     {
@@ -27,7 +27,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Localization
         public string GetString(string key)
         {
             if (key == null) return null;
-            return _strings.TryGetValue(key, out var text) ? text : key;
+            return _strings.TryGetValue(key, out var text) ? text : null;
         }
 
         public void ChangeLanguage(string languageCode)

@@ -134,7 +134,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync
 
             if (error.ErrorCode == ApiErrorCode.ResourceNotFound && changeLog.Method != ChangeMethod.Load)
             {
-                _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {_localization.GetString(error.Message)}", JobStatus.Post);
+                _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {_localization.GetString(error.Message) ?? error.Message}", JobStatus.Post);
             }
             // hand held batch data already created cases
             else if (error.ErrorCode == ApiErrorCode.BatchDataAlreadyCreated && changeLog.Type == EntityType.MeasurementPackage)
@@ -143,13 +143,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync
             }
             else
             {
-                _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {_localization.GetString(error.Message)}", JobStatus.Fail);
+                _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {_localization.GetString(error.Message) ?? error.Message}", JobStatus.Fail);
             }
         }
 
         void ISyncJobCallback.OnSyncJobStop(ChangeLog changeLog, string message, ApiError error)
         {
-            _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {_localization.GetString(error.Message)}", JobStatus.Fail);
+            _callback?.OnSyncJobEvent(changeLog, $"{message} {error.ErrorCode} - {_localization.GetString(error.Message) ?? error.Message}", JobStatus.Fail);
             _isSyncing = false;
         }
 
