@@ -9,6 +9,7 @@ using DRAVEVIO.SmartSensor.Common.DataModels.Models;
 using DRAVEVIO.SmartSensor.Common.DataModels.Requests;
 using DRAVEVIO.SmartSensor.Common.DataModels.Responses;
 using DRAVEVIO.SmartSensor.Common.Network.Error;
+using DRAVEVIO.SmartSensor.Common.SDKUtils.Utils;
 using DRAVEVIO.SmartSensor.Common.Utils.Basic;
 using DRAVEVIO.SmartSensor.Common.Utils.Flow;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
@@ -838,7 +839,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         {
             if (!_isCancelled)
             {
-                var messageKey = $"Dialog_Description_Retry_{_parameters.SensorInfo.SensorTypeKey}";
+                var messageKey = $"Dialog_Description_Retry_{_parameters.SensorInfo.SensorTypeKey?.GetCommunicationType()?.ID}";
 
                 if (_writeFwDone && !_bootAfterWriteFwDone)
                     messageKey = "FirmwareUpdate_RetryMessageAfterRebootFail";
