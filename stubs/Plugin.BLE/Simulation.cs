@@ -61,7 +61,7 @@ namespace Plugin.BLE.Simulation
         /// <summary>
         /// Reads devices from a JSON file: { "devices": [ { "name", "id", "rssi", "mtu", "advertisementRecords": [ { "type", "data" } ],
         /// "services": [ { "id", "name", "characteristics": [ { "id", "read", "write", "notify", "value" } ] } ],
-        /// "responses": [ { "write", "notify": [ ... ], "characteristic" } ] } ] }; bytes are hex strings.
+        /// "responses": [ { "write", "notify": [ ... ], "characteristic", "after" } ] } ] }; bytes are hex strings.
         /// </summary>
         public static IList<SimulatedDevice> LoadFile(string path)
         {
@@ -78,7 +78,7 @@ namespace Plugin.BLE.Simulation
                         service.AddCharacteristic(c.Id, c.Read, c.Write, c.Notify, Hex.ToBytes(c.Value));
                 }
                 foreach (var r in d.Responses ?? new List<ResponseEntry>())
-                    device.Answer(Hex.ToBytes(r.Write), r.Characteristic, (r.Notify ?? new List<string>()).Select(Hex.ToBytes).ToArray());
+                    device.AnswerAfter(Hex.ToBytes(r.After), Hex.ToBytes(r.Write), r.Characteristic, (r.Notify ?? new List<string>()).Select(Hex.ToBytes).ToArray());
                 return device;
             }).ToList();
         }
@@ -97,7 +97,7 @@ namespace Plugin.BLE.Simulation
         private class RecordEntry { public AdvertisementRecordType Type { get; set; } public string Data { get; set; } }
         private class ServiceEntry { public Guid Id { get; set; } public string Name { get; set; } public List<CharacteristicEntry> Characteristics { get; set; } }
         private class CharacteristicEntry { public Guid Id { get; set; } public bool Read { get; set; } public bool Write { get; set; } public bool Notify { get; set; } public string Value { get; set; } }
-        private class ResponseEntry { public string Write { get; set; } public List<string> Notify { get; set; } public Guid? Characteristic { get; set; } }
+        private class ResponseEntry { public string Write { get; set; } public List<string> Notify { get; set; } public Guid? Characteristic { get; set; } public string After { get; set; } }
     }
 
     public static class Hex
@@ -183,7 +183,7 @@ namespace Plugin.BLE.Simulation
     public class SimulatedDevice : IDevice
     {
         private readonly List<AdvertisementRecord> _records = new List<AdvertisementRecord>();
-        private readonly List<(byte[] Written, Guid? Characteristic, byte[][] Notifications)> _answers = new List<(byte[], Guid?, byte[][])>();
+        private readonly List<(byte[] Written, Guid? Characteristic, byte[][] Notifications, byte[] After)> _answers = new List<(byte[], Guid?, byte[][], byte[])>();
 
         public SimulatedDevice(Guid id, string name, int rssi = -60)
         {
@@ -230,9 +230,15 @@ namespace Plugin.BLE.Simulation
         /// A write that starts with <paramref name="written"/> is answered with the notifications, in order, on the given
         /// characteristic (default: the notifying characteristic of the written one's service). The first matching answer wins.
         /// </summary>
-        public SimulatedDevice Answer(byte[] written, Guid? notifyCharacteristic, params byte[][] notifications)
+        public SimulatedDevice Answer(byte[] written, Guid? notifyCharacteristic, params byte[][] notifications) => AnswerAfter(null, written, notifyCharacteristic, notifications);
+
+        /// <summary>
+        /// An answer that holds once a write that starts with <paramref name="after"/> was written (null: always), as a sensor answers
+        /// otherwise after, say, its firmware update.
+        /// </summary>
+        public SimulatedDevice AnswerAfter(byte[] after, byte[] written, Guid? notifyCharacteristic, params byte[][] notifications)
         {
-            _answers.Add((written, notifyCharacteristic, notifications));
+            _answers.Add((written, notifyCharacteristic, notifications, after));
             return this;
         }
 
@@ -269,8 +275,9 @@ namespace Plugin.BLE.Simulation
         {
             lock (Written) Written.Add(data);
             var computed = _responder?.Invoke(characteristic.Id, data)?.ToArray();
-            var answer = computed?.Length > 0 ? (data, null, computed)
-                : _answers.FirstOrDefault(a => a.Written.Length <= data.Length && a.Written.SequenceEqual(data.Take(a.Written.Length)));
+            bool Begins(byte[] bytes, byte[] start) => start.Length <= bytes.Length && start.SequenceEqual(bytes.Take(start.Length));
+            var answer = computed?.Length > 0 ? (data, null, computed, null)
+                : _answers.FirstOrDefault(a => Begins(data, a.Written) && (a.After == null || Written.Any(w => Begins(w, a.After))));
             if (answer.Notifications == null) return;
 
             var target = Services.SelectMany(s => s.Characteristics).FirstOrDefault(c => c.Id == answer.Characteristic)
