@@ -60,7 +60,7 @@ namespace SmartSensorCloud
                         asset.sensor.firmwareVersion = edit.firmwareVersion;
                     if (edit.assetProperties != null)
                         asset.assetProperties = asset.assetProperties.Where(p => edit.assetProperties.All(e => e.assetPropertyType != p.assetPropertyType))
-                            .Concat(edit.assetProperties.Select(p => new AssetPropertyValueResponseDTO { assetPropertyType = p.assetPropertyType, assetPropertyValue = p.assetPropertyValue?.ToString() })).ToList();
+                            .Concat(LastPerType(edit.assetProperties)).ToList();
                     asset.lastUpdatedOn = DateTime.UtcNow;
                     return Json(Served(asset, firmwareFolder));
                 });
@@ -68,6 +68,8 @@ namespace SmartSensorCloud
             app.MapDelete("/api/v2/assets/{assetID}", (int assetID) => WithAsset(assetID, asset =>
             {
                 store.Assets.Remove(asset);
+                if (asset.sensor != null && store.Sensors.TryGetValue(asset.sensor.sensorIdentifier, out var sensor))
+                    sensor.isCommissioned = false; // a deleted asset frees its sensor
                 return Results.Ok();
             }));
             app.MapPost("/api/v1/Assets/{assetID}/Pictures", async (int assetID, HttpRequest request) =>
@@ -75,6 +77,12 @@ namespace SmartSensorCloud
                 var add = await Body<AssetPictureRequestDTO>(request);
                 return WithAsset(assetID, asset =>
                 {
+                    if (add.pictureType is AssetPictureType.AssetImage or AssetPictureType.NameplateImage) // one picture per default type: the new one replaces the earlier
+                        foreach (var earlier in asset.assetPictures.Where(p => p.pictureType == add.pictureType).ToList())
+                        {
+                            store.Files.Remove("pictures/" + earlier.uniqueId);
+                            asset.assetPictures.Remove(earlier);
+                        }
                     store.Files["pictures/" + add.uniqueId] = Convert.FromBase64String(add.fileContent ?? string.Empty);
                     var picture = new AssetPictureResponseDTO
                     {
@@ -176,8 +184,7 @@ namespace SmartSensorCloud
             asset.locationLatitude = add.locationLatitude;
             asset.locationLongitude = add.locationLongitude;
             asset.organization = new UserOrganizationResponseDTO { organizationID = add.organizationID, organizationName = OrganizationName(store, add.organizationID) };
-            asset.assetProperties = (add.assetProperties ?? new List<AssetPropertyValueRequestDTO>())
-                .Select(p => new AssetPropertyValueResponseDTO { assetPropertyType = p.assetPropertyType, assetPropertyValue = p.assetPropertyValue?.ToString() }).ToList();
+            asset.assetProperties = LastPerType(add.assetProperties ?? new List<AssetPropertyValueRequestDTO>()).ToList();
             asset.lastUpdatedOn = DateTime.UtcNow;
             asset.configurationProfiles = ConfigurationProfiles(add.configurationProfileIDs);
             asset.isMonitored = !string.IsNullOrEmpty(add.sensorIdentifier);
@@ -187,6 +194,10 @@ namespace SmartSensorCloud
             }
             return asset;
         }
+
+        /// <summary>The asset's properties as the cloud keeps them: one value per property type, the last one the request gives.</summary>
+        private static IEnumerable<AssetPropertyValueResponseDTO> LastPerType(IEnumerable<AssetPropertyValueRequestDTO> properties) =>
+            properties.GroupBy(p => p.assetPropertyType).Select(p => new AssetPropertyValueResponseDTO { assetPropertyType = p.Key, assetPropertyValue = p.Last().assetPropertyValue?.ToString() });
 
         private static IResult Favourite(AssetExtendedResponseDTO asset, bool isFavourite)
         {

@@ -251,7 +251,7 @@ namespace SmartSensorCloud
                 var eventLog = FindEvent(store, comment.eventLogID);
                 if (eventLog == null)
                     return NotFound("Event log not found");
-                eventLog.comments.Add(NewComment(comment.comment));
+                eventLog.comments.Add(NewComment(store, comment.comment));
                 return Results.Ok();
             });
             app.MapPost("/EventLog/SupportRequest", async (HttpRequest request) =>
@@ -263,7 +263,7 @@ namespace SmartSensorCloud
                 return Json(AddEvent(store, new EventLogResponseDTO
                 {
                     assetID = eventLog.assetID, eventTypeID = eventLog.eventTypeID, eventLogSubTypeID = eventLog.eventLogSubTypeID,
-                    eventLogDescription = support.comment, comments = new List<EventLogCommentResponseDTO> { NewComment(support.comment) }
+                    eventLogDescription = support.comment, comments = new List<EventLogCommentResponseDTO> { NewComment(store, support.comment) }
                 }));
             });
             app.MapPut("/EventLog/Close", async (HttpRequest request) =>
@@ -274,7 +274,7 @@ namespace SmartSensorCloud
                     eventLog.isClosed = true;
                     eventLog.closingReason = close.closingReason;
                     if (!string.IsNullOrEmpty(close.comment))
-                        eventLog.comments.Add(NewComment(close.comment));
+                        eventLog.comments.Add(NewComment(store, close.comment));
                 }
                 return Results.Ok();
             });
@@ -397,7 +397,8 @@ namespace SmartSensorCloud
             var asset = store.Assets.FirstOrDefault(p => p.assetID == eventLog.assetID);
             eventLog.eventLogID = store.NextId();
             eventLog.eventLogCreatedOn = DateTime.UtcNow;
-            eventLog.eventLogCreatedByUserID = 1;
+            eventLog.eventLogCreatedByUserID = store.UserId(store.SignedInUser);
+            eventLog.eventLogCreatedByUserName = store.SignedInUser;
             eventLog.isClosed = false;
             eventLog.countOfEventLogs = 1;
             eventLog.assetName = asset?.assetName;
@@ -409,7 +410,7 @@ namespace SmartSensorCloud
 
         private static EventLogResponseDTO FindEvent(CloudStore store, long id) => store.Events.Select(p => p.Event).FirstOrDefault(p => p.eventLogID == id);
 
-        private static EventLogCommentResponseDTO NewComment(string text) => new EventLogCommentResponseDTO { comment = text, timeStamp = DateTime.UtcNow, userID = 1 };
+        private static EventLogCommentResponseDTO NewComment(CloudStore store, string text) => new EventLogCommentResponseDTO { comment = text, timeStamp = DateTime.UtcNow, userID = store.UserId(store.SignedInUser), userName = store.SignedInUser };
 
         private static SensorDetailResponseDTO Sensor(CloudStore store, string sensorID, int sensorTypeID)
         {
