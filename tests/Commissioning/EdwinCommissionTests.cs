@@ -42,6 +42,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 (nameplate.NameplateList[0].PrimaryValue, nameplate.NameplateList[1].PrimaryValue) = ("KG-400", "750");
                 nameplate.Commands["Done"].Execute(null);
                 nameplate.Commands["Done"].Execute(null);
+                Answer("Dialog title optional parameters", "2"); // the mounting is set on its page
                 Answer("Add asset success title", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Kiln gear 2");

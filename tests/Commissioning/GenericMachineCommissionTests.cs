@@ -59,6 +59,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Power").PrimaryValue = "15";
                 nameplate.Commands["Done"].Execute(null);
                 nameplate.Commands["Done"].Execute(null);
+                Answer("Dialog title optional parameters", "2"); // the mounting is set on its page
                 Answer("Add asset success title", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Fan 1");

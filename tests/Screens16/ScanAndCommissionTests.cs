@@ -43,7 +43,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         }
 
         /// <summary>A motor sensor that answers the commissioning reads: nameplate, configuration, firmware.</summary>
-        private static SimulatedDevice CommissionableSensor(string name)
+        internal static SimulatedDevice CommissionableSensor(string name)
         {
             var sensor = SensorJobs.SmartSensorJobTests.Sensor(name)
                 .Answer(Hex.ToBytes("21 42"), Hex.ToBytes("25 00 00"))
