@@ -63,7 +63,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 StartToAssetList();
                 Menu("AddAsset");
                 var scan = Page<ISensorScanPage, SensorScanViewModel>();
-                Until(() => scan.NearbyDevices.Count(d => d.Name.Replace("-", "").StartsWith("S7C000001600")) == 2);
+                Until(() => new[] { "S7C0000016001", "S7C0000016002" }.All(n => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == n)));
                 Assert.True(scan.IsScanning);
             }
             finally
