@@ -22,7 +22,7 @@ namespace SmartSensorCloud
             asset.measurements = store.Measurements.Where(p => p.AssetId == assetId).GroupBy(p => p.Code).Select(type =>
             {
                 var latest = type.OrderBy(p => p.Time).Last();
-                var listed = listedTypes?.FirstOrDefault(p => p.measurementTypeCode == type.Key);
+                var listed = listedTypes?.OrderBy(p => p.assetTypeID != asset.assetType?.assetTypeID).FirstOrDefault(p => p.measurementTypeCode == type.Key); // the entry of the asset's type first
                 return new AssetMeasurementResponseDTO
                 {
                     uniqueID = $"{assetId}-{type.Key}", measurementTypeCode = type.Key, measurementTypeID = MeasurementTypeId(store, type.Key), measurementTypeName = listed?.measurementTypeName ?? type.Key,
