@@ -276,8 +276,9 @@ namespace Plugin.BLE.Simulation
             lock (Written) Written.Add(data);
             var computed = _responder?.Invoke(characteristic.Id, data)?.ToArray();
             bool Begins(byte[] bytes, byte[] start) => start.Length <= bytes.Length && start.SequenceEqual(bytes.Take(start.Length));
+            bool WrittenBefore(byte[] start) { lock (Written) return Written.Any(w => Begins(w, start)); }
             var answer = computed?.Length > 0 ? (data, null, computed, null)
-                : _answers.FirstOrDefault(a => Begins(data, a.Written) && (a.After == null || Written.Any(w => Begins(w, a.After))));
+                : _answers.FirstOrDefault(a => Begins(data, a.Written) && (a.After == null || WrittenBefore(a.After)));
             if (answer.Notifications == null) return;
 
             var target = Services.SelectMany(s => s.Characteristics).FirstOrDefault(c => c.Id == answer.Characteristic)
