@@ -124,18 +124,28 @@ namespace SmartSensorCloud
                         return NotFound("No sensor on asset");
                     asset.sensor.firmwareVersion = version;
                     asset.firmwareUpdate = FirmwareUpdate(firmwareFolder, asset.sensorTypeID ?? 0, version);
+                    if (store.Sensors.TryGetValue(asset.sensor.sensorIdentifier, out var sensor)) // the sensor's own record runs it too
+                    {
+                        sensor.firmwareVersion = version;
+                        sensor.firmwareUpdate = asset.firmwareUpdate;
+                    }
                     return Json(asset.firmwareUpdate);
                 });
             });
             app.MapGet("/api/v1/Assets/ProductInfo/{serialNumber}", (string serialNumber) =>
             {
                 var asset = AssetBySerialNumber(store, serialNumber);
+                var assetType = PackageDrop().assetTypes.FirstOrDefault(p => p.assetTypeID == asset?.assetType?.assetTypeID); // names and texts as the dashboard shows them
                 return asset == null ? NotFound("Product not found") : Json(new[]
                 {
-                    new KeyValueResponseDTO { key = "AssetName", value = asset.assetName },
-                    new KeyValueResponseDTO { key = "AssetType", value = asset.assetType?.assetTypeName ?? asset.assetType?.assetTypeID.ToString() },
+                    new KeyValueResponseDTO { key = "Asset name", value = asset.assetName },
+                    new KeyValueResponseDTO { key = "Asset type", value = assetType?.assetTypeName ?? asset.assetType?.assetTypeID.ToString() },
                     new KeyValueResponseDTO { key = "Description", value = asset.description }
-                }.Concat(asset.assetProperties.Select(p => new KeyValueResponseDTO { key = p.assetPropertyType, value = p.assetPropertyValue })));
+                }.Concat(asset.assetProperties.Select(p => new KeyValueResponseDTO
+                {
+                    key = assetType?.assetProperties?.FirstOrDefault(t => t.assetPropertyType == p.assetPropertyType)?.assetPropertyName ?? p.assetPropertyType,
+                    value = MountingTexts.GetValueOrDefault(p.assetPropertyValue ?? string.Empty, p.assetPropertyValue)
+                })));
             });
             app.MapGet("/api/v1/Assets/SparePartsInfo/{serialNumber}", (string serialNumber) =>
                 AssetBySerialNumber(store, serialNumber) is { } asset ? Json(SpareParts(asset)) : NotFound("Product not found"));
@@ -146,6 +156,13 @@ namespace SmartSensorCloud
                     organization = new UserOrganizationResponseDTO { organizationID = organizationId, organizationName = OrganizationName(store, organizationId) } })));
             app.MapGet("/AssetType", () => Json(PackageDrop().assetTypes.Select(p => new AssetTypeDTO { assetTypeID = p.assetTypeID, assetTypeName = p.assetTypeName })));
         }
+
+        /// <summary>The mounting values' texts, as the app's MountingItemShort_ texts read (the others, Top, Portrait ..., read as they are).</summary>
+        private static readonly Dictionary<string, string> MountingTexts = new Dictionary<string, string>
+        {
+            ["FootMount"] = "Foot mount", ["FlangeMount"] = "Flange mount", ["FaceMount"] = "Face mount",
+            ["FootMountFlangeMount"] = "Foot and flange mount", ["FootMountFaceMount"] = "Foot and face mount"
+        };
 
         /// <summary>The asset as it is served: with the update the firmware folder holds for the firmware its sensor runs.</summary>
         private static AssetExtendedResponseDTO Served(AssetExtendedResponseDTO asset, string firmwareFolder)
