@@ -45,7 +45,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             var dashboard = OpenDashboard("Pump 2", properties: "[{\"assetPropertyType\":\"Nameplate_Voltage\",\"assetPropertyValue\":\"400\"}]");
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.EditMountingInformation));
             var mounting = Page<ISetAssetMountingPage, SetAssetMountingViewModel>();
-            Until(() => mounting.MountingNameplateItems?.Any() == true);
+            Until(() => mounting.MountingImage != null); // set once the suggested values are ready
             foreach (var (page, value) in new[] { (0, "FlangeMount"), (1, "Bottom"), (2, "Landscape") })
             {
                 mounting.Commands["ChangePage"].Execute(page);
