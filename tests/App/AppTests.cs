@@ -77,7 +77,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.App
 
             Navigation.ShowNavigationMenu();
             Navigation.NavigationMenu.Commands["Logout"].Execute(null);
-            Answer("Logout", "Yes");
+            Answer("Log out", "Yes");
             Page<ILoginPage>();
             Assert.Null(session.AuthSession);
         }

@@ -27,7 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 RegisterSensor("A1-A1B2C3D4F1", 4, "0");
                 PairFromAddAssetScan("A1-A1B2C3D4F1");
                 CompleteAssetInfo("Pump room", "AMB-0001");
-                Answer("Add asset success title", "Done", 60);
+                Answer("Asset added", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump room");
                 Assert.Equal(("A1-A1B2C3D4F1", 7), ((string)asset["sensor"]["sensorIdentifier"], (int)asset["assetType"]["assetTypeID"]));

@@ -118,9 +118,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 nameplatePage(nameplate);
                 nameplate.Commands["Done"].Execute(null);
                 nameplate.Commands["Done"].Execute(null);
-                Answer("Dialog title optional parameters", "2");
+                Answer("Optional nameplate values", "2");
             }
-            Answer("Add asset success title", "Done", 60);
+            Answer("Asset added", "Done", 60);
             return Page<IAssetDashboardPage, AssetDashboardViewModel>();
         }
 

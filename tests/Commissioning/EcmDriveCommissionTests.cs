@@ -62,7 +62,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 RegisterSensor("12345678931", 7, "0");
                 PairFromAddAssetScan("12345678931");
                 CompleteAssetInfo("Drive 7", "12345678931");
-                Answer("Add asset success title", "Done", 60);
+                Answer("Asset added", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Drive 7");
                 var properties = asset["assetProperties"].ToDictionary(p => (string)p["assetPropertyType"], p => (string)p["assetPropertyValue"]);

@@ -42,8 +42,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 (nameplate.NameplateList[0].PrimaryValue, nameplate.NameplateList[1].PrimaryValue) = ("KG-400", "750");
                 nameplate.Commands["Done"].Execute(null);
                 nameplate.Commands["Done"].Execute(null);
-                Answer("Dialog title optional parameters", "2"); // the mounting is set on its page
-                Answer("Add asset success title", "Done", 60);
+                Answer("Optional nameplate values", "2"); // the mounting is set on its page
+                Answer("Asset added", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Kiln gear 2");
                 var properties = asset["assetProperties"].ToDictionary(p => (string)p["assetPropertyType"], p => (string)p["assetPropertyValue"]);

@@ -59,8 +59,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Power").PrimaryValue = "15";
                 nameplate.Commands["Done"].Execute(null);
                 nameplate.Commands["Done"].Execute(null);
-                Answer("Dialog title optional parameters", "2"); // the mounting is set on its page
-                Answer("Add asset success title", "Done", 60);
+                Answer("Optional nameplate values", "2"); // the mounting is set on its page
+                Answer("Asset added", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Fan 1");
                 var properties = asset["assetProperties"].ToDictionary(p => (string)p["assetPropertyType"], p => (string)p["assetPropertyValue"]);

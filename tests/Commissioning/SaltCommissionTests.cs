@@ -43,8 +43,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                     nameplate.NameplateList.Single(p => p.PropertyType == type).PrimaryValue = value;
                 nameplate.Commands["Done"].Execute(null);
                 nameplate.Commands["Done"].Execute(null);
-                Answer("Dialog title optional parameters", "2");
-                Answer("Add asset success title", "Done", 60);
+                Answer("Optional nameplate values", "2");
+                Answer("Asset added", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 Assert.Contains("Helloperma03000003020208", sensor.Written.Select(w => Encoding.ASCII.GetString(w)));   // LC size: LC250
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Fan bearing lubricator");

@@ -31,7 +31,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 RegisterSensor("HMI0051", 12, "0");
                 PairFromAddAssetScan("HMI0051");
                 CompleteAssetInfo("Tank pressure", "TTX-0051");
-                Answer("Add asset success title", "Done", 60);
+                Answer("Asset added", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Tank pressure");
                 Assert.Equal(("HMI0051", 13), ((string)asset["sensor"]["sensorIdentifier"], (int)asset["assetType"]["assetTypeID"]));

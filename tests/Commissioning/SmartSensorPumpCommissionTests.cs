@@ -86,8 +86,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
                 nameplate.NameplateList.First(p => p.PropertyType == "Pump_RatedFlowQ").PrimaryValue = "95";
                 nameplate.Commands["Done"].Execute(null);
                 nameplate.Commands["Done"].Execute(null);
-                Answer("Dialog title optional parameters", "2");
-                Answer("Add asset success title", "Done", 60);
+                Answer("Optional nameplate values", "2");
+                Answer("Asset added", "Done", 60);
                 var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var asset = Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Pump 6301");
                 Assert.Equal(("P7C000001-6301", "95", "FlangeMount"), ((string)asset["sensor"]["sensorIdentifier"],

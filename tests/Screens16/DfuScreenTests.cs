@@ -49,12 +49,12 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 RegisterSensor("CoMoDfu16", 5, "0");
                 StartToAssetList();
                 Menu("UpdateFirmware");
-                Answer("Sensor update popup title", "Ok");
+                Answer("Update sensor firmware", "Ok");
                 var scan = Page<ISensorScanPage, SensorScanViewModel>();
                 Until(() => scan.NearbyDevices.Any(d => d.Name == "CoMoDfu16"));
                 scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name == "CoMoDfu16"));
                 Until(() => Navigation.CurrentPage == typeof(IFirmwareUpdatePage), 60);
-                Answer("Firmware update success title", "OK", 120);
+                Answer("Firmware updated", "OK", 120);
                 Until(() => Navigation.CurrentPage == typeof(IAssetListPage));
                 Assert.Equal(Application, bootloader.Executed(2));
                 using (var client = Client())

@@ -31,7 +31,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 RegisterSensor("S7C000001-6005", 1, "0");
                 StartToAssetList();
                 Menu("UpdateFirmware");
-                Answer("Sensor update popup title", "Ok");
+                Answer("Update sensor firmware", "Ok");
                 var scan = Page<ISensorScanPage, SensorScanViewModel>();
                 Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016005"));
                 scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016005"));

@@ -147,14 +147,14 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Assert.Contains("Voltage: 1 to 99999 V", Screen());
                 nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").PrimaryValue = "690";
                 nameplate.Commands["Done"].Execute(null);
-                Answer("Dialog title optional parameters", optionalParameters);
+                Answer("Optional nameplate values", optionalParameters);
                 if (optionalParameters == "1")
                 {
                     Until(() => nameplate.NameplateList.Any(p => p.PropertyType == "ShaftRotationType"));
                     nameplate.Commands["Done"].Execute(null);
                     nameplate.Commands["Done"].Execute(null);
                 }
-                Answer("Add asset success title", "Done", 60);
+                Answer("Asset added", "Done", 60);
                 Page<IAssetDashboardPage, AssetDashboardViewModel>();
                 var written = sensor.Written.SkipWhile(w => !w.Take(2).SequenceEqual(Hex.ToBytes("21 2A"))).Skip(1).TakeWhile(w => w[0] != 0x24).SelectMany(f => f.Skip(4)).ToArray();
                 Assert.Contains("6320", Encoding.ASCII.GetString(written));

@@ -94,7 +94,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
             Until(() => dashboard.MenuItems != null);
             dashboard.Commands["SelectMenuItem"].Execute(dashboard.MenuItems.SelectMany(p => p.IsGroup ? p.SubItems : new[] { p }).First(p => p.Action == DashboardMenuAction.AdvancedMeasurement));
             Answer("Advanced measurement", "Ok");
-            Answer("Dialog title retry load measurement", "Continue", 90);
+            Answer("Reading the measurements failed", "Continue", 90);
             Page<ILaserWarningPage, LaserWarningViewModel>().Commands["Acknowledge"].Execute(null);
             Page<IAdvancedMeasurementPage, AdvancedMeasurementViewModel>();
         }

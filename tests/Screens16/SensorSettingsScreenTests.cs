@@ -153,8 +153,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
         {
             var dashboard = Dashboard("EDWIN-6104", "Fan 104", sensorTypeId: 3, firmware: "3.2.8");
             Pick(dashboard, DashboardMenuAction.CalibrateRunningState);
-            Answer("Calibrate running state title1", "Skip");
-            Answer("Calibrate running state title4", "OK 0.5");
+            Answer("Calibrate the running state", "Skip");
+            Answer("Running state threshold", "OK 0.5");
             Func<string> kept = () => (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Fan 104")["sensor"]["features"]?
                 .SingleOrDefault(f => (string)f["featureKey"] == "RunningStateCalibration")?["featureValue"];
             Until(() => kept() == "0.5");

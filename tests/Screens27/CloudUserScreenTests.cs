@@ -40,7 +40,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens27
             var list = (AssetListViewModel)Navigation.CurrentViewModel;
             Until(() => list.Assets.Any(a => a.AssetName == "Fan 1"));
             Menu("Logout");
-            Answer("Logout", "Yes");
+            Answer("Log out", "Yes");
             Environment.SetEnvironmentVariable("SMARTSENSOR_USER", "dora@example.com");
             Until(() => Navigation.CurrentPage == typeof(ILoginPage));
             Navigation.CurrentViewModel.Commands["Login"].Execute(null);
@@ -96,7 +96,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens27
             var dashboard = Page<IAssetDashboardPage, AssetDashboardViewModel>();
             Until(() => dashboard.MenuItems?.Any(i => i.Action == DashboardMenuAction.GroupCalibration) == true);
             dashboard.Commands["SelectMenuItem"].Execute(MenuItem(dashboard, DashboardMenuAction.CalibrateRunningState));
-            Answer("Calibrate running state title1", "Skip");
+            Answer("Calibrate the running state", "Skip");
             Shown("[threshold in g]"); // the acceleration RMS it is calibrated on
         }
 

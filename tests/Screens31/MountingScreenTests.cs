@@ -36,11 +36,11 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens31
                 Until(() => nameplate.NameplateList != null);
                 nameplate.Commands["Done"].Execute(null);
                 nameplate.Commands["Done"].Execute(null);
-                Answer("Dialog title optional parameters", "1"); // its mounting items empty there
+                Answer("Optional nameplate values", "1"); // its mounting items empty there
                 Until(() => nameplate.NameplateList.Any(p => p.PropertyType == "AssetMountingType"));
                 nameplate.Commands["Done"].Execute(null);
                 nameplate.Commands["Done"].Execute(null);
-                Answer("Add asset success title", "Done", 60);
+                Answer("Asset added", "Done", 60);
                 var card = (DashboardAssetDataSource)Page<IAssetDashboardPage, AssetDashboardViewModel>().DashboardCards.Single(c => c.Type == DashboardCardType.Asset).DataSource;
                 var mounting = new[] { "FootMount", "Top", "Landscape" };
                 var localization = DependencyManager.Resolve<ILocalization>();
