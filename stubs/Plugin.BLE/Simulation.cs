@@ -61,7 +61,7 @@ namespace Plugin.BLE.Simulation
         /// <summary>
         /// Reads devices from a JSON file: { "devices": [ { "name", "id", "rssi", "mtu", "advertisementRecords": [ { "type", "data" } ],
         /// "services": [ { "id", "name", "characteristics": [ { "id", "read", "write", "notify", "value" } ] } ],
-        /// "responses": [ { "write", "notify": [ ... ], "characteristic", "after" } ] } ] }; bytes are hex strings.
+        /// "responses": [ { "write", "on", "notify": [ ... ], "characteristic", "after" } ] } ] }; bytes are hex strings.
         /// </summary>
         public static IList<SimulatedDevice> LoadFile(string path)
         {
@@ -78,7 +78,7 @@ namespace Plugin.BLE.Simulation
                         service.AddCharacteristic(c.Id, c.Read, c.Write, c.Notify, Hex.ToBytes(c.Value));
                 }
                 foreach (var r in d.Responses ?? new List<ResponseEntry>())
-                    device.AnswerAfter(Hex.ToBytes(r.After), Hex.ToBytes(r.Write), r.Characteristic, (r.Notify ?? new List<string>()).Select(Hex.ToBytes).ToArray());
+                    device.AnswerAfter(Hex.ToBytes(r.After), Hex.ToBytes(r.Write), r.Characteristic, (r.Notify ?? new List<string>()).Select(Hex.ToBytes).ToArray(), r.On);
                 return device;
             }).ToList();
         }
@@ -97,7 +97,7 @@ namespace Plugin.BLE.Simulation
         private class RecordEntry { public AdvertisementRecordType Type { get; set; } public string Data { get; set; } }
         private class ServiceEntry { public Guid Id { get; set; } public string Name { get; set; } public List<CharacteristicEntry> Characteristics { get; set; } }
         private class CharacteristicEntry { public Guid Id { get; set; } public bool Read { get; set; } public bool Write { get; set; } public bool Notify { get; set; } public string Value { get; set; } }
-        private class ResponseEntry { public string Write { get; set; } public List<string> Notify { get; set; } public Guid? Characteristic { get; set; } public string After { get; set; } }
+        private class ResponseEntry { public string Write { get; set; } public List<string> Notify { get; set; } public Guid? Characteristic { get; set; } public string After { get; set; } public Guid? On { get; set; } }
     }
 
     public static class Hex
@@ -183,7 +183,7 @@ namespace Plugin.BLE.Simulation
     public class SimulatedDevice : IDevice
     {
         private readonly List<AdvertisementRecord> _records = new List<AdvertisementRecord>();
-        private readonly List<(byte[] Written, Guid? Characteristic, byte[][] Notifications, byte[] After)> _answers = new List<(byte[], Guid?, byte[][], byte[])>();
+        private readonly List<(byte[] Written, Guid? Characteristic, byte[][] Notifications, byte[] After, Guid? On)> _answers = new List<(byte[], Guid?, byte[][], byte[], Guid?)>();
 
         public SimulatedDevice(Guid id, string name, int rssi = -60)
         {
@@ -234,11 +234,12 @@ namespace Plugin.BLE.Simulation
 
         /// <summary>
         /// An answer that holds once a write that starts with <paramref name="after"/> was written (null: always), as a sensor answers
-        /// otherwise after, say, its firmware update.
+        /// otherwise after, say, its firmware update; with <paramref name="on"/>, only a write on that characteristic (as a sensor reads the
+        /// same bytes on another characteristic as another request).
         /// </summary>
-        public SimulatedDevice AnswerAfter(byte[] after, byte[] written, Guid? notifyCharacteristic, params byte[][] notifications)
+        public SimulatedDevice AnswerAfter(byte[] after, byte[] written, Guid? notifyCharacteristic, byte[][] notifications, Guid? on = null)
         {
-            _answers.Add((written, notifyCharacteristic, notifications, after));
+            _answers.Add((written, notifyCharacteristic, notifications, after, on));
             return this;
         }
 
@@ -277,8 +278,8 @@ namespace Plugin.BLE.Simulation
             var computed = _responder?.Invoke(characteristic.Id, data)?.ToArray();
             bool Begins(byte[] bytes, byte[] start) => start.Length <= bytes.Length && start.SequenceEqual(bytes.Take(start.Length));
             bool WrittenBefore(byte[] start) { lock (Written) return Written.Any(w => Begins(w, start)); }
-            var answer = computed?.Length > 0 ? (data, null, computed, null)
-                : _answers.FirstOrDefault(a => Begins(data, a.Written) && (a.After == null || WrittenBefore(a.After)));
+            var answer = computed?.Length > 0 ? (data, null, computed, null, null)
+                : _answers.FirstOrDefault(a => Begins(data, a.Written) && (a.On == null || a.On == characteristic.Id) && (a.After == null || WrittenBefore(a.After)));
             if (answer.Notifications == null) return;
 
             var target = Services.SelectMany(s => s.Characteristics).FirstOrDefault(c => c.Id == answer.Characteristic)
