@@ -61,7 +61,8 @@ namespace Plugin.BLE.Simulation
         /// <summary>
         /// Reads devices from a JSON file: { "devices": [ { "name", "id", "rssi", "mtu", "advertisementRecords": [ { "type", "data" } ],
         /// "services": [ { "id", "name", "characteristics": [ { "id", "read", "write", "notify", "value" } ] } ],
-        /// "responses": [ { "write", "on", "notify": [ ... ], "characteristic", "after" } ] } ] }; bytes are hex strings.
+        /// "responses": [ { "write", "on", "notify": [ ... ], "characteristic", "after", "count", "times" } ] } ] }; bytes are hex strings;
+        /// "count": how often the "after" write was written at least (default 1), "times": how many writes the answer holds for (default: all).
         /// </summary>
         public static IList<SimulatedDevice> LoadFile(string path)
         {
@@ -78,7 +79,7 @@ namespace Plugin.BLE.Simulation
                         service.AddCharacteristic(c.Id, c.Read, c.Write, c.Notify, Hex.ToBytes(c.Value));
                 }
                 foreach (var r in d.Responses ?? new List<ResponseEntry>())
-                    device.AnswerAfter(Hex.ToBytes(r.After), Hex.ToBytes(r.Write), r.Characteristic, (r.Notify ?? new List<string>()).Select(Hex.ToBytes).ToArray(), r.On);
+                    device.AnswerAfter(Hex.ToBytes(r.After), Hex.ToBytes(r.Write), r.Characteristic, (r.Notify ?? new List<string>()).Select(Hex.ToBytes).ToArray(), r.On, r.Count ?? 1, r.Times ?? 0);
                 return device;
             }).ToList();
         }
@@ -97,7 +98,7 @@ namespace Plugin.BLE.Simulation
         private class RecordEntry { public AdvertisementRecordType Type { get; set; } public string Data { get; set; } }
         private class ServiceEntry { public Guid Id { get; set; } public string Name { get; set; } public List<CharacteristicEntry> Characteristics { get; set; } }
         private class CharacteristicEntry { public Guid Id { get; set; } public bool Read { get; set; } public bool Write { get; set; } public bool Notify { get; set; } public string Value { get; set; } }
-        private class ResponseEntry { public string Write { get; set; } public List<string> Notify { get; set; } public Guid? Characteristic { get; set; } public string After { get; set; } public Guid? On { get; set; } }
+        private class ResponseEntry { public string Write { get; set; } public List<string> Notify { get; set; } public Guid? Characteristic { get; set; } public string After { get; set; } public Guid? On { get; set; } public int? Count { get; set; } public int? Times { get; set; } }
     }
 
     public static class Hex
@@ -183,7 +184,8 @@ namespace Plugin.BLE.Simulation
     public class SimulatedDevice : IDevice
     {
         private readonly List<AdvertisementRecord> _records = new List<AdvertisementRecord>();
-        private readonly List<(byte[] Written, Guid? Characteristic, byte[][] Notifications, byte[] After, Guid? On)> _answers = new List<(byte[], Guid?, byte[][], byte[], Guid?)>();
+        private readonly List<(byte[] Written, Guid? Characteristic, byte[][] Notifications, byte[] After, Guid? On, int Count, int Times)> _answers = new List<(byte[], Guid?, byte[][], byte[], Guid?, int, int)>();
+        private readonly Dictionary<int, int> _used = new Dictionary<int, int>();
 
         public SimulatedDevice(Guid id, string name, int rssi = -60)
         {
@@ -235,11 +237,12 @@ namespace Plugin.BLE.Simulation
         /// <summary>
         /// An answer that holds once a write that starts with <paramref name="after"/> was written (null: always), as a sensor answers
         /// otherwise after, say, its firmware update; with <paramref name="on"/>, only a write on that characteristic (as a sensor reads the
-        /// same bytes on another characteristic as another request).
+        /// same bytes on another characteristic as another request); with <paramref name="count"/>, once that write was written so often (as a
+        /// HandHeld's state moves on with each press of its button); with <paramref name="times"/> above 0, for that many writes only.
         /// </summary>
-        public SimulatedDevice AnswerAfter(byte[] after, byte[] written, Guid? notifyCharacteristic, byte[][] notifications, Guid? on = null)
+        public SimulatedDevice AnswerAfter(byte[] after, byte[] written, Guid? notifyCharacteristic, byte[][] notifications, Guid? on = null, int count = 1, int times = 0)
         {
-            _answers.Add((written, notifyCharacteristic, notifications, after, on));
+            _answers.Add((written, notifyCharacteristic, notifications, after, on, count, times));
             return this;
         }
 
@@ -277,9 +280,11 @@ namespace Plugin.BLE.Simulation
             lock (Written) Written.Add(data);
             var computed = _responder?.Invoke(characteristic.Id, data)?.ToArray();
             bool Begins(byte[] bytes, byte[] start) => start.Length <= bytes.Length && start.SequenceEqual(bytes.Take(start.Length));
-            bool WrittenBefore(byte[] start) { lock (Written) return Written.Any(w => Begins(w, start)); }
-            var answer = computed?.Length > 0 ? (data, null, computed, null, null)
-                : _answers.FirstOrDefault(a => Begins(data, a.Written) && (a.On == null || a.On == characteristic.Id) && (a.After == null || WrittenBefore(a.After)));
+            int WrittenBefore(byte[] start) { lock (Written) return Written.Count(w => Begins(w, start)); }
+            bool Holds(int i) => Begins(data, _answers[i].Written) && (_answers[i].On == null || _answers[i].On == characteristic.Id)
+                && (_answers[i].After == null || WrittenBefore(_answers[i].After) >= _answers[i].Count) && (_answers[i].Times == 0 || _used.GetValueOrDefault(i) < _answers[i].Times);
+            int Pick() { lock (_used) { var i = Enumerable.Range(0, _answers.Count).FirstOrDefault(Holds, -1); if (i >= 0) _used[i] = _used.GetValueOrDefault(i) + 1; return i; } }
+            var answer = computed?.Length > 0 ? (data, null, computed, null, null, 1, 0) : _answers.ElementAtOrDefault(Pick());
             if (answer.Notifications == null) return;
 
             var target = Services.SelectMany(s => s.Characteristics).FirstOrDefault(c => c.Id == answer.Characteristic)
