@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -63,7 +64,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
                 {
                     Console.WriteLine($"{property.Name}:");
                     foreach (var item in items.Cast<object>().ToList())
-                        Console.WriteLine($"  - {Text(item)}");
+                        Console.WriteLine(string.Join(Environment.NewLine, SubItems(item).Skip(1).Select(sub => $"      - {Text(sub)}").Prepend($"  - {Text(item)}")));
                 }
                 else
                     Console.WriteLine($"{property.Name} = {Text(value)}");
@@ -111,8 +112,12 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
         /// <summary>The item of one of the page's lists that shows as the argument: the one the user picks (not a list's header nor a disabled item, which the phone does not let the user pick).</summary>
         private static object Item(IPageViewModel viewModel, string text, Type type) =>
             viewModel.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0 && typeof(IEnumerable).IsAssignableFrom(p.PropertyType) && p.PropertyType != typeof(string))
-                .SelectMany(p => (p.GetValue(viewModel) as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>())
+                .SelectMany(p => (p.GetValue(viewModel) as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>()).SelectMany(SubItems)
                 .FirstOrDefault(item => type.IsInstanceOfType(item) && Text(item) == text && !(item is IMenuItemModel menuItem && (menuItem.Type == MenuItemType.Header || !menuItem.IsEnabled)));
+
+        /// <summary>An item and the items of its group (a dashboard menu group's items, which the phone shows under it).</summary>
+        private static IEnumerable<object> SubItems(object item) =>
+            new[] { item }.Concat((item?.GetType().GetProperty("SubItems")?.GetValue(item) as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>());
 
         /// <summary>What a step of a Name=Value path names: a value of the page (or of the value before), or List[text], the item that shows as the text.</summary>
         private static object Member(object owner, string name)
