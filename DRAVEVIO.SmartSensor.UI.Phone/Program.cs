@@ -64,7 +64,11 @@ namespace DRAVEVIO.SmartSensor.UI.Phone
                 {
                     Console.WriteLine($"{property.Name}:");
                     foreach (var item in items.Cast<object>().ToList())
-                        Console.WriteLine(string.Join(Environment.NewLine, SubItems(item).Skip(1).Select(sub => $"      - {Text(sub)}").Prepend($"  - {Text(item)}")));
+                    {
+                        Console.WriteLine($"  - {Text(item)}");
+                        foreach (var subItem in SubItems(item).Skip(1))
+                            Console.WriteLine($"      - {Text(subItem)}");
+                    }
                 }
                 else
                     Console.WriteLine($"{property.Name} = {Text(value)}");
