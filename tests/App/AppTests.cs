@@ -39,8 +39,8 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.App
             join.OrganizationName = "Acme";
             join.Commands["Done"].Execute(null);
             Answer("Beware", "1");
-            Answer("Organization not found", "1");
-            Answer("Create organization success", "1");
+            Answer("Acme not found", "1");
+            Answer("Acme created", "1");
             var session = DependencyManager.Resolve<ISessionStore>();
             Until(() => session.AuthSession?.OrganizationName == "Acme");
             Shown("Synchronisation finished");

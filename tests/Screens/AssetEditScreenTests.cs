@@ -76,7 +76,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             Until(() => info.AssetName == "Pump 7");
             (info.AssetName, info.SerialNumber) = ("Pump 7b", "P-7");
             info.Commands["Done"].Execute(null);
-            Shown("Edit asset success");
+            Shown("The asset was saved.");
             Assert.DoesNotContain(Cloud("api/v1/Assets"), a => (string)a["assetName"] == "Pump 7b");
             network.SetConnected(true);
             Navigation.ReturnPageAsync<IAssetListPage>().Wait();
@@ -159,7 +159,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
         }
 
         [Fact]
-        public void A_nameplate_value_out_of_range_is_refused_and_nothing_is_sent()
+        public void A_nameplate_value_out_of_range_or_left_empty_is_refused_and_nothing_is_sent()
         {
             var sensor = NameplateSensor("S7C0000015403");
             try
@@ -169,6 +169,9 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
                 nameplate.Commands["Done"].Execute(null);
                 nameplate.Commands["Done"].Execute(null);
                 Shown("Voltage: 1 to 99999 V");
+                nameplate.NameplateList.First(p => p.PropertyType == "Nameplate_Voltage").PrimaryValue = "";
+                nameplate.Commands["Done"].Execute(null);
+                Shown("Enter the voltage.");
                 Assert.Equal(typeof(ISetNameplatePage), Navigation.CurrentPage);
                 Assert.Empty(Cloud("api/v1/Assets").Single()["assetProperties"]);
                 Assert.DoesNotContain(sensor.Written, w => w.Take(2).SequenceEqual(Hex.ToBytes("21 2A")));

@@ -36,7 +36,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016005"));
                 scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016005"));
                 Until(() => Navigation.CurrentPage == typeof(IFirmwareUpdatePage), 60);
-                Until(() => Screen().Contains("... Download fw file"));
+                Until(() => Screen().Contains("... Downloading the firmware file"));
                 Assert.Contains(sensor.Written, w => w.Take(4).SequenceEqual(new byte[] { 0x22, 0x00, 0xE0, 0x08 }));
             }
             finally

@@ -125,7 +125,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
                 Until(() => scan.NearbyDevices.Any(d => d.Name.Replace("-", "") == "S7C0000016115"));
                 scan.Commands["Pair"].Execute(scan.NearbyDevices.First(d => d.Name.Replace("-", "") == "S7C0000016115"));
                 Answer("Old sensor not in range", "Continue", 60);
-                Answer("Replace sensor success", "OK", 60);
+                Answer("The sensor was replaced.", "OK", 60);
                 Assert.Equal("S7C000001-6115", (string)Cloud("api/v1/Assets").Single(a => (string)a["assetName"] == "Motor R")["sensor"]["sensorIdentifier"]);
                 Page<IAssetDashboardPage, AssetDashboardViewModel>();
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
@@ -80,6 +81,20 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
         }
 
         [Fact]
+        public async Task SaltStarPurgeJob_TellsEachPurgeStepAsText()
+        {
+            var star = Salt(0x1, 0x64).Answer(SaltTests.Frame("0E", ""), SaltTests.Frame("FF", ""), SaltTests.Frame("02", "021801"),
+                SaltTests.Frame("02", "021802"), SaltTests.Frame("02", "021804"));
+            var callback = new PurgeCallback();
+
+            await SmartSensorJobTests.RunAsync<Purge.ISdkJob>(star, info => new Purge.Parameter { WithoutAsset = info, ShowPopups = false },
+                callback, null, SensorTypeKey.SALTStar, SALTStarDeviceType.Instance);
+
+            Assert.True(await callback.EndAsync(), callback.Message);
+            Assert.Equal(new[] { "Purging (step 1 of 3)", "Purging (step 2 of 3)", "Purge finished" }, callback.Statuses);
+        }
+
+        [Fact]
         public async Task DfuWriteFirmwareJob_WritesTheApplicationOfTheZipToTheBootloader()
         {
             var firmware = DfuTests.Bytes(6000, 3);
@@ -102,6 +117,15 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
             .Answer(Encoding.ASCII.GetBytes("Helloperma05"), SaltTests.Frame("05", "04"))
             .Answer(Encoding.ASCII.GetBytes("Helloperma03"), SaltTests.Frame("FF", ""))
             .Answer(Encoding.ASCII.GetBytes("Helloperma0C"), SaltTests.Frame("FF", ""));
+
+        private class PurgeCallback : JobCallback, Purge.ICallback
+        {
+            public List<string> Statuses { get; } = new List<string>();
+
+            public void OnStatusChanged(string status) => Statuses.Add(status);
+
+            public void OnJobEnd(bool isSuccessful, bool isStopped, string message) => End(isSuccessful, message);
+        }
 
         private class WriteFirmwareCallback : JobCallback, WriteFirmware.ICallback
         {

@@ -156,7 +156,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SALT.Base.Jobs
             _cancellation?.Cancel();
         }
 
-        public override void OnPurgeStatusChanged(SALTPurgeStatus status) => Callback?.OnStatusChanged(status.ToString());
+        public override void OnPurgeStatusChanged(SALTPurgeStatus status) => Callback?.OnStatusChanged(Localization.GetString($"PurgeStatus_{status}"));
 
         protected override void OnEnd(Device device, bool isSuccessful, string message) => Callback?.OnJobEnd(isSuccessful, _isStopped, message);
     }

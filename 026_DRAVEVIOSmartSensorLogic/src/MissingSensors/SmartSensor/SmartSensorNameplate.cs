@@ -90,7 +90,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.SmartSensor.Motor.Utils
             {
                 var result = await ValidateValueAsync(nameplate);
                 if (!result.isValid)
-                    return (false, result.message ?? nameplate.PropertyName);
+                    return (false, result.message ?? nameplate.PropertyDescription ?? nameplate.PropertyName);
             }
 
             return (true, null);
