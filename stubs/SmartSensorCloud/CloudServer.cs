@@ -235,7 +235,7 @@ namespace SmartSensorCloud
                     .Where(p => filterClosed != true || p.isClosed != true)
                     .ToList();
                 if (groupEvents != false)
-                    events = events.GroupBy(p => (p.assetID, p.isClosed == true)).Select(group => // an asset's open events in one card, its closed ones in another
+                    events = events.GroupBy(p => (p.assetID, p.isClosed == true ? p.eventLogID : 0)).Select(group => // an asset's open events in one card, each closed one its own history entry
                     {
                         var latest = Copy<EventLogResponseDTO>(group.OrderBy(p => p.eventLogCreatedOn).Last());
                         latest.countOfEventLogs = group.Count();
