@@ -135,8 +135,10 @@ namespace SmartSensorCloud
             app.MapGet("/api/v1/Assets/ProductInfo/{serialNumber}", (string serialNumber) =>
             {
                 var asset = AssetBySerialNumber(store, serialNumber);
-                var assetType = PackageDrop().assetTypes.FirstOrDefault(p => p.assetTypeID == asset?.assetType?.assetTypeID); // names and texts as the dashboard shows them
-                return asset == null ? NotFound("Product not found") : Json(new[]
+                if (asset == null)
+                    return NotFound("Product not found");
+                var assetType = PackageDrop().assetTypes.FirstOrDefault(p => p.assetTypeID == asset.assetType?.assetTypeID); // names and texts as the dashboard shows them
+                return Json(new[]
                 {
                     new KeyValueResponseDTO { key = "Asset name", value = asset.assetName },
                     new KeyValueResponseDTO { key = "Asset type", value = assetType?.assetTypeName ?? asset.assetType?.assetTypeID.ToString() },
