@@ -60,11 +60,13 @@ namespace DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.Bluetooth
             }
 
             IsScanning = true;
-            _cancellation = new CancellationTokenSource();
+            var cancellation = new CancellationTokenSource();
+            _cancellation = cancellation;
 
-            await _bluetoothLE.Adapter.StartScanningForDevicesAsync(Filter, _cancellation.Token);
+            await _bluetoothLE.Adapter.StartScanningForDevicesAsync(Filter, cancellation.Token);
 
-            await StopScanAsync();
+            if (_cancellation == cancellation)
+                await StopScanAsync();
         }
 
         public async Task StopScanAsync()
