@@ -91,6 +91,7 @@ namespace DRAVEVIO.Connectivity.SDK.Core.Scanner
             {
                 _listeners.DispatchEvents(p => p.OnError(error));
                 var scanTask = ScanTask.Resolve(error.CommunicationType);
+                lock (_scanningDeviceTypes) _scanningDeviceTypes.RemoveWhere(d => Equals(d.GetCommunicationType(), error.CommunicationType));
 
                 await scanTask.StopScanForAllAsync();
             }
