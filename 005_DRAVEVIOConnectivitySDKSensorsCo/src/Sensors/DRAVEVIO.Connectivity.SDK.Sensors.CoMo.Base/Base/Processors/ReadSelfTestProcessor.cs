@@ -73,6 +73,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Processors
                 }
                 else
                 {
+                    _readTryCount = MaxReadTryCount;
                     await ReadSelfTestAsync();
                 }
 
