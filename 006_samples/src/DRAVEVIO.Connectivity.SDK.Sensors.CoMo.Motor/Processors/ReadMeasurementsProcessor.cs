@@ -104,7 +104,6 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Processors
                 .OnSuccess(result =>
                 {
                     _result.Trends = result;
-                    Listeners.DispatchEvents(p => p.OnResult(_result));
                 });
         }
 

@@ -115,7 +115,6 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Processors
                 .OnSuccess(result =>
                 {
                     _result.Trends = result;
-                    Listeners.DispatchEvents(p=>p.OnResult(_result));
                 });
         }
 
