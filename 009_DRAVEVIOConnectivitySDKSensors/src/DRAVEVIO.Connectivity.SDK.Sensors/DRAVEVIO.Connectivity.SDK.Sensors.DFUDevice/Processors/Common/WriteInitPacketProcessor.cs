@@ -127,7 +127,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.DFUDevice.Processors.Common
             var processor = new WriteSizeProcessor(Transporter);
             var task = ProcessorTask.New<DFUSizeRequest, bool, IDFUDeviceProcessorListener, DFUError>(processor, nameof(WriteSize));
 
-            task.ExecuteIf(() => !(_selectResponse.Offset != default(uint) && _selectResponse.Offset <= _data.Data.Length) || !(_selectResponse.Crc == Crc32Algorithm.Compute(_data.Data.Take((int)_selectResponse.Offset).ToArray())));
+            task.ExecuteIf(() => !(_selectResponse.Offset != default(uint) && _selectResponse.Offset == _data.Data.Length) || !(_selectResponse.Crc == Crc32Algorithm.Compute(_data.Data.Take((int)_selectResponse.Offset).ToArray())));
 
             task.SetParameter(() => new DFUSizeRequest()
             {
