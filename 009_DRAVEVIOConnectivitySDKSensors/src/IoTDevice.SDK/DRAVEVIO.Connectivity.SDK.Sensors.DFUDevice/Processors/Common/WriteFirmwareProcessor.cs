@@ -87,13 +87,21 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.DFUDevice.Processors.Common
 
                 await packetFlow.InvokeAsync(OnStepFail);
 
+                if (!_packetExecuteResponse)
+                {
+                    break;
+                }
+
                 _currentCRC = _currentPacket.ExpectedCrc;
                 _currentOffset = _currentPacket.EndOffset;
 
                 Listeners.DispatchEvents(p => p.OnFirmwareProgress(i, _dfuPackets.Count));
             }
 
-            Listeners.DispatchEvents(p => p.OnFirmwareUpdateComplete());
+            if (_packetExecuteResponse)
+            {
+                Listeners.DispatchEvents(p => p.OnFirmwareUpdateComplete());
+            }
             Listeners.DispatchEvents(p => p.OnResult(_packetExecuteResponse));
             return _packetExecuteResponse;
         }
