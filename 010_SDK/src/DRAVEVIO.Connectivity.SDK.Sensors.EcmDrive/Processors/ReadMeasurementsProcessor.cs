@@ -41,7 +41,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.EcmDrive.Processors
         protected override async Task<EcmDriveMeasurementsResponse> ExecuteAsync(uint timestamp)
         {
             await ReadMeasurementNumberAsync(timestamp);
-            await _isCompleted.Task;
+            var isSuccess = await _isCompleted.Task;
+            if (!isSuccess) return null;
             _result.Records = _records;
             Listeners.DispatchEvents(p => p.OnResult(_result));
             return _result;
