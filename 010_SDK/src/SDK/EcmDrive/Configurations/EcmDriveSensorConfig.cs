@@ -124,7 +124,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.EcmDrive.Configurations
                 }
 
                 var actualChecksum = Encoding.UTF8.GetString(data, CheckSumIndex, CheckSumLength); // Getting the check sum.
-                return checksum == Convert.ToInt32(actualChecksum, 16); // Comparing calculated check sum with actual check sum.
+                try
+                {
+                    return checksum == Convert.ToInt32(actualChecksum, 16); // Comparing calculated check sum with actual check sum.
+                }
+                catch (Exception ex) when (ex is FormatException || ex is ArgumentException)
+                {
+                    return false;
+                }
             }
 
             return false;
