@@ -27,6 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Processors
         protected override async Task<bool> ExecuteAsync(EdwinChangePassKey request)
         {
             _request = request;
+            _result = false;
             var authenticateResult = await _authenticateProcessor.ExecuteCommandAsync(request.OldPassKey, false);
             if (authenticateResult) //Authenticated successfully.
             {
