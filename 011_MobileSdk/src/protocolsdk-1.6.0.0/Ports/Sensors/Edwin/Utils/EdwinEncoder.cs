@@ -118,7 +118,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.Edwin.Utils
 
 		private static void AddSpareBytes(this BinaryWriterExt writer)
 		{
-			var freeBytes = writer.BaseStream.Length % 4;
+			var freeBytes = (4 - writer.BaseStream.Length % 4) % 4;
 			writer.Write(new byte[freeBytes]);
 		}
 
