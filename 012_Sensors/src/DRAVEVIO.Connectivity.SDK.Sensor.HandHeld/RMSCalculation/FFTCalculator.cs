@@ -106,9 +106,9 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.RMSCalculation
                 }
             }
 
-            for (int i = 0; i < highIndex; i++)
+            for (int i = 0; i < input.Length; i++)
             {
-                if (i < lowIndex)
+                if (i < lowIndex || i > highIndex)
                     input[i] = 0;
             }
         }
