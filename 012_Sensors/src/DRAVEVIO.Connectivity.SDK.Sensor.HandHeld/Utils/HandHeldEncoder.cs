@@ -38,7 +38,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Utils
 
         public static byte[] EncodeRtc(DateTime time)
         {
-            var dateAsString = time.ToString("yyyyMMddHHmmss");
+            var dateAsString = time.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
             var bytes = Encoding.ASCII.GetBytes(dateAsString);
             return bytes;
         }
