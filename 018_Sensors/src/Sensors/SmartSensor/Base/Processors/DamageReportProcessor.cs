@@ -27,6 +27,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors
 
         protected override async Task<TResult> ExecuteAsync(object data)
         {
+            _damageReport = null;
+            _collector = null;
             var sendData = SmartSensorRequestFactory.BuildStartDamageReport();
             await Transporter.WriteAndListenNotifyUntilCompletedAsync(sendData, OnResponseAsync, this, 4);
             await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
