@@ -38,6 +38,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Processors.Base
                 return _result;
             }
 
+            _result = null;
             _collector = new SelfTestCollector(GetSelfTestSize(_firmwareVersion));
 
             var sendData = SmartSensorRequestFactory.BuildStartSelfTest(type);
