@@ -129,7 +129,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Utils
                 result.AccPositiveDeflection = new[] { reader.ReadInt16(), reader.ReadInt16(), reader.ReadInt16() };
                 result.AccNegativeDeflection = new[] { reader.ReadInt16(), reader.ReadInt16(), reader.ReadInt16() };
 
-                var siTemperature = reader.ReadInt16();
+                var siTemperature = reader.ReadUInt16();
                 result.TempSi = -46.85f + (175.72f * (float)siTemperature / 65536f);
 
                 var bmcTemperature = reader.ReadByte();
