@@ -31,6 +31,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Processor
 
         protected override async Task<GenericMachineTrend> ExecuteAsync(GenericMachineTrendOnDemandRequest request)
         {
+            _error = null;
+            _measurement = null;
             string firmware = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync();
             _firmwareVersion = firmware;
 
