@@ -91,7 +91,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             else if(_expectedCount == 720 && _timestamp != 0)
             {
                 await Transporter.WriteAsync(SmartSensorRequestFactory.BuildStop());
-                await ExecuteAsync(new SmartSensorTrendRequest() { Timestamp = 0, Nameplate = _nameplate, FirmwareVersion = _firmwareVersion});
+                _timestamp = 0;
+                await Transporter.WriteAndListenSingleNotifyAsync(SmartSensorRequestFactory.BuildStartProcessed(Base.Constants.Lvdau.FrameProcessedId.TrendRead, _timestamp), OnReadyAsync, this, 5);
             }
             else
             {

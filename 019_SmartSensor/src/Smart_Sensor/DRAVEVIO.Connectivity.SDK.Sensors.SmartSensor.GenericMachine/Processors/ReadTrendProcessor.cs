@@ -74,13 +74,14 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.GenericMachine.Processor
             }
             else if (_expectedCount == 720 && _timestamp != 0)
             {
-                // We get the most recent data calling the processor again with a 0 timestamp.
+                // We get the most recent data requesting again with a 0 timestamp.
                 await Transporter.WriteAsync(GenericMachineRequestFactory.BuildStop());
-                await ExecuteAsync(new GenericMachineTrendRequest
-                {
-                    Timestamp = 0,
-                    FirmwareVersion = _firmwareVersion
-                });
+                _timestamp = 0;
+                await Transporter.WriteAndListenSingleNotifyAsync(
+                    GenericMachineRequestFactory.BuildStartProcessed(2, _timestamp),
+                    OnReadyAsync,
+                    this,
+                    5);
             }
             else
             {
