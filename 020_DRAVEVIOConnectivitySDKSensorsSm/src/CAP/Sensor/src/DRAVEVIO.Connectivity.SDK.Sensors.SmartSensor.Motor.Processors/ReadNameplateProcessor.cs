@@ -27,6 +27,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
 
         protected override async Task<SmartSensorNameplate> ExecuteAsync(object data)
         {
+            _noNameplateSet = false;
+            _nameplate = null;
             var sendData = SmartSensorRequestFactory.BuildStartProcessed(Base.Constants.Lvdau.FrameProcessedId.NameplateRead, 0);
             await Transporter.WriteAndListenSingleNotifyAsync(sendData, OnReadyAsync, this, 5);
 
