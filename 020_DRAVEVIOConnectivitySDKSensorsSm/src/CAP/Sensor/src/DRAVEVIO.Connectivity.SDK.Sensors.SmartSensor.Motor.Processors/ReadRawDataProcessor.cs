@@ -92,10 +92,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
 
         void IReadRawTrendListener.OnRawTrendEnd(byte[] result)
         {
-            if (!_canExecuteMagnetometerProcessor)
-            {
-                Listeners.DispatchEvents(p => p.OnResult(_rawData));
-            }            
+            var combined = _rawData == null ? result : _rawData.Concat(result).ToArray();
+            Listeners.DispatchEvents(p => p.OnResult(combined));
         }
 
         void IReadRawMagnetometerListener.OnRawMagnetometerStart()
@@ -109,7 +107,6 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
 
         void IReadRawMagnetometerListener.OnRawMagnetometerEnd(byte[] result)
         {
-            Listeners.DispatchEvents(p => p.OnResult(_rawData));
         }
 
         void IDeviceCommandListener<CommandError>.OnError(CommandError error)
