@@ -37,6 +37,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             if (_nameplate == null)
             {
                 ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau){Code = Base.Processors.Errors.ErrorLvdau.ReadNameplateFail});
+                return null;
             }
 
             _firmwareVersion = request.FirmwareVersion ?? await _readFirmwareProcessor.ExecuteCommandAsync();
@@ -63,7 +64,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Processors
             _expectedCount = SmartSensorDecoder.DecodeDataSize(data[1], data[2]);
             if (_expectedCount == 0)
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = Base.Processors.Errors.ErrorLvdau.EmptyData });
+                _error = new CommandError(CommandErrorType.Lvdau) { Code = Base.Processors.Errors.ErrorLvdau.EmptyData };
             }
             else
             {
