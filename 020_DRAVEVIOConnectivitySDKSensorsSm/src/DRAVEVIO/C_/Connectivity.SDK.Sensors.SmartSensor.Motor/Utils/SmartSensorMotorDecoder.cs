@@ -271,7 +271,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Utils
                     binaryReader.ReadInt16(),
                     binaryReader.ReadInt16()
                 };
-                selfTestData.TempSi = (175.72f * binaryReader.ReadInt16() / 65536.0f) - 46.85f;
+                selfTestData.TempSi = (175.72f * (binaryReader.ReadInt16() & 0xFFFF) / 65536.0f) - 46.85f;
                 selfTestData.TempBmc = (binaryReader.ReadByte() * 0.5f) + 23;
 
                 if (firmwareVersion == "7.8")
