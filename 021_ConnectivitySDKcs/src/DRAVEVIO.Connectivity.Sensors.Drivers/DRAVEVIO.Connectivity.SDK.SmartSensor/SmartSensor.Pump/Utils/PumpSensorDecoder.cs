@@ -229,7 +229,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Utils
                     reader.ReadInt16()
                 };
 
-                test.TempSi = (175.72f * reader.ReadInt16() / 65536.0f) - 46.85f;
+                test.TempSi = (175.72f * reader.ReadUInt16() / 65536.0f) - 46.85f;
                 test.TempBmc = reader.ReadByte() * 0.5f + 23.0f;
 
                 test.MicrophoneProcessed = new SmartSensorSelfTest.MicrophoneData
