@@ -60,7 +60,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Pump.Processors
             _expectedCount = SmartSensorDecoder.DecodeDataSize(data[1], data[2]);
             if (_expectedCount == 0) // no data
             {
-                ThrowErrorEvents(new CommandError(CommandErrorType.Lvdau) { Code = SensorCommandsError.EmptyData });
+                _error = new CommandError(CommandErrorType.Lvdau) { Code = SensorCommandsError.EmptyData };
                 return false;
             }
 
