@@ -1,6 +1,7 @@
 using DRAVEVIO.SmartSensor.Common.DataModels.SensorFeatureModels;
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.Globalization;
 
 namespace DRAVEVIO.SmartSensor.Common.DataModels.Requests
 {
@@ -15,8 +16,23 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Requests
         /// MaxCharacter Length: 50
         /// </summary>
         [Required]
-        [StringLength(50)]
+        [ValueLength(50)]
         public object Value { get; set; }
+
+        private sealed class ValueLengthAttribute : ValidationAttribute
+        {
+            private readonly int _maximumLength;
+
+            public ValueLengthAttribute(int maximumLength)
+            {
+                _maximumLength = maximumLength;
+            }
+
+            public override bool IsValid(object value)
+            {
+                return value == null || Convert.ToString(value, CultureInfo.InvariantCulture).Length <= _maximumLength;
+            }
+        }
 
         /// <summary>
         /// Unformatted text string that provides additional information for users to understand more concerning the measurement. Text string might be merged with text of other KPI values.
