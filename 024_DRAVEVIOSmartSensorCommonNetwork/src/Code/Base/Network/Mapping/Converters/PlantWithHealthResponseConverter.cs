@@ -14,7 +14,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
             return new PlantWithHealthResponse
             {
                 UniqueID = source.uniqueID,
-                OrganizationID = (int) source.organization.organizationID.GetValueOrDefault(),
+                OrganizationID = (int) (source.organization?.organizationID).GetValueOrDefault(),
                 PlantID = source.plantID,
                 PlantName = source.plantName,
                 IndustryTypeID = source.industryTypeID,
