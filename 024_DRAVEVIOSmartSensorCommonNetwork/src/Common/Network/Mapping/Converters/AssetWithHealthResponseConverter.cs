@@ -19,7 +19,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
                 SerialNumber = source.serialNumber,
                 Description = source.description,
                 AssetType = (AssetTypeId) source.assetType.assetTypeID,
-                SensorType = (SensorType) source.sensorTypeID.Value,
+                SensorType = (SensorType) source.sensorTypeID.GetValueOrDefault(),
                 AssetTypeName = source.assetType.assetTypeName,
                 PlantID = source.plantID.GetValueOrDefault(),
                 IsFavorite = source.isFavourite,

@@ -15,7 +15,7 @@ namespace DRAVEVIO.SmartSensor.Common.Network.Mapping.Converters
                 SerialNumber = source.serialNumber,
                 Description = source.description,
                 AssetType = (DataModels.Enums.AssetTypeId)source.assetType.assetTypeID,
-                SensorType = (DataModels.Enums.SensorType)source.sensorTypeID.Value,
+                SensorType = (DataModels.Enums.SensorType)source.sensorTypeID.GetValueOrDefault(),
                 AssetTypeName = source.assetType.assetTypeName,
                 PlantID = source.plantID.GetValueOrDefault(),
                 IsFavorite = source.isFavourite,
