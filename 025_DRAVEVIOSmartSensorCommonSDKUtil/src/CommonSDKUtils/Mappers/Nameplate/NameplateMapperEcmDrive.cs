@@ -39,7 +39,8 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate
             var sensorNameplate = nameplateData.SensorData as EcmDriveSensorNamePlate ?? new EcmDriveSensorNamePlate();
 
             sensorNameplate.PowerUnit = NameplateMapperHelpers.GetByteValue("ECM_PowerUnit", nameplateData);
-            sensorNameplate.PowerRating = NameplateMapperHelpers.GetFloatValue("ECM_PowerRating", nameplateData);
+            float powerRating = NameplateMapperHelpers.GetFloatValue("ECM_PowerRating", nameplateData);
+            sensorNameplate.PowerRating = sensorNameplate.PowerUnit == 0x01 ? (float)(powerRating * 1.341) : powerRating;
             sensorNameplate.MotorRatedFrequency = NameplateMapperHelpers.GetIntValue("ECM_RatedFrequency", nameplateData);
             sensorNameplate.MotorRatedVoltage = NameplateMapperHelpers.GetIntValue("ECM_RatedVoltage", nameplateData);
             sensorNameplate.MotorRatedCurrent = NameplateMapperHelpers.GetFloatValue("ECM_RatedCurrent", nameplateData);
