@@ -22,14 +22,14 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate
                 NameplateMapperHelpers.CreateProperty("Nameplate_PowerFact", (double?)machine?.PowerFact),
                 NameplateMapperHelpers.CreateProperty("Nameplate_Power", (double?)machine?.Power),
                 NameplateMapperHelpers.CreateProperty("Nameplate_LineFrequency", (double?)machine?.LineFrequency),
-                NameplateMapperHelpers.CreateProperty("ShaftRotationType", machine.ShaftRotationType),
-                NameplateMapperHelpers.CreateProperty("MotorType", machine.MotorType),
-                NameplateMapperHelpers.CreateProperty("MotorClass", machine.MotorClass),
-                NameplateMapperHelpers.CreateProperty("Nameplate_DSBearing", machine.DSBearing),
-                NameplateMapperHelpers.CreateProperty("Nameplate_NDSBearing", machine.NDSBearing),
-                NameplateMapperHelpers.CreateProperty("Nameplate_DS_Manufacturer", machine.DSManufacturer),
-                NameplateMapperHelpers.CreateProperty("Nameplate_NDS_Manufacturer", machine.NDSManufacturer),
-                NameplateMapperHelpers.CreateProperty("MotorLoad", machine.MotorLoad)
+                NameplateMapperHelpers.CreateProperty("ShaftRotationType", machine?.ShaftRotationType),
+                NameplateMapperHelpers.CreateProperty("MotorType", machine?.MotorType),
+                NameplateMapperHelpers.CreateProperty("MotorClass", machine?.MotorClass),
+                NameplateMapperHelpers.CreateProperty("Nameplate_DSBearing", machine?.DSBearing),
+                NameplateMapperHelpers.CreateProperty("Nameplate_NDSBearing", machine?.NDSBearing),
+                NameplateMapperHelpers.CreateProperty("Nameplate_DS_Manufacturer", machine?.DSManufacturer),
+                NameplateMapperHelpers.CreateProperty("Nameplate_NDS_Manufacturer", machine?.NDSManufacturer),
+                NameplateMapperHelpers.CreateProperty("MotorLoad", machine?.MotorLoad)
             };
 
             nameplateData.SensorData = sensorNameplate;
@@ -64,7 +64,7 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate
             NameplateMapperMsrSensor sensorNameplate = Map(nameplateData);
             sensorNameplate.Machine.AssetId = assetId;
             sensorNameplate.ConfigurationProfileId = configProfileId;
-            sensorNameplate.Machine.ShaftRotationType = MapConfigProfileToMotorType(configProfileId);
+            sensorNameplate.Machine.ShaftRotationType = MapConfigProfileToMotorType(configProfileId) ?? sensorNameplate.Machine.ShaftRotationType;
             return sensorNameplate;
         }
 
