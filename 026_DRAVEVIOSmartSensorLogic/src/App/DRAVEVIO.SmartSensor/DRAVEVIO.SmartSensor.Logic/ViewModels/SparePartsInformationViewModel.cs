@@ -43,8 +43,8 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                 .Where(x => x != null)
                 .Where(x => (x.ProductName?.ContainsIgnoreCase(searchText) ?? false)
                          || (x.PartCode?.ContainsIgnoreCase(searchText) ?? false));
-            SparePartsList.Clear();
-            SparePartsList.AddAll(sparePartFilter);
+            SparePartsList?.Clear();
+            SparePartsList?.AddAll(sparePartFilter);
         }
 
         private async Task RetrieveSparePartsAsync()
@@ -57,7 +57,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                         response = response.OrderBy(o => o.ProductName).ToList();
                         foreach (var item in response)
                         {
-                            item.ProductName = Regex.Replace(item.ProductName, @"(\[.*\])", string.Empty);
+                            item.ProductName = item.ProductName == null ? null : Regex.Replace(item.ProductName, @"(\[.*\])", string.Empty);
                             _sparePartsList.Add(item);
                         }
 
