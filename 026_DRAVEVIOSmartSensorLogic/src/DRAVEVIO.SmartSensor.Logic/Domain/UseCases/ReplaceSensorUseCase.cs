@@ -136,7 +136,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         public void Stop()
         {
-            Disconnect();
+            StopUseCases();
         }
 
         // STEPS
@@ -718,6 +718,12 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         private void Disconnect()
         {
+            StopUseCases();
+            _flow.Next();
+        }
+
+        private void StopUseCases()
+        {
             _readFirmwareVersionUseCase.Stop();
             _readSensorConfigUseCase.Stop();
             _writeNameplateUseCase.Stop();
@@ -725,7 +731,6 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             _writeSensorConfigUseCase.Stop();
             _setSynchronizationUseCase.Stop();
             _writeCommissioningSettingsUseCase.Stop();
-            _flow.Next();
         }
 
         // AUX
