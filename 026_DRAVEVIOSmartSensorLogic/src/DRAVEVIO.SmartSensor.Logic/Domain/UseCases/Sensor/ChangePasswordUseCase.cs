@@ -127,6 +127,11 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor
                         _newPassword = newPassword;
                         _flow.Next();
                     }
+                    else
+                    {
+                        _popup.HideProgressAsync();
+                        _callback?.OnChangePasswordFail(null);
+                    }
                 });
         }
 
