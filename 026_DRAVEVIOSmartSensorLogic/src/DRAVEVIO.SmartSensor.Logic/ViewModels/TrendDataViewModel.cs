@@ -223,7 +223,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
 
         private int? GetMeasurementUnitGroupID(IMenuItemModel measurementItem)
         {
-            return _asset.Measurements.FirstOrDefault(p => p.MeasurementTypeID == measurementItem?.Id)?.MeasurementTypeUnitGroupID;
+            return _asset.Measurements?.FirstOrDefault(p => p.MeasurementTypeID == measurementItem?.Id)?.MeasurementTypeUnitGroupID;
         }
 
         private string GetMeasurementUnit(IMenuItemModel measurementItem)
