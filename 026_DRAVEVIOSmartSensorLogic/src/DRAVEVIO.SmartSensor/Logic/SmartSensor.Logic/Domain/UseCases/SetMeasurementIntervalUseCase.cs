@@ -74,6 +74,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 {
                     if (_sensorConfig.IsModifiedFlag)
                         await WriteConfigToSensorAsync();
+                    else
+                        Stop();
                 }
                 else
                 {
