@@ -58,6 +58,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                         })
                         .OnFailure(async apiError =>
                         {
+                            await _popup.HideProgressAsync();
                             await _popup.ShowMessageAsync(apiError.Message);
                             callback?.OnDeleteUserError(apiError);
                         }));
