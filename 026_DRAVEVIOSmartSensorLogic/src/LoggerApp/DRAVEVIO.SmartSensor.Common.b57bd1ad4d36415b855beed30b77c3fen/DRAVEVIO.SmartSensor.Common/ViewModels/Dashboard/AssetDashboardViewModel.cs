@@ -81,7 +81,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
             ApiInvoker.AddApiErrorHandler(this);
 
             CreateCards();
-            if (!Asset.AssetProperties.Any())
+            if (Asset.AssetProperties == null || !Asset.AssetProperties.Any())
                 await _assetRepo.LoadAssetDetailAsync(Asset);
 
             MenuItems = await _dashboardMenu.BuildMenuAsync(Asset);
@@ -837,7 +837,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
                     .Where(IsFeatureVisible)
                     .Foreach(p =>
                     {
-                        var rawValue = _sensor.Features.FirstOrDefault(f => f.FeatureKey == p.FeatureTypeKey)?.FeatureValue;
+                        var rawValue = _sensor?.Features?.FirstOrDefault(f => f.FeatureKey == p.FeatureTypeKey)?.FeatureValue;
                         var formattedValue = FormatFeatureValue(p.FeatureTypeKey, rawValue);
                         Add(titleKey: $"SensorFeature_{p.FeatureTypeKey}", value: formattedValue, sequenceNo: p.FeatureKeySequenceNo, fallbackName: p.FeatureTypeName, hasDetail: HasDetail(p.FeatureTypeKey, rawValue), dataContext: p);
                     });
