@@ -76,8 +76,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
                 if (dialogResult == DialogResult.Cancel)
                 {
                     _rawDataPopup = null;
-                    Stop();
                     _flow.Fail(null);
+                    Stop();
                 }
             });
 
@@ -178,12 +178,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
 
         private async void OnFail(object obj)
         {
+            var callback = Callback;
             await Popup.HideProgressAsync();
 
             if (obj is string message && !string.IsNullOrEmpty(message))
                 await Popup.ShowMessageAsync(message);
 
-            Callback?.OnRetrieveRawDataEnd(_rawDataResult == null ? Result.NotCompleted : Result.Fail);
+            callback?.OnRetrieveRawDataEnd(_rawDataResult == null ? Result.NotCompleted : Result.Fail);
         }
     }
 }
