@@ -91,9 +91,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 FlowTask.New(RestoreTime).ExecuteIf(IsRestoreTimeRequired)
             );
 
-            if (_parameters.ForceToApply || await IsRequiredAsync(parameters.Asset))
+            if (await IsRequiredAsync(parameters.Asset) || _parameters.ForceToApply)
             {
-                _sensorTypeInfo = await _packageDropRepo.GetSensorTypeAsync(_parameters.Asset.SensorType);
                 _flow.Start(OnSuccess, OnFail);
             }
             else
@@ -122,6 +121,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                 await SensorFeatureUtils.HasFeatureAsync(sensorTypeKey.SensorType, asset.FirmwareVersion, "BLEConnectionImprove"))
             {
                 _connectionImprovement = DependencyManager.ResolveKeyed<IConnectionImprovementConfig>(sensorTypeKey);
+                _sensorTypeInfo = await _packageDropRepo.GetSensorTypeAsync(asset.SensorType);
 
                 if (!_connectionImprovement.HasSuggestedValues(asset.Sensor, _sensorTypeInfo))
                 {
