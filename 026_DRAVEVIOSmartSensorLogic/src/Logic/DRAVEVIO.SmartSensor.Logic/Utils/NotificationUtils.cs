@@ -162,6 +162,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Utils
 
                 await ProcessNotificationAsync(notificationData);
             }
+            catch (Exception ex)
+            {
+                Log($"Notification processing failed: {ex.Message}", LogLevel.Error);
+            }
             finally
             {
                 _semaphore.Release();
