@@ -50,6 +50,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
                         this
                     );
                 }
+                else
+                {
+                    Callback?.OnChangeOperatingModeEnd(isSuccessful, message);
+                }
             }
             else
             {
