@@ -109,6 +109,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                         .OnSuccess(organization => OnSuccess(organization))
                         .OnFailure(async apiError =>
                         {
+                            await _popup.HideProgressAsync();
+
                             if ((int)apiError.ErrorCode == Errors.OrganizationDoesNotExist)
                             {
                                 if (isFromWizard)
@@ -139,6 +141,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                         .OnSuccess(organization => OnSuccess(organization))
                         .OnFailure(async apiError =>
                         {
+                            await _popup.HideProgressAsync();
+
                             if ((int)apiError.ErrorCode == Errors.InvalidEmailAddress)
                             {
                                 ShowInvalidEmailAddressDialog();
@@ -204,6 +208,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                             await _navigation.GoPageAsRootAsync<IAssetListPage>();
                         })
                         .OnFailure(async apiError => {
+                            await _popup.HideProgressAsync();
+
                             if ((int)apiError.ErrorCode == 409)
                             {
                                 ShowAdminCannotJoinPrivateDialog();
@@ -236,6 +242,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         private async void OnCreateOrganizationFail(ApiError apiError)
         {
+            await _popup.HideProgressAsync();
+
             if ((int)apiError.ErrorCode == Errors.OrganizationAlreadyExist)
             {
                 ShowOrganizationAlreadyExistsDialog();
