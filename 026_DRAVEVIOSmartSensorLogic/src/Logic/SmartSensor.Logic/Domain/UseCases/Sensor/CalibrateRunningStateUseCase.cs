@@ -327,6 +327,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sensor
                     Asset = _parameters.Asset,
                     FeatureRequest = request
                 }, this);
+                await _popup.HideProgressAsync();
             }
             else
             {
