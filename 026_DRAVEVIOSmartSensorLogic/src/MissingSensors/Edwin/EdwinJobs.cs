@@ -96,10 +96,17 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Edwin.Jobs
 
         protected override async Task ExecuteJobAsync(WritePassword.Parameter parameter, WritePassword.ICallback callback = null)
         {
+            var newPassKey = ParseUtils.ParseInt(parameter.NewPassword);
+            if (newPassKey < 0 || newPassKey > ushort.MaxValue)
+            {
+                Callback?.OnJobEnd(false, null);
+                return;
+            }
+
             var passwords = new EdwinChangePassKey
             {
                 OldPassKey = (ushort)ParseUtils.ParseInt(parameter.OldPassword),
-                NewPassKey = (ushort)ParseUtils.ParseInt(parameter.NewPassword)
+                NewPassKey = (ushort)newPassKey
             };
 
             if (await BeginAsync(parameter.SensorInfo.DeviceID) && await AuthenticateAsync(parameter.OldPassword) && await AuthenticateResetAsync(passwords))
