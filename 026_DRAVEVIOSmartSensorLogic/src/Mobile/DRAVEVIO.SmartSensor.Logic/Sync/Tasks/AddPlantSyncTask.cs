@@ -30,11 +30,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
                 return;
             }
 
-            await _plantRepository.DeleteAsync(addPlant);
-
             var jobName = string.Format(_localization.GetString("Sync_AddPlant"), addPlant.PlantName);
             await InvokeApiAsync(jobName, PlantApi.AddPlant(addPlant)
-                .OnSuccess(async response => { await _plantRepository.PutAsync(response); }));
+                .OnSuccess(async response =>
+                {
+                    await _plantRepository.DeleteAsync(addPlant);
+                    await _plantRepository.PutAsync(response);
+                }));
         }
     }
 }
