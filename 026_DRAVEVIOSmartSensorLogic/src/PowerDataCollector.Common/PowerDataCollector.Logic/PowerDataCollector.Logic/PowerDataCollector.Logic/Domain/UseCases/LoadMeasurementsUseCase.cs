@@ -248,7 +248,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         private async void PostFirmwareVersion()
         {
-            if (_result.FirmwareVersion != null && _asset.FirmwareVersion != _result.FirmwareVersion)
+            if (_result?.FirmwareVersion != null && _asset.FirmwareVersion != _result.FirmwareVersion)
             {
                 await _postFirmwareVersionUseCase.ExecuteAsync(new PostFirmwareVersionUseCase.Parameter { Asset = _asset, FirmwareVersion = _result.FirmwareVersion });
             }
