@@ -62,6 +62,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases.Sdk
                     }
                 }, this);
             }
+            else
+                Callback?.OnWriteWHSettingsSuccess();
         }
 
         void AddFeatureUseCase.ICallback.OnAddSensorFeatureSuccess(List<SensorFeatureValueRequest> features)
