@@ -89,8 +89,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 		
 		void IDiscoveryListener.OnError(ScanError error)
 		{
+			var callback = _callback;
 			Stop();
-			_callback?.OnScanError(error);
+			callback?.OnScanError(error);
 		}
 
 		private void DispatchDeviceStatusChange(Device device, SensorStautusChangeType changeType)
