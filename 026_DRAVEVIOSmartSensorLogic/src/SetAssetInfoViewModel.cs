@@ -389,6 +389,7 @@ namespace DRAVEVIO.SmartSensor.Logic.ViewModels
         // Site (plant) creation error
         async void AddPlantUseCase.ICallback.OnAddPlantError(string apiError)
         {
+            if (_parameters.Plant != null) _parameters.Plant.UniqueID = null;
             await Popup.HideProgressAsync();
             await Popup.ShowMessageAsync(Localization.GetString("Text_Error"), Localization.GetString("Error_Common"));
         }
