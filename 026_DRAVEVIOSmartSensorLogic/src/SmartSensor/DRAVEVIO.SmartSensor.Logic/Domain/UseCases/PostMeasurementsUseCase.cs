@@ -22,6 +22,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         private readonly AssetRepository _assetRepository;
         private readonly MeasurementDataRepository _measurementDataRepository;
         private Parameter _parameter;
+        private MeasurementData _cachedMeasurements;
 
         public PostMeasurementsUseCase(IApiInvoker apiInvoker, ILocalization localization,
             AssetRepository assetRepository, MeasurementDataRepository measurementDataRepository)
@@ -44,13 +45,16 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             await _apiInvoker.InvokeAsync(MeasurementApi.PostMeasurementDataLoad(measurementData)
                 .OnSuccess(async (isOnline) =>
                 {
+                    if (_cachedMeasurements != null)
+                        await _measurementDataRepository.DeleteAsync(_cachedMeasurements);
+
                     // Update LastSyncTimeStamp, LastMeasurementTimeStamp and asset measurements
                     parameter.Asset.LastSyncTimeStamp = measurementData.GetLastSyncDateTime();
                     parameter.Asset.LastMeasurementTimeStamp = measurementData.GetLastMeasurementDateTime();
 
                     if (!isOnline)
                     {
-                        UpdateOfflineMeasurements(measurementData);
+                        await UpdateOfflineMeasurements(measurementData);
 
                         await _measurementDataRepository.PutAsync(measurementData);
                     }
@@ -89,6 +93,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         {
             var cachedMeasurements = await _measurementDataRepository.FindAsync(p => p.AssetUniqueID
                 == _parameter.Asset.UniqueID);
+            _cachedMeasurements = cachedMeasurements;
 
             if (cachedMeasurements != null)
             {
@@ -103,11 +108,10 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
                         measurementData.TrendData.Add(cachedTrend);
                 }
 
-                await _measurementDataRepository.DeleteAsync(cachedMeasurements);
             }
         }
 
-        private async void UpdateOfflineMeasurements(MeasurementData measurementData)
+        private async Task UpdateOfflineMeasurements(MeasurementData measurementData)
         {
             var lastTrend = measurementData?.TrendData?.OrderBy(p => p.MeasurementCreatedOn).LastOrDefault();
 
