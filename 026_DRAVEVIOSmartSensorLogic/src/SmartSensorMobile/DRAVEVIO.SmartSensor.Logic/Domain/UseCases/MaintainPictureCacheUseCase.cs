@@ -30,6 +30,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             var requiredPictureIds = parameter?.Assets?.SelectMany(p => p.AssetPictures)
                 .Where(p => p != null && !string.IsNullOrEmpty(p.UniqueId))
                 .Select(p => p.UniqueId)
+                .Distinct()
                 .ToDictionary(p => p);
             if (requiredPictureIds != null)
             {
