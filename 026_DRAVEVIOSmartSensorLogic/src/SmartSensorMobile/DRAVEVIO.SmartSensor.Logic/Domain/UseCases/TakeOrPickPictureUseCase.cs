@@ -40,12 +40,17 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             _callback = callback;
             _isBusy = true;
 
-            if (_parameters.RequestType == TakeOrPickRequestType.TakePicture)
-                await TakePictureAsync();
-            else if (_parameters.RequestType == TakeOrPickRequestType.PickPicture)
-                await PickPictureAsync();
-
-            _isBusy = false;
+            try
+            {
+                if (_parameters.RequestType == TakeOrPickRequestType.TakePicture)
+                    await TakePictureAsync();
+                else if (_parameters.RequestType == TakeOrPickRequestType.PickPicture)
+                    await PickPictureAsync();
+            }
+            finally
+            {
+                _isBusy = false;
+            }
         }
 
         public async void Stop()
