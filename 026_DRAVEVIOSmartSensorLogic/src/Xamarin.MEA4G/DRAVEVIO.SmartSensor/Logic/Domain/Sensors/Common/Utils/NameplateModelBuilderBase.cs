@@ -54,8 +54,9 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common.Utils
             var supportedProperties = await GetSupportedPropertiesByFwVersionAsync(firmwareVersion);
             return supportedProperties.Where(p => IsRegreasingProperty(p)).Select(p =>
             {
-                p.IsMandatory = true;
-                return BuildNameplateModel(p, nameplate);
+                var model = BuildNameplateModel(p, nameplate);
+                model.IsMandatory = true;
+                return model;
 
             }).ToList();
         }
