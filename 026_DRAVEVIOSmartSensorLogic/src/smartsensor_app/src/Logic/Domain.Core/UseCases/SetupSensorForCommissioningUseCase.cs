@@ -145,8 +145,17 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         public void Stop()
         {
-            _sensorFeatureRequests.Clear();
-            Disconnect();
+            _sensorFeatureRequests?.Clear();
+            _authenticationUseCase.Stop();
+            _readFirmwareVersionUseCase.Stop();
+            _resetSensorForCommissioningUseCase.Stop();
+            _readSensorValuesUseCase.Stop();
+            _writeTimeUseCase.Stop();
+            _selectConfigProfileUseCase.Stop();
+            _scanAndConnectSensorUseCase.Stop();
+            _readNameplateUseCase.Stop();
+            _shockDetectionUseCase.Stop();
+            _selfTestUseCase.Stop();
         }
 
         private bool IsVerificationRequired()
