@@ -10,13 +10,13 @@ namespace DRAVEVIO.SmartSensor.Logic.Contracts.Model
 		Selectable,
 		Group,
 		Separator,
-		Default = Item,
 		Text,
 		Button,
 		Radio,
 		Plant,
 		AddPlantDropdownItem,
-		ClosingReason
+		ClosingReason,
+		Default = Item
 	}
 
 	public interface IMenuItemModel
