@@ -58,7 +58,7 @@ namespace WELLATO.XForms.Controls.Droid.Renderers
 		void OnScrolled(object sender, global::Android.Widget.AbsListView.ScrollEventArgs e) {
 			var topView = Control.GetChildAt(0);
 			if (topView != null) {
-				var offset = -topView.Top + Control.FirstVisiblePosition * topView.Height;
+				float offset = -topView.Top + Control.FirstVisiblePosition * topView.Height;
 				offset = PixelToDp(offset);
 				(Element as ListView).ScrollOffset = new Point(0, offset);
 			}
