@@ -180,12 +180,12 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Navigation
         {
             var reasons = (deleteReasons ?? Enumerable.Empty<IMenuItemModel>()).ToList();
             string Reason(string v) => Words(v, 1) is { } w && int.TryParse(w[0], out var n) && n >= 1 && n <= reasons.Count ? null : "Give the number of a reason";
-            string Comment(string v) => string.Join(" ", v.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Where(w => !IsReset(w)));
+            string Comment(string v) => string.Join(" ", v.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Where((w, i) => i > 0 || !IsReset(w)));
             bool IsReset(string word) => isFactoryResetSupported && word.Equals("reset", StringComparison.OrdinalIgnoreCase);
             return Show($"Delete {assetName}", "Why is the asset deleted?" + Environment.NewLine +
                 string.Join(Environment.NewLine, reasons.Select((r, i) => $"  reason {i + 1}: {r.Label}")),
                 new Choice("Delete", isFactoryResetSupported ? "<reason> [reset] [comment]" : "<reason> [comment]", Reason,
-                    v => dialogClosedCallback?.Invoke(DialogResult.Ok, Comment(v), reasons[int.Parse(Words(v, 1)[0]) - 1].Id, v.Split(' ').Any(IsReset))),
+                    v => dialogClosedCallback?.Invoke(DialogResult.Ok, Comment(v), reasons[int.Parse(Words(v, 1)[0]) - 1].Id, v.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Take(1).Any(IsReset))),
                 new Choice("Cancel", null, null, _ => dialogClosedCallback?.Invoke(DialogResult.Cancel, null, null, false)));
         }
 
