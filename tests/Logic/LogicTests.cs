@@ -157,6 +157,41 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Logic
                 Assert.Contains("Unhandled: boom", reader.ReadToEnd());
         }
 
+        [Fact]
+        public async Task CachedMeasurementsStayWhenTheUploadFails()
+        {
+            await _app.LoginAsync();
+            var repository = _app.Resolve<MeasurementDataRepository>();
+            var asset = new AssetExtendedResponse { AssetID = 3, UniqueID = Guid.NewGuid().ToString(), AssetName = "Fan 3" };
+            var trendId = Guid.NewGuid().ToString();
+            // measurements taken offline before, kept until they are uploaded
+            await repository.PutAsync(new DataModels.Requests.MeasurementData
+            {
+                UniqueID = Guid.NewGuid().ToString(), AssetID = asset.AssetID, AssetUniqueID = asset.UniqueID, MeasurementTakenOn = DateTime.UtcNow.AddHours(-1),
+                TrendData = new List<DataModels.Requests.MeasurementTrendData>
+                {
+                    new DataModels.Requests.MeasurementTrendData { UniqueID = trendId, MeasurementCreatedOn = DateTime.UtcNow.AddHours(-1), TrendValues = new List<DataModels.Requests.MeasurementDataField>() }
+                }
+            });
+            // the cloud no longer accepts the session (signed out elsewhere), so it turns the next upload down
+            var sessions = _app.Resolve<ISessionStore>();
+            var session = sessions.AuthSession;
+            session.AuthToken = "signed-out";
+            sessions.AuthSession = session;
+            var callback = new PostCallback();
+
+            await _app.Resolve<PostMeasurementsUseCase>().ExecuteAsync(new PostMeasurementsUseCase.Parameter
+            {
+                Asset = asset,
+                MeasurementData = new DataModels.Requests.MeasurementData { UniqueID = Guid.NewGuid().ToString(), AssetID = asset.AssetID, AssetUniqueID = asset.UniqueID, MeasurementTakenOn = DateTime.UtcNow }
+            }, callback);
+
+            Assert.False(await callback.Uploaded.Task);
+            var cached = await repository.FindAsync(p => p.AssetUniqueID == asset.UniqueID);
+            Assert.NotNull(cached);
+            Assert.Contains(cached.TrendData, p => p.UniqueID == trendId);
+        }
+
         public class App : IDisposable, ILocalStorage, IDeviceParameters, ISqlitePlatformProvider
         {
             public const string User = "tester@example.com";
@@ -284,6 +319,13 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Logic
             public TaskCompletionSource<ApiError> Result { get; } = new TaskCompletionSource<ApiError>();
             public void OnGetConfigSuccess() => Result.TrySetResult(null);
             public void OnGetConfigFail(ApiError error) => Result.TrySetResult(error);
+        }
+
+        private class PostCallback : PostMeasurementsUseCase.ICallback
+        {
+            public TaskCompletionSource<bool> Uploaded { get; } = new TaskCompletionSource<bool>();
+            public void OnPostMeasurementsSuccess() => Uploaded.TrySetResult(true);
+            public void OnPostMeasurementsFail(string message) => Uploaded.TrySetResult(false);
         }
 
         private class SyncCallback : ISyncEngineCallback
