@@ -192,6 +192,23 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Logic
             Assert.Contains(cached.TrendData, p => p.UniqueID == trendId);
         }
 
+        [Fact]
+        public async Task PlantAddedOfflineIsKeptWhenItsSyncCannotReachTheCloud()
+        {
+            await _app.LoginAsync();
+            var network = (ConnectivityImplementation)CrossConnectivity.Current;
+            var organizationId = _app.Resolve<ISessionStore>().AuthSession.OrganizationID.Value;
+            var plant = new PlantResponse { UniqueID = Guid.NewGuid().ToString(), PlantName = "Plant " + Guid.NewGuid(), OrganizationID = organizationId };
+
+            network.SetConnected(false);
+            await _app.Resolve<AddPlantUseCase>().ExecuteAsync(plant);
+            var task = _app.Resolve<IEnumerable<ISyncTask>>().Single(p => p.Id == ChangeLogTaskId.AddPlant);
+            await task.ExecuteAsync(new ChangeLog { Method = ChangeMethod.Add, Type = DataModels.EntityType.Plant, EntityId = plant.UniqueID }, null);
+
+            Assert.NotNull(await _app.Resolve<PlantRepository>().FindAsync(p => p.UniqueID == plant.UniqueID));
+            network.SetConnected(true);
+        }
+
         public class App : IDisposable, ILocalStorage, IDeviceParameters, ISqlitePlatformProvider
         {
             public const string User = "tester@example.com";
