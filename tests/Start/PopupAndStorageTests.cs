@@ -67,6 +67,23 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Start
         }
 
         [Fact]
+        public async System.Threading.Tasks.Task The_word_reset_inside_a_delete_comment_stays_in_the_comment_and_resets_no_sensor()
+        {
+            var popups = new PopupManager(_screen);
+            string comment = null;
+            int? reason = null;
+            bool? reset = null;
+
+            await popups.ShowDeleteAssetPopupAsync("Fan 4", true, new[] { new DRAVEVIO.SmartSensor.Logic.Model.MenuItemModel("Machine scrapped", 3) },
+                (r, c, id, s) => { comment = c; reason = id; reset = s; });
+            popups.Answer("Delete 1 please reset the counter");
+
+            Assert.Equal("please reset the counter", comment);
+            Assert.Equal(3, reason);
+            Assert.False(reset);
+        }
+
+        [Fact]
         public void Local_storage_keeps_its_data_for_the_next_start()
         {
             var path = Path.Combine(Path.GetTempPath(), $"storage-{Guid.NewGuid():N}.json");
