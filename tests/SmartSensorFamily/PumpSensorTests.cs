@@ -79,6 +79,35 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SmartSensorFamily
             Assert.Same(nameplate, listener.NotSet);
         }
 
+        [Fact]
+        public async Task SelfTest_SiliconSensorAt50Degrees_DecodesTheRawWordAsUnsigned()
+        {
+            var data = new List<byte> { 0x00 };                                  // flags
+            data.AddRange(new byte[12]);                                         // accelerometer deflections
+            data.AddRange(BitConverter.GetBytes((ushort)36121));                 // Si temperature word 0x8D19: 50 °C
+            data.Add(4);                                                         // BMC temperature: 25 °C
+            data.AddRange(new byte[40]);                                         // microphone rms, mean, min, max, 6 SNRs
+            data.AddRange(BitConverter.GetBytes(SensorUtils.ComputeChecksum(data.ToArray())));
+            var sensor = SdkTestHost.SmartSensor(Guid.NewGuid(), "P7C0000000004");
+            // maintenance self test frames: header 0x84, byte count, sequence number (little endian), data
+            sensor.Answer(Hex.ToBytes("84 00"), data.Chunk(16).Select((c, i) => new byte[] { 0x84, (byte)c.Length, (byte)i, 0x00 }.Concat(c).ToArray()).ToArray());
+            try
+            {
+                var device = await SdkTestHost.DiscoverAsync(PumpSensorDeviceType.Instance, sensor.Id);
+                Assert.NotNull(device);
+                var connection = await ConnectivityCoreSdk.ConnectionManager.GetConnectionAsync(device);
+
+                var selfTest = await connection.ExecuteCommandAsync(PumpSensorCommands.Instance.SelfTest, new SmartSensorSelfTestRequest { FirmwareVersion = "2.1" });
+                await ConnectivityCoreSdk.ConnectionManager.CloseConnectionAsync(device);
+
+                Assert.InRange(selfTest.TempSi, 49.9f, 50.1f);
+            }
+            finally
+            {
+                BleSimulation.Remove(sensor);
+            }
+        }
+
         private static async Task<(PumpSensorNameplate, NameplateListener)> ReadNameplateAsync(SimulatedDevice sensor, string firmwareVersion)
         {
             try
