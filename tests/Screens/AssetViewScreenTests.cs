@@ -120,6 +120,21 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Screens
             Assert.Contains(info.AssetProperties, p => (string)p.Value == "Motor 9");
         }
 
+        [Fact]
+        public void Spare_parts_of_a_product_without_bearings_are_searched_without_a_crash()
+        {
+            PostMonitoredAsset(1, "Motor 19", "mx-1900", new object[0]);
+            var dashboard = ShowDashboard("Motor 19");
+            dashboard.Commands["SelectMenuItem"].Execute(new DashboardMenuItem(DashboardMenuAction.SparePartsInfo));
+            var parts = Page<ISparePartsInformationPage, SparePartsInformationViewModel>();
+            Until(() => parts.Commands["SetSearchInput"] != null);
+
+            ((WELLATO.XForms.Controls.Mvvm.RelayCommand)parts.Commands["SetSearchInput"]).ExecuteAsync("6316").Wait();
+
+            Assert.Empty(Popups.OpenPopups);
+            Assert.False(parts.SparePartsList?.Any() ?? false);
+        }
+
         private JToken CloudEvent(long id) => Cloud("EventLog?eventLogType=All&groupEvents=false").First(e => (long)e["eventLogID"] == id);
     }
 }
