@@ -27,7 +27,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Utils
 				UserRequest = userRequest,
 				SensorReply = 0,
 				Role = 3,
-				Passkey = EncryptPasskey(passkey),
+				Passkey = PadPasskey(passkey),
 				LockoutTime = 0
 			};
 			var payload = CoMoEncoder.EncodeAuthenticatePasskey(header);
@@ -204,15 +204,15 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Utils
 			return new byte[] { 0x01 };
 		}
 
-		private static byte[] EncryptPasskey(string passkey)
+		private static byte[] PadPasskey(string passkey)
 		{
 			var key = new byte[32];
 			if (passkey != null)
 			{
-				var temp = Encoding.UTF8.GetBytes(passkey);
-				if (temp.Length <= key.Length)
+				var passkeyBytes = Encoding.UTF8.GetBytes(passkey);
+				if (passkeyBytes.Length <= key.Length)
 				{
-					Array.Copy(temp, key, temp.Length);
+					Array.Copy(passkeyBytes, key, passkeyBytes.Length);
 					return key;
 				}
 			}

@@ -208,16 +208,16 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.Utils
                 reader.ReadInt32();//not needed as of now
                 reader.ReadInt32();//not needed as of now
 
-                var highendsampleDownShamp = reader.ReadByte();
-                var lowendopticalSampleDownShemp = reader.ReadByte();
-                var lowendaccSampleDownShemp = reader.ReadByte();
-                var lowendmagSampleDownShemp = reader.ReadByte();
+                var highendDownsamplingRate = reader.ReadByte();
+                var lowendOpticalDownsamplingRate = reader.ReadByte();
+                var lowendAccDownsamplingRate = reader.ReadByte();
+                var lowendMagDownsamplingRate = reader.ReadByte();
 
-                measurementInfo.HighendAccFrequencyM1 = CalculateFrequencyFromBase(highendAccFreqBaseM1, highendAccFreqDivM1, highendsampleDownShamp);
-                measurementInfo.HighendAccFrequencyM2 = CalculateFrequencyFromBase(highendAccFreqBaseM2, highendAccFreqDivM2, highendsampleDownShamp);
+                measurementInfo.HighendAccFrequencyM1 = CalculateFrequencyFromBase(highendAccFreqBaseM1, highendAccFreqDivM1, highendDownsamplingRate);
+                measurementInfo.HighendAccFrequencyM2 = CalculateFrequencyFromBase(highendAccFreqBaseM2, highendAccFreqDivM2, highendDownsamplingRate);
 
-                measurementInfo.LowendAccFrequencyM1M2 = CalculateFrequencyFromBase(lowendFreqBaseM1M2, lowendAccFreqDivM1M2, lowendaccSampleDownShemp, true);
-                measurementInfo.MagnetometerFrequencyM1M2 = CalculateFrequencyFromBase(lowendFreqBaseM1M2, lowendMagFreqDivM1M2, lowendmagSampleDownShemp, true);
+                measurementInfo.LowendAccFrequencyM1M2 = CalculateFrequencyFromBase(lowendFreqBaseM1M2, lowendAccFreqDivM1M2, lowendAccDownsamplingRate, true);
+                measurementInfo.MagnetometerFrequencyM1M2 = CalculateFrequencyFromBase(lowendFreqBaseM1M2, lowendMagFreqDivM1M2, lowendMagDownsamplingRate, true);
                 measurementInfo.TachoFrequency = DefaultTachoFrequency;
 
                 reader.ReadByte();//not needed as of now

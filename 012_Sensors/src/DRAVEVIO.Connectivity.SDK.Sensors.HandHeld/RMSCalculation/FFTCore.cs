@@ -79,7 +79,6 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.RMSCalculation
             float TempReal;
             float TempImg;
             int NrOfStages;
-            Complex T = new Complex();
 
             nFFT_Twiddle_Fact = (int)_sampleCountLimit / sampleCount;
             m = sampleCount - 1;
@@ -93,8 +92,8 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.RMSCalculation
 
             for (i = 0; i < sampleCount; i++)
             {
-                float TemporObjectNotQuiteSamples = (float)(input[bitReverseSortTable[i * nFFT_Twiddle_Fact]] * calibration);
-                frequencySpecter[i].Value[0] = TemporObjectNotQuiteSamples;
+                float CalibratedSample = (float)(input[bitReverseSortTable[i * nFFT_Twiddle_Fact]] * calibration);
+                frequencySpecter[i].Value[0] = CalibratedSample;
                 frequencySpecter[i].Value[1] = 0;
 
             }
@@ -107,25 +106,25 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.HandHeld.RMSCalculation
                 for (int BflyCounter = 0; BflyCounter < (BlocksInFFT / 2); BflyCounter++)
                 {
                     int TwiddleCounter = ((TwiddleStep * BflyCounter) % sampleCount) * nFFT_Twiddle_Fact;
-                    for (int TempX = 0; TempX <= m; TempX = TempX + BlocksInFFT)
+                    for (int BlockStart = 0; BlockStart <= m; BlockStart = BlockStart + BlocksInFFT)
                     {
-                        k = TempX + BflyCounter;
+                        k = BlockStart + BflyCounter;
 
-                        Complex Temp1 = new Complex(frequencySpecter[k]);
-                        Complex Temp2 = new Complex();
+                        Complex Upper = new Complex(frequencySpecter[k]);
+                        Complex TwiddledLower = new Complex();
 
-                        int Calc1 = TempX + BflyCounter;
-                        int Calc2 = TempX + BflyCounter + ((int)BlocksInFFT / 2);
+                        int UpperIndex = BlockStart + BflyCounter;
+                        int LowerIndex = BlockStart + BflyCounter + ((int)BlocksInFFT / 2);
 
-                        TempReal = frequencySpecter[Calc2].Value[0];
-                        TempImg = frequencySpecter[Calc2].Value[1];
-                        Temp2.Value[0] = (float)((TempReal) * (twiddleTable[TwiddleCounter].Value[0]) - (TempImg) * (twiddleTable[TwiddleCounter].Value[1]));
-                        Temp2.Value[1] = (float)((TempReal) * (twiddleTable[TwiddleCounter].Value[1]) + (TempImg) * (twiddleTable[TwiddleCounter].Value[0]));
+                        TempReal = frequencySpecter[LowerIndex].Value[0];
+                        TempImg = frequencySpecter[LowerIndex].Value[1];
+                        TwiddledLower.Value[0] = (float)((TempReal) * (twiddleTable[TwiddleCounter].Value[0]) - (TempImg) * (twiddleTable[TwiddleCounter].Value[1]));
+                        TwiddledLower.Value[1] = (float)((TempReal) * (twiddleTable[TwiddleCounter].Value[1]) + (TempImg) * (twiddleTable[TwiddleCounter].Value[0]));
 
-                        frequencySpecter[Calc1].Value[0] = Temp1.Value[0] + Temp2.Value[0];
-                        frequencySpecter[Calc1].Value[1] = Temp1.Value[1] + Temp2.Value[1];
-                        frequencySpecter[Calc2].Value[0] = Temp1.Value[0] - Temp2.Value[0];
-                        frequencySpecter[Calc2].Value[1] = Temp1.Value[1] - Temp2.Value[1];
+                        frequencySpecter[UpperIndex].Value[0] = Upper.Value[0] + TwiddledLower.Value[0];
+                        frequencySpecter[UpperIndex].Value[1] = Upper.Value[1] + TwiddledLower.Value[1];
+                        frequencySpecter[LowerIndex].Value[0] = Upper.Value[0] - TwiddledLower.Value[0];
+                        frequencySpecter[LowerIndex].Value[1] = Upper.Value[1] - TwiddledLower.Value[1];
                     }
                 }
             }

@@ -12,19 +12,19 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Utils
         public static ushort ComputeChecksum(byte[] data)
         {
             var crc = 0xFFFF;
-            int num;
-            int num2;
+            int bitIndex;
+            int dataBits;
             if (data.Length == 0)
             {
                 return 0;
             }
             foreach (var data_byte in data)
             {
-                num = 0;
-                num2 = (0xFF & data_byte);
-                while (num < 8)
+                bitIndex = 0;
+                dataBits = (0xFF & data_byte);
+                while (bitIndex < 8)
                 {
-                    if ((((crc & 1) ^ (num2 & 1)) != 0))
+                    if ((((crc & 1) ^ (dataBits & 1)) != 0))
                     {
                         crc = ((crc >> 1) ^ 0x8408);
                     }
@@ -32,13 +32,13 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Utils
                     {
                         crc >>= 1;
                     }
-                    num++;
-                    num2 >>= 1;
+                    bitIndex++;
+                    dataBits >>= 1;
                 }
             }
             crc = ~crc;
-            var num3 = crc;
-            crc = (crc << 8) | ((num3 >> 8) & 0xFF);
+            var invertedCrc = crc;
+            crc = (crc << 8) | ((invertedCrc >> 8) & 0xFF);
             return (ushort)(crc & 0xFFFF);
         }
 
@@ -47,7 +47,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Base.Utils
             return ComputeChecksum(bytes) == expectedChecksum;
         }
 
-        public static string CalculateSha1Hash(string input)
+        public static string CalculateMd5Hash(string input)
         {
             var hasher = MD5.Create();
             var inputBytes = Encoding.UTF8.GetBytes(input);

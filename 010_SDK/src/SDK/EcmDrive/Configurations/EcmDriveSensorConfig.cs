@@ -115,12 +115,12 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.EcmDrive.Configurations
             if (data != null && data.Length == AdvertisementLength)
             {
                 byte checksum = 8;
-                var dataToScansum = BitConverter.ToString(data.ToArray(), 0, data.ToArray().Length - 2); // Without last 2 characters.
-                dataToScansum = dataToScansum.Replace("-", string.Empty); // Removing '-' characters
+                var dataToChecksum = BitConverter.ToString(data.ToArray(), 0, data.ToArray().Length - 2); // Without last 2 characters.
+                dataToChecksum = dataToChecksum.Replace("-", string.Empty); // Removing '-' characters
                 
-                for (var i = 0; i < dataToScansum.Length; i++)
+                for (var i = 0; i < dataToChecksum.Length; i++)
                 {
-                    checksum += (byte)dataToScansum[i];
+                    checksum += (byte)dataToChecksum[i];
                 }
 
                 var actualChecksum = Encoding.UTF8.GetString(data, CheckSumIndex, CheckSumLength); // Getting the check sum.

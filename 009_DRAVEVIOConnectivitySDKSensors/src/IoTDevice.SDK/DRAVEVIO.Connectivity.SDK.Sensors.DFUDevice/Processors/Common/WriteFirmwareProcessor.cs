@@ -179,11 +179,11 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.DFUDevice.Processors.Common
                     br.ReadBytes((int) offset);
                     for (uint i = offset; i < data.Length;)
                     {
-                        var tmpdata = br.ReadBytes((int)packetSize);
-                        var endoffset = i + (uint)tmpdata.Length;
+                        var packetData = br.ReadBytes((int)packetSize);
+                        var endoffset = i + (uint)packetData.Length;
                         result.Add(new DFUPacketModel
                         {
-                            Data = tmpdata,
+                            Data = packetData,
                             StartOffset = i,
                             EndOffset = endoffset,
                             ExpectedCrc = Crc32Algorithm.Compute(data, 0, (int)endoffset)
