@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
+using DRAVEVIO.Connectivity.SDK.Tests.SensorScreens;
 using DRAVEVIO.SmartSensor.Common.Network.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
+using DRAVEVIO.Connectivity.SDK.Tests.SensorScreens;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using Plugin.BLE.Abstractions;

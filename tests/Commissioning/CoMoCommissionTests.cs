@@ -6,7 +6,7 @@ using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Utils;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Models;
 using DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Pump.Utils;
-using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
+using DRAVEVIO.Connectivity.SDK.Tests.SensorScreens;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;

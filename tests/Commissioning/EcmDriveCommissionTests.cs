@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
-using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
+using DRAVEVIO.Connectivity.SDK.Tests.SensorScreens;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using Plugin.BLE.Abstractions;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
+using DRAVEVIO.Connectivity.SDK.Tests.SensorScreens;
 using DRAVEVIO.SmartSensor.Common.DataModels.Enums;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.Model.Dashboard;

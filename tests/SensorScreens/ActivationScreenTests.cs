@@ -10,7 +10,7 @@ using Plugin.BLE.Simulation;
 using Xunit;
 using static DRAVEVIO.Connectivity.SDK.Tests.CoMo.CoMoDevices;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
+namespace DRAVEVIO.Connectivity.SDK.Tests.SensorScreens
 {
     /// <summary>
     /// The menu's sensor activation: the sensor id leads to the methods its type offers; the phone scans for the sleeping sensor,

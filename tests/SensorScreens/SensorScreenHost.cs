@@ -21,7 +21,7 @@ using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using SkiaSharp;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
+namespace DRAVEVIO.Connectivity.SDK.Tests.SensorScreens
 {
     /// <summary>
     /// The app started against the cloud replacement and signed in up to the asset list; screens are then driven as the user does.

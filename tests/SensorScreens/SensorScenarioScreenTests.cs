@@ -14,7 +14,7 @@ using MSRDevice;
 using Plugin.BLE.Simulation;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
+namespace DRAVEVIO.Connectivity.SDK.Tests.SensorScreens
 {
     /// <summary>
     /// The sensor scenarios reached from the menu and the dashboard: replacing a sensor, the MSR network configuration, the plant map.

@@ -1,5 +1,5 @@
 using System.Linq;
-using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
+using DRAVEVIO.Connectivity.SDK.Tests.SensorScreens;
 using DRAVEVIO.Connectivity.SDK.Tests.Sdk;
 using DRAVEVIO.SmartSensor.Logic.Contracts;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
@@ -9,7 +9,7 @@ using DRAVEVIO.SmartSensor.UI.Phone;
 using Plugin.BLE.Simulation;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens31
+namespace DRAVEVIO.Connectivity.SDK.Tests.MountingScreens
 {
     /// <summary>
     /// The mounting values a commissioned asset's dashboard shows.

@@ -14,7 +14,7 @@ using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens27
+namespace DRAVEVIO.Connectivity.SDK.Tests.CloudUserScreens
 {
     /// <summary>
     /// What each user of the cloud sees of it from the app: their own organization and units, the plant map, trends, the running

@@ -11,7 +11,7 @@ using DRAVEVIO.SmartSensor.Logic.ViewModels.AdvancedMeasurement;
 using Plugin.BLE.Simulation;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
+namespace DRAVEVIO.Connectivity.SDK.Tests.SensorScreens
 {
     /// <summary>
     /// The advanced measurement of an asset: past the laser warning the page has the user pick a HandHeld in the scan, which gets the asset's nameplate.

@@ -11,7 +11,7 @@ using Plugin.BLE.Simulation;
 using Xunit;
 using static DRAVEVIO.Connectivity.SDK.Tests.CoMo.CoMoDevices;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
+namespace DRAVEVIO.Connectivity.SDK.Tests.SensorScreens
 {
     /// <summary>
     /// The menu's firmware update of a CoMo sensor: it restarts into its DFU bootloader, takes the cloud's zip and comes back with the new version.

@@ -12,7 +12,7 @@ using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using Plugin.BLE.Simulation;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
+namespace DRAVEVIO.Connectivity.SDK.Tests.SensorScreens
 {
     /// <summary>
     /// The sensor settings the dashboard menu of a monitored asset opens as popups, answered as the user does.

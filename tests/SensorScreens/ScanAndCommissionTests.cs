@@ -12,7 +12,7 @@ using DRAVEVIO.SmartSensor.Logic.Model.Navigation;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Utils;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
+namespace DRAVEVIO.Connectivity.SDK.Tests.SensorScreens
 {
     /// <summary>
     /// The sensor scan screen the menu's "add asset" opens, and the commissioning of a scanned sensor to a new asset.

@@ -7,7 +7,7 @@ using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using Plugin.BLE.Simulation;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
+namespace DRAVEVIO.Connectivity.SDK.Tests.SensorScreens
 {
     /// <summary>
     /// The menu's sensor firmware update: the scanned sensor tells its firmware, the cloud offers a newer file, the update page opens.

@@ -2,13 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
+using DRAVEVIO.Connectivity.SDK.Tests.SensorScreens;
 using DRAVEVIO.SmartSensor.Logic.Model;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using DRAVEVIO.SmartSensor.UI.Phone;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens28
+namespace DRAVEVIO.Connectivity.SDK.Tests.ConsoleScreens
 {
     /// <summary>
     /// The console front end showing the app's pages.

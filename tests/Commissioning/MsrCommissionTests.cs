@@ -3,13 +3,13 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using DRAVEVIO.Connectivity.SDK.Core.CommunicationTypes.RestApi;
-using DRAVEVIO.Connectivity.SDK.Tests.Screens16;
+using DRAVEVIO.Connectivity.SDK.Tests.SensorScreens;
 using DRAVEVIO.SmartSensor.Logic.Contracts.Views;
 using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using MSRDevice;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Msr33
+namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
 {
     /// <summary>
     /// An MSR paired by its serial and commissioned to a new motor with the cloud's shipped data: its own jobs log in, read its

@@ -11,7 +11,7 @@ using DRAVEVIO.SmartSensor.Logic.ViewModels;
 using Plugin.BLE.Simulation;
 using Xunit;
 
-namespace DRAVEVIO.Connectivity.SDK.Tests.Screens16
+namespace DRAVEVIO.Connectivity.SDK.Tests.SensorScreens
 {
     /// <summary>
     /// A pump sensor synchronized from its asset's dashboard to the motor sensor of another asset picked in the scan.
