@@ -146,16 +146,7 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
         public void Stop()
         {
             _sensorFeatureRequests?.Clear();
-            _authenticationUseCase.Stop();
-            _readFirmwareVersionUseCase.Stop();
-            _resetSensorForCommissioningUseCase.Stop();
-            _readSensorValuesUseCase.Stop();
-            _writeTimeUseCase.Stop();
-            _selectConfigProfileUseCase.Stop();
-            _scanAndConnectSensorUseCase.Stop();
-            _readNameplateUseCase.Stop();
-            _shockDetectionUseCase.Stop();
-            _selfTestUseCase.Stop();
+            StopUseCases();
         }
 
         private bool IsVerificationRequired()
@@ -605,6 +596,12 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
 
         private void Disconnect()
         {
+            StopUseCases();
+            _flow.Next();
+        }
+
+        private void StopUseCases()
+        {
             _authenticationUseCase.Stop();
             _readFirmwareVersionUseCase.Stop();
             _resetSensorForCommissioningUseCase.Stop();
@@ -615,8 +612,6 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.UseCases
             _readNameplateUseCase.Stop();
             _shockDetectionUseCase.Stop();
             _selfTestUseCase.Stop();
-
-            _flow.Next();
         }
 
         private async void OnSuccess()
