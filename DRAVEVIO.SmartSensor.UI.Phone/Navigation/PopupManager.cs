@@ -185,7 +185,7 @@ namespace DRAVEVIO.SmartSensor.UI.Phone.Navigation
             return Show($"Delete {assetName}", "Why is the asset deleted?" + Environment.NewLine +
                 string.Join(Environment.NewLine, reasons.Select((r, i) => $"  reason {i + 1}: {r.Label}")),
                 new Choice("Delete", isFactoryResetSupported ? "<reason> [reset] [comment]" : "<reason> [comment]", Reason,
-                    v => dialogClosedCallback?.Invoke(DialogResult.Ok, Comment(v), reasons[int.Parse(Words(v, 1)[0]) - 1].Id, v.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Take(1).Any(IsReset))),
+                    v => dialogClosedCallback?.Invoke(DialogResult.Ok, Comment(v), reasons[int.Parse(Words(v, 1)[0]) - 1].Id, Words(v, 2) is { } words && IsReset(words[1]))),
                 new Choice("Cancel", null, null, _ => dialogClosedCallback?.Invoke(DialogResult.Cancel, null, null, false)));
         }
 
