@@ -124,14 +124,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.EcmDrive.Configurations
                 }
 
                 var actualChecksum = Encoding.UTF8.GetString(data, CheckSumIndex, CheckSumLength); // Getting the check sum.
-                try
-                {
-                    return checksum == Convert.ToInt32(actualChecksum, 16); // Comparing calculated check sum with actual check sum.
-                }
-                catch (Exception ex) when (ex is FormatException || ex is ArgumentException)
-                {
-                    return false;
-                }
+                return int.TryParse(actualChecksum, System.Globalization.NumberStyles.AllowHexSpecifier, null, out var actual) && checksum == actual; // Comparing calculated check sum with actual check sum.
             }
 
             return false;
