@@ -13,7 +13,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.CoMo.Motor.Utils
                 writer.Write(nameplate.MotorName, 40);
                 writer.Write(nameplate.SerialNumber, 20);
 
-                byte selectedMotorConfig = 1;
+                byte selectedMotorConfig = nameplate.SelectedMotorConfig > 0 ? nameplate.SelectedMotorConfig : (byte)1;
                 var retrofit = true;
                 var editable = true;
                 var options = (byte)0;

@@ -22,7 +22,7 @@ namespace DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Utils
         {
             using (BinaryWriterExt bw = new BinaryWriterExt())
             {
-                byte flags1Location1 = 1;
+                byte flags1Location1 = nameplate.SelectedMotorConfig > 0 ? nameplate.SelectedMotorConfig : (byte)1;
 
                 bw.Write(nameplate.MotorName, 40);
                 bw.Write(nameplate.SerialNumber, 20);

@@ -62,6 +62,23 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
         }
 
         [Fact]
+        public async Task WriteNameplateJob_KeepsTheMotorConfigurationTheSensorHasSelected()
+        {
+            var sensor = Sensor("CoMoJob5").Answer(new byte[] { 0x12, 0x00 }, Ack);
+            var callback = new WriteNameplateCallback();
+            var read = MotorNameplate("6316");
+            read.SelectedMotorConfig = 2;
+            var nameplate = new NameplateMapperCoMoMotor().Map(read);
+            nameplate.Single(p => p.AssetPropertyType == "Nameplate_Voltage").AssetPropertyValue = "690";
+
+            await RunAsync<WriteNameplate.ISdkJob>(sensor, info => new WriteNameplate.Parameter { WithoutAsset = info, Nameplate = nameplate, ShowPopups = false }, callback);
+
+            Assert.True(await callback.EndAsync(), callback.Message);
+            var written = CoMoMotorDecoder.BuildNameplate(sensor.Written.Single(w => w[0] == 0x12).Skip(2).ToArray());
+            Assert.Equal((2, 690f), (written.SelectedMotorConfig, written.MotorConfig2.Voltage));
+        }
+
+        [Fact]
         public async Task PumpReadNameplateJob_ReturnsTheAppNameplateDecodedFromTheSensor()
         {
             var sent = new CoMoPumpNameplate { Model = "NB 65-200", Type = PumpType.Centrifugal, Voltage = 400, RatedPumpFlow = 55.5f, DeBearingNumber = "6309", FluidType = FluidType.Water, RatedPumpSpeed = 2900 };

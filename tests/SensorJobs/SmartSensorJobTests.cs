@@ -5,8 +5,10 @@ using System.Text;
 using System.Threading.Tasks;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Base.Utils;
 using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Configurations;
+using DRAVEVIO.Connectivity.SDK.Sensors.SmartSensor.Motor.Models;
 using DRAVEVIO.Connectivity.SDK.Tests.Sdk;
 using DRAVEVIO.SmartSensor.Common.DataModels.Models;
+using DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Nameplate;
 using DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Contracts.Jobs;
 using Plugin.BLE.Simulation;
 using Xunit;
@@ -67,6 +69,20 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.SensorJobs
             var bytes = sent.SelectMany(f => f.Skip(4)).ToArray();
             Assert.Contains("6320", Encoding.ASCII.GetString(bytes));
             Assert.Equal(sent.Count, (bytes.Length + 15) / 16);
+        }
+
+        [Fact]
+        public async Task WriteNameplateJob_KeepsTheMotorConfigurationTheSensorHasSelected()
+        {
+            var sensor = Sensor("S7CJOB000004").Answer(Hex.ToBytes("21 2A"), Hex.ToBytes("22 00"));
+            var nameplate = new NameplateMapperSmartSensor().Map(new SmartSensorNameplate { SelectedMotorConfig = 2 });
+            var callback = new WriteNameplateCallback();
+
+            await RunAsync<WriteNameplate.ISdkJob>(sensor, info => new WriteNameplate.Parameter { WithoutAsset = info, Nameplate = nameplate, ShowPopups = false }, callback);
+
+            Assert.True(await callback.EndAsync(), callback.Message);
+            var bytes = sensor.Written.SkipWhile(w => !w.Take(2).SequenceEqual(Hex.ToBytes("21 2A"))).Skip(1).TakeWhile(w => w[0] != 0x24).SelectMany(f => f.Skip(4)).ToArray();
+            Assert.Equal(2, (bytes[60] >> 2) & 3); // the options byte after the 40 + 20 text bytes
         }
 
         internal static async Task RunAsync<TJob>(SimulatedDevice sensor, Func<SensorInformation, SdkJobParameterBase> parameter, ISdkJobCallback callback,
