@@ -35,7 +35,7 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
             drive.AddService(Guid.Parse("49535343-FE7D-4AE5-8FA9-9FAFD205E455")).AddCharacteristic(Guid.Parse("49535343-1E4D-4BD9-BA61-23C647249616"), false, true, true);
             for (var i = 0; i < 4; i++)
                 drive.Answer(Frame('$', "D0", i.ToString("X2")), Frame('%', "D0", i.ToString("X2") + Nameplate.Substring(i * 32, 32)));
-            // record: time, drive 45 °C, board 35 °C, ripple 5, inputs 3, DC bus 550 V, speed 21600/60, 400 V, 50.0 (the mapper's output frequency), 50 N·m, 7.50 kW, running
+            // record: time, drive 45 °C, board 35 °C, ripple 5, inputs 3, DC bus 550 V, speed 21600/60, 400 V, 50.0 A, 50 N·m, 7.50 kW, running
             var record = (measured.ToString("X8") + "2D" + "23" + "05" + "03" + "0226" + "5460" + "0190" + "01F4" + "0032" + "02EE" + "01" + "00").PadRight(56, '0');
             drive.Answer(Encoding.ASCII.GetBytes("$55D1"), Frame('%', "D1", ""))
                 .Answer(Encoding.ASCII.GetBytes("$55D2"), Frame('%', "D2", "0001"))
@@ -71,10 +71,10 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Commissioning
 
                 Until(() => dashboard.MenuItems != null);
                 dashboard.Commands["LoadMeasurement"].Execute(null);
-                var path = $"Measurement/Value?assetID={dashboard.Asset.AssetID}&measurementTypes=DriveModuleTemperature,MotorPower&from=2000-01-01&to=2100-01-01";
-                Until(() => Cloud(path).Count == 2 && Cloud(path).All(t => t["measurements"].Any()), 60);
+                var path = $"Measurement/Value?assetID={dashboard.Asset.AssetID}&measurementTypes=DriveModuleTemperature,MotorPower,OutputCurrent&from=2000-01-01&to=2100-01-01";
+                Until(() => Cloud(path).Count == 3 && Cloud(path).All(t => t["measurements"].Any()), 60);
                 var values = Cloud(path).ToDictionary(t => (string)t["measurementTypeCode"], t => double.Parse((string)t["measurements"][0]["measurementValue"], System.Globalization.CultureInfo.InvariantCulture));
-                Assert.Equal((45.0, 7.5), (values["DriveModuleTemperature"], values["MotorPower"]));
+                Assert.Equal((45.0, 7.5, 50.0), (values["DriveModuleTemperature"], values["MotorPower"], values["OutputCurrent"]));
             }
             finally
             {

@@ -18,7 +18,7 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Measurement
             internal const string DCBusVoltage = "DCBusVoltage";
             internal const string EstimatedSpeed = "EstimatedSpeed";
             internal const string OutputVoltage = "OutputVoltage";
-            internal const string OutputFrequency = "OutputFrequency";
+            internal const string OutputCurrent = "OutputCurrent";
             internal const string MotorTorque = "MotorTorque";
             internal const string MotorPower = "MotorPower";
             internal const string ECMDriveStatus = "ECMDriveStatus";
@@ -37,7 +37,7 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Measurement
                 MeasurementDataField.Build(TrendKeys.DCBusVoltage, trend.DcBusVoltage),
                 MeasurementDataField.Build(TrendKeys.EstimatedSpeed, trend.MotorOutputSpeed),
                 MeasurementDataField.Build(TrendKeys.OutputVoltage, trend.MotorOutputVoltage),
-                MeasurementDataField.Build(TrendKeys.OutputFrequency, trend.MotorOutputCurrent),
+                MeasurementDataField.Build(TrendKeys.OutputCurrent, trend.MotorOutputCurrent),
                 MeasurementDataField.Build(TrendKeys.MotorTorque, trend.MotorOutputTorque),
                 MeasurementDataField.Build(TrendKeys.MotorPower, trend.MotorOutputPower),
                 MeasurementDataField.Build(TrendKeys.ECMDriveStatus, (int)trend.DriveStatus),
