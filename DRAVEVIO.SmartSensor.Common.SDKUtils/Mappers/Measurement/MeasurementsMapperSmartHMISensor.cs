@@ -63,7 +63,7 @@ namespace DRAVEVIO.SmartSensor.Common.SDKUtils.Mappers.Measurement
             { SmartHMIMeasurementUnit.OUS_gal, new ConversionInfo(SmartHMIMeasurementTypes.Volume, 0.006110257f) },
             { SmartHMIMeasurementUnit.@in, new ConversionInfo(SmartHMIMeasurementTypes.Length, 39.37008f) },
             { SmartHMIMeasurementUnit.cm, new ConversionInfo(SmartHMIMeasurementTypes.Length, 100f) },
-            { SmartHMIMeasurementUnit.cc, new ConversionInfo(SmartHMIMeasurementTypes.Length, 1000f) },
+            { SmartHMIMeasurementUnit.cc, new ConversionInfo(SmartHMIMeasurementTypes.Volume, 1000f) },
             { SmartHMIMeasurementUnit.Sec, new ConversionInfo(SmartHMIMeasurementTypes.Seconds, 1f) },
             { SmartHMIMeasurementUnit.uS_, new ConversionInfo(SmartHMIMeasurementTypes.ElectricConductance, 1f) },
             { SmartHMIMeasurementUnit.pct, new ConversionInfo(SmartHMIMeasurementTypes.Percentage, 1f) },
