@@ -238,8 +238,8 @@ namespace DRAVEVIO.SmartSensor.Logic.Domain.Sensors.Common
         {
             if (DeviceConstants.SupportedDeviceTypes.Any(_scannerManager.IsScanning))
             {
-                await _scannerManager.StopDiscoveryAsync(DeviceConstants.SupportedDeviceTypes);
                 _restartScanning = true;
+                await _scannerManager.StopDiscoveryAsync(DeviceConstants.SupportedDeviceTypes);
             }
         }
 
