@@ -5,6 +5,8 @@ namespace DRAVEVIO.SmartSensor.Common.DataModels.Requests
 {
     public class TimeBasedKPIRequest
     {
+        public int Id { get; set; }
+
         [Required]
         public int AssetID { get; set; }
 

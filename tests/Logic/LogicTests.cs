@@ -209,6 +209,28 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Logic
             network.SetConnected(true);
         }
 
+        [Fact]
+        public async Task RawDataStoredWhileItsSyncUploadsIsKeptForTheNextSync()
+        {
+            await _app.LoginAsync();
+            var asset = new AssetExtendedResponse { AssetID = 5, UniqueID = Guid.NewGuid().ToString(), AssetName = "Pump 5" };
+            await _app.Resolve<AssetRepository>().PutAsync(asset);
+            var rawData = _app.Resolve<RawDataRequestRepository>();
+            DataModels.Requests.TimeBasedKPIRequest Request() => new DataModels.Requests.TimeBasedKPIRequest
+            {
+                AssetID = asset.AssetID, AssetUniqueID = asset.UniqueID,
+                Values = new List<DataModels.Requests.TimeBasedKPIValueRequest> { new DataModels.Requests.TimeBasedKPIValueRequest { Key = "RawData", CreatedOn = DateTime.UtcNow, Value = "AQID" } }
+            };
+            await rawData.PutAsync(Request());
+            var task = _app.Resolve<IEnumerable<ISyncTask>>().Single(p => p.Id == ChangeLogTaskId.AddRawData);
+
+            // the next raw data is stored offline while the upload of the first one runs
+            await task.ExecuteAsync(new ChangeLog { Method = ChangeMethod.Add, Type = DataModels.EntityType.RawData, EntityId = asset.UniqueID },
+                new UploadCallback(() => rawData.PutAsync(Request()).GetAwaiter().GetResult()));
+
+            Assert.Single(await rawData.FindAllAsync(p => p.AssetUniqueID == asset.UniqueID));
+        }
+
         public class App : IDisposable, ILocalStorage, IDeviceParameters, ISqlitePlatformProvider
         {
             public const string User = "tester@example.com";
@@ -343,6 +365,17 @@ namespace DRAVEVIO.Connectivity.SDK.Tests.Logic
             public TaskCompletionSource<bool> Uploaded { get; } = new TaskCompletionSource<bool>();
             public void OnPostMeasurementsSuccess() => Uploaded.TrySetResult(true);
             public void OnPostMeasurementsFail(string message) => Uploaded.TrySetResult(false);
+        }
+
+        private class UploadCallback : ISyncJobCallback
+        {
+            private readonly Action _onUpload;
+            public UploadCallback(Action onUpload) => _onUpload = onUpload;
+            public void OnSyncJobStart(ChangeLog changeLog, string message) => _onUpload();
+            public void OnSyncJobSuccess(ChangeLog changeLog, string message) { }
+            public void OnSyncJobFail(ChangeLog changeLog, string message, ApiError error) => throw new Xunit.Sdk.XunitException(message);
+            public void OnSyncJobDone(ChangeLog changeLog) { }
+            public void OnSyncJobStop(ChangeLog changeLog, string message, ApiError error) => throw new Xunit.Sdk.XunitException(message);
         }
 
         private class SyncCallback : ISyncEngineCallback

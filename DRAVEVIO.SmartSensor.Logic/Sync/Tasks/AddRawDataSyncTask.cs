@@ -38,11 +38,12 @@ namespace DRAVEVIO.SmartSensor.Logic.Sync.Tasks
                         AssetUniqueID = asset.UniqueID,
                         Values = rawDataRequests.SelectMany(p => p.Values).ToList()
                     };
+                    var uploadedIds = rawDataRequests.Select(p => p.Id).ToList();
                     var jobName = string.Format(_localization.GetString("Sync_AddRawData"), asset.AssetName);
                     var result = await InvokeApiAsync(jobName, TimeBasedAnalyticsApi.PostRawData(mergedRequest));
                     if (result == SyncResult.Success)
                     {
-                        await _rawDataRequestRepository.DeleteAllAsync(p => p.AssetUniqueID == asset.UniqueID);
+                        await _rawDataRequestRepository.DeleteAllAsync(p => uploadedIds.Contains(p.Id));
                     }
                 }
                 else
